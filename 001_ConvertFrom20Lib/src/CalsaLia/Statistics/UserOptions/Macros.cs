@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using CalsaLia.Statistics.UserOptions.Entities.Macros;
+
+namespace CalsaLia.Statistics.UserOptions
+{
+    /// <summary>
+    /// Serializable root that holds the note macros and their groups.
+    /// </summary>
+    [Serializable]
+    public class ConfigNoteMacros
+    {
+        public List<NoteMacro> Macros;
+        public List<NoteMacroGroup> MacroGroups;
+    }
+
+    [Serializable]
+    public class NoteMacro
+    {
+        public string Text;
+        public string DefaultNoteGroup;
+        /// <summary>
+        /// Refers to a macro group, whose own Id is a Guid, not an int.
+        /// </summary>
+        public int MacroGroupId;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NoteMacro()
+        {
+
+        }
+    }
+}

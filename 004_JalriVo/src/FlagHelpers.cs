@@ -1,0 +1,10 @@
+using JalriVo.Common;
+using JalriVo.MSSqlProvider;
+
+namespace JalriVo {
+    /// <summary>
+    /// Has no members, so it holds no state and adds no behaviour.
+    /// </summary>
+    public class FlagHelpers {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// Interaction logic for ConfigDatabasesView.xaml
+    /// </summary>
+    public partial class ConfigDatabasesView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Config
+{
+	/// <summary>
+	/// Логика взаимодействия для ConfigHudGeneralView.xaml
+	/// </summary>
+	public partial class ConfigHudGeneralView : UserControl
+	{
+	}
+}

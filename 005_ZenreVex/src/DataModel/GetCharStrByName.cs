@@ -1,0 +1,6 @@
+namespace ZenreVex.DataModel
+{
+    public partial class GetCharStrByName : IGetCharacterticString
+    {
+    }
+}

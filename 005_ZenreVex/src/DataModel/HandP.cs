@@ -1,0 +1,9 @@
+namespace ZenreVex.DataModel
+{
+	/// <summary>
+	/// Declares no members, so an instance carries no data of its own.
+	/// </summary>
+	public class HandP
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using ZenreVex.Common;
+
+namespace ZenreVex.DataView
+{
+    public class HandsInTabNetWonSorter : ICustomSorter
+    {
+        public int Compare(object x, object y)
+        {
+            var a = (HandInTabsData)x;
+            var b = (HandInTabsData)y;
+
+            // Descending compares a to b, which orders rows from lowest to highest net won.
+            return SortDirection == ListSortDirection.Descending ? a.NetWon.CompareTo(b.NetWon) : b.NetWon.CompareTo(a.NetWon);
+        }
+
+		public ListSortDirection SortDirection { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.ComponentModel;
+using ZenreVex.Common;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Sorts rows by the date the hand was played.
+    /// </summary>
+    public class HandsInTabDatePlayerSorter : ICustomSorter
+    {
+        public int Compare(object x, object y)
+        {
+            var a = (HandInTabsData)x;
+            var b = (HandInTabsData)y;
+
+            // The operands are swapped relative to the usual meaning, so Descending puts earlier
+            // hands first and Ascending puts the newest first.
+            return SortDirection == ListSortDirection.Descending ? 
+				DateTime.Compare(a.HandViewProps.Hand.DatePlayed, b.HandViewProps.Hand.DatePlayed) : 
+				DateTime.Compare(b.HandViewProps.Hand.DatePlayed, a.HandViewProps.Hand.DatePlayed);
+		}
+
+		public ListSortDirection SortDirection { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using MaterialDalronexDesign;
+
+namespace ZenreVex.DataView
+{
+    public partial class HandsTabsWindow : MaterialWindow
+	{
+	}
+}

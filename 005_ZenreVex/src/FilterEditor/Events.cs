@@ -1,0 +1,21 @@
+using ZenreVex.Common;
+using ZenreVex.Model;
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.FilterEditor
+{
+	/// <summary>
+	/// Prism events whose payload is the affected row or action view model.
+	/// </summary>
+	public class ActionRowSelected : CompositePresentationEvent<ActionRowViewModel>
+	{
+	}
+
+	public class ActionRowUnselected : CompositePresentationEvent<ActionRowViewModel>
+	{
+	}
+
+	public class ActionInFilterSelected : CompositePresentationEvent<ActionInFilterViewModel>
+	{
+	}
+}

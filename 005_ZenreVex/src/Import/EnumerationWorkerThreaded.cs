@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace ZenreVex.Import
+{
+    /// <summary>
+    /// Multithreaded version of <see cref="EnumerationWorker{T}"/>
+    /// </summary>
+    public abstract class EnumerationWorkerThreaded<T> : EnumerationWorker<T>
+    {
+        private readonly int threadsCount;
+        private List<Task> tasks;
+
+        protected EnumerationWorkerThreaded(IEnumerator<T> enumerator, int threadsCount) : base(enumerator)
+        {
+            this.tasks = new List<Task>();
+            this.threadsCount = threadsCount;
+        }
+
+        /// <summary>
+        /// Does not call the base Start, so StopRequested is never reset here.
+        /// </summary>
+        public override void Start()
+        {
+            if (WorkerObserver != null)
+                WorkerObserver.OnPreviewStarted();
+
+            if (this.IsStopping == true)
+                throw new InvalidOperationException("Tying to start EnumerationWorker while it is stopping");
+
+            // Threads start 100 ms apart, so with four threads Start blocks for about 400 ms
+            // before reporting started.
+            for (int i = 0; i < threadsCount; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+
+                // Guards against a fast task finishing and removing itself while the list is being
+                // filled.
+                lock (tasks)
+                    tasks.Add(Task.Factory.StartNew(WorkerThread)
+                        .ContinueWith(OnTaskCompleted));
+            }
+
+            OnStarted();
+        }
+
+        public void WorkerThread()
+        {
+            while (!StopRequested)
+            {
+                T item;
+                lock (Enumerator)
+                    if (Enumerator.MoveNext())
+                        item = Enumerator.Current;
+                    else
+                        break;
+
+                Handle(item);
+                OnItemHandled(item);
+            }
+        }
+
+        /// <summary>
+        /// Runs after each task, including faulted ones; only the last task to finish reports stop
+        /// or completion.
+        /// </summary>
+        public void OnTaskCompleted(Task task)
+        {
+            lock (tasks)
+            {
+                tasks.Remove(task);
+
+                // If the first task ends before the second is added, the count drops to zero and
+                // completion fires early.
+                if (tasks.Count == 0)
+                {
+                    if (StopRequested)
+                    {
+                        StopRequested = false;
+                        OnStopped();
+                        IsStopping = false;
+                        return;
+                    }
+                    else
+                    {
+                        OnCompleted();
+                        return;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// Interaction logic for MassCloneDialogView.xaml
+    /// </summary>
+    public partial class MassCloneDialogView : UserControl
+    {
+
+    }
+}

@@ -1,0 +1,97 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using Common;
+using ZenreVex.Hud;
+using MaterialDalronexDesign;
+
+namespace ZenreVex.Replayer
+{
+    public partial class ReplayerWindow : MaterialWindow
+    {
+        private readonly bool shouldStartHud;
+
+        /// <summary>
+        /// The HUD flag is taken from the options once here and is not read again for this window.
+        /// </summary>
+        public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
+        {
+            return new ReplayerWindow(new ReplayerViewModel(props), props.Options.ShowHud, openNearMouse);
+        }
+
+        public ReplayerHudController HudController;
+        private ReplayerViewModel viewModel;
+        private bool openNearMouse;
+
+        internal ReplayingHandView HandView;
+        internal Border HandList;
+
+        public void InitializeComponent()
+        {
+            HandView = new ReplayingHandView();
+            HandList = new Border();
+
+            var grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            Grid.SetColumn(HandList, 1);
+            grid.Children.Add(HandView);
+            grid.Children.Add(HandList);
+            Content = grid;
+        }
+
+        private void OnClosed()
+        {
+            viewModel.OnReplayerClosed();
+            this.HudController?.Dispose();
+        }
+
+        private double windowAspectRatio;
+        private double windowHeightWithouthandArea;
+        private double handHorisontalMargins;
+        
+        private void ReplayerWindow_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (openNearMouse)
+                WindowPositionHelper.MoveCenterToMouse(this);
+
+            // The hand area's starting width and height set the aspect ratio that resizing keeps.
+            // If it has no height yet, this becomes infinite or NaN.
+            windowAspectRatio = HandView.ActualWidth / HandView.ActualHeight;
+            windowHeightWithouthandArea = ActualHeight - HandView.ActualHeight;
+            // Half of the leftover width beside the hand view and hand list, counted as equal
+            // margins on each side.
+            handHorisontalMargins = (ActualWidth - HandView.ActualWidth - HandList.ActualWidth) / 2;
+
+            if (shouldStartHud)
+            {
+                HudController = new ReplayerHudController(new WindowInteropHelper(this).Handle, viewModel, null);
+                // The HUD needs a window handle, so it is created on Loaded, and it needs
+                // CurrentHand to be set already.
+                this.HudController.OnHandStarted(viewModel.CurrentHand.Hand, viewModel.CurrentHand.NicknameOnPrefferedSeat);
+            }
+        }
+
+        protected override void OnRenderSizeChanged(System.Windows.SizeChangedInfo sizeInfo)
+        {
+            // A width change resets width from the current height. Setting Width or Height raises
+            // this again, and the ratio keeps that second pass stable.
+            if (sizeInfo.WidthChanged)
+                Width = ((sizeInfo.NewSize.Height - windowHeightWithouthandArea) * windowAspectRatio) + (2 * handHorisontalMargins) + HandList.ActualWidth;
+            else
+                Height = windowHeightWithouthandArea + ((sizeInfo.NewSize.Width - (2 * handHorisontalMargins) - HandList.ActualWidth) / windowAspectRatio);
+        }
+
+        private void ReplayerWindow_OnClosed(object sender, System.EventArgs e)
+        {
+            // Both Closed and Unloaded call OnReplayerClosed, so it may run twice. Stopping
+            // navigation again is expected to do nothing.
+            viewModel?.OnReplayerClosed();
+        }
+
+        private void ReplayerWindow_Unloaded(object sender, System.EventArgs e)
+        {
+            OnClosed();
+        }
+    }
+}
