@@ -10,6 +10,13 @@ namespace Common
 	public class ActionTimer : Timer
 	{
 		private readonly Action _action;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ActionTimer(double intervalMs, Action action) : base(intervalMs)
+		{
+			_action = action;
+			Elapsed += OnTimerElapsed;
+		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ActionTimer Launch() {

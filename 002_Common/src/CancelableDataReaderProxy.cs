@@ -9,6 +9,16 @@ namespace Common
 		public readonly NpgsqlDataReader Dr;
 		private readonly NpgsqlCommand _cmd;
 
+		/// <summary>
+		/// Executes the command and exposes its reader as Dr.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CancelableDataReaderProxy(NpgsqlCommand cmd)
+		{
+			_cmd = cmd;
+			Dr = cmd.ExecuteReader();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{

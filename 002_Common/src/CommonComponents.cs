@@ -389,6 +389,17 @@ namespace Common
     readonly IExpanderStateConfig _expanderConfig;
 
     /// <summary>
+    /// Opens the expander in its stored state, then saves each later change.
+    /// </summary>
+    public ExpanderStateSaver(Expander expander, IExpanderStateConfig expanderConfig)
+    {
+      _expanderConfig = expanderConfig;
+      expander.IsExpanded = expanderConfig.IsExpanded;
+      expander.Collapsed += ExpanderCollapsed;
+      expander.Expanded += ExpanderExpanded;
+    }
+
+    /// <summary>
     /// Every collapse or expand is saved straight away, with no batching.
     /// </summary>
     private void ExpanderCollapsed(object s, RoutedEventArgs e)

@@ -30,6 +30,11 @@ namespace MaterialDalronexDesign
         private int oldSelectedIndex = 0;
         private bool isContentSwitchDirectionToTheRight = false;
 
+        static MaterialTabControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialTabControl), new FrameworkPropertyMetadata(typeof(MaterialTabControl)));
+        }
+
         /// <summary>
         /// The template part is looked up on every access. It is null before a template is applied.
         /// </summary>
@@ -354,7 +359,7 @@ namespace MaterialDalronexDesign
         public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds)
         {
             isContentSwitchDirectionToTheRight = true;
-            MoveItem(fromIndex, toIndex, finalSlotBounds);
+            ItemsControlExentensions.MoveItem(this, fromIndex, toIndex, finalSlotBounds);
             isContentSwitchDirectionToTheRight = false;
         }
 

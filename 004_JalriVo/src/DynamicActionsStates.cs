@@ -16,7 +16,7 @@ namespace JalriVo {
         }
 
         public ILiveAction Clone() {
-            return new ActionLive {SeatNmb = SeatNmb, Type = Type, IsAllin = IsAllin, Amount = Amount};
+            return new ActionLive {SeatNmb = SeatNmb, Type = Type, IsAllin = IsAllin, Amount = Amount, RaiseAmountDifference = RaiseAmountDifference};
         }
 
         public void Verify() {
@@ -29,7 +29,7 @@ namespace JalriVo {
             // Only Fold and Check may have no amount; a negative amount is rejected for every
             // type.
             if ((Type != ActionType.Fold && Type != ActionType.Check && (Amount == null || Amount.Value.IsAlmostEqual(0))) || Amount < 0) {
-                throw new InvalidOperationException($"Invalid action amount of seat ${SeatNmb} {Type} \"{Amount}\"");
+                throw new InvalidOperationException($"Invalid action amount of seat {SeatNmb} {Type} \"{Amount}\"");
             }
             // A Raise also needs a non-zero difference, not just a non-zero amount.
             if (Type == ActionType.Raise && (RaiseAmountDifference == null || RaiseAmountDifference.Value.IsAlmostZero()))
@@ -41,6 +41,10 @@ namespace JalriVo {
         private readonly long _gameNumber;
         public Street Street;
         public string Board;
+
+        public DealLive(long gameNumber) {
+            _gameNumber = gameNumber;
+        }
 
         public string FlopBoard => Board.Substring(0, 6);
 
@@ -71,7 +75,7 @@ namespace JalriVo {
         }
 
         public ILiveAction Clone() {
-            return new DealLive {Street = Street, Board = Board};
+            return new DealLive(_gameNumber) {Street = Street, Board = Board};
         }
     }
 

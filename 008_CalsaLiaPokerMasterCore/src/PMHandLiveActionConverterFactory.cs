@@ -8,6 +8,11 @@ namespace CalsaLia.PokerMasterCore
     {
         readonly PokerMasterSessionService _sessionService;
 
+        public PMHandLiveActionConverterFactory(PokerMasterSessionService sessionService)
+        {
+            _sessionService = sessionService;
+        }
+
         /// <summary>
         /// Each call builds a new converter, and every converter shares the one session service
         /// held here.

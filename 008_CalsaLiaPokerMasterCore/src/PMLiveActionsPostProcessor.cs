@@ -60,31 +60,31 @@ namespace CalsaLia.PokerMasterCore
                         throw new InvalidCastException("ActionType can't be null");
                     }
 
-                    if (currentStreet != Street.Preflop && act.Type.Value == ActionType.RAISE && !actionSetBack)
+                    if (currentStreet != Street.Preflop && act.Type.Value == ActionType.Raise && !actionSetBack)
                     {
                         //First aggressive action on a new street is a bet
-                        act.Type = ActionType.BET;
+                        act.Type = ActionType.Bet;
                         actionSetBack = true;
                     }
 
-                    if (act.Type != ActionType.FOLD && act.Type != ActionType.CHECK && !act.Amount.HasValue)
+                    if (act.Type != ActionType.Fold && act.Type != ActionType.Check && !act.Amount.HasValue)
                     {
                         throw new InvalidOperationException("Action amount can't be null");
                     }
 
                     var curAmount = act.Amount ?? 0;
-                    if (act.Type.Value == ActionType.CALL
+                    if (act.Type.Value == ActionType.Call
                         && betPerPlayer.TryGetValue(act.SeatNmb, out var previousBet))
                     {//PokerMaster sends total action amount, convert to only difference
                         act.Amount -= previousBet;
                     }
 
-                    if(act.Type.Value == ActionType.CHECK)
+                    if(act.Type.Value == ActionType.Check)
                     {//Clean info from poker master
                         act.Amount = null;
                     }
 
-                    if (act.Type.Value == ActionType.RAISE)
+                    if (act.Type.Value == ActionType.Raise)
                     {
                         // Amount stays the total raise-to figure, and the difference is what the
                         // seat adds over its own bet: raising to 10 over a posted 2 gives 8.

@@ -44,6 +44,13 @@ namespace CalsaLia.PokerMasterCore
         readonly IPokerMasterBodyDecryptor _bodyDecryptor;
         readonly ILoggerPM _logger;
 
+        public PokerMasterPacketBufferExtractClient(PokerMasterSessionService sessionService, IPokerMasterBodyDecryptor bodyDecryptor, ILoggerPM logger)
+        {
+            _sessionService = sessionService;
+            _bodyDecryptor = bodyDecryptor;
+            _logger = logger;
+        }
+
         /// <summary>
         /// Packets younger than this are left in the buffer, so later fragments have time to arrive
         /// before anything is extracted.

@@ -1,0 +1,22 @@
+using System.IO;
+
+namespace Common
+{
+    public static class DirectoryHelper
+    {
+        public static void CreateIfNotExists(string directory)
+        {
+            if (!Directory.Exists(directory))
+                Directory.CreateDirectory(directory);
+        }
+
+        /// <summary>
+        /// Deletes the directory with everything in it.
+        /// </summary>
+        public static void DeleteIfExists(string directory)
+        {
+            if (Directory.Exists(directory))
+                Directory.Delete(directory, true);
+        }
+    }
+}
