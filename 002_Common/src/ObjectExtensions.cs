@@ -1,3 +1,5 @@
+using System.Reflection;
+
 namespace Common
 {
     public static class ObjectExtensions
@@ -8,6 +10,26 @@ namespace Common
         public static T Cast<T>(this object obj)
         {
             return (T)obj;
+        }
+
+        /// <summary>
+        /// Copies to target every public field and settable property of source whose value differs
+        /// from the one a new T holds; values are compared by their JSON.
+        /// </summary>
+        public static void CopyNonDefaultValuesTo<T>(this T source, T target) where T : new()
+        {
+            var defaults = new T();
+            foreach (var field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!field.IsInitOnly && JsonHelper.Serialize(field.GetValue(source)) != JsonHelper.Serialize(field.GetValue(defaults)))
+                    field.SetValue(target, field.GetValue(source));
+            }
+            foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0
+                    && JsonHelper.Serialize(property.GetValue(source)) != JsonHelper.Serialize(property.GetValue(defaults)))
+                    property.SetValue(target, property.GetValue(source));
+            }
         }
     }
 }

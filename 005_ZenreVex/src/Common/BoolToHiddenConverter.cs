@@ -1,3 +1,4 @@
+using Common;
 using MaterialDalronexDesign;
 using System;
 using System.Globalization;

@@ -44,6 +44,16 @@ namespace ZenreVex.Common
         }
 
 
+        public AlignmentDialogViewModel()
+        {
+            PropertyChanged += OnPropertyChanged;
+        }
+
+        public AlignmentDialogViewModel(VerticalAlignment vertical, HorizontalAlignment horizontal) : this()
+        {
+            Align(vertical, horizontal);
+        }
+
         private bool _isDisabled;
 
         private bool _isTopLeft;

@@ -4,7 +4,6 @@ namespace ZenreVex.Common
 
 	using System;
 
-	using global::Common.BL;
 	using Microsoft.Practices.Prism.Events;
 
 	#endregion

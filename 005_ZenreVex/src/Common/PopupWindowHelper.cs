@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Common;
-using ZenreVex.Controls.Base2;
 using ZenreVex.DataView;
 
 namespace ZenreVex.Common
@@ -11,10 +10,10 @@ namespace ZenreVex.Common
     /// Holds the attached IsPinned flag for popup windows; this class only stores it and reacts to
     /// no changes.
     /// </summary>
-    public class PopupWindowHelper
+    public class PinableWindowHelper
     {
         public static readonly DependencyProperty IsPinnedProperty = DependencyProperty.RegisterAttached(
-            "IsPinned", typeof(bool), typeof(PopupWindowHelper), new PropertyMetadata(false));
+            "IsPinned", typeof(bool), typeof(PinableWindowHelper), new PropertyMetadata(false));
 
         public static bool GetIsPinned(DependencyObject obj)
         {

@@ -29,6 +29,15 @@ namespace ZenreVex.Common
         private bool performingProgresslessOperation;
         private bool isWorking;
 
+        public ProgressViewModel(IProgressProvider progressProvider)
+        {
+            IProgressProvider = progressProvider;
+            timer = new DispatcherTimer { Interval = System.TimeSpan.FromMilliseconds(updateIntervalMilliseconds) };
+            timer.Tick += (s, e) => UpdateProgress();
+            progressProvider.Started += StartWorking;
+            progressProvider.Completed += StopWorking;
+        }
+
         public string ProgressDetails
         {
             get => progressDetails;

@@ -4,7 +4,6 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
-using ZenreVex.View;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,5 @@
    using System;
 using Common;
-using Common.BasicConfigs;
-using Common.BasicObservables;
 using ZenreVex.Common;
 using ProtoBuf;
 

@@ -110,6 +110,17 @@ namespace ZenreVex.Config
 
 		#region public
 
+		public ConfigDatabasesViewModel()
+		{
+			RemoveDatabaseCommand            = new RelayCommand<DatabaseViewModel>(RemoveDatabaseExecute);
+			ActivateDatabaseCommand          = new RelayCommand<DatabaseViewModel>(ActivateDatabaseExecute);
+			CreateDatabaseCommand            = new RelayCommand(CreateDatabaseExecute);
+			ConnectToCustomServerCommand     = new RelayCommand(ConnectToCustomServerExecute);
+			OpenPgAdminCommand               = new RelayCommand(OpenPgAdminExecute);
+			ChangeDatabaseClusterCommand     = new RelayCommand(ChangeDatabaseClusterExecute);
+			OpenDatabaseClusterFolderCommand = new RelayCommand(OpenDatabaseClusterFolderExecute);
+		}
+
 		/// <summary>
 		/// If the bundled server is not running, this returns and leaves Databases and the
 		/// selection as they were.

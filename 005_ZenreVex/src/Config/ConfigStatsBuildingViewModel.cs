@@ -12,7 +12,7 @@ namespace ZenreVex.Config
    /// </summary>
    public class ConfigStatsBuildingViewModel : SingleFileObjectViewModel<ConfigStatsBuilding>
    {
-       public ConfigStatsBuildingViewModel(ConfigStatsBuilding model, Action afterApply = null, Common.UndoRedo.Sujan.UndoRedoManager undoRedoManager = null) : base(model, afterApply, undoRedoManager)
+       public ConfigStatsBuildingViewModel(ConfigStatsBuilding model, Action afterApply = null, Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null) : base(model, afterApply, undoRedoManager)
        {
 
        }

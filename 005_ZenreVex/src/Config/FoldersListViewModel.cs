@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.Config
 {
@@ -9,6 +11,11 @@ namespace ZenreVex.Config
 	/// </summary>
 	public class FoldersListViewModel : ListViewModel<FolderModel, FolderViewModel>
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public FoldersListViewModel(List<FolderModel> model, UndoRedoManager undoRedoManager) : base(model, undoRedoManager)
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnAddNewItemExecute()
 		{

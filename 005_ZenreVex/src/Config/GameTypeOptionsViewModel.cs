@@ -8,14 +8,13 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Model;
-using ZenreVex.Currency;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Config
 {
     public class GameTypesListViewModel : ListViewModel<GameTypeOption,GameTypeOptionViewModel >
     {
-        public GameTypesListViewModel(List<GameTypeOption> model, Common.UndoRedo.Sujan.UndoRedoManager undoRedoManager = null)
+        public GameTypesListViewModel(List<GameTypeOption> model, Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null)
             : base(model, undoRedoManager)
         {
 

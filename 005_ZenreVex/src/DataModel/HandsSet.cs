@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using GlobalCommon;
 using ProtoBuf;
 
 namespace ZenreVex.DataModel

@@ -15,8 +15,13 @@ namespace ZenreVex.DataModel
         public NicknameRoom NicknameRoom => Nickname.ToNicknameRoom(Room);
 
         /// <summary>
-        /// Hash comes from nickname and room only, so BaseStats never affects it.
+        /// Equality and hash come from nickname and room only, so BaseStats never affects them.
         /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is Player player && player.Nickname == Nickname && player.Room == Room;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {

@@ -29,12 +29,15 @@ namespace ZenreVex.DataModel
         public int HandsPfr;
         #endregion
 
-        /// <summary>
-        /// Neither lazy field is assigned in this class, so reading Vpip or Pfr needs them set
-        /// elsewhere first.
-        /// </summary>
         private Lazy<double> lazyVpip;
         public Lazy<double> lazyPfr;
+
+        public RegDefineStats()
+        {
+            lazyVpip = new Lazy<double>(CalculateVpip);
+            lazyPfr = new Lazy<double>(CalculatePfr);
+        }
+
         /// <summary>
         /// Vpip In Percents
         /// </summary>

@@ -280,11 +280,11 @@ namespace ZenreVex.DataModel
 		{
 			get
 			{
-				return BitHelper.GetBoolFromBits(BitData, 38);
+				return BitHelper.GetBoolFromBits(BitData, 44);
 			}
 			set
 			{
-				BitData = BitHelper.SetBool(BitData, 38, value);
+				BitData = BitHelper.SetBool(BitData, 44, value);
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace ZenreVex.DataModel
 			set
 			{
 				//-2
-				if (value != Streets.PreFlop)
+				if (value != Streets.Preflop)
 				{
 					FilterData = BitHelper.SetBits(FilterData, (int)value - 2, 2, 39);
 				}

@@ -4,14 +4,13 @@ using Common;
 namespace ZenreVex.DataModel
 {
 	/// <summary>
-	/// Histogram of finishing places; PlaceCounts must hold at least 12 entries since index 11 is
-	/// used, and index 0 is only reached by place 0.
+	/// Histogram of finishing places; index 0 is only reached by place 0.
 	/// </summary>
 	public class TournamentsPlacesData
 	{
 		// array of tournaments where you got 1st..10th and 11th and higher place
 		// place number 1 corresponds to PlaceCounts[1], place number 2 to PlaceCounts[2] and so on
-		public int[] PlaceCounts;
+		public int[] PlaceCounts = new int[12];
 
 		public int TotalPlaces;
 

@@ -7,6 +7,7 @@ namespace ZenreVex.DataModel
 	/// Cumulative totals at a date; subtracting two points gives the change between them as a
 	/// vector.
 	/// </summary>
+	[ProtoContract]
 	public class WinGraphPoint
 	{
 		[ProtoMember(1)]
@@ -46,7 +47,7 @@ namespace ZenreVex.DataModel
 		public TimeSpan TimePlayed;
 
 		/// <summary>
-		/// Only the amount fields are copied; the big-blind fields and AverageTablesCount stay 0.
+		/// AverageTablesCount stays 0.
 		/// </summary>
 		public static WinGraphPoint FromWinGraphVector(WinGraphVector vector, DateTime date)
 		{
@@ -57,6 +58,10 @@ namespace ZenreVex.DataModel
                 AmountWonAtSD = vector.AmountWonAtSD,
                 AmountWonWithoutSD = vector.AmountWonWithoutSD,
                 AllinEV = vector.AllinEV,
+                AmountWonInBB = vector.AmountWonInBB,
+                AmountWonAtSDInBB = vector.AmountWonAtSDInBB,
+                AmountWonWithoutSDInBB = vector.AmountWonWithoutSDInBB,
+                AllinEVInBB = vector.AllinEVInBB,
                 TimePlayed = vector.TimePlayed
             };
         }
@@ -85,10 +90,6 @@ namespace ZenreVex.DataModel
 			return graphVector;
 		}
 
-		/// <summary>
-		/// Unlike the point overload, this leaves the big-blind fields unchanged, so points built
-		/// this way carry no big-blind totals.
-		/// </summary>
 		public WinGraphPoint Add(WinGraphVector vector)
 		{
 			HandsCount += vector.HandsCount;
@@ -96,6 +97,10 @@ namespace ZenreVex.DataModel
 			AllinEV += vector.AllinEV;
             AmountWonAtSD += vector.AmountWonAtSD;
             AmountWonWithoutSD += vector.AmountWonWithoutSD;
+            AmountWonInBB += vector.AmountWonInBB;
+            AllinEVInBB += vector.AllinEVInBB;
+            AmountWonAtSDInBB += vector.AmountWonAtSDInBB;
+            AmountWonWithoutSDInBB += vector.AmountWonWithoutSDInBB;
             TimePlayed += vector.TimePlayed;
 
             return this;

@@ -6,6 +6,7 @@ namespace ZenreVex.DataModel
 	using Common;
 	using Config;
 	using DataView;
+	using Poker;
 
 	/// <summary>
 	/// Структура хранит данные для построения кривой выигрыша
@@ -34,8 +35,7 @@ namespace ZenreVex.DataModel
 		}
 
 		/// <summary>
-		/// Adds one hand to a running total. Period and TimePlayed are not carried over, so the
-		/// result always has them at their defaults.
+		/// Adds one hand to a running total.
 		/// </summary>
 		public static WinGraphVector operator + (WinGraphVector vector, ReportHandData data)
 		{
@@ -46,6 +46,12 @@ namespace ZenreVex.DataModel
 
 			var result = new WinGraphVector
 			{
+				Period = vector.Period,
+				TimePlayed = vector.TimePlayed,
+				AmountWonAtSD = vector.AmountWonAtSD,
+				AmountWonAtSDInBB = vector.AmountWonAtSDInBB,
+				AmountWonWithoutSD = vector.AmountWonWithoutSD,
+				AmountWonWithoutSDInBB = vector.AmountWonWithoutSDInBB,
 				HandsCount = vector.HandsCount + 1,
 				AmountWon = vector.AmountWon + amountWon,
 				AmountWonInBB = vector.AmountWonInBB + amountWonBB,

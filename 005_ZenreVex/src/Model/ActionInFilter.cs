@@ -82,6 +82,10 @@ namespace ZenreVex.Model
             }
         }
 
+        public ActionInFilter()
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionInFilter(ActionTypes type, bool isPlayersAction, Dictionary<ActionParameters, double> pars = null)
         {

@@ -271,16 +271,44 @@ namespace ZenreVex.Model
 		/// </summary>
 		public static DisplayOptions Default = new DisplayOptions();
 
-		public string PositionDescription => PopupHudEditor.PlayerPosition + ": " + (Position == 0 ? "NONE" : Position.ToStringRepresentation());
-		public string HerosPositionDescription => PopupHudEditor.HerosPosition + ": " + (HerosPosition == 0 ? "NONE" : HerosPosition.ToStringRepresentation());
-		public string IsIgnoredDescription => PopupHudEditor.DoNotShow;
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DisplayOptions()
+		{
+			InitialPlayersRange = new Range(2, 10);
+			PlayersLeftRange = new Range(2, 10);
+			BBRange = Range.ZeroToInf;
+			InitialStacksizeInMRange = Range.ZeroToInf;
+			EffInitialStacksizeInMRange = Range.ZeroToInf;
+			InitialStacksizeInBBRange = Range.ZeroToInf;
+			EffInitialStacksizeInBBRange = Range.ZeroToInf;
+			HandsRange = Range.ZeroToInf;
+			HerosInitialStacksizeInBBRange = Range.ZeroToInf;
+			HerosInitialStacksizeInMRange = Range.ZeroToInf;
+			Ante = Range.ZeroToInf;
+			EffInitialStackVsHeroInBB = Range.ZeroToInf;
+			EffInitialStackVsHeroInM = Range.ZeroToInf;
+			Chipsum = Range.ZeroToInf;
+			EffStackOnFirstActionRange = Range.ZeroToInf;
+			EffStackOnFirstActionAmongVpipedRange = Range.ZeroToInf;
+			Opportunities = Range.ZeroToInf;
+			EffInitialStackAmongNextPlayersInBB = Range.ZeroToInf;
+			EffInitialStackAmongNextPlayersInM = Range.ZeroToInf;
+			Position = HerosPosition = Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+			ShowOnPreflop = ShowOnFlop = ShowOnTurn = ShowOnRiver = true;
+			FiltersToHit = new List<int>();
+			ExcludingFilters = new List<int>();
+		}
+
+		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == 0 ? "NONE" : Position.ToStringRepresentation());
+		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == 0 ? "NONE" : HerosPosition.ToStringRepresentation());
+		public string IsIgnoredDescription => Properties.PopupHudEditor.DoNotShow;
 		/// <summary>
 		/// The filter name is added only when the id is valid and was set manually; otherwise just
 		/// a space or nothing follows the label.
 		/// </summary>
 		public string OpportunitiesDescription => Opportunities.GetDescription(Properties.Poker.Opportunities + (OpportuniesFilterId.IsValidEntityId<Filter>() ? " " + (IsOpportunityFilterIdSetManually ? OpportuniesFilterId.GetFilter().Name : null) : null), 2);
-		public string FiltersToHitDescription => string.Format("\n{0} {1} {2}\n", PopupHudEditor.ShowWhenPlayerHits, IsIncludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All, PopupHudEditor.OfTheFollowingFilters) + FiltersToHit.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
-		public string ExcludingFiltersDescription => string.Format("\n{0} {1} {2}\n", PopupHudEditor.DontShowWhenPlayerHits, IsExcludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All, PopupHudEditor.OfTheFollowingFilters) + ExcludingFilters.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
+		public string FiltersToHitDescription => string.Format("\n{0} {1} {2}\n", Properties.PopupHudEditor.ShowWhenPlayerHits, IsIncludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All, Properties.PopupHudEditor.OfTheFollowingFilters) + FiltersToHit.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
+		public string ExcludingFiltersDescription => string.Format("\n{0} {1} {2}\n", Properties.PopupHudEditor.DontShowWhenPlayerHits, IsExcludingFiltersOR ? Properties.Common.AtLeastOne : Properties.Common.All, Properties.PopupHudEditor.OfTheFollowingFilters) + ExcludingFilters.GetFilters().NotNull().AggregateToStr(x => ConfigFilterDescription.I.Indent + x.Name, "\n");
 		public string RoomsDescription
 		{
 			get
@@ -679,7 +707,7 @@ namespace ZenreVex.Model
 				return null;
 			}
 
-			temp = PopupHudEditor.ShowOn;
+			temp = Properties.PopupHudEditor.ShowOn;
 
 			if (ShowOnPreflop)
 			{

@@ -15,6 +15,12 @@ namespace ZenreVex.ParseAndProcess
         private readonly StringReader _reader;
         public StringReader Reader => _reader;
 
+        public PlayerStrokeReader(PlayerParsedData player, StringReader reader)
+        {
+            Player = player;
+            _reader = reader;
+        }
+
         public PlayerStrokeReader Skip(int count)
         {
             _reader.Skip(count);

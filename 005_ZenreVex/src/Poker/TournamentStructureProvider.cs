@@ -121,7 +121,7 @@ namespace ZenreVex.Poker
         /// <param name="info">Tournament info</param>
         /// <param name="place">place in tournament</param>
         /// <returns></returns>
-        public static double GetPrizePercentage(Rooms room, HandTournamentInfo info, int place)
+        public static double GetPrizePercentage(Rooms room, TournamentInfo info, int place)
         {
             // Heads-up is winner-takes-all for every room and is checked before the
             // double-or-nothing rule, so that rule never handles size 2.

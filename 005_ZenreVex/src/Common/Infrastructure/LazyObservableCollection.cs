@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Common.Annotations;
-using Common.Interfaces;
 using ZenreVex.DataView;
 
 namespace ZenreVex.Common.Infrastructure

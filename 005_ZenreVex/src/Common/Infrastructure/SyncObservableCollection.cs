@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using Common.Annotations;
-using Common.Interfaces;
 
 namespace ZenreVex.Common.Infrastructure
 {

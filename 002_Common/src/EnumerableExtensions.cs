@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Common
+{
+    public static class EnumerableExtensions
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+                action(item);
+        }
+
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items)
+        {
+            return items.Where(x => x != null);
+        }
+
+        public static IEnumerable<T> NotEqual<T>(this IEnumerable<T> items, T value)
+        {
+            return items.Where(x => !EqualityComparer<T>.Default.Equals(x, value));
+        }
+
+        /// <summary>
+        /// The items' strings joined with the separator.
+        /// </summary>
+        public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> toString, string separator)
+        {
+            return string.Join(separator, items.Select(toString));
+        }
+
+        public static string AggregateToStr<T>(this IEnumerable<T> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+
+        /// <summary>
+        /// The greatest selected value, or default for no items.
+        /// </summary>
+        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            var values = items.Select(selector).ToList();
+            return values.Count == 0 ? default(TResult) : values.Max();
+        }
+
+        /// <summary>
+        /// The item with the smallest key (the first of equal ones), or default for no items.
+        /// </summary>
+        public static T WithMinValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            return items.OrderBy(key).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Sorts the list in place by the key (stable) and returns it.
+        /// </summary>
+        public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key)
+        {
+            var sorted = list.OrderBy(key).ToList();
+            list.Clear();
+            list.AddRange(sorted);
+            return list;
+        }
+
+        public static int CountOf<T>(this IEnumerable<T> items, T value)
+        {
+            return items.Count(x => EqualityComparer<T>.Default.Equals(x, value));
+        }
+
+        public static bool IsDistinct<T>(this IEnumerable<T> items)
+        {
+            var seen = new HashSet<T>();
+            return items.All(seen.Add);
+        }
+
+        /// <summary>
+        /// True when the distinct numbers make one run without gaps, e.g. 5, 3, 4.
+        /// </summary>
+        public static bool IsInARowForDistinct(this IList<int> values)
+        {
+            return values.Count > 0 && values.Max() - values.Min() == values.Count - 1;
+        }
+
+        public static void GetMinMax(this IEnumerable<int> values, ref int min, ref int max)
+        {
+            min = values.Min();
+            max = values.Max();
+        }
+
+        /// <summary>
+        /// Every combination of count items, in the list's order.
+        /// </summary>
+        public static IEnumerable<List<T>> GetCombo<T>(this IList<T> items, int count)
+        {
+            if (count == 0)
+            {
+                yield return new List<T>();
+                yield break;
+            }
+            for (int i = 0; i <= items.Count - count; i++)
+                foreach (var rest in items.Skip(i + 1).ToList().GetCombo(count - 1))
+                {
+                    rest.Insert(0, items[i]);
+                    yield return rest;
+                }
+        }
+
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
+        {
+            return new ObservableCollection<T>(items);
+        }
+
+        /// <summary>
+        /// Removes the first entry holding the value; false when there is none.
+        /// </summary>
+        public static bool RemoveFirstValue<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TValue value)
+        {
+            foreach (var pair in dictionary)
+                if (EqualityComparer<TValue>.Default.Equals(pair.Value, value))
+                    return dictionary.Remove(pair.Key);
+            return false;
+        }
+
+        public static void AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            dictionary[key] = value;
+        }
+
+        public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : default(TValue);
+        }
+
+        public static bool RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.Remove(key);
+        }
+    }
+}

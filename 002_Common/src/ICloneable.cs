@@ -1,0 +1,10 @@
+namespace Common
+{
+    /// <summary>
+    /// An object that makes a typed copy of itself.
+    /// </summary>
+    public interface ICloneable<T>
+    {
+        T Clone();
+    }
+}

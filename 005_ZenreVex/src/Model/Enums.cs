@@ -1,0 +1,343 @@
+using System;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// Keys of ActionInFilter.Pars. Flags are stored as 1 (true) or 0 (false); a Left/Right pair
+    /// holds the bounds of one range. Values are stored in saved filters and must not change.
+    /// </summary>
+    public enum ActionParameters
+    {
+        IsFirstNonFoldActionOnStreet,
+        IsLastNonFoldActionOnStreet,
+        IsFirstPlayersActionOnStreet,
+        IsLastPlayersActionOnStreet,
+        IsFirst,
+        IsLast,
+        IsLastInRound,
+        IsFirstPlayersAction,
+        IsLastPlayersAction,
+        IsFirstRaiseOnStreet,
+        IsFirstRaiseOnStreetPossible,
+        IsInPositionToEveryone,
+        IsOutOfPositionToEveryone,
+        IsInPositionPostflopToAllVpiped,
+        IsOutOfPositionPostflopToAllVpiped,
+        IsHeroByNickname,
+        IsNotHeroByNickname,
+        IsHeroLeftInHand,
+        OnlyAllin,
+        ExcludeAllin,
+        IsReg,
+        IsFish,
+        IsFishOrAtLeast2RegsLeft,
+        IsRaisePossible,
+        IsRaiseNotAllinPossible,
+        IsCallAllinPossible,
+        IsCallNotAllinPossible,
+        PostedStraddle,
+        NotPostedStraddle,
+        IsLimp,
+        IsNotLimp,
+        HadLimpOpp,
+        AmountInBBLeft,
+        AmountInBBRight,
+        AmountInMLeft,
+        AmountInMRight,
+        AmountToPotLeft,
+        AmountToPotRight,
+        AmountToInitialPotLeft,
+        AmountToInitialPotRight,
+        AmountToPrevActionLeft,
+        AmountToPrevActionRight,
+        PotBeforeActionLeft,
+        PotBeforeActionRight,
+        StacksizeInBBLeft,
+        StacksizeInBBRight,
+        StacksizeInMLeft,
+        StacksizeInMRight,
+        StacksizeToInitPotLeft,
+        StacksizeToInitPotRight,
+        EffStacksizeInBBLeft,
+        EffStacksizeInBBRight,
+        EffStacksizeInMLeft,
+        EffStacksizeInMRight,
+        EffStacksizeToInitPotLeft,
+        EffStacksizeToInitPotRight,
+        EffStacksizeToPrevActionLeft,
+        EffStacksizeToPrevActionRight,
+        EffStacksizeToPotLeft,
+        EffStacksizeToPotRight,
+        EffStacksizeAmongVpipedInBBLeft,
+        EffStacksizeAmongVpipedInBBRight,
+        EffStacksizeAmongVpipedInMLeft,
+        EffStacksizeAmongVpipedInMRight,
+        PossibleCallRangeInBBLeft,
+        PossibleCallRangeInBBRight,
+        PossibleCallRangeInMLeft,
+        PossibleCallRangeInMRight,
+        PossibleCallRangeToPotLeft,
+        PossibleCallRangeToPotRight,
+        PossibleCallRangeToInitialPotLeft,
+        PossibleCallRangeToInitialPotRight,
+        PossibleCallRangeToPrevActionLeft,
+        PossibleCallRangeToPrevActionRight,
+        PossibleCallRangeToEffStacksizeLeft,
+        PossibleCallRangeToEffStacksizeRight,
+        PossibleRaiseRangeInBBLeft,
+        PossibleRaiseRangeInBBRight,
+        PossibleRaiseRangeInMLeft,
+        PossibleRaiseRangeInMRight,
+        PossibleRaiseRangeToPotLeft,
+        PossibleRaiseRangeToPotRight,
+        PossibleRaiseRangeToInitialPotLeft,
+        PossibleRaiseRangeToInitialPotRight,
+        PossibleRaiseRangeToPrevActionLeft,
+        PossibleRaiseRangeToPrevActionRight,
+        PossibleRaiseRangeToEffStacksizeLeft,
+        PossibleRaiseRangeToEffStacksizeRight,
+        BetSizeToEffStackLeft,
+        BetSizeToEffStackRight,
+        PlayersLeftInHandLeft,
+        PlayersLeftInHandRight,
+        PossibleBetAmountInBBLeft,
+        PossibleBetAmountInMLeft,
+        PossibleBetAmountToPotLeft,
+        PossibleBetAmountToInitialPotLeft,
+        PossibleBetAmountToPrevActionLeft,
+        MinStacksize,
+        MaxStacksize,
+        MinStacksizeInBB,
+        MaxStacksizeInBB,
+        MinStacksizeInAmongVPIP,
+        MaxStacksizeInAmongVPIP,
+        MinStacksizeInAmongVPIPBB,
+        MaxStacksizeInAmongVPIPBB
+    }
+
+    /// <summary>
+    /// Keys of Filter.HandOptions: conditions on the hand as a whole, stored like ActionParameters.
+    /// </summary>
+    public enum HandOptionParameters
+    {
+        BBLeft,
+        BBRight,
+        HeroOnBb,
+        HeroOnSB,
+        HeroOnSBOrBB,
+        ChipsumLeft,
+        ChipsumRight,
+        PlayersInHandLeft,
+        PlayersInHandRight,
+        IsZoom,
+        AnteLeft,
+        AnteRight,
+        FishOnBB,
+        FishOnSB,
+        FishOnSBorBB,
+        RegsOnBlinds,
+        SomebodyPostedBlindsOutOfQueue,
+        HasStraddle,
+        HasNoStraddle,
+        IsFishOnStraddle,
+        IsRegOnStraddle,
+        HeroOnStraddle,
+        BBHiddenRight,
+        BuyInHiddenRight,
+        MaxBb,
+        MaxBuyIn,
+        PlayersPosition
+    }
+
+    public enum HandStrengthOperators
+    {
+        And,
+        Or,
+        Not,
+        AndNot,
+        OrNot
+    }
+
+    public enum RequiredStats
+    {
+        FoldToStealBBvsBTN,
+        FoldToStealSBvsBTN,
+        CallToStealBBvsBTN,
+        CallToStealSBvsBTN,
+        RaiseToStealBBvsBTN,
+        RaiseToStealSBvsBTN
+    }
+
+    /// <summary>
+    /// Texture of the flop; BoardToMaskConverter.GetFlopMask sets one high-card flag and ORs on the others.
+    /// </summary>
+    [Flags]
+    public enum FlopBoard : long
+    {
+        HighCardA = 1L << 0,
+        HighCardK = 1L << 1,
+        HighCardQ = 1L << 2,
+        HighCardJ = 1L << 3,
+        HighCardT = 1L << 4,
+        HighCard9 = 1L << 5,
+        HighCard8 = 1L << 6,
+        HighCard72 = 1L << 7,
+        FirstCardQ = 1L << 8,
+        FirstCardJ = 1L << 9,
+        FirstCardT = 1L << 10,
+        FirstCard9 = 1L << 11,
+        FirstCard8 = 1L << 12,
+        SecondCardK = 1L << 13,
+        SecondCardQ = 1L << 14,
+        SecondCardJ = 1L << 15,
+        SecondCardT = 1L << 16,
+        SecondCard9 = 1L << 17,
+        SecondCard8 = 1L << 18,
+        SecondCard72 = 1L << 19,
+        ThirdCardQ = 1L << 20,
+        ThirdCardJ = 1L << 21,
+        ThirdCardT = 1L << 22,
+        ThirdCard9 = 1L << 23,
+        ThirdCard8 = 1L << 24,
+        ThirdCard72 = 1L << 25,
+        ThreeOnBoard = 1L << 26,
+        BoardPairedBelowThirdCard = 1L << 27,
+        BoardPairedAboveThirdCard = 1L << 28,
+        AllThreeCardsOfOneSuit = 1L << 29,
+        ExactlyTwoCardsOfOneSuit = 1L << 30,
+        AllThreeCardsOfDifferrentSuit = 1L << 31,
+        AllThreeCardsInARow = 1L << 32,
+        CardsAreInARow1Gap = 1L << 33,
+        CardsAreInARow2Gap = 1L << 34,
+        AnyTwoCardsAreConnected = 1L << 35,
+        TwoCardsAreGapped = 1L << 36
+    }
+
+    /// <summary>
+    /// Texture of the board on the turn (BoardToMaskConverter.GetTurnMask).
+    /// </summary>
+    [Flags]
+    public enum TurnBoard : long
+    {
+        HighCardA = 1L << 0,
+        HighCardK = 1L << 1,
+        HighCardQ = 1L << 2,
+        HighCardJ = 1L << 3,
+        HighCardT = 1L << 4,
+        HighCard9 = 1L << 5,
+        HighCard8 = 1L << 6,
+        HighCard72 = 1L << 7,
+        SecondCardK = 1L << 8,
+        SecondCardQ = 1L << 9,
+        SecondCardJ = 1L << 10,
+        SecondCardT = 1L << 11,
+        SecondCard9 = 1L << 12,
+        SecondCard8 = 1L << 13,
+        SecondCard72 = 1L << 14,
+        TurnCardA = 1L << 15,
+        TurnCardK = 1L << 16,
+        TurnCardQ = 1L << 17,
+        TurnCardJ = 1L << 18,
+        TurnCardT = 1L << 19,
+        TurnCard9 = 1L << 20,
+        TurnCard8 = 1L << 21,
+        TurnCard72 = 1L << 22,
+        TurnIsAnOverCard = 1L << 23,
+        xxyz = 1L << 24,
+        xxyy = 1L << 25,
+        xxxy = 1L << 26,
+        xxxx = 1L << 27,
+        AllFourCardsOfOneSuit = 1L << 28,
+        TurnIsTheThirdCardOfSuit = 1L << 29,
+        FourDifferentSuitOnBoard = 1L << 30,
+        AllFourCardsInRow = 1L << 31,
+        AtLeast2CardsWith1Gap = 1L << 32,
+        AllFourCardsInRowWithGap = 1L << 33,
+        A = 1L << 34,
+        K = 1L << 35,
+        Q = 1L << 36,
+        J = 1L << 37,
+        T = 1L << 38,
+        TDefinitly8 = 1L << 39,
+        TDefinitly7 = 1L << 40,
+        Flush = 1L << 41
+    }
+
+    /// <summary>
+    /// Texture of the board on the river (BoardToMaskConverter.GetRiverMask).
+    /// </summary>
+    [Flags]
+    public enum RiverBoard : long
+    {
+        HighCardA = 1L << 0,
+        HighCardK = 1L << 1,
+        HighCardQ = 1L << 2,
+        HighCardJ = 1L << 3,
+        HighCardT = 1L << 4,
+        HighCard9 = 1L << 5,
+        HighCard8 = 1L << 6,
+        HighCard72 = 1L << 7,
+        SecondCardK = 1L << 8,
+        SecondCardQ = 1L << 9,
+        SecondCardJ = 1L << 10,
+        SecondCardT = 1L << 11,
+        SecondCard9 = 1L << 12,
+        SecondCard8 = 1L << 13,
+        SecondCard72 = 1L << 14,
+        RiverCardA = 1L << 15,
+        RiverCardK = 1L << 16,
+        RiverCardQ = 1L << 17,
+        RiverCardJ = 1L << 18,
+        RiverCardT = 1L << 19,
+        RiverCard9 = 1L << 20,
+        RiverCard8 = 1L << 21,
+        RiverCard72 = 1L << 22,
+        RiverIsOvercard = 1L << 23,
+        xxyyz = 1L << 24,
+        xxxyz = 1L << 25,
+        xxxyy = 1L << 26,
+        xxxxy = 1L << 27,
+        FiveFlushCardOnBoard = 1L << 28,
+        FourFlushCardsOnBoard = 1L << 29,
+        ThirdCardToFlush = 1L << 30,
+        StraightOnBoard = 1L << 31,
+        FourCardInRowWith1Gap = 1L << 32,
+        FourCardsInARow = 1L << 33,
+        A = 1L << 34,
+        K = 1L << 35,
+        Q = 1L << 36,
+        J = 1L << 37,
+        TDangerSCB = 1L << 38,
+        TvDangerousSCB = 1L << 39,
+        TDefinitely743 = 1L << 40,
+        TDefinitely986 = 1L << 41
+    }
+
+    /// <summary>
+    /// What a player's hole cards make with the board on a street (HandValueEvaluator.GetHandValueMask). Underdog: the hole cards add nothing to the board's own pair; TwoPairHalf and TripsHalf: one hole card joins a pair on the board.
+    /// </summary>
+    [Flags]
+    public enum HandValues : long
+    {
+        HighCard = 1L << 0,
+        Underdog = 1L << 1,
+        UnderPair = 1L << 2,
+        BottomPair = 1L << 3,
+        MiddlePair = 1L << 4,
+        TopPair = 1L << 5,
+        OverPair = 1L << 6,
+        TwoPair = 1L << 7,
+        TwoPairHalf = 1L << 8,
+        Set = 1L << 9,
+        TripsHalf = 1L << 10,
+        Straight = 1L << 11,
+        Flush = 1L << 12,
+        FullHouse = 1L << 13,
+        Quads = 1L << 14,
+        StraightFlush = 1L << 15,
+        FlushDraw = 1L << 16,
+        StraightDraw = 1L << 17,
+        Gutshot = 1L << 18,
+        Backdoor = 1L << 19
+    }
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ClientServerCommon;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// The saved entities of one kind, loaded from their folder (locked files decrypted) and saved
+    /// back as protobuf files.
+    /// </summary>
+    public class Repository<T> where T : MultiEntity
+    {
+        public List<T> ListObjects = new List<T>();
+
+        public Repository<T> Load()
+        {
+            var dir = PathsProvider.GetAbsoluteDir<T>();
+            ListObjects.Clear();
+            if (!Directory.Exists(dir))
+                return this;
+
+            foreach (var path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+            {
+                byte[] bytes;
+                if (path.EndsWith(PathsProvider.GetExtension<T>()))
+                    bytes = File.ReadAllBytes(path);
+                else if (path.EndsWith(PathsProvider.GetExtensionLocked<T>()))
+                    bytes = SymmetricCryptHelper.Decrypt(File.ReadAllBytes(path), PacksProvider.Key, PacksProvider.IV);
+                else
+                    continue;
+
+                var entity = (T)Serializer.Deserialize<MultiEntity>(new MemoryStream(bytes));
+                entity.PathDirectory = Path.GetDirectoryName(path);
+                ListObjects.Add(entity);
+            }
+
+            return this;
+        }
+
+        public T GetByName(string name)
+        {
+            return ListObjects.FirstOrDefault(x => x.Name == name);
+        }
+
+        public T FindOrThrow(string name)
+        {
+            return GetByName(name) ?? throw new KeyNotFoundException($"{typeof(T).Name} \"{name}\" not found");
+        }
+
+        /// <summary>
+        /// Writes the entity into its folder, giving a new one the next free id.
+        /// </summary>
+        public T Save(T entity)
+        {
+            if (entity.Id == 0)
+                entity.Id = ListObjects.Select(x => x.Id).DefaultIfEmpty().Max() + 1;
+            entity.PathDirectory = entity.PathDirectory ?? PathsProvider.GetAbsoluteDir<T>();
+            Directory.CreateDirectory(entity.PathDirectory);
+            using (var file = File.Create(Path.Combine(entity.PathDirectory, entity.GetFileName())))
+                Serializer.Serialize<MultiEntity>(file, entity);
+            if (!ListObjects.Contains(entity))
+                ListObjects.Add(entity);
+            return entity;
+        }
+
+        public void Remove(T entity)
+        {
+            ListObjects.Remove(entity);
+        }
+    }
+}

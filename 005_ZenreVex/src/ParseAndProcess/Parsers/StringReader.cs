@@ -1,0 +1,122 @@
+using System.Globalization;
+using ZenreVex.Poker;
+
+namespace ZenreVex.ParseAndProcess.Parsers
+{
+    /// <summary>
+    /// Reads one line of a hand history forward from a position; each read moves past what it
+    /// read, and the chaining calls return the reader itself.
+    /// </summary>
+    public class StringReader
+    {
+        public StringReader(string stroke, HandParseResult handParseResult = null)
+        {
+            Stroke = stroke;
+            HandParseResult = handParseResult;
+        }
+
+        public string Stroke { get; }
+        public HandParseResult HandParseResult { get; }
+        public int Position { get; private set; }
+        public bool IsEnd => Position >= Stroke.Length;
+        public string Rest => IsEnd ? "" : Stroke.Substring(Position);
+
+        public StringReader Skip(int count)
+        {
+            Position += count;
+            return this;
+        }
+
+        public StringReader SkipTo(int position)
+        {
+            Position = position;
+            return this;
+        }
+
+        /// <summary>
+        /// Moves past the next occurrence of s; to the end when there is none.
+        /// </summary>
+        public StringReader SkipAfter(string s)
+        {
+            var index = IsEnd ? -1 : Stroke.IndexOf(s, Position, System.StringComparison.Ordinal);
+            Position = index == -1 ? Stroke.Length : index + s.Length;
+            return this;
+        }
+
+        /// <summary>
+        /// Reads up to (not including) the index.
+        /// </summary>
+        public string ReadUntil(int index)
+        {
+            var res = Stroke.Substring(Position, index - Position);
+            Position = index;
+            return res;
+        }
+
+        /// <summary>
+        /// Reads up to the next occurrence of s (or to the end), leaving the reader on it.
+        /// </summary>
+        public string ReadUntil(string s)
+        {
+            var index = Stroke.IndexOf(s, Position, System.StringComparison.Ordinal);
+            return ReadUntil(index == -1 ? Stroke.Length : index);
+        }
+
+        /// <summary>
+        /// Skips spaces, then reads digits; null when there are none.
+        /// </summary>
+        public int? ReadInt()
+        {
+            SkipWhile(" #");
+            int start = Position;
+            while (!IsEnd && char.IsDigit(Stroke[Position]))
+                Position++;
+            return Position == start ? (int?)null : int.Parse(Stroke.Substring(start, Position - start), CultureInfo.InvariantCulture);
+        }
+
+        public long ReadLong()
+        {
+            SkipWhile(" #");
+            int start = Position;
+            while (!IsEnd && char.IsDigit(Stroke[Position]))
+                Position++;
+            return long.Parse(Stroke.Substring(start, Position - start), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Skips spaces, brackets and currency signs, then reads a number with a dot for decimals
+        /// and optional comma thousands separators. Throws when there is no number.
+        /// </summary>
+        public double ReadDouble()
+        {
+            SkipWhile(" ([$€£¥");
+            int start = Position;
+            while (!IsEnd && (char.IsDigit(Stroke[Position]) || Stroke[Position] == ',' && Position + 1 < Stroke.Length && char.IsDigit(Stroke[Position + 1]) ||
+                              Stroke[Position] == '.' && Position + 1 < Stroke.Length && char.IsDigit(Stroke[Position + 1])))
+                Position++;
+            return double.Parse(Stroke.Substring(start, Position - start).Replace(",", ""), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Skips spaces, brackets and commas, then reads a card like "Ah"; null when the text there
+        /// is not a card.
+        /// </summary>
+        public Card ReadCard()
+        {
+            SkipWhile(" [,");
+            if (Position + 2 > Stroke.Length || Stroke[Position].ToCardRank() == 0 || Stroke[Position + 1].ToCardSuitOrNull() == null)
+                return null;
+            var card = new Card(Stroke.Substring(Position, 2));
+            Position += 2;
+            return card;
+        }
+
+        public override string ToString() => Stroke.Insert(System.Math.Min(Position, Stroke.Length), "|");
+
+        private void SkipWhile(string chars)
+        {
+            while (!IsEnd && chars.IndexOf(Stroke[Position]) != -1)
+                Position++;
+        }
+    }
+}

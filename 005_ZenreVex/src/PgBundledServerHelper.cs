@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using Common;
+using ZenreVex.Config;
+
+namespace ZenreVex
+{
+    /// <summary>
+    /// Runs the PostgreSQL server shipped with the program through its pg_ctl.
+    /// </summary>
+    public static class PgBundledServerHelper
+    {
+        public static string PgsqlBinDirectory => Directories.Root + "\\pgsql\\bin";
+
+        /// <summary>
+        /// A folder is a cluster when initdb has written its PG_VERSION file there.
+        /// </summary>
+        public static bool IsDatabaseCluster(string directory)
+        {
+            return File.Exists(Path.Combine(directory, "PG_VERSION"));
+        }
+
+        public static bool IsServerActive(string dataDirectory, SessionAdvanced session)
+        {
+            bool isActive = RunPgCtl($"status -D \"{dataDirectory}\"") == 0;
+            session.LogMessage($"Bundled server on {dataDirectory} is {(isActive ? "active" : "not active")}");
+            return isActive;
+        }
+
+        public static Task<bool> IsServerActiveAsync(string dataDirectory, SessionAdvanced session)
+        {
+            return Task.Run(() => IsServerActive(dataDirectory, session));
+        }
+
+        /// <summary>
+        /// Starts the server on the cluster and port and waits until it accepts connections; the
+        /// server's log goes to logFileName when one is given.
+        /// </summary>
+        public static void StartServer(string dataDirectory, int port, string logFileName)
+        {
+            if (logFileName != null)
+                Directory.CreateDirectory(Path.GetDirectoryName(logFileName));
+
+            int exitCode = RunPgCtl($"start -w -D \"{dataDirectory}\" -o \"-p {port}\"" + (logFileName == null ? "" : $" -l \"{logFileName}\""));
+            if (exitCode != 0)
+                throw new InvalidOperationException($"pg_ctl failed to start the server on {dataDirectory}:{port} (exit code {exitCode})");
+        }
+
+        public static Task StartServerAsync(string dataDirectory, int port, string logFileName)
+        {
+            return Task.Run(() => StartServer(dataDirectory, port, logFileName));
+        }
+
+        private static int RunPgCtl(string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(Path.Combine(PgsqlBinDirectory, "pg_ctl"), arguments) { UseShellExecute = false, CreateNoWindow = true }))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenreVex.Poker
+{
+    public enum HandStage
+    {
+        Preflop,
+        Postflop
+    }
+}
