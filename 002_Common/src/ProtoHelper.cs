@@ -19,6 +19,15 @@ namespace Common
             }
         }
 
+        public static byte[] SerializeToBytes<T>(this T obj)
+        {
+            using (var stream = new MemoryStream())
+            {
+                Serializer.Serialize(stream, obj);
+                return stream.ToArray();
+            }
+        }
+
         public static T Deserialize<T>(string base64, TypeModel model = null)
         {
             using (var stream = new MemoryStream(Convert.FromBase64String(base64)))

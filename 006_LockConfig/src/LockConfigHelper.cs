@@ -86,9 +86,9 @@ namespace LockConfig
                 filter.PackName = options.PackName;
 
                 if (options.MaxBb != null)
-                    filter.HandOptions.Add(HandOptionParameters.MaxBb, options.MaxBb.Value);
+                    filter.HandOptions[HandOptionParameters.MaxBb] = options.MaxBb.Value;
                 if (options.MaxBuyIn != null)
-                    filter.HandOptions.Add(HandOptionParameters.MaxBuyIn, options.MaxBuyIn.Value);
+                    filter.HandOptions[HandOptionParameters.MaxBuyIn] = options.MaxBuyIn.Value;
 
                 if (options.HideAutoDescriptions)
                 {

@@ -12,7 +12,7 @@ namespace ZenreVex.Model
     /// groups and bet sizing.
     /// </summary>
     [ProtoContract]
-    public class Filter : MultiEntity
+    public partial class Filter : MultiEntity
     {
         [ProtoMember(1)]
         public List<StreetFilterOptions> Streets = new List<StreetFilterOptions>();

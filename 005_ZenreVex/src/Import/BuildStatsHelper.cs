@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZenreVex.DataModel;
+using ZenreVex.DataModel.Statistics;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Import
+{
+	/// <summary>
+	/// Builds players' statistics from hands: tests each player's hand against the filters and counts the results.
+	/// </summary>
+	public class BuildStatsHelper
+	{
+		public static PlayerCheckData GetPlayerCheckData(Hand hand, PlayerInHand player, IEnumerable<Filter> filters)
+		{
+			var result = new PlayerCheckData { Player = player.Nickname.ToNicknameRoom(hand.Room) };
+			result.CheckDatas.AddRange(filters.Select(x => GetCheckFilterData(hand, player, x)));
+			return result;
+		}
+
+		public static CheckFilterData GetCheckFilterData(Hand hand, PlayerInHand player, Filter filter)
+		{
+			var caseOpp = filter.Check(hand, player, out var hitedAction);
+			var actions = hand.StreetDatas.SelectMany(x => x.Actions).ToList();
+			var later = hitedAction == null ? new List<ActionInHand>() : actions.Skip(actions.IndexOf(hitedAction) + 1).ToList();
+			var hero = hand.HeroPlayerByConfig;
+			var data = new CheckFilterData
+			{
+				Hand = hand,
+				PlayerInHand = player,
+				Filter = filter,
+				HitCaseOpp = new HitCaseOpp { Hit = caseOpp.Case, Case = caseOpp.Case, Opp = caseOpp.Opp },
+				IsPreflopFilter = filter.IsPreflopFilter(),
+				IsVsHero = hero != null && hero != player && hitedAction != null && hand.GetPlayersOnStreet(hitedAction.Street).Contains(hero),
+				HitedAction = hitedAction,
+				LastHerosActionTypeInFilter = filter.GetAllPlayerActions().LastOrDefault()?.Type,
+				NextHerosAction = later.FirstOrDefault(x => x.Nickname == player.Nickname),
+				NextVillainsAction = later.FirstOrDefault(x => x.Nickname != player.Nickname && x.Type != ActionTypes.Fold)
+			};
+			if (hitedAction == null)
+				return data;
+			// Chips put in before the decision are sunk: the action's profit counts only those from it on.
+			data.ActionProfit = player.AmountWonInHand + player.Invested - hitedAction.AmountInvested
+				- later.Where(x => x.Nickname == player.Nickname).Sum(x => x.AmountInvested);
+			if (filter.BetSizing != null && !filter.BetSizing.DoNotCalculateBetSizingStats)
+			{
+				for (var i = 0; i < filter.BetSizing.BetSizingOptions.Count; i++)
+				{
+					var option = filter.BetSizing.BetSizingOptions[i];
+					var opp = data.HitCaseOpp.Opp && (option.HandStage == HandStage.Preflop) == (hitedAction.Street == Streets.Preflop);
+					data.BetSizingData.Add(new BetSizingCheckData { Id = i + 1, BetSizingOption = option, Opp = opp, Case = opp && HitsBetSizing(option, hitedAction) });
+				}
+			}
+			return data;
+		}
+
+		private static bool HitsBetSizing(BetSizingOption option, ActionInHand action)
+		{
+			if (option.ActionType != action.Type || option.IsAllin && !action.IsAllin || option.NotAllin && action.IsAllin)
+				return false;
+			double amount = option.ToPot ? action.AmountToPot : option.InM ? action.AmountEffInM : option.ToPrevAction ? action.AmountToPrevAction : action.AmountEffInBB;
+			double stack = option.ToPot ? (action.EffPotBeforeAction > 0 ? action.EffStacksize / action.EffPotBeforeAction : 0)
+				: option.InM ? action.EffStacksizeInM : option.ToPrevAction ? action.EffStacksizeToPrevAction : action.EffStacksizeInBB;
+			return (option.AmountRange == null || option.AmountRange.Contains(amount, 1e-6))
+				&& (option.StacksizeToXRange == null || option.StacksizeToXRange.Contains(stack, 1e-6));
+		}
+
+		/// <summary>
+		/// Counts the hand in the player's stats of the hand's game type option and hero, filter by filter.
+		/// </summary>
+		public static void UpdateFiltersData(PlayerStatisticsData data, PlayerCheckData playerCheckData, Hand hand, bool insert)
+		{
+			var hero = hand.HeroPlayerByConfig;
+			var key = new GameTypeStatDataKey(hand.GameTypeOption?.Id ?? 0, hero == null ? (NicknameRoom?)null : hero.Nickname.ToNicknameRoom(hand.Room));
+			var gameTypeData = data.GameTypeStatDatas.FirstOrDefault(x => x.Key.Equals(key));
+			if (gameTypeData == null)
+				data.GameTypeStatDatas.Add(gameTypeData = new GameTypeStatData { Key = key });
+			gameTypeData.HandsCount++;
+			foreach (var checkData in playerCheckData.CheckDatas)
+			{
+				var statData = gameTypeData.GetStatData(checkData.Filter.Id);
+				if (statData == null)
+					gameTypeData.FilterStatDatas.Add((statData = new StatData()).ToFsd((ushort)checkData.Filter.Id));
+				statData.Update(checkData, insert);
+			}
+		}
+	}
+}
