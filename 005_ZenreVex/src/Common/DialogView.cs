@@ -18,9 +18,17 @@ namespace ZenreVex.Common
     }
 
     /// <summary>
-    /// Adds no members. It is a distinct type that a style or template can target.
+    /// Adds no members but its constructors. It is a distinct type that a style or template can target.
     /// </summary>
     public class OkCancelDialogView : DialogView
     {
+        public OkCancelDialogView()
+        {
+        }
+
+        public OkCancelDialogView(FrameworkElement content)
+        {
+            Content = content;
+        }
     }
 }

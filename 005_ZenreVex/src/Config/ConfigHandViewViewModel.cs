@@ -16,6 +16,12 @@ namespace ZenreVex.Config
     /// </summary>
     public class ConfigHandViewViewModel : ConfigViewModelBase<ConfigHandView>
     {
+        public ConfigHandViewViewModel()
+        {
+            PropertyChanged += OnPropertyChanged;
+            UpdateView();
+        }
+
         #region Public properties
 
         /// <summary>

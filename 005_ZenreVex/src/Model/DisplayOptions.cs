@@ -479,36 +479,36 @@ namespace ZenreVex.Model
 				ExcludingRooms = options.ExcludingRooms.ToList();
 			}
 
-			// These straddle pairs are cleared on the incoming options, not on this instance, so
-			// conflicting straddle flags already set here stay set.
+			// Each straddle pair is exclusive like the flags above: the incoming flag clears its
+			// opposite here.
 			if (options.HandHasStraddle)
 			{
-				options.HandHasNotStraddle = false;
+				HandHasNotStraddle = false;
 			}
 
 			if (options.PlayerPostedStraddle)
 			{
-				options.PlayerNotPostedStraddle = false;
+				PlayerNotPostedStraddle = false;
 			}
 
 			if (options.HeroPostedStraddle)
 			{
-				options.HeroNotPostedStraddle = false;
+				HeroNotPostedStraddle = false;
 			}
 
 			if (options.HandHasNotStraddle)
 			{
-				options.HandHasStraddle = false;
+				HandHasStraddle = false;
 			}
 
 			if (options.PlayerNotPostedStraddle)
 			{
-				options.PlayerPostedStraddle = false;
+				PlayerPostedStraddle = false;
 			}
 
 			if (options.HeroNotPostedStraddle)
 			{
-				options.HeroPostedStraddle = false;
+				HeroPostedStraddle = false;
 			}
 
 			return this;

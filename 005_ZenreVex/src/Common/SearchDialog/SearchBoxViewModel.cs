@@ -16,6 +16,11 @@ namespace ZenreVex.Common.SearchDialog
 
 		private String searchedText;
 
+		public SearchBoxViewModel(ISearchBoxObserver observer)
+		{
+			this.observer = observer;
+		}
+
 		public event Action<String> SearchTextChanged
 		{
 			add

@@ -15,6 +15,13 @@ namespace ZenreVex.Common.SearchDialog
 
 		private readonly ISearchableFolder rootSearchableFolder;
 
+		public SearchController(ISearchableItemsProvider searchableItemsProvider, ISearchHitPolicy searchHitPolicy, ISearchableFolder rootSearchableFolder)
+		{
+			this.searchableItemsProvider = searchableItemsProvider;
+			this.searchHitPolicy = searchHitPolicy;
+			this.rootSearchableFolder = rootSearchableFolder;
+		}
+
 		public Int32 MaxResultsCount { get; set; }
 
 		private Action<List<ISearchableItem>> searchResultsUpdated;
