@@ -188,8 +188,8 @@ namespace CalsaLia.PokerMasterCore
             {
                 double amount;
 
-                // The ante comes off every seat, then the posted blind. A stack of 100 with ante 1
-                // on the big blind of 2 leaves 97, and the result never goes below zero.
+                // The ante comes off every seat, then the posted blind or straddle. A stack of 100
+                // with ante 1 on the big blind of 2 leaves 97, and the result never goes below zero.
                 amount = seat.Stacksize - startHand.Ante;
                 if (seat.SeatNmb == startHand.GetBigBlindSeatNmb())
                 {
@@ -198,6 +198,10 @@ namespace CalsaLia.PokerMasterCore
                 else if (seat.SeatNmb == startHand.GetSmallBlindsSeatNmb())
                 {
                     amount -= startHand.SBAmount;
+                }
+                else if (seat.PostedStraddle)
+                {
+                    amount -= startHand.Straddle;
                 }
 
                 return Math.Max(0, amount);

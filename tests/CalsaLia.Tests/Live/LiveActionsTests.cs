@@ -63,6 +63,21 @@ namespace CalsaLia.Tests.Live
 		}
 
 		[Fact]
+		public void PostProcessorCountsThePostedStraddleInTheStraddlersStack()
+		{
+			var hand = Hand();
+			hand.StartHandLive.Straddle = 4;
+			hand.StartHandLive.Seats.Add(new PlayerSeatInfoLive { SeatNmb = 4, Nickname = "Str", Stacksize = 30, PostedStraddle = true });
+			var shove = Act(4, ActionType.Raise, 30);
+			hand.Actions.Add(shove);
+
+			new PMLiveActionsPostProcessor().Process(hand);
+
+			Assert.True(shove.IsAllin);
+			Assert.Equal(26, shove.RaiseAmountDifference);
+		}
+
+		[Fact]
 		public void PostProcessorRejectsAHandWithoutStartAndAnActionWithoutAmount()
 		{
 			Assert.Throws<InvalidOperationException>(() => new PMLiveActionsPostProcessor().Process(new LiveHandActions()));
