@@ -113,6 +113,15 @@ namespace Common
         }
 
         /// <summary>
+        /// Inserts the item and refreshes the list's default collection view, so bound views show it.
+        /// </summary>
+        public static void InsertAndRefresh<T>(this IList<T> list, int index, T item)
+        {
+            list.Insert(index, item);
+            System.Windows.Data.CollectionViewSource.GetDefaultView(list)?.Refresh();
+        }
+
+        /// <summary>
         /// Removes the first entry holding the value; false when there is none.
         /// </summary>
         public static bool RemoveFirstValue<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TValue value)
@@ -136,6 +145,42 @@ namespace Common
         public static bool RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
         {
             return dictionary.Remove(key);
+        }
+
+        /// <summary>
+        /// Removes the entries that match; returns how many.
+        /// </summary>
+        public static int RemoveAll<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, Func<KeyValuePair<TKey, TValue>, bool> predicate)
+        {
+            var keys = dictionary.Where(predicate).Select(x => x.Key).ToList();
+            keys.ForEach(x => dictionary.Remove(x));
+            return keys.Count;
+        }
+
+        public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
+        {
+            if (dictionary.TryGetValue(key, out var list))
+                list.Add(value);
+            else
+                dictionary.Add(key, new List<TValue> { value });
+        }
+
+        public static bool AddIfNotContains<T>(this ICollection<T> items, T item)
+        {
+            if (items.Contains(item))
+                return false;
+            items.Add(item);
+            return true;
+        }
+
+        public static bool RemoveIfExists<T>(this ICollection<T> items, T item)
+        {
+            return items.Remove(item);
+        }
+
+        public static bool Contains<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            return items.Any(predicate);
         }
     }
 }

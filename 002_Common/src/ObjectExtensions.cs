@@ -5,11 +5,14 @@ namespace Common
     public static class ObjectExtensions
     {
         /// <summary>
-        /// Casts inline, e.g. el.Cast&lt;Window&gt;(); throws InvalidCastException for a wrong type.
+        /// Casts inline, e.g. el.Cast&lt;Window&gt;(); a number of another numeric type is converted
+        /// (a boxed ushort to int). Throws InvalidCastException for a wrong type.
         /// </summary>
         public static T Cast<T>(this object obj)
         {
-            return (T)obj;
+            return obj is T value || obj == null || !(obj is System.IConvertible) || !typeof(T).IsPrimitive
+                ? (T)obj
+                : (T)System.Convert.ChangeType(obj, typeof(T));
         }
 
         /// <summary>

@@ -8,5 +8,10 @@ namespace Common
         {
             return new Point(point.X + dx, point.Y + dy);
         }
+
+        public static Point Shift(this Point point, Point delta)
+        {
+            return point.Shift(delta.X, delta.Y);
+        }
     }
 }

@@ -13,5 +13,21 @@ namespace Common
         {
             return new Point(Math.Min(Math.Max(point.X, rect.Left), rect.Right), Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom));
         }
+
+        /// <summary>
+        /// The rectangle shrunk by margin on every side.
+        /// </summary>
+        public static Rect SubsctractMargin(this Rect rect, double margin)
+        {
+            return new Rect(rect.Left + margin, rect.Top + margin, Math.Max(0, rect.Width - 2 * margin), Math.Max(0, rect.Height - 2 * margin));
+        }
+
+        /// <summary>
+        /// The rectangle with its top edge moved up by dy (down for a negative dy), bottom kept.
+        /// </summary>
+        public static Rect ExtentTop(this Rect rect, double dy)
+        {
+            return new Rect(rect.Left, rect.Top - dy, rect.Width, Math.Max(0, rect.Height + dy));
+        }
     }
 }

@@ -63,5 +63,11 @@ namespace Common
             el.Margin = new Thickness(left, top, right, bottom);
             return el;
         }
+
+        public static T ShiftMargin<T>(this T el, double dx, double dy) where T : FrameworkElement
+        {
+            el.Margin = new Thickness(el.Margin.Left + dx, el.Margin.Top + dy, el.Margin.Right, el.Margin.Bottom);
+            return el;
+        }
     }
 }

@@ -93,7 +93,11 @@ namespace Gurock.SmartInspect
 
         public void EnterMethod(string methodName) { Log(Level.Message, "Enter method: " + methodName); }
 
+        public void EnterMethod(string methodNameFmt, params object[] args) { EnterMethod(string.Format(methodNameFmt, args)); }
+
         public void LeaveMethod(string methodName) { Log(Level.Message, "Leave method: " + methodName); }
+
+        public void LeaveMethod(string methodNameFmt, params object[] args) { LeaveMethod(string.Format(methodNameFmt, args)); }
 
         public void EnterThread(string threadName) { Log(Level.Message, "Enter thread: " + threadName); }
 

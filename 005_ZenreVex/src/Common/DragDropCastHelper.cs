@@ -46,6 +46,14 @@ namespace ZenreVex.Common
             return info;
         }
 
+        /// <summary>
+        /// The data of type T the drag carries, from its DragInfo; null when it carries none.
+        /// </summary>
+        public static T GetDragData<T>(this DragEventArgs e) where T : class
+        {
+            return (e.Data.GetData(typeof(DragInfo)) as DragInfo)?.GetData<T>();
+        }
+
         public static bool CanDrop(object dataContext, DragInfo info)
         {
             return FindReceiver(dataContext, info, out _) != null;

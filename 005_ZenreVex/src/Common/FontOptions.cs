@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Common;
@@ -64,16 +65,49 @@ namespace ZenreVex.Common
                 inline.FontWeight = FontWeights.Bold;
 
             if (font.IsUnderlined)
-            {
-                var underlineBrush = brush.Clone();
-                underlineBrush.Opacity = font.UnderlineOpacity;
-                inline.TextDecorations = new TextDecorationCollection
-                {
-                    new TextDecoration(TextDecorationLocation.Underline, new Pen(underlineBrush, 1), font.UnderlineOffset, TextDecorationUnit.Pixel, TextDecorationUnit.Pixel)
-                };
-            }
+                inline.TextDecorations = Underline(brush, font);
 
             return inline;
+        }
+
+        public static TextBlock WithFontOptions(this TextBlock textBlock, FontOptions font)
+        {
+            var brush = font.Foreground.ToBrush();
+            textBlock.Foreground = brush;
+            textBlock.FontSize = font.FontSize;
+            textBlock.FontWeight = font.IsBold ? FontWeights.Bold : FontWeights.Normal;
+            textBlock.TextDecorations = font.IsUnderlined ? Underline(brush, font) : null;
+            return textBlock;
+        }
+
+        /// <summary>
+        /// Makes the inline's foreground brush translucent by the opacity and returns the inline.
+        /// </summary>
+        public static T WithForegroundOpacity<T>(this T inline, double opacity) where T : TextElement
+        {
+            if (inline.Foreground != null && opacity < 1)
+                inline.Foreground = inline.Foreground.ToString().ToBrush(opacity);
+            return inline;
+        }
+
+        /// <summary>
+        /// A frozen brush of the colour text with the opacity.
+        /// </summary>
+        public static SolidColorBrush ToBrush(this string color, double opacity)
+        {
+            var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color)) { Opacity = opacity };
+            brush.Freeze();
+            return brush;
+        }
+
+        private static TextDecorationCollection Underline(SolidColorBrush brush, FontOptions font)
+        {
+            var underlineBrush = brush.Clone();
+            underlineBrush.Opacity = font.UnderlineOpacity;
+            return new TextDecorationCollection
+            {
+                new TextDecoration(TextDecorationLocation.Underline, new Pen(underlineBrush, 1), font.UnderlineOffset, TextDecorationUnit.Pixel, TextDecorationUnit.Pixel)
+            };
         }
     }
 }

@@ -73,4 +73,11 @@ namespace ZenreVex.Common
     public interface IMultiEntityDialogService
     {
     }
+
+    /// <summary>
+    /// Shows the program's windows and dialogs.
+    /// </summary>
+    public interface IPresentationService
+    {
+    }
 }

@@ -5,6 +5,7 @@ using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using Popup = System.Windows.Controls.Primitives.Popup;
 
 namespace ZenreVex.Common
 {

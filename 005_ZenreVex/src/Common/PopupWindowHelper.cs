@@ -24,5 +24,11 @@ namespace ZenreVex.Common
         {
             obj.SetValue(IsPinnedProperty, value);
         }
+
+        public static void CloseIfNotPinned(Window window)
+        {
+            if (!GetIsPinned(window))
+                window.Close();
+        }
     }
 }

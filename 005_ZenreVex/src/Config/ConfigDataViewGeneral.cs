@@ -30,6 +30,8 @@ namespace ZenreVex.Config
         public int MaxOppsToEnableStatOpacity = 10;
         [ProtoMember(8)]
         public bool IsOpportunitiesInScopes;
+        [ProtoMember(9, IsRequired = true)]
+        public double BadgesSize = 16;
 
         public static ConfigDataViewGeneral I => _instance ?? (_instance = new ConfigDataViewGeneral().Load());
     }

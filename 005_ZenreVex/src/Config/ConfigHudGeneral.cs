@@ -40,6 +40,8 @@ namespace ZenreVex.Config
         public double MinHudScaleRatio = 0.5;
         [ProtoMember(13)]
         public bool ShowLastShowdown;
+        [ProtoMember(14)]
+        public bool DisablePopups;
 
         public static ConfigHudGeneral I => _instance ?? (_instance = new ConfigHudGeneral().Load());
     }

@@ -38,5 +38,10 @@ namespace ZenreVex.Config
         public bool ExcludeIfFacedRaiseOrBetInHudPopups;
 
         public static ConfigPreflopDiagram I => _instance ?? (_instance = new ConfigPreflopDiagram().Load());
+
+        /// <summary>
+        /// The hand groups a restricted diagram lists hands by, in this order.
+        /// </summary>
+        public static List<PreflopRangeGroup> PreflopRangeGroups => I.ActionProfitRanges;
     }
 }

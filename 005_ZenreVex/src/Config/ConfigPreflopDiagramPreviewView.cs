@@ -42,6 +42,28 @@ namespace ZenreVex.Config
 
         private ConfigPreflopDiagramViewModel ViewModel => DataContext.Cast<ConfigPreflopDiagramViewModel>();
 
+        /// <summary>
+        /// The preview shows a sample range: the higher a cell's ranks, the more raises; middling
+        /// cells get calls.
+        /// </summary>
+        public ConfigPreflopDiagramPreviewView()
+        {
+            _diagramSize = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(1);
+            _callRangeCounts = new int[13][];
+            _raiseRangeCounts = new int[13][];
+            for (int row = 0; row < 13; row++)
+            {
+                _callRangeCounts[row] = new int[13];
+                _raiseRangeCounts[row] = new int[13];
+                for (int column = 0; column < 13; column++)
+                {
+                    int strength = 24 - row - column;
+                    _raiseRangeCounts[row][column] = Math.Max(0, strength - 14);
+                    _callRangeCounts[row][column] = Math.Max(0, Math.Min(strength - 6, 20 - strength));
+                }
+            }
+        }
+
         public bool IsDoubleDiagram
         {
             get => (bool) GetValue(IsDoubleDiagramProperty);

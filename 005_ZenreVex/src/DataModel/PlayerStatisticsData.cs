@@ -18,6 +18,8 @@ namespace ZenreVex.DataModel
 		[ProtoMember(3)]
 		public PlayerTournamentSummaries TournamentSummaries = new PlayerTournamentSummaries();
 
+		public PlayerHandsData HandsData = new PlayerHandsData();
+
 		public bool IsPartial;
 		public bool IsChangedByAutoImport;
 

@@ -60,6 +60,13 @@ namespace ZenreVex.DataModel
 
 		public int HandsCount => HandIds.Count;
 
+		public PreflopRangeGroupData(PreflopRangeGroup group)
+		{
+			Group = group;
+			HandIds = new List<int>();
+			IntersectionRange = new PreflopRangeHoldem();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddPreflopHand(int handNumber, int handId)
 		{

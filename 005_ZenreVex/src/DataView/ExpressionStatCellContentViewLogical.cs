@@ -11,7 +11,6 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Expressions.Custom;
-using ZenreVex.Hud.Grid;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
@@ -28,6 +27,13 @@ namespace ZenreVex.DataView
 
 		private double? dependancyStatValue;
 		private ExpressionStat expressionStat;
+
+		public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> cellContent, StatisticsViewData statisticsViewData, StatisticsViewContext context)
+		{
+			this.cellContent = cellContent;
+			this.statisticsViewData = statisticsViewData;
+			this.context = context;
+		}
 
 		public void OnColoraDependancyFilterDataChanged()
 		{
@@ -73,7 +79,7 @@ namespace ZenreVex.DataView
 					var doubleValue = Convert.ToDouble(value, CultureInfo.InvariantCulture);
 
 					// With the option on, a value within tolerance of 100 shows as 99.
-					if (ConfigDataViewGeneral.I.Display99InsteadOf100 && DoubleExtensions.IsAlmostEqual(doubleValue, 100))
+					if (ConfigDataViewGeneral.I.Display99InsteadOf100 && NumberExtensions.IsAlmostEqual(doubleValue, 100))
 						doubleValue = 99;
 
 					// Values under the threshold keep one decimal, e.g. 12.345 gives "12.3";

@@ -43,6 +43,15 @@ namespace ZenreVex.DataView
         private double VsHeroOpacity = 1;
         private bool _isBoardDependancyRestrictionApplied;
 
+        public FilterCellContentViewLogical(Filter filter, int orderId, int rowId, int starsFlagOrder, int cbOrder)
+        {
+            _filter = filter;
+            _orderId = orderId;
+            _rowId = rowId;
+            _starsFlagOrder = starsFlagOrder;
+            _cbOrder = cbOrder;
+        }
+
         public void Update(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
         {
             _model = statCellContent;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -15,6 +16,7 @@ namespace ZenreVex.DataView
         public FilterGroup Group { get; set; }
         public bool AssignReplayer { get; set; } = true;
         public ConfigHandView Config { get; set; }
+        public IList<HandViewProps> ReplayerHandList { get; set; }
 
         public static HandViewPropsBuilder Create(Hand hand) => new HandViewPropsBuilder(hand);
     }

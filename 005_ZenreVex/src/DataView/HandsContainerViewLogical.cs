@@ -11,6 +11,7 @@ using System.Windows.Controls;
 using ZenreVex.DataView.HandList;
 using ZenreVex.Database;
 using ZenreVex.Model;
+using ZenreVex.Mutations;
 
 namespace ZenreVex.DataView
 {
@@ -26,6 +27,17 @@ namespace ZenreVex.DataView
 		private readonly List<int> _detectedNewHandsIds;
 
 		private const int MAX_HANDS = 500;
+
+		public HandsContainerViewLogical( StatisticsViewData stats, StatisticsViewContext context, Filter filter, Size size, bool isPostflop, bool? preflopAction )
+		{
+			_stats = stats;
+			_context = context;
+			_filter = filter;
+			_size = size;
+			_isPostflop = isPostflop;
+			_preflopAction = preflopAction;
+			_detectedNewHandsIds = new List<int>();
+		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void OnFilterStatDataChanged()
@@ -183,6 +195,11 @@ namespace ZenreVex.DataView
 		public static ImageCache ImageCache = Workflow.Get<ImageCache>();
 		public bool DisplayTooltip;
 
+		public BadgeViewLogical( Badge badge )
+		{
+			_badge = badge;
+		}
+
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public override FrameworkElement GetRootView()
 		{
@@ -235,6 +252,16 @@ namespace ZenreVex.DataView
 		public bool IsVisible;
 		private StatisticsViewContext Context;
 		private readonly StatisticsViewData _stats;
+
+		/// <summary>
+		/// The badge shows from the start when its condition holds for the player's stats.
+		/// </summary>
+		public BadgeCellContentViewLogical( BadgeCellContent badgeContent, StatisticsViewData stats )
+		{
+			_badgeContent = badgeContent;
+			_stats = stats;
+			IsVisible = Expressions.Custom.ExpressionHelper.TryEvaluate( badgeContent.Badge?.StatisticalExpression, stats.GameTypeStatData ) is true;
+		}
 
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		public void OnBadgeDeactivated()

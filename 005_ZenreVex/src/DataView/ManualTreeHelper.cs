@@ -157,6 +157,7 @@ namespace ZenreVex.DataView
                     if (logicalElement.RequiresUpdate)
                     {
                         hasChanges = true;
+                        logicalElement.RequiresUpdate = false;
 
                         // If the update returns a new view, it replaces the old one in the parent.
                         // Rebuilding children under the new view is not supported, so the method

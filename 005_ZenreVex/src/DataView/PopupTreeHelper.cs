@@ -123,7 +123,7 @@ namespace ZenreVex.DataView
                     SetGuid(rootElement, childPopupWindow);
                     SetParentElement(childPopupWindow, rootElement);
                     SetChildPopupWindow(rootElement, childPopupWindow);
-                    SetMouseLocationWhenOpened(childPopupWindow, MouseHelper.GetMousePositionOnScreen());
+                    SetMouseLocationWhenOpened(childPopupWindow, MousePositionProvider.GetMousePositionOnScreen());
 
                     var parentWindow = rootElement.FindParentWindow();
 

@@ -41,11 +41,11 @@ namespace ZenreVex.DataView
 
         public override FrameworkElement GetRootView()
         {
-            // TabsPlacement values other than Top and LeftTop put the tabs at the bottom.
+            // TabsPlacement values other than TopLeft and LeftTop put the tabs at the bottom.
             var popup = new MaterialTabControl
             {
                 Background = Popup.Background.ToBrush(),
-                TabStripPlacement = Popup.TabsPlacement == PopupTabsPlacement.Top
+                TabStripPlacement = Popup.TabsPlacement == PopupTabsPlacement.TopLeft
                     ? Dock.Top
                     : Popup.TabsPlacement == PopupTabsPlacement.LeftTop ? Dock.Left : Dock.Bottom,
                 Style = this.ManualPopupStyle.Value,

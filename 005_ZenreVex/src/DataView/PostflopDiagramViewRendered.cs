@@ -18,6 +18,12 @@ namespace ZenreVex.DataView
         private readonly PostflopDiagramViewLogical _logical;
         private readonly BrushCache _bCache;
 
+        public PostflopDiagramViewRendered(PostflopDiagramViewLogical logical, BrushCache bCache)
+        {
+            _logical = logical;
+            _bCache = bCache;
+        }
+
         protected override void OnRender(DrawingContext dc)
         {
             int width;

@@ -38,6 +38,37 @@ namespace ZenreVex.DataView
 
         public Boolean? IsRaiseFilter => _isRaiseFilter;
 
+        /// <summary>
+        /// The cell's colours come from the config's colour ranges (the saved config when null), by
+        /// how dense the cell's hands are against the average density: 100 is average, 200 twice
+        /// as dense.
+        /// </summary>
+        public PreflopDiagramCellRenderData(byte cellNmb, List<int> raiseHands, List<int> callHands, double callAverage, double raiseAverage,
+            Boolean? isRaiseFilter, NicknameRoom player, bool isDoubleCell, PreflopDiagramSize size, ConfigPreflopDiagram config)
+        {
+            config = config ?? ConfigPreflopDiagram.I;
+            Row = cellNmb % 13;
+            Column = cellNmb / 13;
+            RaiseHands = raiseHands;
+            CallHands = callHands;
+            Player = player;
+            IsDoubleCell = isDoubleCell;
+            Size = size;
+            CellEdge = size.Edge / 13d;
+            _isRaiseFilter = isRaiseFilter;
+            IsRaiseOnlyCell = RaiseHands.Count > 0 && CallHands.Count == 0;
+            IsCallOnlyCell = CallHands.Count > 0 && RaiseHands.Count == 0;
+            int weight = PreflopDiagramHelper.GetCellWeight(cellNmb);
+            RaiseColor = ColorRangesHelper.GetColor(config.RaiseColorRanges, RaiseHands.Count / (double)weight / raiseAverage * 100) ?? RAISE_COLOR;
+            CallColor = ColorRangesHelper.GetColor(config.CallColorRanges, CallHands.Count / (double)weight / callAverage * 100) ?? CALL_COLOR;
+            RaiseHandsCountString = FormatHandsCount(RaiseHands.Count, isDoubleCell);
+            CallHandsCountString = FormatHandsCount(CallHands.Count, isDoubleCell);
+            RaiseHandsCountBrush = CallHandsCountBrush = "Black";
+            // Two counts share a double cell, so each gets a smaller font.
+            RaiseHandsCountFontSize = CallHandsCountFontSize = CellEdge * (isDoubleCell ? 0.4 : 0.55);
+            HasDataToExport = BaseFilterHandsCount > 0;
+        }
+
         public int CellNmb => PreflopDiagramHelper.GetCellNmb(Row, Column);
 
         /// <summary>

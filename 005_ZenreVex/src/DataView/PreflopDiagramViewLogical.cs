@@ -45,6 +45,16 @@ namespace ZenreVex.DataView
             PreflopDiagramBrushCache = new BrushCache();
         }
 
+        public PreflopDiagramViewLogical(PreflopDiagramOptions preflopDiagramOptions, StatisticsViewData stateInfoData, StatisticsViewContext vieewContext)
+        {
+            this.preflopDiagramOptions = preflopDiagramOptions;
+            this.stateInfoData = stateInfoData;
+            this.vieewContext = vieewContext;
+            diagramSize = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(preflopDiagramOptions.SizeId);
+            Cells = new List<PreflopDiagramCellRenderData>();
+            RecalcCells();
+        }
+
         void ResetIfOldInfoIsForThisPlayer()
         {
             // Takes the hand id of the last recorded preflop cell for this filter. The
@@ -82,7 +92,7 @@ namespace ZenreVex.DataView
                 (this.vieewContext.IsRangeResearchReport ?
                     ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch
                     : ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) &&
-                    !this.vieewContext.IsHerosStatistics,
+                    !this.vieewContext.IsHerosStatisticsMode,
                 !this.vieewContext.IsRangeResearchReport);
 
             if (preflopDiagramData == null)
@@ -620,7 +630,7 @@ namespace ZenreVex.DataView
                 FontSize = 14,
                 Foreground = ConfigPostflopDiagram.RestrictedDiagramTextForegound,
                 TextWrapping = TextWrapping.Wrap,
-                VerticalAlignment = VerticalAlignment.Center,
+                VerticalAlignment = System.Windows.VerticalAlignment.Center,
                 Text = text
             };
         }
@@ -662,7 +672,7 @@ namespace ZenreVex.DataView
                                         column: 0, row: 0, leftMargin: 0, columnSpan: 1, rowSpan: 1)
                                     .Add(HandListView.Create(HandIdViewProps.FromHandIds(handIds, GetHandIdViewPropsBuilder))
                                         .RestrictHeight(), 0, 1)
-                                 .WithMargin(top: 8),
+                                 .WithMargin(0, 8, 0, 0),
                 EnableRootScrollViewer = false
             });
 

@@ -3,12 +3,10 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
-using ZenreVex.Entities;
 using ZenreVex.Hud;
 using ZenreVex.Hud.Controls.StatPageItems;
 using ZenreVex.Hud.Helpers;
 using ZenreVex.Model;
-using ZenreVex.Notes;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using MaterialDalronexDesign;
@@ -56,6 +54,23 @@ namespace ZenreVex.DataView
 
 		public NicknameRoom Player { get; set; }
 
+		public StatPageItemViewLogical(StatPageItem statPageItem, StatisticsViewData data, StatisticsViewContext context, HudDeltaParams hudDeltaParams)
+		{
+			StatPageItem = statPageItem;
+			Data = data;
+			Context = context;
+			HudDeltaParams = hudDeltaParams;
+			Player = data.Player;
+			if (statPageItem.Content is StatsTable statsTable)
+			{
+				AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
+			}
+			if (context.IsHud && !context.IsInnerPopup)
+			{
+				Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);
+			}
+		}
+
 		public override FrameworkElement GetRootView()
 		{
 			FrameworkElement frameworkElement = UpdateView(new BorderlessEmptyBorder());
@@ -98,9 +113,6 @@ namespace ZenreVex.DataView
 				return;
 			}
 			Size prescaledClientAreaSize = HudScaleHelper.GetHudTableArea(hudRect.Value).PrescaledClientAreaSize;
-			// The delta is a fraction of the client area. Example: a delta X of 0.1 on a 600-wide
-			// prescaled area shifts the margin by 60.
-			hudStatPageItemViewControl.ShiftMargin(prescaledClientAreaSize.Width * e.Delta.X, prescaledClientAreaSize.Height * e.Delta.Y);
 			// The item that was dragged has already moved itself, so it does not apply the delta a
 			// second time.
 			if (e.StatPageItemViewLogical == this)
@@ -120,6 +132,9 @@ namespace ZenreVex.DataView
 			{
 				return;
 			}
+			// The delta is a fraction of the client area. Example: a delta X of 0.1 on a 600-wide
+			// prescaled area shifts the margin by 60.
+			hudStatPageItemViewControl.ShiftMargin(prescaledClientAreaSize.Width * e.Delta.X, prescaledClientAreaSize.Height * e.Delta.Y);
 			TableHudManager tableHudManager = Context.TableHudManager;
 		}
 

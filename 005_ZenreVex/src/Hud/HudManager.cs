@@ -39,6 +39,17 @@ namespace ZenreVex.Hud
         //it's to not process hand twice
         private readonly HashSet<long> _processedHands = new HashSet<long>();
 
+        public HudManager(IFindTable tableWatcher)
+        {
+            _tableWatcher = tableWatcher;
+            TableHudManagers = new Dictionary<IntPtr, TableHudManager>();
+            TablesPsdCache = Workflow.Get<TablesPsdCache>();
+            Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(HandleStatPageItemMovedInHud);
+            Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(HandleMenuMovedInHud);
+            Workflow.EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(HandleShowdownSeatViewMovedInHud);
+            Workflow.EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(HandleShowdownBoardViewMovedInHud);
+        }
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnDynamicMessagesReceived(DynamicMessagesSequence msg)

@@ -6,16 +6,14 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Common;
+using global::Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
-using ZenreVex.Model.ViewModel.GridTableStats;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
-using HandEvaluator;
 using Microsoft.ApplicationInsights;
 
 /// <summary>
@@ -23,6 +21,10 @@ using Microsoft.ApplicationInsights;
 /// </summary>
 public partial class HudMenuView : UserControl
 {
+    public HudMenuView()
+    {
+        InitializeComponent();
+    }
 }
 
 
@@ -36,6 +38,14 @@ public class HudMenuViewModel : ObservableObject
     private SwitchGametypeProfileDialogViewModel<HudProfile> switchDialog;
 
     #endregion
+
+    public HudMenuViewModel(GameTypeOption gameType, int hudProfileId, ISwitchProfileDialogObserver switchProfileDialogObserver, IntPtr tableHwnd)
+    {
+        this.tableHwnd = tableHwnd;
+        this.isPopupsDisabled = ConfigHudGeneral.I.DisablePopups;
+        this.isHudLocked = ConfigHudGeneral.I.IsHudLocked;
+        this.switchDialog = new SwitchGametypeProfileDialogViewModel<HudProfile>(gameType, hudProfileId, switchProfileDialogObserver);
+    }
 
     #region Properties
 
@@ -124,7 +134,7 @@ public class HudMenuViewModel : ObservableObject
                 return true;
             }
 
-            if (action.Type is ActionDataStatTypes.Fold)
+            if (action.Type is ActionTypes.Fold)
                 continue;
 
             if (hasAction)

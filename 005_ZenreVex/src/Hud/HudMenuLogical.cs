@@ -19,6 +19,12 @@ public class HudMenuLogical : FrameworkElementLogical
 
     #endregion
 
+    public HudMenuLogical(StatisticsViewContext statisticsViewContext)
+    {
+        this.statisticsViewContext = statisticsViewContext;
+        Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved);
+    }
+
     #region Properties
 
     public GameTypeOption GameType { get; set; }

@@ -9,7 +9,6 @@ using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.Database;
-using ZenreVex.Entities;
 using ZenreVex.Hud.Controls;
 using ZenreVex.Hud.Entities;
 using ZenreVex.Hud.Helpers;

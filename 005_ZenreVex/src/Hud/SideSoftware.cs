@@ -1,3 +1,8 @@
+using System.Linq;
+using System.Reflection;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
 namespace ZenreVex.Hud
 {
     /// <summary>
@@ -17,5 +22,26 @@ namespace ZenreVex.Hud
         WPNTools,
         MPNTools,
         FullTiltCaption
+    }
+
+    public static class SideSoftwareExtensions
+    {
+        /// <summary>
+        /// The room whose [SideSoftware] lists it; Unrecognized when none does.
+        /// </summary>
+        public static Rooms ToRoom(this SideSoftware sideSoftware) =>
+            RoomsHelper.AllRooms.FirstOrDefault(x => typeof(Rooms).GetField(x.ToString())?.GetCustomAttribute<SideSoftwareAttribute>()?.SideSoftwares.Contains(sideSoftware) == true);
+
+        public static bool IsPacific(this SideSoftware sideSoftware) => sideSoftware == SideSoftware.PacificCaption || sideSoftware == SideSoftware.PacificCaption2;
+
+        /// <summary>
+        /// Caption readers send the window handle in hex and amounts in cents.
+        /// </summary>
+        public static bool IsCaption(this SideSoftware sideSoftware) => sideSoftware.ToString().Contains("Caption");
+
+        /// <summary>
+        /// The capitals and digits of the name: StarsHelper gives SH.
+        /// </summary>
+        public static string ToAbbr(this SideSoftware sideSoftware) => string.Concat(sideSoftware.ToString().Where(x => char.IsUpper(x) || char.IsDigit(x)));
     }
 }

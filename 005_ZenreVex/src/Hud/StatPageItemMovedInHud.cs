@@ -65,6 +65,14 @@ namespace ZenreVex.Hud
 		public Poker.Rooms Room;
 		public IntPtr TableHwnd;
 
+		public DynamicHandData(long gameNumber, Poker.Rooms room, IntPtr tableHwnd, SideSoftware sideSoftware)
+		{
+			GameNumber = gameNumber;
+			Room = room;
+			TableHwnd = tableHwnd;
+			_sidesoftware = sideSoftware;
+		}
+
 		public SideSoftware SideSoftware
 		{
 			get { return _sidesoftware; }
@@ -75,12 +83,12 @@ namespace ZenreVex.Hud
 	public class HudModule 
 	{
 		/// <summary>
-		/// The same FindTableDynamic instance is registered as IFindTable and passed to HudManager,
+		/// The same FindTableHelper instance is registered as IFindTable and passed to HudManager,
 		/// so both share one table finder.
 		/// </summary>
 		public void Initialize()
 		{
-			var findTable = new ZenreVex.Import.FindTableDynamic();
+			var findTable = new FindTableHelper();
 			Workflow.RegisterInstance<IFindTable>(findTable);
 
 			Workflow.RegisterInstance<TableByGamenumberProvider>(new TableByGamenumberProvider());
@@ -90,6 +98,8 @@ namespace ZenreVex.Hud
 			Workflow.RegisterInstance<ZoomTablesProvider>(new ZoomTablesProvider());
 
 			Workflow.RegisterInstance<TablesPsdCache>(new TablesPsdCache());
+
+			Workflow.RegisterInstance<HudProfileProxyProvider>(new HudProfileProxyProvider());
 
 			Workflow.RegisterInstance<HudManager>(new HudManager(findTable));
 

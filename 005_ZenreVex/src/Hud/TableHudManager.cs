@@ -14,7 +14,6 @@ using CalsaLia;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
-using ZenreVex.Entities;
 using ZenreVex.Hud.Entities;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -70,6 +69,17 @@ namespace ZenreVex.Hud
 
         public SessionAdvanced Log;
         private long? _lastFrontedGameNumber;
+
+        public TableHudManager(IntPtr tableHwnd, Rooms room, bool isReplayer)
+        {
+            TableHwnd = tableHwnd;
+            Room = room;
+            IsReplayer = isReplayer;
+            Log = LogSessions.GetTableSession(tableHwnd);
+            _regHelper = Workflow.Get<IRegHelper>();
+            _tablesPsdCache = Workflow.Get<TablesPsdCache>();
+            _dynamicHandsFlow = new TableDynamicHandsFlow();
+        }
 
         #region from old flow
 

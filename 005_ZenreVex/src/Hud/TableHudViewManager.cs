@@ -1,8 +1,5 @@
-using HandEvaluator;
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using ZenreVex.Entities;
-using ZenreVex.ObjectModel.ViewModel;
 using Common;
 using Gurock.SmartInspect;
 using HudBase;
@@ -36,6 +33,11 @@ namespace ZenreVex.Hud
 
 		private Grid tableHudContainer;
         public HudBaseController HudBaseController { get; set; }
+
+		public TableHudViewManager()
+		{
+			HudBaseController = Workflow.Get<HudBaseController>();
+		}
 
 		/// <summary>
 		/// Must run before any other member, since the update, resize and move methods read log,

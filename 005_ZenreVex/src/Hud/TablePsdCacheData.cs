@@ -19,6 +19,12 @@ namespace ZenreVex.Hud
 
 		private readonly object locker = new object();
 
+		public TablePsdCacheData(TablePsdCacheId tableId)
+		{
+			TableId = tableId;
+			Datas = new Dictionary<string, PlayerStatisticsData>();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayerStatisticsData FindData(string nickname)
 		{

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.DataModel.Statistics;
 using ZenreVex.Model;
@@ -85,6 +86,23 @@ namespace ZenreVex.Import
 					gameTypeData.FilterStatDatas.Add((statData = new StatData()).ToFsd((ushort)checkData.Filter.Id));
 				statData.Update(checkData, insert);
 			}
+		}
+
+		/// <summary>
+		/// Adds a cash hand's winnings to the player's summary; tournament hands are not counted.
+		/// </summary>
+		public static void UpdateCashWinData(PlayerStatisticsData data, PlayerInHand player, Hand hand)
+		{
+			if (player == null || hand.IsTourney)
+				return;
+			data.HandsData.WinningsSummary.CashWinData += ReportHandData.FromHand(hand, player, hand.IdInDatabase, global::Common.Workflow.Get<PlayersBaseStatsRepository>() ?? new PlayersBaseStatsRepository());
+		}
+
+		public static void UpdateReportHandData(PlayerStatisticsData data, PlayerInHand player, Hand hand, PlayersBaseStatsRepository baseStatsRepository)
+		{
+			if (player == null)
+				return;
+			data.HandsData.ReportHandDatas.Add(ReportHandData.FromHand(hand, player, hand.IdInDatabase, baseStatsRepository));
 		}
 	}
 }

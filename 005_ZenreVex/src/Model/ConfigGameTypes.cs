@@ -18,6 +18,12 @@ namespace ZenreVex.Model
 
         [ProtoMember(1)]
         public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+        [ProtoMember(2)]
+        public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();
+        [ProtoMember(3)]
+        public List<GameTypeOption> PreviousGameTypesInPopup = new List<GameTypeOption>();
+        [ProtoMember(4)]
+        public bool RequiresProfilesDialog;
 
         /// <summary>
         /// A new game type option whose id follows the highest saved one.

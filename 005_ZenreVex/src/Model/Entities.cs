@@ -35,6 +35,8 @@ namespace ZenreVex.Model
         public BorderOptions Border;
         [ProtoMember(7)]
         public FontOptions FontOptions;
+
+        public string ImageFilePath => System.IO.Path.Combine(Config.Directories.Images, ImageFileName);
     }
 
     /// <summary>
@@ -110,6 +112,10 @@ namespace ZenreVex.Model
         public int Id;
         [ProtoMember(2)]
         public GameType GameType;
+        [ProtoMember(3)]
+        public int HudProfileId;
+        [ProtoMember(4)]
+        public int PopupProfileId;
     }
 
     /// <summary>

@@ -22,6 +22,23 @@ namespace ZenreVex.Model
             return Streets.Where(x => x.ActionRows.Any(r => r.Actions.Any(a => a.IsPlayersAction))).All(x => x.Street == Poker.Streets.Preflop);
         }
 
+        /// <summary>
+        /// Whether the filter looks at the board: board groups, or a hand-strength card (made with
+        /// the board).
+        /// </summary>
+        public bool DependsOnBoard()
+        {
+            return BoardGroupsIds.Count > 0 || new HandStrengthProxy(HandStregth?.Card).Exression != string.Empty;
+        }
+
+        /// <summary>
+        /// Whether the filter looks at the player's pocket cards through a preflop range.
+        /// </summary>
+        public bool DependsOnHoleCardsPs()
+        {
+            return HandStregth != null && !HandStregth.IsFullPreflopRange && HandStregth.PreflopRange != null;
+        }
+
         public bool IsLastPlayersActionRaise()
         {
             return GetAllPlayerActions().LastOrDefault()?.Type == ActionTypes.Raise;

@@ -24,6 +24,14 @@ namespace ZenreVex.Model
             return id != 0 && id.GetEntity<T>() != null;
         }
 
+        /// <summary>
+        /// The id of a filter group kept as a short id in diagram data.
+        /// </summary>
+        public static int GetFilterGroupLongId(this ushort shortId)
+        {
+            return shortId;
+        }
+
         public static Filter GetFilter(this int id)
         {
             return id.GetEntity<Filter>();

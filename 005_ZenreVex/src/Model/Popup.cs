@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -13,6 +15,12 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public List<StatPage> StatPages = new List<StatPage>();
+        [ProtoMember(2)]
+        public string Background = "#323232";
+        [ProtoMember(3)]
+        public PopupTabsPlacement TabsPlacement;
+        [ProtoMember(4)]
+        public bool IsSmallerTabsSize;
 
         public IEnumerable<StatPageItem> GetAllStatPageItems()
         {
@@ -23,6 +31,13 @@ namespace ZenreVex.Model
         {
             return GetAllStatPageItems().Select(x => x.Content).OfType<StatsTable>().SelectMany(x => x.Cells);
         }
+    }
+
+    public enum PopupTabsPlacement
+    {
+        TopLeft,
+        BottomLeft,
+        LeftTop
     }
 
     [ProtoContract]
@@ -46,6 +61,23 @@ namespace ZenreVex.Model
         public ProtoObject Content;
         [ProtoMember(4)]
         public bool IsDisplayOptionsHidden;
+        /// <summary>
+        /// Keys the item's HUD position, kept across saves.
+        /// </summary>
+        [ProtoMember(5)]
+        public Guid IdInPage = Guid.NewGuid();
+        public DisplayOptions DisplayOptions;
+        [ProtoMember(7)]
+        public bool IsShownOnHero;
+        [ProtoMember(8)]
+        public bool ShouldBeShownIfStatisticsProhibited;
+
+        /// <summary>
+        /// The filter whose stat the item shows; null when its content is not a filter's stat.
+        /// </summary>
+        public int? ContentFilterId => (Content as StatCellContent<Filter>)?.EntityId;
+
+        public bool ShowOnHero() => IsShownOnHero;
     }
 
     [ProtoContract]
@@ -66,16 +98,93 @@ namespace ZenreVex.Model
         public ProtoObject Content;
         [ProtoMember(4)]
         public bool IsDisplayOptionsHidden;
+        public DisplayOptions DisplayOptions;
+    }
+
+    /// <summary>
+    /// A WPF horizontal alignment kept as its number, so the saved model names no WPF type.
+    /// </summary>
+    [ProtoContract]
+    public struct HorizontalAlignmentValue
+    {
+        [ProtoMember(1)]
+        public int Value;
+
+        public static implicit operator HorizontalAlignment(HorizontalAlignmentValue value) => (HorizontalAlignment)value.Value;
+        public static implicit operator HorizontalAlignmentValue(HorizontalAlignment value) => new HorizontalAlignmentValue { Value = (int)value };
+    }
+
+    /// <summary>
+    /// A WPF vertical alignment kept as its number, so the saved model names no WPF type.
+    /// </summary>
+    [ProtoContract]
+    public struct VerticalAlignmentValue
+    {
+        [ProtoMember(1)]
+        public int Value;
+
+        public static implicit operator VerticalAlignment(VerticalAlignmentValue value) => (VerticalAlignment)value.Value;
+        public static implicit operator VerticalAlignmentValue(VerticalAlignment value) => new VerticalAlignmentValue { Value = (int)value };
     }
 
     [ProtoContract]
     public class TextCellContent : ProtoObject
     {
+        [ProtoMember(1)]
+        public string Text;
+        [ProtoMember(2)]
+        public FontOptions FontOptions;
+        [ProtoMember(3)]
+        public HorizontalAlignmentValue HorizontalAlignment;
+        [ProtoMember(4)]
+        public VerticalAlignmentValue VerticalAlignment;
+    }
+
+    /// <summary>
+    /// A cell showing the stat of a filter (or, in StatCellContent&lt;T&gt;, of another entity) by
+    /// its id, with its font, colour ranges, vs-hero options and assigned popup.
+    /// </summary>
+    [ProtoContract]
+    [ProtoInclude(100, typeof(StatCellContent<Filter>))]
+    [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
+    public class StatCellContent : ProtoObject
+    {
+        [ProtoMember(1)]
+        public int EntityId;
+        [ProtoMember(2)]
+        public FontOptions FontOptions;
+        [ProtoMember(3)]
+        public HorizontalAlignmentValue HorizontalAlignment;
+        [ProtoMember(4)]
+        public VerticalAlignmentValue VerticalAlignment;
+        [ProtoMember(5)]
+        public List<ColorRange> ColorRanges;
+        /// <summary>
+        /// The filter whose stat picks the colour; 0 for the cell's own stat.
+        /// </summary>
+        [ProtoMember(6)]
+        public int ColorRangesDependancyId;
+        [ProtoMember(7)]
+        public bool DoNotShowVsHeroStatInScopes;
+        [ProtoMember(8)]
+        public bool DoNotSubstituteByVsHeroStat;
+        [ProtoMember(9)]
+        public bool IsPopupAssigned;
+        [ProtoMember(10)]
+        public int AssignedPopupId;
     }
 
     [ProtoContract]
-    public class StatCellContent : ProtoObject
+    public class StatCellContent<T> : StatCellContent where T : MultiEntity
     {
+        public StatCellContent()
+        {
+        }
+
+        public StatCellContent(T entity)
+        {
+            EntityId = entity.Id;
+        }
     }
 
     [ProtoContract]
@@ -91,6 +200,12 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class BadgeCellContent : ProtoObject
     {
+        [ProtoMember(1)]
+        public Badge Badge;
+        [ProtoMember(2)]
+        public bool IsPopupAssigned;
+        [ProtoMember(3)]
+        public int AssignedPopupId;
     }
 
     [ProtoContract]
@@ -101,6 +216,18 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class PostflopDiagramCellContent : ProtoObject
     {
+        [ProtoMember(1)]
+        public int FilterId;
+        [ProtoMember(2)]
+        public bool IsVertical;
+        [ProtoMember(3)]
+        public bool ShowPercents;
+        [ProtoMember(4)]
+        public bool ShowHandsCount;
+        [ProtoMember(5)]
+        public bool ShowWeakHandsPercent;
+        [ProtoMember(6)]
+        public bool IndicatorsHasEqualSizes;
     }
 
     [ProtoContract]
@@ -116,5 +243,9 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class PreflopDiagramOptions : ProtoObject
     {
+        [ProtoMember(1)]
+        public int FilterId;
+        [ProtoMember(2)]
+        public int SizeId;
     }
 }

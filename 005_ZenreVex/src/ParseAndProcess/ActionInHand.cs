@@ -50,6 +50,10 @@ namespace ZenreVex.ParseAndProcess
         /// Raise-to amounts from the minimum raise to all-in.
         /// </summary>
         public Range PossibleRaiseAmountRange;
+        /// <summary>
+        /// Who acts after this action; null when the betting is over.
+        /// </summary>
+        public PlayerInHand NextPlayerToAct;
 
         public double AmountToPot => EffPotBeforeAction > 0 ? Amount / EffPotBeforeAction : 0;
         public double AmountEffInBB => AmountEff / Player.Hand.BBAmount;

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Common;
 using JalriVo;
 using ZenreVex.Database;
+using ZenreVex.Hud;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
@@ -43,6 +45,45 @@ namespace ZenreVex.ParseAndProcess
         public Board Board;
         public List<PlayerInHand> Players = new List<PlayerInHand>();
         public List<StreetData> StreetDatas = new List<StreetData>();
+        /// <summary>
+        /// The hero's nickname as the hand's source gives it.
+        /// </summary>
+        public string Heroname;
+        /// <summary>
+        /// The hand-history text the hand was parsed from.
+        /// </summary>
+        public StringBuilder HH;
+        /// <summary>
+        /// The side-software messages the hand was built from; null for other hands.
+        /// </summary>
+        public DynamicMessagesSequence DynamicMessage;
+        public string TableTitle;
+        public bool IsAnonimousTable;
+        /// <summary>
+        /// A live hand whose start is not yet confirmed by its summary.
+        /// </summary>
+        public bool IsLiveUnverified;
+
+        public string HHString => HH?.ToString();
+        public bool IsDynamic => DynamicMessage != null;
+        public PlayerInHand HeroPlayer => FindPlayer(Heroname);
+        public bool HasHero => HeroPlayer != null;
+        public PlayerInHand HeroPlayerSitOuted => HeroPlayer?.IsSittingOut == true ? HeroPlayer : null;
+        public PlayerInHand PlayerOnStraddle => Players.FirstOrDefault(x => x.PostedStraddle);
+        public bool HasShowDown => Players.Count(x => x.WentToSd) > 1;
+        public int ActivePlayersCount => Players.Count(x => !x.IsSittingOut);
+        /// <summary>
+        /// Seated players who haven't folded.
+        /// </summary>
+        public int PlayersLeftCount => Players.Count(x => !x.IsSittingOut && !x.IsFolded);
+        /// <summary>
+        /// The chips of all seated players at the start of the hand.
+        /// </summary>
+        public double Chipsum => Players.Where(x => !x.IsSittingOut).Sum(x => x.InitialStacksize);
+        public int EstimatedActivePlayersCountInNextHand => Players.Count(x => !x.IsSittingOut && x.EstimatedInitialStackInNextHand > 0);
+        public bool IsInInitialState => StreetDatas.All(x => x.Actions.Count == 0);
+        public ActionInHand LastAction => GetAllActions().LastOrDefault();
+        public PlayerInHand FirstPlayerToAct => GetActingOrder(Streets.Preflop).FirstOrDefault();
 
         public bool HasStraddle => Players.Any(x => x.PostedStraddle);
         public bool SomebodyPostedBbOutOfQueue => Players.Any(x => x.PostedBigBlindOutOfQueue);
@@ -64,6 +105,35 @@ namespace ZenreVex.ParseAndProcess
 
         public bool ContainsPlayer(string nickname) => Players.Any(x => x.Nickname == nickname);
 
+        public PlayerInHand FindPlayer(string nickname) => nickname == null ? null : Players.FirstOrDefault(x => x.Nickname == nickname);
+
+        public List<ActionInHand> GetAllActions() => StreetDatas.OrderBy(x => x.Street).SelectMany(x => x.Actions).ToList();
+
+        public bool IsLastActionHerosFold() => LastAction is ActionInHand last && last.Type == ActionTypes.Fold && last.Player != null && last.Player == HeroPlayer;
+
+        /// <summary>
+        /// Looks up the table window through the registered IFindTable when it isn't known yet.
+        /// </summary>
+        public Hand InitTableHwnd()
+        {
+            if (TableHwnd == IntPtr.Zero)
+                TableHwnd = Workflow.Get<IFindTable>()?.FindTable(this) ?? IntPtr.Zero;
+            return this;
+        }
+
+        /// <summary>
+        /// Seated players in the order they act on the street: preflop from the highest position
+        /// down with the straddler last, postflop from the small blind on with the button last
+        /// (heads-up the big blind first).
+        /// </summary>
+        public List<PlayerInHand> GetActingOrder(Streets street)
+        {
+            var seated = Players.Where(x => !x.IsSittingOut).ToList();
+            if (street == Streets.Preflop)
+                return seated.OrderByDescending(x => x.Position == Positions.Straddle ? -1 : (int)x.Position).ToList();
+            return seated.OrderBy(x => seated.Count == 2 ? (int)x.Position : x.Position == Positions.SB ? 0 : x.Position == Positions.BB ? 1 : x.Position == Positions.Straddle ? 2 : 3 + (1 << 11) - (int)x.Position).ToList();
+        }
+
         /// <summary>
         /// Players still in the hand when the street starts; null when the hand didn't reach it.
         /// </summary>
@@ -83,6 +153,7 @@ namespace ZenreVex.ParseAndProcess
                 if (room != null && parsed.Room == Rooms.Unrecognized)
                     parsed.Room = room.Value;
                 var hand = FromParseResult(parsed);
+                hand.HH = new StringBuilder(hh);
                 hand.IsLive = isLive;
                 hand.GameTypeOption = gameTypeOptions?.FirstOrDefault(x => x.GameType.Hits(hand));
                 hand.Process(regHelper);
@@ -144,6 +215,7 @@ namespace ZenreVex.ParseAndProcess
                     Collected = p.PotWonAtSd
                 });
             }
+            hand.Heroname = hand.HeroPlayerByConfig?.Nickname;
             return hand;
         }
 
@@ -178,6 +250,7 @@ namespace ZenreVex.ParseAndProcess
                     PostedAnte = start.Ante > 0
                 });
             }
+            hand.Heroname = hand.HeroPlayerByConfig?.Nickname;
             return hand;
         }
 
@@ -196,6 +269,7 @@ namespace ZenreVex.ParseAndProcess
                 p.Invested = 0;
                 p.IsFolded = p.IsInPositionFlop = p.IsOutOfPositionFlop = false;
                 p.AlmostAllinStreet = null;
+                p.WinAllInChance = null;
                 p.IsReg = regHelper?.IsReg(p.Nickname, Room, GameTypeOption) ?? false;
             }
 
@@ -228,6 +302,8 @@ namespace ZenreVex.ParseAndProcess
                 street.Players = Players.Where(x => !x.IsFolded).ToList();
                 double currentBet = bet.Values.Max(), raiseSize = BBAmount;
                 ActionInHand previous = null;
+                var order = GetActingOrder(street.Street);
+                var acted = new HashSet<PlayerInHand>();
                 foreach (var a in street.Actions)
                 {
                     var p = Players.FirstOrDefault(x => x.Nickname == a.Nickname) ?? throw new HandProcessingException($"Unknown player \"{a.Nickname}\"");
@@ -262,6 +338,8 @@ namespace ZenreVex.ParseAndProcess
                     if (a.Type == ActionTypes.Raise && PositionOfFirstRaiser == null && street.Street == Streets.Preflop)
                         PositionOfFirstRaiser = p.Position;
                     p.LastActionStreet = street.Street;
+                    acted.Add(p);
+                    a.NextPlayerToAct = GetNextPlayerToAct(order, p, x => !x.IsFolded && stack[x] > 0, x => acted.Contains(x) && bet[x] >= currentBet, street.Street);
                 }
 
                 // The part of the biggest bet nobody matched goes back to its owner.
@@ -306,7 +384,7 @@ namespace ZenreVex.ParseAndProcess
         private void SetPositions()
         {
             var dealer = Players.FirstOrDefault(x => x.IsDealer)?.SeatNmb ?? 0;
-            var circle = Players.OrderBy(x => x.SeatNmb > dealer ? x.SeatNmb : x.SeatNmb + 1000).ToList();
+            var circle = Players.Where(x => !x.IsSittingOut).OrderBy(x => x.SeatNmb > dealer ? x.SeatNmb : x.SeatNmb + 1000).ToList();
             var bb = circle.FindIndex(x => x.PostedBigBlindFirst);
             if (bb == -1)
                 bb = circle.Count == 2 ? 0 : 1;
@@ -321,6 +399,22 @@ namespace ZenreVex.ParseAndProcess
         }
 
         private static double Round(double amount) => Math.Round(amount, 4);
+
+        /// <summary>
+        /// The next player after p in the street's order who can act; when everyone who can act
+        /// has acted and matched the bet, the first who can act on the next street; null when the
+        /// betting is over.
+        /// </summary>
+        private PlayerInHand GetNextPlayerToAct(List<PlayerInHand> order, PlayerInHand p, Func<PlayerInHand, bool> canAct, Func<PlayerInHand, bool> isDone, Streets street)
+        {
+            var able = order.Where(canAct).ToList();
+            if (Players.Count(x => !x.IsFolded && !x.IsSittingOut) < 2 || able.Count == 0)
+                return null;
+            if (able.All(isDone))
+                return street == Streets.River || able.Count < 2 ? null : GetActingOrder(Streets.Flop).FirstOrDefault(canAct);
+            var index = order.IndexOf(p);
+            return order.Skip(index + 1).Concat(order.Take(index + 1)).FirstOrDefault(x => canAct(x) && !isDone(x));
+        }
 
         private string GetStamp(PlayerInHand p, Streets street) =>
             string.Concat(StreetDatas.Where(x => x.Street == street).SelectMany(x => x.Actions).Where(x => x.Player == p).Select(x => "?FXCBR"[(int)x.Type]));
@@ -366,7 +460,10 @@ namespace ZenreVex.ParseAndProcess
                 runouts++;
             }
             foreach (var p in inHand)
+            {
+                p.WinAllInChance = equity[p] / runouts;
                 p.AllInEvDiff = Round(FinalPotSize * equity[p] / runouts - p.Collected);
+            }
         }
 
         private static IEnumerable<List<Card>> Combinations(List<Card> cards, int count, int start = 0)
@@ -421,6 +518,14 @@ namespace ZenreVex.ParseAndProcess
         }
 
         public override string ToString() => $"#{GameNumber} {Room} {TableName}";
+    }
+
+    public static class HandHistoryExtensions
+    {
+        /// <summary>
+        /// The non-empty lines of a hand history.
+        /// </summary>
+        public static List<string> GetStrokes(this StringBuilder hh) => hh.ToString().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
     }
 
     /// <summary>

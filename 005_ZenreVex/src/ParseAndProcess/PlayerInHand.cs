@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -23,6 +26,7 @@ namespace ZenreVex.ParseAndProcess
         public bool IsReg;
         public PocketCards PocketCards;
         public bool IsCardsKnown => PocketCards != null;
+        public bool IsSittingOut;
 
         public bool PostedSmallBlindFirst;
         public bool PostedBigBlindFirst;
@@ -55,6 +59,11 @@ namespace ZenreVex.ParseAndProcess
         /// known cards; 0 otherwise.
         /// </summary>
         public double AllInEvDiff;
+        /// <summary>
+        /// Share of the pot by equity (0..1) of a player all-in before the river with known cards;
+        /// null otherwise.
+        /// </summary>
+        public double? WinAllInChance;
         public double RakePaid;
         public Streets? AlmostAllinStreet;
         public Streets LastActionStreet;
@@ -72,6 +81,42 @@ namespace ZenreVex.ParseAndProcess
         /// First to act among the players on the flop.
         /// </summary>
         public bool IsOutOfPositionFlop;
+
+        public double InitialStacksizeInBB => InitialStacksize / Hand.BBAmount;
+        public double InitialStacksizeInM => InitialStacksize / Hand.M;
+        /// <summary>
+        /// The smaller of his stack and the biggest stack of the other seated players.
+        /// </summary>
+        public double EffInitialStacksize => EffStack(InitialStacksize, Others.Select(x => x.InitialStacksize));
+        public double EffInitialStacksizeInBB => EffInitialStacksize / Hand.BBAmount;
+        public double EffInitialStacksizeInM => EffInitialStacksize / Hand.M;
+        /// <summary>
+        /// The effective stack against the players who act after him preflop.
+        /// </summary>
+        public double EffStackAmongNextPlayers
+        {
+            get
+            {
+                var order = Hand.GetActingOrder(Streets.Preflop);
+                return EffStack(InitialStacksize, order.Skip(order.IndexOf(this) + 1).Select(x => x.InitialStacksize));
+            }
+        }
+        public double EffStackAmongNextPlayersInBB => EffStackAmongNextPlayers / Hand.BBAmount;
+        public double EffStackAmongNextPlayersInM => EffStackAmongNextPlayers / Hand.M;
+        public bool IsFirstToActInHand => Hand.FirstPlayerToAct == this;
+        /// <summary>
+        /// His stack after this hand, the stack he starts the next one with.
+        /// </summary>
+        public double EstimatedInitialStackInNextHand => InitialStacksize - Invested + Collected;
+        public double EstimatedEffInitialStackInNextHand => EffStack(EstimatedInitialStackInNextHand, Others.Select(x => x.EstimatedInitialStackInNextHand));
+        /// <summary>
+        /// The position the button's move gives him in the next hand.
+        /// </summary>
+        public Positions EstimatedPositionInNextHand => Position.GetNextPosition(Hand.EstimatedActivePlayersCountInNextHand, false);
+
+        private IEnumerable<PlayerInHand> Others => Hand.Players.Where(x => x != this && !x.IsSittingOut);
+
+        private static double EffStack(double stack, IEnumerable<double> others) => Math.Min(stack, others.DefaultIfEmpty(0).Max());
 
         public override string ToString() => $"{SeatNmb}: {Nickname} {Position}";
     }

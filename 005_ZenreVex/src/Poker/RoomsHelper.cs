@@ -22,6 +22,11 @@ namespace ZenreVex.Poker
         /// </summary>
         public static string FullName(this Rooms room) => typeof(Rooms).GetField(room.ToString())?.GetCustomAttribute<NameAttribute>()?.Name ?? room.ToString();
 
+        /// <summary>
+        /// The window class of the room's tables, from its [ClassName].
+        /// </summary>
+        public static string GetClassName(this Rooms room) => typeof(Rooms).GetField(room.ToString())?.GetCustomAttribute<ClassNameAttribute>()?.ClassName;
+
         private static readonly Dictionary<string, Rooms> Abbreviations = typeof(Rooms).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Where(x => x.GetCustomAttribute<AbbreviationAttribute>() != null)
             .ToDictionary(x => x.GetCustomAttribute<AbbreviationAttribute>().Abbreviation, x => (Rooms)x.GetValue(null));

@@ -63,6 +63,50 @@ namespace ZenreVex.DataModel.RuntimeModels
 			return PreflopCellDatas.Count == 0;
 		}
 
+		/// <summary>
+		/// The ids of the hands where the player raised (true), called (false) or either (null), each
+		/// once.
+		/// </summary>
+		public List<int> GetHandsIdsAll(bool? isRaise)
+		{
+			return PreflopCellDatas.Where(x => isRaise == null || x.IsRaise == isRaise).Select(x => x.HandId).Distinct().ToList();
+		}
+
+		/// <summary>
+		/// The hands of each cell split into raises and calls: only cells in range (when given), without
+		/// the hands that faced a raise or bet when excludeIfFacedRaiseOrBet, newest first when toSort,
+		/// and each hand once per cell when distinct. With forceVpipPfrCalculation only the densest
+		/// cells are kept, as many as make up vpip percent of all combinations.
+		/// </summary>
+		public PreflopDiagramDataProxy GetDataProxy(bool forceVpipPfrCalculation, int vpip, bool toSort, bool[] range, bool excludeIfFacedRaiseOrBet, bool distinct)
+		{
+			var proxy = new PreflopDiagramDataProxy();
+			var hands = PreflopCellDatas.Where(x => (range == null || range[x.CellNmb]) && !(excludeIfFacedRaiseOrBet && x.FacedRaiseOrBet));
+			foreach (var hand in toSort ? hands.Reverse() : hands)
+			{
+				var cells = hand.IsRaise ? proxy.RaiseHands : proxy.CallHands;
+				if (!cells.TryGetValue(hand.CellNmb, out var ids))
+					cells.Add(hand.CellNmb, ids = new List<int>());
+				if (!distinct || !ids.Contains(hand.HandId))
+					ids.Add(hand.HandId);
+			}
+
+			if (forceVpipPfrCalculation)
+			{
+				int combos = 0;
+				var kept = proxy.RaiseHands.Keys.Union(proxy.CallHands.Keys)
+					.OrderByDescending(x => (proxy.GetHands(true, x).Count + proxy.GetHands(false, x).Count) / (double)DataView.PreflopDiagramHelper.GetCellWeight(x))
+					.TakeWhile(x => (combos += DataView.PreflopDiagramHelper.GetCellWeight(x)) <= 1326 * vpip / 100.0)
+					.ToList();
+				foreach (var cell in proxy.RaiseHands.Keys.Union(proxy.CallHands.Keys).Except(kept).ToList())
+				{
+					proxy.RaiseHands.Remove(cell);
+					proxy.CallHands.Remove(cell);
+				}
+			}
+			return proxy;
+		}
+
 		public PreflopDiagramDataMemoryLight AddData(PreflopDiagramDataMemoryLight data)
 		{
 			PreflopCellDatas = PreflopCellDatas.Concat(data.PreflopCellDatas).OrderBy(x => x.DateHash).ToList();
@@ -74,6 +118,23 @@ namespace ZenreVex.DataModel.RuntimeModels
 		public PreflopDiagramDataMemoryLight Clone()
 		{
 			return new PreflopDiagramDataMemoryLight().AddData(this);
+		}
+	}
+
+	/// <summary>
+	/// The hand ids of a preflop diagram by cell number, raises and calls apart.
+	/// </summary>
+	public class PreflopDiagramDataProxy
+	{
+		public Dictionary<byte, List<int>> RaiseHands = new Dictionary<byte, List<int>>();
+		public Dictionary<byte, List<int>> CallHands = new Dictionary<byte, List<int>>();
+
+		/// <summary>
+		/// The cell's raise or call hands; an empty list for a cell without any.
+		/// </summary>
+		public List<int> GetHands(bool isRaise, byte cellNmb)
+		{
+			return (isRaise ? RaiseHands : CallHands).TryGetValue(cellNmb, out var hands) ? hands : new List<int>();
 		}
 	}
 

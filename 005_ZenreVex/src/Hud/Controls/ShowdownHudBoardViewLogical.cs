@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 
 using ZenreVex.Common;
 using ZenreVex.DataView;
@@ -23,6 +23,14 @@ namespace ZenreVex.Hud.Controls
         public HudDeltaParams HudDeltaParams => hudDeltaParams;
 
         readonly StatisticsViewContext statsViewCtx;
+
+        public ShowdownHudBoardViewLogical(string board, StatisticsViewContext statsViewCtx, HudDeltaParams hudDeltaParams)
+        {
+            this.board = board;
+            this.statsViewCtx = statsViewCtx;
+            this.hudDeltaParams = hudDeltaParams;
+            EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(OnHudMoved);
+        }
 
         #region Methods
 

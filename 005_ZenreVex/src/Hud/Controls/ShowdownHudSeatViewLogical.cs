@@ -7,7 +7,7 @@ using ZenreVex.DataModel;
 using ZenreVex.DataView;
 using ZenreVex.Hud.Entities;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Hud.Helpers;
 
 namespace ZenreVex.Hud.Controls
@@ -21,6 +21,15 @@ namespace ZenreVex.Hud.Controls
 		public readonly HudDeltaParams HudDeltaParams;
 
 		private Entities.ShowdownSeatHudInfo seatHudInfo;
+
+		public ShowdownHudSeatViewLogical(int seatNmb, StatisticsViewContext viewContext, HudDeltaParams hudDeltaParams, Entities.ShowdownSeatHudInfo seatHudInfo)
+		{
+			this.seatNmb = seatNmb;
+			this.viewContext = viewContext;
+			HudDeltaParams = hudDeltaParams;
+			this.seatHudInfo = seatHudInfo;
+			EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(OnShowdownSeatViewMoved);
+		}
 
 		public int SeatNmb
 		{

@@ -38,7 +38,7 @@ namespace ZenreVex.Hud.Entities
             // known cards.
             ShowdownHudInfo allInInfo = new ShowdownHudInfo()
             {
-                Board = hand.Board,
+                Board = hand.Board?.BoardStr,
                 SeatInfos = hand.Players
                     .Where(x => x.IsHero == false && x.PocketCards != null)
                     .Select(x => ShowdownSeatHudInfo.FromPlayer(x))

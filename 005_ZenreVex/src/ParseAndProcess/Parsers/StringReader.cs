@@ -20,6 +20,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
         public int Position { get; private set; }
         public bool IsEnd => Position >= Stroke.Length;
         public string Rest => IsEnd ? "" : Stroke.Substring(Position);
+        public char Current => IsEnd ? '\0' : Stroke[Position];
 
         public StringReader Skip(int count)
         {
@@ -74,6 +75,23 @@ namespace ZenreVex.ParseAndProcess.Parsers
             return Position == start ? (int?)null : int.Parse(Stroke.Substring(start, Position - start), CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Reads the digits standing at the position, skipping nothing before them; null when
+        /// none stand there. Moves past them when move is set.
+        /// </summary>
+        public int? ReadIntFromCurrent(bool move)
+        {
+            int end = Position;
+            while (end < Stroke.Length && char.IsDigit(Stroke[end]))
+                end++;
+            if (end == Position)
+                return null;
+            var digits = Stroke.Substring(Position, end - Position);
+            if (move)
+                Position = end;
+            return int.TryParse(digits, NumberStyles.None, CultureInfo.InvariantCulture, out var value) ? value : int.MaxValue;
+        }
+
         public long ReadLong()
         {
             SkipWhile(" #");
@@ -118,5 +136,10 @@ namespace ZenreVex.ParseAndProcess.Parsers
             while (!IsEnd && chars.IndexOf(Stroke[Position]) != -1)
                 Position++;
         }
+    }
+
+    public static class StringParseExtensions
+    {
+        public static bool EndsWithInteger(this string s) => s.Length > 0 && char.IsDigit(s[s.Length - 1]);
     }
 }

@@ -1,0 +1,9 @@
+namespace CalsaLia
+{
+	/// <summary>
+	/// Shows short notifications to the user.
+	/// </summary>
+	public interface IGrowl
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// The badges shown for players, registered in Workflow.
+	/// </summary>
+	public class BadgesCache
+	{
+	}
+}

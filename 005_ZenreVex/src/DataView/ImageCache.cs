@@ -1,0 +1,9 @@
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// The images (badge pictures) views share, registered in Workflow.
+	/// </summary>
+	public class ImageCache
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace ZenreVex.Hud
+{
+	public partial interface IHeronameProvider
+	{
+		/// <summary>
+		/// The hero among the nicknames at the table; null when none is.
+		/// </summary>
+		string GetHeroname(IEnumerable<string> nicknames);
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Hud
+{
+	public partial interface ITableTitleDataHelper
+	{
+		TableTitleData GetData(string tableTitle);
+	}
+}

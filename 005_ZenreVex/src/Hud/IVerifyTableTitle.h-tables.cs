@@ -1,0 +1,12 @@
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Hud
+{
+	public partial interface IVerifyTableTitle
+	{
+		/// <summary>
+		/// Whether the table title read fits the hand (stakes, game).
+		/// </summary>
+		bool IsValid(TableTitleData data, Hand hand);
+	}
+}

@@ -1,0 +1,12 @@
+namespace ZenreVex.Hud
+{
+	public partial class TableTitleData
+	{
+		public string TableName;
+		public bool IsCap;
+		public bool IsOmaha;
+		public bool IsLimit;
+		public bool IsPotLimit;
+		public bool IsZoom;
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Import
+{
+	public partial class AutoImportWorker
+	{
+		public static bool IsStarted;
+	}
+}
