@@ -1,4 +1,5 @@
 using System.Linq;
+using ClientServerCommon;
 using ProtoBuf;
 using ZenreVex.Common;
 using ZenreVex.RangeResearch;
@@ -48,7 +49,8 @@ namespace ZenreVex.Model
         public static void RemoveHighlyLockedMultiEntities<T>() where T : MultiEntity
         {
             var repository = Workflow.Get<Repository<T>>();
-            repository?.ListObjects.Where(x => x.IsLocked && x.ShouldBeRemovedIfNotPurchased).ToList().ForEach(repository.Remove);
+            var purchased = LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor)?.PurchasedPacksIds;
+            repository?.ListObjects.Where(x => x.IsLocked && x.ShouldBeRemovedIfNotPurchased && purchased?.Contains(x.PackId) != true).ToList().ForEach(repository.Remove);
         }
     }
 }

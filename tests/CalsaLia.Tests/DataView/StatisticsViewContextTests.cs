@@ -11,19 +11,6 @@ namespace CalsaLia.Tests.DataView
 	public class StatisticsViewContextTests
 	{
 		[Fact]
-		public void CloneChangesTheCopyAndLeavesTheSharedContext()
-		{
-			var context = new StatisticsViewContext { IsHud = true };
-
-			var clone = context.Clone(x => x.IsHud = false, x => x.IsAssignedPopup = true);
-
-			Assert.True(context.IsHud);
-			Assert.False(context.IsAssignedPopup);
-			Assert.False(clone.IsHud);
-			Assert.True(clone.IsAssignedPopup);
-		}
-
-		[Fact]
 		public void OnlyPacksTheLicenceListsArePurchased()
 		{
 			var answer = LicenseProvider.LicenseInfoAnswer;

@@ -1,6 +1,6 @@
 namespace ZenreVex.Import
 {
-	public partial class AutoImportWorker
+	public class AutoImportWorker
 	{
 		public static bool IsStarted;
 	}

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace ZenreVex.Hud
 {
-	public partial interface IHeronameProvider
+	public interface IHeronameProvider
 	{
 		/// <summary>
 		/// The hero among the nicknames at the table; null when none is.

@@ -2,7 +2,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud
 {
-	public partial interface IVerifyTableTitle
+	public interface IVerifyTableTitle
 	{
 		/// <summary>
 		/// Whether the table title read fits the hand (stakes, game).

@@ -1,6 +1,6 @@
 namespace ZenreVex.Hud
 {
-	public partial interface ITableTitleDataHelper
+	public interface ITableTitleDataHelper
 	{
 		TableTitleData GetData(string tableTitle);
 	}

@@ -1,6 +1,6 @@
 namespace ZenreVex.Hud
 {
-	public partial class TableTitleData
+	public class TableTitleData
 	{
 		public string TableName;
 		public bool IsCap;

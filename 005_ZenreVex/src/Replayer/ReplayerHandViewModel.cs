@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace ZenreVex.Replayer
+{
+    public class ReplayerHandViewModel
+    {
+        public Size ReplayerSize;
+    }
+}
