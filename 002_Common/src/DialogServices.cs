@@ -9,6 +9,7 @@ namespace Common
     {
         string ChooseDirectory(string initialDirectory = null);
         List<string> ChooseFiles(bool multiselect, string filter);
+        string ChooseFileToSave(string initialPath, string extension);
     }
 
     public interface IMessageDialogService
@@ -18,7 +19,8 @@ namespace Common
     }
 
     /// <summary>
-    /// The system's open-folder and open-file dialogs; null or an empty list when cancelled.
+    /// The system's open-folder, open-file and save-file dialogs; null or an empty list when
+    /// cancelled.
     /// </summary>
     public class FileDialogs : IFileDialogs
     {
@@ -32,6 +34,12 @@ namespace Common
         {
             var dialog = new OpenFileDialog { Multiselect = multiselect, Filter = filter };
             return dialog.ShowDialog() == true ? dialog.FileNames.ToList() : new List<string>();
+        }
+
+        public string ChooseFileToSave(string initialPath, string extension)
+        {
+            var dialog = new SaveFileDialog { FileName = initialPath ?? string.Empty, DefaultExt = extension, Filter = $"*{extension}|*{extension}" };
+            return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
     }
 

@@ -11,6 +11,14 @@ namespace Common
         }
 
         /// <summary>
+        /// The absolute path of the folder the file path is in.
+        /// </summary>
+        public static string GetDirectoryAbsolutePath(string filePath)
+        {
+            return Path.GetDirectoryName(Path.GetFullPath(filePath));
+        }
+
+        /// <summary>
         /// Deletes the directory with everything in it.
         /// </summary>
         public static void DeleteIfExists(string directory)

@@ -13,6 +13,38 @@ namespace Common
                 action(item);
         }
 
+        /// <summary>
+        /// The items until the enumeration throws; the exception is logged to the session and ends it.
+        /// </summary>
+        public static IEnumerable<T> EnumerateCatch<T>(this IEnumerable<T> items, SessionAdvanced session)
+        {
+            using (var enumerator = items.GetEnumerator())
+                while (true)
+                {
+                    try
+                    {
+                        if (!enumerator.MoveNext())
+                            yield break;
+                    }
+                    catch (Exception ex)
+                    {
+                        session.LogExceptionUnique("in EnumerateCatch", ex);
+                        yield break;
+                    }
+                    yield return enumerator.Current;
+                }
+        }
+
+        public static List<TResult> ToList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).ToList();
+        }
+
+        public static IEnumerable<T> ToIEnumerableWithSingleItem<T>(this T item)
+        {
+            yield return item;
+        }
+
         public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items)
         {
             return items.Where(x => x != null);

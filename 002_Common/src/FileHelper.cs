@@ -19,7 +19,7 @@ namespace Common
             return Path.Combine(directory, Path.GetFileName(path));
         }
 
-        public static string GetDirFromPath(string path)
+        public static string GetDirFromPath(this string path)
         {
             return Path.GetDirectoryName(path);
         }

@@ -29,12 +29,6 @@ namespace Common
             return panel;
         }
 
-        public static T AddChild<T>(this T panel, UIElement child) where T : Panel
-        {
-            panel.Children.Add(child);
-            return panel;
-        }
-
         public static T AlignToCenter<T>(this T el) where T : FrameworkElement
         {
             el.HorizontalAlignment = HorizontalAlignment.Center;

@@ -29,5 +29,10 @@ namespace Common
         {
             return Math.Abs(value) <= eps;
         }
+
+        public static double Abs(this double value)
+        {
+            return Math.Abs(value);
+        }
     }
 }

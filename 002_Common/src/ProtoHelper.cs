@@ -28,6 +28,12 @@ namespace Common
             }
         }
 
+        public static T Deserialize<T>(this byte[] data)
+        {
+            using (var stream = new MemoryStream(data))
+                return Serializer.Deserialize<T>(stream);
+        }
+
         public static T Deserialize<T>(string base64, TypeModel model = null)
         {
             using (var stream = new MemoryStream(Convert.FromBase64String(base64)))

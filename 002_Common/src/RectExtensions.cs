@@ -14,6 +14,11 @@ namespace Common
             return new Point(Math.Min(Math.Max(point.X, rect.Left), rect.Right), Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom));
         }
 
+        public static Point Center(this Rect rect)
+        {
+            return new Point(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2);
+        }
+
         /// <summary>
         /// The rectangle shrunk by margin on every side.
         /// </summary>

@@ -58,7 +58,7 @@ namespace Common
             return result;
         }
 
-        public static T WithMargin<T>(this T el, double left, double top, double right, double bottom) where T : FrameworkElement
+        public static T WithMargin<T>(this T el, double left = 0, double top = 0, double right = 0, double bottom = 0) where T : FrameworkElement
         {
             el.Margin = new Thickness(left, top, right, bottom);
             return el;

@@ -58,7 +58,7 @@ namespace ZenreVex
 			catch (Exception e)
 			{
 				Common.LogSessions.Database.LogException( $"Can't start database server on {ConfigDbServer.I.DataDirectory}: {ConfigDbServer.I.ServerConnection.Port}", e );
-				new MessageBoxDialogService().ShowOkDialog( $"{Properties.MainWindow.CantConnectToBundledPostgres} {Properties.MainWindow.AlsoDeleteFolderMayHelp} {ConfigDbServer.I.DataDirectory}" );
+				new MessageDialogService().ShowOkDialog( $"{Properties.MainWindow.CantConnectToBundledPostgres} {Properties.MainWindow.AlsoDeleteFolderMayHelp} {ConfigDbServer.I.DataDirectory}" );
 
 				// Any failure in the bundled path falls back to asking for an external server;
 				// "CalsaLia3" is the default name when none is saved.

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using ClientServerCommon;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Model;
 using JetBrains.Annotations;
 
 namespace ZenreVex

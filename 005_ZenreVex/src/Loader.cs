@@ -42,6 +42,7 @@ namespace ZenreVex
 				MessageBox.Show( "Please, start application from Administrator. (Right click on calsalia's icon -> Run as Administrator)" );
 				Telemetric.Main.TrackEvent( TeleEvents.RunNotFromAdmin );
 				ApplicationHelper.ShutDown();
+				return false;
 			}
 
 			// Runs before the database connection, so this step must not rely on the database.

@@ -53,9 +53,25 @@ namespace ZenreVex
             return Task.Run(() => StartServer(dataDirectory, port, logFileName));
         }
 
+        /// <summary>
+        /// Makes a new cluster in the folder with initdb: superuser postgres, trusted local
+        /// connections, UTF8.
+        /// </summary>
+        public static void InitDatabaseCluster(string directory)
+        {
+            int exitCode = Run("initdb", $"-D \"{directory}\" -U postgres -A trust -E UTF8");
+            if (exitCode != 0)
+                throw new InvalidOperationException($"initdb failed on {directory} (exit code {exitCode})");
+        }
+
         private static int RunPgCtl(string arguments)
         {
-            using (Process process = Process.Start(new ProcessStartInfo(Path.Combine(PgsqlBinDirectory, "pg_ctl"), arguments) { UseShellExecute = false, CreateNoWindow = true }))
+            return Run("pg_ctl", arguments);
+        }
+
+        private static int Run(string program, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(Path.Combine(PgsqlBinDirectory, program), arguments) { UseShellExecute = false, CreateNoWindow = true }))
             {
                 process.WaitForExit();
                 return process.ExitCode;

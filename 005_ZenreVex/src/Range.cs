@@ -26,6 +26,13 @@ namespace ZenreVex
 
         public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
 
+        /// <summary>
+        /// One shared 0 - inf range, for comparisons (not to be changed).
+        /// </summary>
+        public static readonly Range ZeroToInfInstance = ZeroToInf;
+
+        public static Range ZeroTo100 => new Range(0, 100);
+
         public bool IsZeroToInf => Left == 0 && double.IsPositiveInfinity(Right);
 
         public bool IsFrom2To10 => Left == 2 && Right == 10;
@@ -42,9 +49,19 @@ namespace ZenreVex
             return other.Left >= Left && other.Right <= Right;
         }
 
+        public bool Overlaps(Range other) => Overlaps(other, 0);
+
         public bool Overlaps(Range other, double eps)
         {
             return Left <= other.Right + eps && other.Left <= Right + eps;
+        }
+
+        /// <summary>
+        /// Whether other covers this range, each bound with a tolerance of eps.
+        /// </summary>
+        public bool IsOverlappedBy(Range other, double eps)
+        {
+            return Left >= other.Left - eps && Right <= other.Right + eps;
         }
 
         public bool Intersect(Range other, double eps)
@@ -66,6 +83,11 @@ namespace ZenreVex
         {
             return $"{title}: {Math.Round(Left, digits)} - {(double.IsPositiveInfinity(Right) ? "inf" : Math.Round(Right, digits).ToString())}";
         }
+
+        /// <summary>
+        /// "left - right" with both bounds rounded to 2 digits, "inf" for an infinite right bound.
+        /// </summary>
+        public string ToStringRounded() => ToString();
 
         public override bool Equals(object obj)
         {

@@ -7,7 +7,7 @@ using Common;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using JetBrains.Annotations;
-using LicenseProvider;
+using static ClientServerCommon.LicenseProvider;
 
 namespace ZenreVex
 {
@@ -33,6 +33,23 @@ namespace ZenreVex
 		private ICommand _changePlanCommand;
 		private ICommand _addDaysCommand;
 		private ICommand _purchaseCommand;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SubscriptionViewModel()
+		{
+			InitializeCommands();
+			UpdateFromLicense();
+			Workflow.EventAggregator.GetEvent<SubscriptionChanged>().Subscribe(x => UpdateFromLicense());
+		}
+
+		/// <summary>
+		/// Reads the licence server's answers; a trial that is not active counts as ended.
+		/// </summary>
+		private void UpdateFromLicense()
+		{
+			var trial = TrialInfoAnswer?.TrialInfo(LicenseProvider.Decryptor);
+			UpdateSubscriptionInfo(LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor), trial != null && trial.IsActive ? DateTime.Now.AddDays(trial.DaysLeft) : DateTime.MinValue);
+		}
 
 		public int DaysSubscriptionLeft
 		{

@@ -9,7 +9,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Database;
-using ZenreVex.Database.Services;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Model;
@@ -72,7 +71,7 @@ namespace ZenreVex
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void OverrideMetadata()
         {
-            FontFamily hud = new FontFamily(new System.Uri("pack://application:,,,/materialgglDesign;component/", UriKind.Absolute), "./Resources/Roboto/#Roboto");
+            FontFamily hud = new FontFamily(new System.Uri("pack://application:,,,/MaterialDalronexDesign;component/", UriKind.Absolute), "./Resources/Roboto/#Roboto");
             TextElement.FontFamilyProperty.OverrideMetadata(typeof(TextElement), new FrameworkPropertyMetadata(hud));
             TextBlock.FontFamilyProperty.OverrideMetadata(typeof (TextBlock), new FrameworkPropertyMetadata(hud));
 

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Common;
 using ConvertFrom2_0Lib.Old;
 using Gurock.SmartInspect;
+using ZenreVex.Common;
 using ZenreVex.Config;
 
 namespace ConvertFrom2_0Lib
@@ -36,7 +37,7 @@ namespace ConvertFrom2_0Lib
 			{
 				// Every failure is logged and turned into null, so one bad config does not stop
 				// the other conversions.
-				Logger.Main.LogException($"Error when convert {typeof (TOld)} to {typeof (TNew)} from \n{relativePath}", exc);
+				LogSessions.Main.LogException($"Error when convert {typeof (TOld)} to {typeof (TNew)} from \n{relativePath}", exc);
 				return null;
 			}
 		}

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Range = ZenreVex.Range;
 
 namespace ConvertFrom2_0Lib
 {
@@ -32,9 +33,9 @@ namespace ConvertFrom2_0Lib
 
                 string dirToSave = ZenreVex.Model.PathsProvider.GetAbsoluteDir<Filter>();
 
-                // Picks the first marker whose path contains the filter name followed by ".f". If
+                // Picks the first marker whose file name is the filter name followed by ".f". If
                 // none matches, the filter goes straight into the root filter folder.
-                string fileNameAdditionalPart = filterTreeMarkers.FirstOrDefault(x => x.Contains(oldFilter.Name + ".f"));
+                string fileNameAdditionalPart = filterTreeMarkers.FirstOrDefault(x => Path.GetFileName(x) == oldFilter.Name + ".f");
                 if (fileNameAdditionalPart != null)
                 {
                     // The marker is deleted before its path is trimmed, so each marker is used for
@@ -43,7 +44,7 @@ namespace ConvertFrom2_0Lib
                     // Strips the marker root, the file name and every '%' from the path. What
                     // remains is the relative subfolder appended to the new filter folder.
                     fileNameAdditionalPart = fileNameAdditionalPart.Remove(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList").Remove(oldFilter.Name + ".f").Remove("%");
-                    fileNameAdditionalPart.RemoveLast(1);
+                    fileNameAdditionalPart = fileNameAdditionalPart.RemoveLast(1);
                     if (fileNameAdditionalPart.Length > 0)
                     {
                         dirToSave += fileNameAdditionalPart;
@@ -364,14 +365,14 @@ namespace ConvertFrom2_0Lib
                 if (str[i] == '|')
                 {
                     // The '(' is inserted after '|' before the ')' is inserted before it, so the
-                    // earlier insert does not shift index i - 1.
+                    // earlier insert does not shift index i.
                     str = str.Insert(i + 1, "(");
-                    str = str.Insert(i - 1, ")");
+                    str = str.Insert(i, ")");
 
                     bool isNested = false;
                     // Scans forward for the end of the right operand, skipping one nested
                     // parenthesis pair, and closes it there or at the last character.
-                    for (int j = i + 2; j < str.Length; j++)
+                    for (int j = i + 3; j < str.Length; j++)
                     {
                         if (str[j] == '(')
                         {
@@ -392,7 +393,7 @@ namespace ConvertFrom2_0Lib
 
                         if (j == str.Length - 1)
                         {
-                            str = str.Insert(j, ")");
+                            str = str.Insert(j + 1, ")");
                             break;
                         }
                     }
@@ -480,6 +481,7 @@ namespace ConvertFrom2_0Lib
                 {
                     newValue |= HandValues.TwoPairHalf;
                     newValue |= HandValues.TripsHalf;
+                    continue;
                 }
                 else
                 {
@@ -584,6 +586,7 @@ namespace ConvertFrom2_0Lib
                     newValue |= TurnBoard.T;
                     newValue |= TurnBoard.TDefinitly8;
                     newValue |= TurnBoard.TDefinitly7;
+                    continue;
                 }
                 else if (flag == Old.TurnBoard.KJ)
                 {

@@ -24,6 +24,13 @@ namespace JalriVo.LiveActions {
         }
     }
 
+    /// <summary>
+    /// Keeps the hand history of a live hand.
+    /// </summary>
+    public interface ILiveHandsSaver {
+        void SaveLiveHh(string hh, DateTime datePlayed, string tableName, string roomName);
+    }
+
     public interface ILiveActionPostProcessor {
         LiveHandActions Process(LiveHandActions liveActions);
     }

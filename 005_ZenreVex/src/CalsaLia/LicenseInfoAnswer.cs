@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using ClientServerCommon;
 using ProtoBuf;
 
@@ -14,32 +12,14 @@ namespace CalsaLia
 	{
 		[ProtoMember(1)]
 		public byte[] EncryptedSubscriptionInfo;
+		[ProtoMember(2)]
+		public string ChangeSubscriptionPlanUrl;
+		[ProtoMember(3)]
+		public string ExtendSubscriptionUrl;
 
 		public SubscriptionInfo SubscriptionInfo(Decryptor decryptor)
 		{
 			return decryptor.Decrypt<SubscriptionInfo>(EncryptedSubscriptionInfo);
 		}
-	}
-
-	/// <summary>
-	/// A subscription's state, stake limits (big blinds and buy-ins in cents) and purchased packs.
-	/// </summary>
-	[ProtoContract]
-	public class SubscriptionInfo
-	{
-		[ProtoMember(1)]
-		public bool IsActive;
-		[ProtoMember(2)]
-		public DateTime DateEnds;
-		[ProtoMember(3)]
-		public int NlCashMaxBb;
-		[ProtoMember(4)]
-		public int LimCashMaxBb;
-		[ProtoMember(5)]
-		public int MaxBuyinInCents;
-		[ProtoMember(6)]
-		public bool IsSymmetric;
-		[ProtoMember(7)]
-		public List<string> PurchasedPacksIds;
 	}
 }

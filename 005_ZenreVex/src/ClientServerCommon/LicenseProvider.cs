@@ -1,6 +1,7 @@
 using System.IO;
 using ProtoBuf;
 using LicenseInfoAnswer = CalsaLia.LicenseInfoAnswer;
+using TrialInfoAnswer = CalsaLia.TrialInfoAnswer;
 
 namespace ClientServerCommon
 {
@@ -13,21 +14,6 @@ namespace ClientServerCommon
 		public static LicenseInfoAnswer LicenseInfoAnswer;
 		public static TrialInfoAnswer TrialInfoAnswer;
 		public static Decryptor Decryptor;
-	}
-
-	/// <summary>
-	/// The licence server's answer about the user's trial, encrypted with the session key.
-	/// </summary>
-	[ProtoContract]
-	public class TrialInfoAnswer
-	{
-		[ProtoMember(1)]
-		public byte[] EncryptedTrialInfo;
-
-		public TrialInfo TrialInfo(Decryptor decryptor)
-		{
-			return decryptor.Decrypt<TrialInfo>(EncryptedTrialInfo);
-		}
 	}
 
 	[ProtoContract]

@@ -17,6 +17,25 @@ namespace ZenreVex.Common
     {
         public static FontOptions Default => new FontOptions("#FFFFFF", 12);
 
+        /// <summary>
+        /// Attached to a TextBlock or a Control: the font (a FontOptionsViewModel) its text is shown in.
+        /// </summary>
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof(FontOptionsViewModel), typeof(FontOptions),
+            new PropertyMetadata(null, (d, e) =>
+            {
+                var font = (e.NewValue as FontOptionsViewModel)?.GetModel(new FontOptions());
+                if (font == null)
+                    return;
+                if (d is TextBlock textBlock)
+                    textBlock.WithFontOptions(font);
+                else if (d is Control control)
+                {
+                    control.Foreground = font.Foreground.ToBrush();
+                    control.FontSize = font.FontSize;
+                    control.FontWeight = font.IsBold ? FontWeights.Bold : FontWeights.Normal;
+                }
+            }));
+
         [ProtoMember(1)]
         public string Foreground;
 

@@ -11,7 +11,7 @@ namespace ZenreVex.Common
         private double _right;
         private bool _isRightInfinityPossible = true;
 
-        public RangeViewModel(Range model, Range defaultValue, object parent = null) : base(model, true, parent)
+        public RangeViewModel(Range model, Range defaultValue = null, object parent = null) : base(model, true, parent)
         {
             DefaultValue = defaultValue;
         }
@@ -49,6 +49,12 @@ namespace ZenreVex.Common
                 _isRightInfinityPossible = value;
                 RaisePropertyChanged(nameof(IsRightInfinityPossible));
             }
+        }
+
+        public RangeViewModel DisableRightInfinity()
+        {
+            IsRightInfinityPossible = false;
+            return this;
         }
 
         public override void SetModel(Range model)

@@ -28,6 +28,13 @@ namespace ZenreVex.Common
         public Dictionary<SourceDestination, PokerMasterPacketsBuffer> _buffers;
         private readonly BlockingCollection<PacketReceivedEventArgs> _pollingQueue;
 
+        public SharpPCapTrafficSniffer(string filterString)
+        {
+            _filterString = filterString;
+            _buffers = new Dictionary<SourceDestination, PokerMasterPacketsBuffer>();
+            _pollingQueue = new BlockingCollection<PacketReceivedEventArgs>();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartCapture()
         {
@@ -41,7 +48,7 @@ namespace ZenreVex.Common
                     var device = enumerator.Current;
                     // A null device stops the loop, but devices opened before it keep capturing.
                     if (device == null) throw new InvalidOperationException("Failed to select device to capture.");
-                    device.Open(DeviceMode.Normal);
+                    device.Open(DeviceModes.None);
                     // With no filter set, the device passes all traffic.
                     if(_filterString != null) device.Filter = _filterString;
                     LogSessions.TrafficSniffer.LogMessage($"Started capturing packets from {device} with filter = \"{_filterString}\"");
@@ -64,8 +71,7 @@ namespace ZenreVex.Common
             {
                 try
                 {
-                    var packet = device.GetNextPacket();
-                    if (packet != null) AddPacket(packet);
+                    if (device.GetNextPacket(out var packet) == GetPacketStatus.PacketRead) AddPacket(packet.GetPacket());
                 }
                 catch (Exception e)
                 {
@@ -99,8 +105,8 @@ namespace ZenreVex.Common
                 try
                 {
                     var parsedPacket = PacketDotNet.Packet.ParsePacket(packet.LinkLayerType, packet.Data);
-                    var tcpPacket = (TcpPacket)parsedPacket.Extract(typeof(TcpPacket));
-                    var ipPacket = (IpPacket)parsedPacket.Extract(typeof(IpPacket));
+                    var tcpPacket = parsedPacket.Extract<TcpPacket>();
+                    var ipPacket = parsedPacket.Extract<IPPacket>();
                     // Segments without payload, such as pure ACKs, never reach the buffers or the
                     // byte count.
                     if (tcpPacket.PayloadData != null && tcpPacket.PayloadData.Length != 0)
@@ -111,7 +117,7 @@ namespace ZenreVex.Common
                         // local time when parsing finished.
                         var packetReceived = new PacketReceivedEventArgs()
                         {
-                            Header = tcpPacket.Header, Bytes = tcpPacket.PayloadData,
+                            Header = tcpPacket.HeaderData, Bytes = tcpPacket.PayloadData,
                             Source = new IPEndPoint(ipPacket.SourceAddress, tcpPacket.SourcePort),
                             Destination = new IPEndPoint(ipPacket.DestinationAddress, tcpPacket.DestinationPort), CreatedTimeStamp = packet.Timeval.Date,
                             SequenceNumber = tcpPacket.SequenceNumber, PushedTimeStamp = DateTime.Now

@@ -36,6 +36,8 @@ namespace ZenreVex.Config
         public bool ExcludeIfFacedRaiseOrBetInRangeResearch;
         [ProtoMember(9)]
         public bool ExcludeIfFacedRaiseOrBetInHudPopups;
+        [ProtoMember(10)]
+        public int LastCreatedDiagramSizeId;
 
         public static ConfigPreflopDiagram I => _instance ?? (_instance = new ConfigPreflopDiagram().Load());
 

@@ -1,4 +1,6 @@
+using System.Windows.Input;
 using Common;
+using ZenreVex.Expressions.Custom;
 
 namespace ZenreVex.Config
 {
@@ -21,8 +23,21 @@ namespace ZenreVex.Config
         public string Expression
         {
             get { return expression; }
-            set { expression = value; RaisePropertyChanged("Expression"); }
+            set { expression = value; IsVerified = false; RaisePropertyChanged("Expression"); }
         }
+
+        private bool isVerified;
+        /// <summary>
+        /// Set by VerifyCommand when the expression evaluates (to a bool when ShouldBeBoolean); cleared by an edit.
+        /// </summary>
+        public bool IsVerified
+        {
+            get { return isVerified; }
+            set { isVerified = value; RaisePropertyChanged("IsVerified"); }
+        }
+
+        public ICommand VerifyCommand => new RelayCommand(() =>
+            IsVerified = ExpressionHelper.TryEvaluate(Expression, null) is object result && (!ShouldBeBoolean || result is bool));
 
         public override void SetModel(string model)
         {

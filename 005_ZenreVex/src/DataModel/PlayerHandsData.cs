@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {
@@ -8,12 +9,14 @@ namespace ZenreVex.DataModel
 	/// </summary>
 	public class PlayerHandsData
 	{
+		public NicknameRoom Player;
 		public List<ReportHandData> ReportHandDatas = new List<ReportHandData>();
 		public WinningsSummary WinningsSummary = new WinningsSummary();
 	}
 
 	public class WinningsSummary
 	{
-		public WinGraphVector CashWinData;
+		public WinGraphVector CashWinData = new WinGraphVector();
+		public TournamentsWinData TournamentsWinData = new TournamentsWinData();
 	}
 }

@@ -11,6 +11,13 @@ namespace ZenreVex.DataView
     {
         private readonly HandPlotInfo _hand;
 
+        public HandPlotCopyButton(HandPlotInfo hand)
+        {
+            _hand = hand;
+            Content = "COPY";
+            Click += (s, e) => CopyHandHistory();
+        }
+
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();

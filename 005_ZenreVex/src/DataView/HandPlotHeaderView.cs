@@ -21,6 +21,13 @@ namespace ZenreVex.DataView
         private readonly HandPlotOptions _options;
         private readonly IHandPlotViewStateObserver _stateObserver;
 
+        public HandPlotHeaderView(HandPlotInfo hand, HandPlotOptions options, IHandPlotViewStateObserver stateObserver)
+        {
+            _hand = hand;
+            _options = options;
+            _stateObserver = stateObserver;
+        }
+
         public void Populate()
         {
             // Rows 0 and 1 hold the title and caption; player rows are appended after a 12-pixel

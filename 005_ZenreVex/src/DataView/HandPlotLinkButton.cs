@@ -12,6 +12,12 @@ namespace ZenreVex.DataView {
 		private Thickness pad;
 		private bool posting;
 
+		public HandPlotLinkButton(HandPlotInfo hand) {
+			this.hand = hand;
+			IsPosting = false;
+			Click += (s, e) => GetLinkExecute();
+		}
+
 		public bool IsPosting {
 			get { return posting; }
 			set {
@@ -48,7 +54,7 @@ namespace ZenreVex.DataView {
 			// A null or blank result opens nothing, but the spinner is still cleared below.
 			string url = await HandPostService.Post(hand.HandHistory);
 			if (!string.IsNullOrWhiteSpace(url)) {
-				url.OpenUrl();
+				UrlHelper.OpenUrl(url);
 			}
 
 			IsPosting = false;

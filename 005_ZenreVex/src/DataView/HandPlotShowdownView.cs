@@ -5,12 +5,19 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView {
 	public class HandPlotShowdownView : StackPanel {
 		private readonly HandPlotInfo hand;
 		private readonly HandPlotOptions opts;
 		private readonly IHandPlotViewStateObserver observer;
+
+		public HandPlotShowdownView(HandPlotInfo hand, HandPlotOptions opts, IHandPlotViewStateObserver observer) {
+			this.hand = hand;
+			this.opts = opts;
+			this.observer = observer;
+		}
 
 		public void Populate() {
 			Children.Add(new TextBlock { Text = HandPlotViewLocalizerExtensions.HandPlotViewLoc(hand.Showdown.HasShowdown ? "Showdown" : "Result").ToUpper() }.WithFontOptions(HandPlotView.TitleFont));

@@ -21,6 +21,14 @@ namespace ZenreVex.DataView
         private readonly HandPlotInfo _hand;
         private readonly IHandPlotViewStateObserver _stateObserver;
 
+        public HandPlotStreetView(StreetHandPlotInfo street, HandPlotOptions options, HandPlotInfo hand, IHandPlotViewStateObserver stateObserver)
+        {
+            _street = street;
+            _options = options;
+            _hand = hand;
+            _stateObserver = stateObserver;
+        }
+
         public void Populate()
         {
             _ = Children.Add(new Separator

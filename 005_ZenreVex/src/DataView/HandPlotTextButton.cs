@@ -8,6 +8,12 @@ namespace ZenreVex.DataView {
 	public class HandPlotTextButton : Button {
 		private readonly HandPlotInfo hand;
 
+		public HandPlotTextButton(HandPlotInfo hand) {
+			this.hand = hand;
+			Content = "HH";
+			Click += (s, e) => AddHandHistoryToClipboardExecute();
+		}
+
 		private void AddHandHistoryToClipboardExecute() {
 			// The history is shown first and then copied to the clipboard.
 			Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(hand.HandHistory, false);

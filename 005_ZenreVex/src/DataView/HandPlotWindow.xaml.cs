@@ -1,4 +1,4 @@
-using CalsaLia.Annotations;
+using JetBrains.Annotations;
 using MaterialDalronexDesign;
 using System.Runtime.CompilerServices;
 using System.Windows;

@@ -17,6 +17,7 @@ namespace ZenreVex.DataView
         public bool AssignReplayer { get; set; } = true;
         public ConfigHandView Config { get; set; }
         public IList<HandViewProps> ReplayerHandList { get; set; }
+        public bool IsMarkedHandsList { get; set; }
 
         public static HandViewPropsBuilder Create(Hand hand) => new HandViewPropsBuilder(hand);
     }
@@ -55,6 +56,15 @@ namespace ZenreVex.DataView
         {
             _props.Config = config;
             return this;
+        }
+
+        public HandViewPropsBuilder IsMarkedHandsList
+        {
+            get
+            {
+                _props.IsMarkedHandsList = true;
+                return this;
+            }
         }
 
         public HandViewProps Build() => _props;

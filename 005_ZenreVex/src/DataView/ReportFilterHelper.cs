@@ -55,6 +55,20 @@ namespace ZenreVex.DataView
         private DateTime _lastDate;
 
         /// <summary>
+        /// Checks that the filter leaves at their defaults are skipped.
+        /// </summary>
+        public ReportFilterHelper(ReportFilter reportFilter, bool isTournament, PlayerStatisticsData globalStatisticsData)
+        {
+            ReportFilter = reportFilter;
+            _isTournament = isTournament;
+            _globalStatisticsData = globalStatisticsData;
+            _forceTimePlayed = reportFilter.ReportHandDataFilter.CurrentSessionLengthMinutes.IsZeroToInf;
+            _forceCashSpinAndGo = reportFilter.IsRebuysRangeDefault;
+            _forceTournaments = reportFilter.TournamentInfoFilter.HitsAllHands();
+            _tournamentRepo = global::Common.Workflow.Get<TournamentInfoRepository>();
+        }
+
+        /// <summary>
         /// Process hand and define if it is allowed by filter.
         /// </summary>
         public bool ProcessReportHandData(ReportHandData data)

@@ -31,6 +31,31 @@ namespace ZenreVex.DataView
         private ReportLastFiltersDialogViewModel lastFiltersDialog;
         private bool isPopupOpened;
         private RelayCommand<ReportFilterCellViewModel> removeFilterCellCommand;
+
+        public ReportFilterStateViewModel(IReportFiltersStateChangedObserver observer, ReportFiltersStateInfo stateInfo)
+        {
+            this.observer = observer;
+            filterState = stateInfo;
+            FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+            RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+
+            FileDialog = new ReportFilterFileDialogViewModel(this);
+            FileDialog.FilterSaved += OnFileFilterModified;
+            FileDialog.FilterSavedAs += OnFilterSavedAs;
+            FileDialog.FiltersLoaded += OnFiltersLoaded;
+
+            var state = ReportFiltersState.Load(stateInfo);
+            LastFiltersDialog = new ReportLastFiltersDialogViewModel(state.LastFilters);
+            LastFiltersDialog.UserChangedSelectedFilter += OnFileFilterApplied;
+
+            if (state.ActiveFileFilter != null)
+                SetActiveFileFilter(state.ActiveFileFilter);
+            else
+                ChangeFilter(state.CustomFilter);
+
+            if (ReportFilter == null)
+                FillReportFilterFromState(ActiveFilter);
+        }
         /// <summary>
         /// True while the filter was built by hand instead of taken from a file.
         /// </summary>

@@ -14,6 +14,14 @@ namespace ZenreVex.DataView
     /// </summary>
     public class ReportHandDataActionFilterViewModel : ViewModelBase<ReportHandDataActionFilter>
     {
+        public ReportHandDataActionFilterViewModel(ReportHandDataActionFilter model, object parent = null) : base(model, false, parent)
+        {
+            FlopActionRows = new List<PostflopActionRowViewModel>();
+            TurnActionRows = new List<PostflopActionRowViewModel>();
+            RiverActionRows = new List<PostflopActionRowViewModel>();
+            SetModel(model);
+        }
+
         /// <summary>
         /// Flop, turn and river rows are added to lists that already exist, so those lists must be
         /// created before this runs. Preflop lists are replaced whole instead. A row is selected

@@ -39,6 +39,18 @@ namespace ZenreVex.DataView
         [ProtoBuf.ProtoMember(27)] public int DatePlayedHourLeft;
         [ProtoBuf.ProtoMember(28, IsRequired = true)] public int DatePlayedHourRight; // hour ranges
 
+        public ReportHandDataFilter()
+        {
+            FishCount = Range.ZeroToInf;
+            BbAmount = Range.ZeroToInf;
+            PlayersInHand = new Range(2, 10);
+            TableSize = new Range(2, 10);
+            InitialStacksize = Range.ZeroToInf;
+            MaxFishVpip = Range.ZeroTo100;
+            CurrentSessionLengthMinutes = Range.ZeroToInf;
+            ActionFilter = new ReportHandDataActionFilter();
+        }
+
         //---------------------------------------------------------
 
         // default properties

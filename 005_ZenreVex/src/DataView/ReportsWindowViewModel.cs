@@ -11,26 +11,20 @@ using ZenreVex.Database;
 using NCalc;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.DataView.Cells;
 using ZenreVex.Config;
 using System.Windows.Controls;
-using ZenreVex.LoggingHelper;
 using System.Windows;
 using ZenreVex.Model;
 using ZenreVex.Properties;
-using ZenreVex.Poker.PlayerTags;
 using System.Windows.Threading;
-using HandEvaluator;
-using ZenreVex.Session;
 using Image = System.Windows.Controls.Image;
 using Button = System.Windows.Controls.Button;
 using TextBox = System.Windows.Controls.TextBox;
 using MessageBox = System.Windows.MessageBox;
 using DataGridCell = System.Windows.Controls.DataGridCell;
 using DataGrid = System.Windows.Controls.DataGrid;
-using ZenreVex.Actions;
-using ZenreVex.ParseAndProvide;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.DataView.Reports.Policies;
 
 namespace ZenreVex.DataView
 {
@@ -65,6 +59,27 @@ namespace ZenreVex.DataView
         private bool isLoading;
 
         private PlayerReportData playerReportData;
+
+        public ReportsWindowViewModel()
+        {
+            PlayerDialog = new PlayerDialogViewModel(this);
+            CashReports = new ObservableCollection<ReportViewModel>
+            {
+                new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BitPotPolicyByPotSize(), false),
+                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes), new BitPotPolicyByPotSize(), false)
+            };
+            TournamentReports = new ObservableCollection<ReportViewModel>
+            {
+                new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BigPotPolicyTournaments(), true),
+                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.TourneysReportStacksizes), new BigPotPolicyTournaments(), true)
+            };
+            selectedCashReport = CashReports[0];
+            selectedTournamentReport = TournamentReports[0];
+            isCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
+            SelectedReport = isCashReportsSelected ? SelectedCashReport : SelectedTournamentReport;
+            RefreshCommand = new RelayCommand<object>(OnRefresh, x => CanRefresh());
+            Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnHandInDbForSelectedPlayers);
+        }
 
         private IEnumerable<ReportViewModel> AllReports
         {

@@ -8,8 +8,6 @@ using ZenreVex.Properties;
 using ZenreVex.Model;
 using ZenreVex.Config;
 using ZenreVex.Poker;
-using ZenreVex.LoggingHelper;
-using ZenreVex.ParseAndProvide;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView

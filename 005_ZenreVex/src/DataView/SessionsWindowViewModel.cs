@@ -25,6 +25,15 @@ namespace ZenreVex.DataView
         private bool isLoading;
         private bool isTourneysMode;
 
+        public SessionsWindowViewModel()
+        {
+            CashSessions = new CashSessionsViewModel { ReportDateRange = ConfigSessions.I.DateRange };
+            TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = ConfigSessions.I.DateRange };
+            DateRange = new ReportDateRangeViewModel(ConfigSessions.I.DateRange, DateRangeChangedAsync);
+            PlayerDialog = new PlayerDialogViewModel(this);
+            isTourneysMode = ConfigSessions.I.IsTourniesSessionsSelected;
+        }
+
         public ReportDateRangeViewModel DateRange
         {
             get => dateRange;

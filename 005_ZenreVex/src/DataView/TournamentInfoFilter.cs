@@ -14,6 +14,14 @@ namespace ZenreVex.DataView
         [ProtoBuf.ProtoMember(5)] public Range TableSize;
         [ProtoBuf.ProtoMember(6)] public Range TotalPlayers;
 
+        public TournamentInfoFilter()
+        {
+            BuyIn = Range.ZeroToInf;
+            InitialStacksizeInBb = Range.ZeroToInf;
+            TableSize = new Range(2, 10);
+            TotalPlayers = Range.ZeroToInf;
+        }
+
         //---------------------------------------------------------
 
         public bool HitsAllHands()

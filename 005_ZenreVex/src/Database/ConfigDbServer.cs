@@ -11,7 +11,7 @@ namespace ZenreVex.Database
     /// </summary>
     [Serializable]
     [ProtoContract]
-    public class ConfigDbServer : SingleFileObject<ConfigDbServer>
+    public class ConfigDbServer : SingleFileObject<ConfigDbServer>, IConnectionProvider
     {
         private static ConfigDbServer _instance;
 

@@ -1,4 +1,3 @@
-using ModuleLoader;
 using System;
 using System.Threading.Tasks;
 using Common;

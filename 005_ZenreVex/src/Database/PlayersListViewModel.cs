@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
+using ClientServerCommon;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
@@ -56,6 +57,26 @@ namespace ZenreVex.Database
 		private SemaphoreSlim _colSemaphore;
 
 		#endregion Fields
+
+		#region Constructor
+
+		public PlayersListViewModel()
+		{
+			_playersRepository = Workflow.Get<PlayersRepository>();
+			_playerBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			_playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
+			_colSemaphore = new SemaphoreSlim(1, 1);
+			_isExpanded = ConfigPlayersList.I.IsExpanded;
+			SearchBox = new SearchBoxViewModel(this);
+			RefreshCommand = new RelayCommand(RefreshExecute);
+			CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter, CashFilterChanged);
+			TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter, TournamentsFilterChanged);
+
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnNewProcessedHand);
+			Workflow.EventAggregator.GetEvent<Import.TournamentSummaryAutoImported>().Subscribe(OnSessionProcessFinished);
+		}
+
+		#endregion Constructor
 
 		#region Properties
 

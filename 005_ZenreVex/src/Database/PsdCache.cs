@@ -17,6 +17,11 @@ namespace ZenreVex.Database
 	/// </summary>
 	public class PsdCache : KeyValueCache<NicknameRoom, PlayerStatisticsData>, IPlayerStatisticsDataProvider
 	{
+		public PsdCache()
+		{
+			Workflow.EventAggregator.GetEvent<MemoryLimitReached>().Subscribe(MemoryLimitReachedHandler);
+		}
+
 		public bool ClearOnManualImportStopped
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

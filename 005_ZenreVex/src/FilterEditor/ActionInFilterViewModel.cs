@@ -24,6 +24,10 @@ namespace ZenreVex.FilterEditor
         /// </summary>
         private bool settingProperties;
 
+        public ActionInFilterViewModel(ActionInFilter model, bool setModel = true, object parent = null) : base(model, setModel, parent)
+        {
+        }
+
         private FilterActionTypes _filterActionType;
         public FilterActionTypes FilterActionType
         {
@@ -1000,7 +1004,7 @@ namespace ZenreVex.FilterEditor
 
             // The default is passed along, so AddRangeParameters compares against the default used
             // here.
-            RangeViewModel rangeViewModel = new RangeViewModel(new Range(left, right), defaultRange, null, null);
+            RangeViewModel rangeViewModel = new RangeViewModel(new Range(left, right), defaultRange, null);
             rangeViewModel.PropertyChanged += UpdateIsDefaultIfRangeChanged;
             return rangeViewModel;
         }

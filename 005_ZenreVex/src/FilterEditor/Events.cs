@@ -18,4 +18,8 @@ namespace ZenreVex.FilterEditor
 	public class ActionInFilterSelected : CompositePresentationEvent<ActionInFilterViewModel>
 	{
 	}
+
+	public class ActionInFilterUnselected : CompositePresentationEvent<ActionInFilterViewModel>
+	{
+	}
 }

@@ -11,6 +11,16 @@ namespace ZenreVex.FilterEditor
     {
         private UndoRedoManager _undoRedoManager;
 
+        public FilterActionTabViewModel(Filter model, UndoRedoManager undoRedoManager) : base(model, false)
+        {
+            UndoRedoManager = undoRedoManager;
+            SetModel(model);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionRowSelected>().Subscribe(OnActionRowSelected);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionRowUnselected>().Subscribe(OnActionRowUnselected);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(OnActionSelected);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(OnActionUnselected);
+        }
+
         public UndoRedoManager UndoRedoManager
         {
             get { return _undoRedoManager; }

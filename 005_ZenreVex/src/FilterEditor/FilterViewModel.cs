@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
+using ZenreVex.Common;
 
 namespace ZenreVex.FilterEditor
 {

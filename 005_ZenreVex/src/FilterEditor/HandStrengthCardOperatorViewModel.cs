@@ -21,6 +21,11 @@ namespace ZenreVex.FilterEditor
 
         private bool _isSelected;
 
+        public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model, UndoRedoManager undoRedoManager, object parent) : base(model, true, parent)
+        {
+            _undoRedoManager = undoRedoManager;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(HandStrengthCardOperator model)
         {

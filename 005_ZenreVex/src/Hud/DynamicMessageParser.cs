@@ -43,6 +43,7 @@ namespace ZenreVex.Hud
 					BBAmount = sideSoftware.IsCaption() ? stroke[4].ToInt() / 100.0 : Convert.ToDouble(stroke[4], CultureInfo.InvariantCulture),
 					Ante = sideSoftware.IsCaption() ? stroke[5].ToInt() / 100.0 : Convert.ToDouble(stroke[5], CultureInfo.InvariantCulture),
 					TableSize = Convert.ToInt32(stroke[6]),
+					Players = new List<PlayerMessageData>(),
 					OriginalMessage = msg
 				};
 

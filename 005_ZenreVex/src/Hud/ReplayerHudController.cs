@@ -53,6 +53,20 @@ namespace ZenreVex.Hud
 
 	    public HudProfile HudProfile;
 
+	    public ReplayerHudController(IntPtr tableHwnd, ReplayerViewModel replayerViewModel, HudProfile hudProfile)
+	    {
+		    _tableHwnd = tableHwnd;
+		    Name = "Replayer";
+		    _session = LogSessions.Replayer;
+		    _tableHudManager = new TableHudManager(tableHwnd, Rooms.Unrecognized, true);
+		    HudProfile = hudProfile;
+		    ReplayerViewModel = replayerViewModel;
+		    replayerViewModel.CurrentHandChanged += OnReplayerHandChanged;
+		    _currentReplayerHandViewModel = replayerViewModel.CurrentHand;
+		    if (_currentReplayerHandViewModel != null)
+			    _currentReplayerHandViewModel.HandStateChanged += OnReplayerHandStateChanged;
+	    }
+
 	    public void OnHandStarted(Hand hand, string nicknameOnPrefferedSeat)
 		{
 

@@ -33,6 +33,13 @@ namespace ZenreVex.Import
 				.Subscribe(OnConfigAutoImportChanged);
 		}
 
+		public AutoImportHelper()
+		{
+			_regHelper = Workflow.Get<IRegHelper>();
+			_playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+			_psdCache = Workflow.Get<PsdCache>();
+		}
+
 		public int ImportFreshHandsFromFolders(TimeSpan freshFilesMaxAge)
 		{
 			return ImportNewHands(GetHandsToImport(GetFreshFilesToAutoImport(freshFilesMaxAge)));

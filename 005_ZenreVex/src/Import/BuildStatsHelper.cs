@@ -14,6 +14,55 @@ namespace ZenreVex.Import
 	/// </summary>
 	public class BuildStatsHelper
 	{
+		private readonly PsdCache _psdCache;
+		private readonly List<Filter> _filters;
+		private readonly PlayersBaseStatsRepository _baseStatsRepository;
+
+		public BuildStatsHelper(PsdCache psdCache)
+		{
+			_psdCache = psdCache;
+			_filters = global::Common.Workflow.Get<Repository<Filter>>()?.ListObjects.ToList() ?? new List<Filter>();
+			_baseStatsRepository = global::Common.Workflow.Get<PlayersBaseStatsRepository>() ?? new PlayersBaseStatsRepository();
+		}
+
+		/// <summary>
+		/// Counts the hand in the statistics of each player dealt in and in the tournaments met.
+		/// </summary>
+		/// <param name="isAutoImport">Marks the players' statistics for the auto-import flush.</param>
+		/// <param name="publishPsdChanged">Tells the tables' HUDs of each player's change.</param>
+		public void HandleHand(Hand hand, bool isAutoImport, bool publishPsdChanged)
+		{
+			if (hand.IsTourney)
+				global::Common.Workflow.Get<TournamentInfoRepository>()?.Add(hand.TournamentInfo);
+
+			foreach (var player in hand.Players.Where(x => !x.IsSittingOut))
+			{
+				var checkData = GetPlayerCheckData(hand, player, _filters);
+				var psd = _psdCache.GetPsd(checkData.Player);
+				lock (psd)
+				{
+					UpdateFiltersData(psd, checkData, hand, true);
+					UpdateCashWinData(psd, player, hand);
+					if (hand.IsTourney)
+						psd.HandsData.WinningsSummary.TournamentsWinData.HandsCount++;
+					UpdateReportHandData(psd, player, hand, _baseStatsRepository);
+					if (isAutoImport)
+						psd.IsChangedByAutoImport = true;
+				}
+
+				if (publishPsdChanged)
+					global::Common.Workflow.EventAggregator.GetEvent<PsdChanged>().Publish(new PsdChangedEventArgs { Hand = hand, Player = checkData.Player, PlayerCheckData = checkData });
+			}
+		}
+
+		/// <summary>
+		/// Saves the statistics changed by auto import.
+		/// </summary>
+		public void SaveProgress()
+		{
+			_psdCache.FlushChangedByAutoImport();
+		}
+
 		public static PlayerCheckData GetPlayerCheckData(Hand hand, PlayerInHand player, IEnumerable<Filter> filters)
 		{
 			var result = new PlayerCheckData { Player = player.Nickname.ToNicknameRoom(hand.Room) };

@@ -73,7 +73,7 @@ namespace ZenreVex.Import
                 SavingPlayersClock.Stop();
 
             IsSavingPlayers = false;
-            Common.Logger.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
+            Common.LogSessions.Main.WatchDouble("SavinglayersCacheParallelTime", SavingPlayersClock.Elapsed.TotalSeconds);
 
         }
 

@@ -2,6 +2,8 @@ using ZenreVex.Config;
 
 namespace ZenreVex.Import
 {
+    using Common = global::Common;
+
     public class ImportModule
     {
         /// <summary>

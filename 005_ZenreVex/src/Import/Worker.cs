@@ -81,10 +81,6 @@ namespace ZenreVex.Import
 
         #endregion
 
-        /// <summary>
-        /// Never assigned here, so a derived class must set it before Start or Stop, or lock
-        /// throws.
-        /// </summary>
-        protected object LockObject;
+        protected object LockObject = new object();
     }
 }

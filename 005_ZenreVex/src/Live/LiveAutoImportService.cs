@@ -4,6 +4,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.ParseAndProcess.Entities;
 using JalriVo.LiveActions;
 
 namespace ZenreVex.Live
@@ -12,6 +13,12 @@ namespace ZenreVex.Live
     {
         private readonly ImportStateProvider _importManager;
         private readonly AutoImportHelper _autoImportHelper;
+
+        public LiveAutoImportService()
+        {
+            _importManager = Workflow.Get<ImportStateProvider>();
+            _autoImportHelper = new AutoImportHelper();
+        }
 
         public void ImportLiveHand(string hh, Hand hand, LiveHandActions liveActions)
         {

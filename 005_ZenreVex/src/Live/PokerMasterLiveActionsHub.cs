@@ -1,3 +1,4 @@
+using ClientServerCommon;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;

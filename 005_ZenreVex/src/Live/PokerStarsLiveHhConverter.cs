@@ -53,6 +53,7 @@ namespace ZenreVex.Live {
       }
 
       foreach (var streetActions in state.StreetActions) {
+        double streetBet = streetActions.Street == Streets.Preflop ? initialState.BBAmount : 0;
         if (streetActions.Street != Streets.Preflop) {
           // Street names come from the enum text in upper case, for example Flop becomes FLOP.
           text.Append(String.Format("\n*** {0} ***", streetActions.Street.ToString().ToUpper()));
@@ -75,12 +76,16 @@ namespace ZenreVex.Live {
           text.Append(String.Format("\n{0}: {1}s", initialState.GetNickname(actionData.SeatNmb), actionData.ActionType.ToString().ToLower()));
 
           if (!actionData.Amount.IsAlmostZero()) {
-            text.Append(String.Format(" ${0}", actionData.Amount.ToString(CultureInfo.InvariantCulture)));
+            text.Append(String.Format(" ${0}", (actionData.ActionType == ActionTypes.Raise ? actionData.Amount - streetBet : actionData.Amount).ToString(CultureInfo.InvariantCulture)));
           }
 
-          // A raise writes its amount twice, once after the verb and again after "to".
+          // A raise writes what it adds to the highest bet after the verb and its total after "to".
           if (actionData.ActionType == ActionTypes.Raise) {
             text.Append(String.Format(" to ${0}", actionData.Amount.ToString(CultureInfo.InvariantCulture)));
+            streetBet = actionData.Amount;
+          }
+          else if (actionData.ActionType == ActionTypes.Bet) {
+            streetBet = actionData.Amount;
           }
         }
       }

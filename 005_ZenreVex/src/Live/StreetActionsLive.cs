@@ -48,7 +48,7 @@ namespace ZenreVex.Live
             {
                 Street = Street,
                 Actions = Actions.ToList(x => x.ToActionInHand(nicknames, Street)),
-                StreetBoardCards = Street != Streets.PreFlop ? board.GetStreetCards(Street) : null,
+                StreetBoardCards = Street != Streets.Preflop ? board.GetStreetCards(Street) : null,
                 BoardStreetCard = Street > Streets.Flop ? board.GetBoardLastCard(Street) : null
             };
         }

@@ -14,6 +14,15 @@ namespace ZenreVex.MarkedHands
         private readonly List<Hand> _unmarkedHands;
         private HandViewCollection _markedHands;
 
+        public MarkedHandsWindowViewModel()
+        {
+            _markedHandsProvider = Workflow.GetOrThrow<IMarkedHandsProvider>();
+            _unmarkedHands = new List<Hand>();
+            MarkedHands = new HandViewCollection(_markedHandsProvider.GetMarkedHands().Select(x => HandViewProps.Create(x).Player(x.HeroPlayerByConfig?.Nickname).IsMarkedHandsList.Build()));
+            Workflow.EventAggregator.GetEvent<HandMarked>().Subscribe(OnHandMarked);
+            Workflow.EventAggregator.GetEvent<HandUnmarked>().Subscribe(OnHandUnmarked);
+        }
+
         public HandViewCollection MarkedHands
         {
             get => _markedHands;

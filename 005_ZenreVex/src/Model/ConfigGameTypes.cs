@@ -33,6 +33,19 @@ namespace ZenreVex.Model
             return new GameTypeOption { Id = GameTypes.Select(x => x.Id).DefaultIfEmpty().Max() + 1, GameType = new GameType() };
         }
 
+        /// <summary>
+        /// Null when no game type has the id.
+        /// </summary>
+        public GameTypeOption FindGameType(int id)
+        {
+            return GameTypes.FirstOrDefault(x => x.Id == id);
+        }
+
+        public GameTypeOption GetGameTypeOrThrow(int id)
+        {
+            return FindGameType(id) ?? throw new InvalidOperationException($"Game type {id} not found");
+        }
+
         public static ConfigGameTypes I => _instance ?? (_instance = new ConfigGameTypes().Load());
     }
 }

@@ -43,8 +43,12 @@ namespace ZenreVex.Model
     /// A name under which several player accounts are reported together.
     /// </summary>
     [ProtoContract]
-    public class PlayerAlias : MultiEntity
+    public class PlayerAlias : MultiEntity, IPlayersProvider
     {
+        [ProtoMember(1)]
+        public List<NicknameRoom> Players = new List<NicknameRoom>();
+
+        public IEnumerable<NicknameRoom> GetPlayers() => Players;
     }
 
     [ProtoContract]
@@ -97,9 +101,16 @@ namespace ZenreVex.Model
     {
     }
 
+    /// <summary>
+    /// A cell's background colour, as a brush string such as "#FF0000".
+    /// </summary>
     [ProtoContract]
     public class CellBackground
     {
+        [ProtoMember(1)]
+        public string Background;
+
+        public static CellBackground Default => new CellBackground { Background = "Transparent" };
     }
 
     /// <summary>

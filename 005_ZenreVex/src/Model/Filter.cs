@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -38,6 +39,16 @@ namespace ZenreVex.Model
             return Streets.FirstOrDefault(x => x.Street == street);
         }
 
+        public StreetFilterOptions GetOrCreateStreetOptions(Streets street)
+        {
+            var options = GetStreetOptions(street);
+            if (options == null)
+                Streets.Add(options = new StreetFilterOptions { Street = street });
+            return options;
+        }
+
+        public bool IsHandOptionsDefault() => HandOptions == null || HandOptions.Count == 0;
+
         public List<int> GetPostflopGroupsIds()
         {
             return GroupsIds ?? new List<int>();
@@ -70,6 +81,11 @@ namespace ZenreVex.Model
         public List<ActionRow> ActionRows = new List<ActionRow>();
         [ProtoMember(3)]
         public StreetDetails StreetDetails;
+
+        public bool IsDefault()
+        {
+            return ActionRows.All(x => x.Actions.Count == 0) && (StreetDetails?.IsDefault() ?? true);
+        }
     }
 
     /// <summary>
@@ -92,6 +108,14 @@ namespace ZenreVex.Model
         public Range InitialPlayersCountRange;
         [ProtoMember(2)]
         public Range InitialPotRange;
+
+        /// <summary>
+        /// True when neither range restricts: players 2 to 10, pot zero to infinity, or unset.
+        /// </summary>
+        public bool IsDefault()
+        {
+            return (InitialPlayersCountRange?.IsFrom2To10 ?? true) && (InitialPotRange?.IsZeroToInf ?? true);
+        }
     }
 
     /// <summary>
@@ -104,7 +128,7 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public int FilterId;
         [ProtoMember(2)]
-        public Range Range;
+        public Range Range = Range.ZeroTo100;
         [ProtoMember(3)]
         public int MinOpportuniesCount;
 
@@ -122,18 +146,12 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public string Abbreviation;
-    }
-
-    /// <summary>
-    /// The bet sizings a filter builds stats for.
-    /// </summary>
-    [ProtoContract]
-    public class ConfigBetSizing
-    {
-        [ProtoMember(1)]
-        public bool DoNotCalculateBetSizingStats;
         [ProtoMember(2)]
-        public List<BetSizingOption> BetSizingOptions = new List<BetSizingOption>();
+        public string Color;
+        [ProtoMember(3)]
+        public int FilterId;
+        [ProtoMember(4)]
+        public bool IsWeak;
     }
 
     /// <summary>

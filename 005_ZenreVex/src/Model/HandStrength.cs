@@ -18,6 +18,11 @@ namespace ZenreVex.Model
         public bool IsFullPreflopRange = true;
         [ProtoMember(3)]
         public HandStrengthCard Card = new HandStrengthCard();
+
+        /// <summary>
+        /// Whether the filter lets every hand through: the full preflop range and no card.
+        /// </summary>
+        public bool IsDefault() => IsFullPreflopRange && (Card?.Items == null || Card.Items.Count == 0);
     }
 
     /// <summary>

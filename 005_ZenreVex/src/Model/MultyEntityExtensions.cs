@@ -37,6 +37,14 @@ namespace ZenreVex.Model
             return id.GetEntity<Filter>();
         }
 
+        /// <summary>
+        /// The entities of the ids, skipping ids without an entity.
+        /// </summary>
+        public static IEnumerable<T> GetEntities<T>(this IEnumerable<int> ids) where T : MultiEntity
+        {
+            return ids.Select(x => x.GetEntity<T>()).Where(x => x != null);
+        }
+
         public static IEnumerable<Filter> GetFilters(this IEnumerable<int> ids)
         {
             return ids.Select(GetFilter);

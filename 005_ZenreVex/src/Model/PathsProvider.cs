@@ -24,6 +24,7 @@ namespace ZenreVex.Model
             { typeof(Badge), ("Badges", "bdg") },
             { typeof(PlayerAlias), ("PlayerAliases", "als") },
             { typeof(RangeReport), ("RangeReports", "rrp") },
+            { typeof(PlayerColorMarker), ("ColorMarkers", "cm") },
             { typeof(Template<BorderOptions>), ("Templates", "tbr") },
             { typeof(Template<FontOptions>), ("Templates", "tfn") },
             { typeof(Template<CellBackground>), ("Templates", "tbg") }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ProtoBuf;
+using ProtoBuf.Meta;
 using ZenreVex.Common;
 
 namespace ZenreVex.Model
@@ -43,6 +44,13 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class StatPage : MultiEntity
     {
+        /// <summary>
+        /// The tab title: the page's Name.
+        /// </summary>
+        public string Title { get => Name; set => Name = value; }
+
+        public StatPage Clone() => global::Common.ProtoHelper.CloneByProto(this);
+
         [ProtoMember(1)]
         public List<StatPageItem> StatPageItems = new List<StatPageItem>();
     }
@@ -71,6 +79,14 @@ namespace ZenreVex.Model
         public bool IsShownOnHero;
         [ProtoMember(8)]
         public bool ShouldBeShownIfStatisticsProhibited;
+        /// <summary>
+        /// Position and size on the page; a NaN size means the content's own size.
+        /// </summary>
+        [ProtoMember(9)]
+        public RectValue Bounds;
+        public BorderOptions Border;
+
+        public DisplayOptions GetOrCreateDisplayOptions() => DisplayOptions ?? (DisplayOptions = new DisplayOptions());
 
         /// <summary>
         /// The filter whose stat the item shows; null when its content is not a filter's stat.
@@ -85,6 +101,34 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public List<StatsTableCell> Cells = new List<StatsTableCell>();
+        [ProtoMember(2)]
+        public int ColumnCount;
+        [ProtoMember(3)]
+        public int RowCount;
+
+        public StatsTable()
+        {
+        }
+
+        public StatsTable(int columnCount, int rowCount)
+        {
+            ColumnCount = columnCount;
+            RowCount = rowCount;
+        }
+
+        public StatsTable(int columnCount, int rowCount, IEnumerable<StatsTableCell> cells) : this(columnCount, rowCount)
+        {
+            Cells = cells.ToList();
+        }
+
+        /// <summary>
+        /// Puts the cell in place of the one at its column and row.
+        /// </summary>
+        public void ReplaceCell(StatsTableCell cell)
+        {
+            Cells.RemoveAll(x => x.Column == cell.Column && x.Row == cell.Row);
+            Cells.Add(cell);
+        }
     }
 
     [ProtoContract]
@@ -99,6 +143,67 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public bool IsDisplayOptionsHidden;
         public DisplayOptions DisplayOptions;
+        [ProtoMember(5)]
+        public int ColumnSpan = 1;
+        [ProtoMember(6)]
+        public int RowSpan = 1;
+        [ProtoMember(7)]
+        public Templatable<CellBackground> Background;
+        [ProtoMember(8)]
+        public Templatable<BorderOptions> Border;
+        [ProtoMember(9)]
+        public SerializableThickness BorderThickness = new SerializableThickness();
+        [ProtoMember(10)]
+        public SerializableThickness Padding = new SerializableThickness(2);
+        [ProtoMember(11)]
+        public HorizontalAlignmentValue HorizontalAlignment;
+        [ProtoMember(12)]
+        public VerticalAlignmentValue VerticalAlignment;
+        [ProtoMember(13)]
+        public bool ShowOnlyOnHero;
+
+        /// <summary>
+        /// A new cell with the default settings.
+        /// </summary>
+        public static StatsTableCell Default => new StatsTableCell();
+
+        public StatsTableCell()
+        {
+        }
+
+        public StatsTableCell(int column, int row, ProtoObject content)
+        {
+            Column = column;
+            Row = row;
+            Content = content;
+        }
+
+        public DisplayOptions GetOrCreateDisplayOptions() => DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+
+        public bool IsTextual => Content is TextCellContent;
+
+        public TextCellContent TextContent => Content as TextCellContent;
+    }
+
+    /// <summary>
+    /// A WPF rectangle kept as four numbers, so the saved model names no WPF type.
+    /// </summary>
+    [ProtoContract]
+    public struct RectValue
+    {
+        [ProtoMember(1)]
+        public double X;
+        [ProtoMember(2)]
+        public double Y;
+        [ProtoMember(3)]
+        public double Width;
+        [ProtoMember(4)]
+        public double Height;
+
+        public Rect Rounded() => ((Rect)this).Rounded();
+
+        public static implicit operator Rect(RectValue value) => new Rect(value.X, value.Y, value.Width, value.Height);
+        public static implicit operator RectValue(Rect value) => new RectValue { X = value.X, Y = value.Y, Width = value.Width, Height = value.Height };
     }
 
     /// <summary>
@@ -138,6 +243,32 @@ namespace ZenreVex.Model
         public HorizontalAlignmentValue HorizontalAlignment;
         [ProtoMember(4)]
         public VerticalAlignmentValue VerticalAlignment;
+        [ProtoMember(5)]
+        public List<ColorRange> ColorRanges;
+        [ProtoMember(6)]
+        public int ColorRangesDependancyId;
+        [ProtoMember(7)]
+        public bool IsPopupAssigned;
+        [ProtoMember(8)]
+        public int AssignedPopupId;
+
+        public TextCellContent()
+        {
+        }
+
+        public TextCellContent(string text)
+        {
+            Text = text;
+        }
+
+        /// <summary>
+        /// The font as the editor edits it (FontOptions holds its value).
+        /// </summary>
+        public Templatable<FontOptions> TemplatableFontOptions
+        {
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
+            set => FontOptions = value?.Value;
+        }
     }
 
     /// <summary>
@@ -172,6 +303,15 @@ namespace ZenreVex.Model
         public bool IsPopupAssigned;
         [ProtoMember(10)]
         public int AssignedPopupId;
+
+        /// <summary>
+        /// The font as the editor edits it (FontOptions holds its value).
+        /// </summary>
+        public Templatable<FontOptions> TemplatableFontOptions
+        {
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
+            set => FontOptions = value?.Value;
+        }
     }
 
     [ProtoContract]
@@ -187,8 +327,64 @@ namespace ZenreVex.Model
         }
     }
 
+    /// <summary>
+    /// A cell showing a value of the player or hand itself (nickname, stack...) rather than a stat.
+    /// </summary>
     [ProtoContract]
+    [ProtoInclude(100, typeof(NicknameCellContent))]
+    [ProtoInclude(101, typeof(CashWinRateCellContent))]
+    [ProtoInclude(102, typeof(StacksizeCellContent))]
+    [ProtoInclude(103, typeof(EffStacksizeCellContent))]
+    [ProtoInclude(104, typeof(EffStacksizeVsHeroCellContent))]
     public class SystemStatCellContent : ProtoObject
+    {
+        [ProtoMember(1)]
+        public FontOptions FontOptions;
+        [ProtoMember(2)]
+        public HorizontalAlignmentValue HorizontalAlignment;
+        [ProtoMember(3)]
+        public VerticalAlignmentValue VerticalAlignment;
+        [ProtoMember(4)]
+        public List<ColorRange> ColorRanges;
+        [ProtoMember(5)]
+        public int ColorRangesDependancyId;
+        [ProtoMember(6)]
+        public bool IsPopupAssigned;
+        [ProtoMember(7)]
+        public int AssignedPopupId;
+
+        /// <summary>
+        /// The font as the editor edits it (FontOptions holds its value).
+        /// </summary>
+        public Templatable<FontOptions> TemplatableFontOptions
+        {
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
+            set => FontOptions = value?.Value;
+        }
+    }
+
+    [ProtoContract]
+    public class NicknameCellContent : SystemStatCellContent
+    {
+    }
+
+    [ProtoContract]
+    public class CashWinRateCellContent : SystemStatCellContent
+    {
+    }
+
+    [ProtoContract]
+    public class StacksizeCellContent : SystemStatCellContent
+    {
+    }
+
+    [ProtoContract]
+    public class EffStacksizeCellContent : SystemStatCellContent
+    {
+    }
+
+    [ProtoContract]
+    public class EffStacksizeVsHeroCellContent : SystemStatCellContent
     {
     }
 
@@ -206,11 +402,25 @@ namespace ZenreVex.Model
         public bool IsPopupAssigned;
         [ProtoMember(3)]
         public int AssignedPopupId;
+
+        public BadgeCellContent()
+        {
+        }
+
+        public BadgeCellContent(Badge badge)
+        {
+            Badge = badge;
+        }
     }
 
     [ProtoContract]
     public class HandsCounterCellContent : ProtoObject
     {
+        /// <summary>
+        /// The filter whose hands are counted.
+        /// </summary>
+        [ProtoMember(1)]
+        public int FilterId;
     }
 
     [ProtoContract]
@@ -228,6 +438,8 @@ namespace ZenreVex.Model
         public bool ShowWeakHandsPercent;
         [ProtoMember(6)]
         public bool IndicatorsHasEqualSizes;
+        [ProtoMember(7)]
+        public bool DivideValuesByWtsd;
     }
 
     [ProtoContract]

@@ -66,6 +66,18 @@ namespace ZenreVex.Model
             return entity;
         }
 
+        /// <summary>
+        /// Saves a copy of source in place of target (under target's id and folder).
+        /// </summary>
+        public T Overwrite(T source, T target)
+        {
+            var copy = global::Common.ProtoHelper.CloneByProto(source);
+            copy.Id = target.Id;
+            copy.PathDirectory = target.PathDirectory;
+            ListObjects[ListObjects.IndexOf(target)] = copy;
+            return Save(copy);
+        }
+
         public void Remove(T entity)
         {
             ListObjects.Remove(entity);

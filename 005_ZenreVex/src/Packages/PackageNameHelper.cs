@@ -24,7 +24,7 @@ public class PackageNameHelper
         // Any earlier position parameter is dropped so the name holds at most one. The new one
         // goes first, but SetParameters re-sorts the list afterwards.
         List<string> parameters = GetParameters(statName);
-        parameters.Remove(IsPositionParameter);
+        parameters.RemoveAll(IsPositionParameter);
         parameters.Insert(0, playerPositions.ToStringRepresentation());
         return ReplaceParameters(statName, parameters);
     }
@@ -56,7 +56,7 @@ public class PackageNameHelper
         }
 
         List<string> parameters = GetParameters(statName);
-        parameters.Remove(IsPositionParameter);
+        parameters.RemoveAll(IsPositionParameter);
         // Writes "<player> vs <villain>" as one parameter. IsPositionParameter recognises it, so a
         // later call replaces it.
         parameters.Insert(0, $"{playerPositions.ToStringRepresentation()} vs {villainPositions.ToStringRepresentation()}");
@@ -70,7 +70,7 @@ public class PackageNameHelper
     public static string SetVsPositions(Positions villainPositions, string statName)
     {
         List<string> parameters = GetParameters(statName);
-        parameters.Remove(IsPositionParameter);
+        parameters.RemoveAll(IsPositionParameter);
         // The player side is implied as all positions.
         parameters.Insert(0, $"vs {villainPositions.ToStringRepresentation()}");
         return ReplaceParameters(statName, parameters);
@@ -83,7 +83,7 @@ public class PackageNameHelper
     public static string SetBetSizingInBB(double left, double right, string statName)
     {
         List<string> parameterValues = GetParameters(statName);
-        parameterValues.Remove(IsBetSizingParameter);
+        parameterValues.RemoveAll(IsBetSizingParameter);
 
         // Example: left 2, right 5 gives "2-5bb". Left 10 with infinite right gives "10bb+". The
         // numbers are formatted with the current culture.

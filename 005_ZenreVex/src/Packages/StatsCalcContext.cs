@@ -89,6 +89,11 @@ namespace ZenreVex.Packages
     {
         private readonly StatBuilderContext _ctx;
 
+        public StatBuilderContextBuilder(StatBuilderContext ctx)
+        {
+            _ctx = ctx;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StatBuilderContextBuilder PopupProfile(string profileName)
         {

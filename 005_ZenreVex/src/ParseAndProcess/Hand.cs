@@ -65,7 +65,8 @@ namespace ZenreVex.ParseAndProcess
         public bool IsLiveUnverified;
 
         public string HHString => HH?.ToString();
-        public bool IsDynamic => DynamicMessage != null;
+        private bool _isDynamic;
+        public bool IsDynamic { get => _isDynamic || DynamicMessage != null; set => _isDynamic = value; }
         public PlayerInHand HeroPlayer => FindPlayer(Heroname);
         public bool HasHero => HeroPlayer != null;
         public PlayerInHand HeroPlayerSitOuted => HeroPlayer?.IsSittingOut == true ? HeroPlayer : null;
@@ -484,7 +485,7 @@ namespace ZenreVex.ParseAndProcess
         /// <summary>
         /// Value of the best five of seven cards: category, then ranks, comparable as a number.
         /// </summary>
-        private static long HandRank(List<Card> cards)
+        internal static long HandRank(List<Card> cards)
         {
             var groups = cards.GroupBy(x => x.Rank).OrderByDescending(x => x.Count()).ThenByDescending(x => x.Key).ToList();
             var flushSuit = cards.GroupBy(x => x.Suit).FirstOrDefault(x => x.Count() >= 5);

@@ -55,6 +55,10 @@ namespace ZenreVex.ParseAndProcess
         /// </summary>
         public double AmountWonInHand;
         /// <summary>
+        /// True when the player called, bet or raised preflop.
+        /// </summary>
+        public bool DidVpip => Hand.GetAllActions().Any(x => x.Street == Streets.Preflop && x.Nickname == Nickname && (x.Type == ActionTypes.Call || x.Type == ActionTypes.Bet || x.Type == ActionTypes.Raise));
+        /// <summary>
         /// All-in expectation minus the amount won, for a player all-in before the river with
         /// known cards; 0 otherwise.
         /// </summary>

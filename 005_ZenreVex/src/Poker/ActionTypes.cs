@@ -17,6 +17,11 @@ namespace ZenreVex.Poker
 
     public static class ActionTypesExtensions
     {
+        public static string ToLongAbbr(this ActionTypes type)
+        {
+            return type == ActionTypes.None ? null : type.ToString();
+        }
+
         /// <summary>
         /// Third-person verb: Raise gives "Raises".
         /// </summary>

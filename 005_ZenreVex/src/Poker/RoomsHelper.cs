@@ -27,6 +27,11 @@ namespace ZenreVex.Poker
         /// </summary>
         public static string GetClassName(this Rooms room) => typeof(Rooms).GetField(room.ToString())?.GetCustomAttribute<ClassNameAttribute>()?.ClassName;
 
+        /// <summary>
+        /// The room's [Abbreviation], or its enum name when it has none.
+        /// </summary>
+        public static string ToAbbreviation(this Rooms room) => typeof(Rooms).GetField(room.ToString())?.GetCustomAttribute<AbbreviationAttribute>()?.Abbreviation ?? room.ToString();
+
         private static readonly Dictionary<string, Rooms> Abbreviations = typeof(Rooms).GetFields(BindingFlags.Public | BindingFlags.Static)
             .Where(x => x.GetCustomAttribute<AbbreviationAttribute>() != null)
             .ToDictionary(x => x.GetCustomAttribute<AbbreviationAttribute>().Abbreviation, x => (Rooms)x.GetValue(null));

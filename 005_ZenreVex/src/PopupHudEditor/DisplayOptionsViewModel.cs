@@ -22,6 +22,12 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         public static List<Rooms> AllRoomsList => _allRoomsList ?? (_allRoomsList = RoomsHelper.AllRooms.ToList());
         public bool IsSettingModel = false;
+
+        public DisplayOptionsViewModel(DisplayOptions model) : base(model, false)
+        {
+            ModelUpdated += delegate { };
+            SetModel(model);
+        }
         #region properties
         private RangeViewModel _PlayersInHandRange;
         public RangeViewModel PlayersInHandRange

@@ -4,15 +4,13 @@ using System.Windows;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Config;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Database;
 
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor.AddItemsToolbar;
-using ZenreVex.PopupHudEditor.PopupDescriptionPanel;
-using ZenreVex.PopupHudEditor.PopupFIltersPanel;
-using ZenreVex.PopupHudEditor.ProfilesPanel;
-using ZenreVex.PopupHudEditor.StylePanel;
+using ZenreVex.Replayer;
 
 
 
@@ -365,6 +363,18 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UndoExecute()
         {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PreviewExecute()
+        {
+            Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(ConfigPopupHudEditor.I.PreviewedHandHistory);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool PreviewCanExecute()
+        {
+            return !string.IsNullOrEmpty(ConfigPopupHudEditor.I.PreviewedHandHistory);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

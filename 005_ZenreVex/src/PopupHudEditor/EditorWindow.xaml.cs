@@ -4,6 +4,7 @@ using System.Windows.Controls.Primitives;
 using Common;
 using MaterialDalronexDesign;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -16,6 +16,12 @@ namespace ZenreVex.PopupHudEditor
         private List<Tuple<int, int>> filterIdsCloneOldToNew;
         private Repository<Filter> filterRep;
 
+        public MassCloneHelper()
+        {
+            filterIdsCloneOldToNew = new List<Tuple<int, int>>();
+            filterRep = Workflow.Get<Repository<Filter>>();
+        }
+
         /// <summary>
         /// Клонирует выбранные ячейки в таблице.
         /// </summary>

@@ -373,7 +373,7 @@ namespace ZenreVex.PopupHudEditor
         private void UpdateAlignmentDialog()
         {
             AlignmentDialog = new AlignmentDialogViewModel();
-            AlignmentDialog.AlignmentChanged += AlignmentDialog_AlignmentChanged;
+            AlignmentDialog.AlignmentChanged += OnAlignmentChanged;
         }
         #endregion
 

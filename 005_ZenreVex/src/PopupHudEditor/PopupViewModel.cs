@@ -213,6 +213,15 @@ namespace ZenreVex.PopupHudEditor
 
         #region Constructors
 
+        public PopupViewModel(Popup model, object parent) : base(model, false, parent)
+        {
+            TabsUndoRedoManager = new UndoRedoManager();
+            BackgroundColorPicker = new ColorPickerViewModel(model.Background);
+            BackgroundColorPicker.SelectedColorChanged += x => Background = x;
+            SetModel(model);
+            InitCommands();
+        }
+
         private void InitCommands()
         {
             AddNewTabCommand = new RelayCommand(AddNewTabCommandExecute);

@@ -2,7 +2,7 @@ namespace ZenreVex.PopupHudEditor
 {
 	using System.Runtime.CompilerServices;
 	using System.Windows.Input;
-	using Common;
+	using global::Common;
 	using ZenreVex.Poker;
 
 	/// <summary>
@@ -31,6 +31,14 @@ namespace ZenreVex.PopupHudEditor
 
 		private ICommand _checkAllCommand;
 		private ICommand _uncheckAllCommand;
+
+		public PositionsDialogViewModel(Positions model) : base(model)
+		{
+			CheckAllCommand = new RelayCommand(CheckAllPositions);
+			UncheckAllCommand = new RelayCommand(UncheckAllPositions);
+			PropertyChanged += Model_OnPropertyChanged;
+			Model_OnPropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(null));
+		}
 
 		public bool IsBB
 		{

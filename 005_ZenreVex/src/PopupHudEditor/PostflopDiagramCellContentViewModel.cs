@@ -2,9 +2,8 @@ using System;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
-using Microsoft.Practices.Prism.Logging;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -33,6 +32,15 @@ namespace ZenreVex.PopupHudEditor
 		private string filterName;
 
 		#endregion
+
+		public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel parentCell, UndoRedoManager undoRedoManager, bool setModel) : base(model, false, parentCell)
+		{
+			this.undoRedoManager = undoRedoManager;
+			this.parentCell = parentCell;
+			dragObserver = new ResizableCellContentController { CellContent = this };
+			if (setModel)
+				SetModel(model);
+		}
 
 		#region properties
 

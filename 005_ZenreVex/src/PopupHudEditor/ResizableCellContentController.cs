@@ -21,6 +21,11 @@ namespace ZenreVex.PopupHudEditor
 
         private List<StatsTableCellViewModel> highlightedCells;
 
+        public ResizableCellContentController()
+        {
+            highlightedCells = new List<StatsTableCellViewModel>();
+        }
+
         public IResizableCellContent CellContent
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 
@@ -17,6 +17,13 @@ namespace ZenreVex.PopupHudEditor
         public event Action<StatPageItemViewModel> Unselected;
 
         public readonly UndoRedoManager UndoRedoManager;
+
+        public StatPageItemViewModel(StatPageItem model, ViewModelBase content, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+        {
+            UndoRedoManager = undoRedoManager;
+            Content = content;
+            SetModel(model);
+        }
         
 
         /// <summary>
@@ -559,7 +566,7 @@ namespace ZenreVex.PopupHudEditor
             }
             else
             {
-                contentClone = EditorFactory.GetViewModel(this.Content.GetModelBase().CloneByProto(), null, UndoRedoManager);
+                contentClone = EditorFactory.GetViewModel(this.Content.GetModelBase().CloneByProto(), UndoRedoManager, null);
             }
 
             // Only the item's own fields are serialized here, because content is cloned separately

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Model;
@@ -26,6 +26,14 @@ namespace ZenreVex.PopupHudEditor
 		StatsTableCellViewModel lastSelectedCell;
 
 		bool isSelectionOngoing;
+
+		public StatPageViewModel(StatPage model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
+		{
+			UndoRedoManager = undoRedoManager;
+			StatPageItems = new ObservableCollection<StatPageItemViewModel>();
+			InitializeCommands();
+			SetModel(model);
+		}
 
 		public override void SetModel(StatPage model)
 		{

@@ -35,6 +35,42 @@ namespace ZenreVex.PopupHudEditor
         [CompareIgnore]
         public UndoRedoManager UndoRedoManager;
 
+        public StatsTableCellViewModel(StatsTableViewModel parentTable, StatsTableCell model, UndoRedoManager undoRedoManager, bool isFocused) : base(model, false, parentTable)
+        {
+            this.parentTable = parentTable;
+            UndoRedoManager = undoRedoManager;
+            this.isFocused = isFocused;
+            SetModel(model);
+        }
+
+        private bool isFocusedForDropTarget;
+
+        /// <summary>
+        /// Highlighted as a place where a dragged diagram would be dropped.
+        /// </summary>
+        public bool IsFocusedForDropTarget
+        {
+            get => isFocusedForDropTarget;
+            set { isFocusedForDropTarget = value; RaisePropertyChanged(nameof(IsFocusedForDropTarget)); }
+        }
+
+        public bool IsMerged => ColumnSpan > 1 || RowSpan > 1;
+
+        public bool IsDefault => IsEmpty() && !IsMerged;
+
+        /// <summary>
+        /// Aligns the content as chosen in an alignment dialog (undoable).
+        /// </summary>
+        public AlignmentDialogChangedEventArgs Alignment
+        {
+            set => SetAlignment(value.HorizontalAlignment, value.VerticalAlignment);
+        }
+
+        /// <summary>
+        /// The columns and rows the cell covers.
+        /// </summary>
+        public Rect Rect() => new Rect(Column, Row, ColumnSpan, RowSpan);
+
         public const double MinContentWidth = 25;
         public const double MinContentHeight = 19;
 

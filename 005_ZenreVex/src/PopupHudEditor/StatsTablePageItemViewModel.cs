@@ -13,6 +13,12 @@ namespace ZenreVex.PopupHudEditor
         private readonly UndoRedoManager undoRedoManager;
         private UndoTransaction undoTransaction;
 
+        public StatsTablePageItemViewModel(ZenreVex.Model.StatPageItem model, StatsTableViewModel statsTable, UndoRedoManager undoRedoManager, object parent) : base(model, statsTable, undoRedoManager, parent)
+        {
+            this.statsTable = statsTable;
+            this.undoRedoManager = undoRedoManager;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool CanShift(DeltaSize delta)
         {

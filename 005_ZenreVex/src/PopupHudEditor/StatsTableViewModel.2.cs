@@ -29,7 +29,7 @@ namespace ZenreVex.PopupHudEditor
             cell.Selected -= this.OnCellSelected;
             cell.Unselected -= this.OnCellSelected;
             cell.DisplayOptionsChanged -= this.OnCellDisplayOptionsChanged;
-            cell.IsHighLightedChanged -= ActualCell_IsHighLightedChanged;
+            cell.IsHighLightedChanged -= OnCellHighlightChanged;
             HighlightedCells.RemoveIfExists(cell);
             gxl.RemoveIfExists(cell);
 
@@ -87,7 +87,7 @@ namespace ZenreVex.PopupHudEditor
             cell.Selected += this.OnCellSelected;
             cell.Unselected += this.OnCellSelected;
             cell.DisplayOptionsChanged += this.OnCellDisplayOptionsChanged;
-            cell.IsHighLightedChanged += ActualCell_IsHighLightedChanged;
+            cell.IsHighLightedChanged += OnCellHighlightChanged;
 
             Cells.Insert(index, cell);
 
@@ -271,7 +271,7 @@ namespace ZenreVex.PopupHudEditor
             if (SelectedCells.Count >= 100)
                 return;
 
-            GameStatOptions firstOptions;
+            DisplayOptions firstOptions;
             if (SelectedCells.Count >= 1)
             {
                 UpdateCell_IsDisplayOptionsMarkerShownXYZally(SelectedCells);

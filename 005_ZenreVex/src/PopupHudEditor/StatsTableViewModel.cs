@@ -4,10 +4,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Common.UndoRedo;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
-using ZenreVex.ImageReader;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -48,32 +48,32 @@ namespace ZenreVex.PopupHudEditor
 
         private void _createCommands()
         {
-            AddRowAboveCommand = new RelayCommand(AddRowAboveExecute, AddRowAboveCanExecute);
-            AddRowBelowCommand = new RelayCommand(AddRowBelowExecute, AddRowBelowCanExecute);
+            AddRowAboveCommand = new RelayCommand(AddRowAbove, CanAddRowAbove);
+            AddRowBelowCommand = new RelayCommand(AddRowBelow, CanAddRowBelow);
 
-            DeleteRowCommand = new RelayCommand(DeleteRowExecute, DeleteRowCanExecute);
-            DeleteRowsCommand = new RelayCommand(DeleteRowsExecute, DeleteRowsCanExecute);
+            DeleteRowCommand = new RelayCommand(DeleteSelectedRows, CanDeleteRows);
+            DeleteRowsCommand = new RelayCommand(DeleteSelectedRows, () => CanDeleteRows() && IsMultipleSelectionForRows());
 
-            MergeCellsCommand = new RelayCommand(MergeCellsExecute, MergeCellsCanExecute);
-            UnmergeCellsCommand = new RelayCommand(UnmergeCellsExecute, UnmergeCellsCanExecute);
+            MergeCellsCommand = new RelayCommand(MergeSelectedCells, CanMergeSelectedCells);
+            UnmergeCellsCommand = new RelayCommand(UnmergeSelectedCells, CanUnmergeSelectedCells);
 
-            CopyCommand = new RelayCommand(CopyExecute, CopyCanExecute);
+            CopyCommand = new RelayCommand(CopySelectedCells, CanCopySelectedCells);
 
-            CutCommand = new RelayCommand(CutExecute, CutCanExecute);
-            PasteCommand = new RelayCommand(PasteExecute, PasteCanExecute);
+            CutCommand = new RelayCommand(CutSelectedCells, CanCutSelectedCells);
+            PasteCommand = new RelayCommand(PasteExecute, CanPasteCells);
 
-            AddColumnLeftCommand = new RelayCommand(AddColumnLeftExecute, AddColumnLeftCanExecute);
-            AddColumnRightCommand = new RelayCommand(AddColumnRightExecute, AddColumnRightCanExecute);
+            AddColumnLeftCommand = new RelayCommand(AddColumnBefore, CanAddColumnBefore);
+            AddColumnRightCommand = new RelayCommand(AddColumnAfter, CanAddColumnAfter);
 
-            DeleteColumnCommand = new RelayCommand(DeleteColumnExecute, DeleteColumnCanExecute);
-            DeleteColumnsCommand = new RelayCommand(DeleteColumnsExecute, DeleteColumnsCanExecute);
+            DeleteColumnCommand = new RelayCommand(DeleteSelectedColumns, CanDeleteColumns);
+            DeleteColumnsCommand = new RelayCommand(DeleteSelectedColumns, () => CanDeleteColumns() && IsMultipleSelectionForColumns());
 
-            CopyStyleCommand = new RelayCommand(CopyStyleExecute, CopyStyleCanExecute);
-            PasteStyleCommand = new RelayCommand(PasteStyleExecute, PasteStyleCanExecute);
+            CopyStyleCommand = new RelayCommand(CopyStyleExecute, CanCopyStyle);
+            PasteStyleCommand = new RelayCommand(PasteStyleExecute, CanPasteStyle);
 
-            ClearCommand = new RelayCommand(ClearExecute, ClearCanExecute);
+            ClearCommand = new RelayCommand(ClearSelectedCells, CanClearSelectedCells);
 
-            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, AddPostflopDiagramCanExecute);
+            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, HasFocusedCell);
 
             CreateFilterCommand = new RelayCommand<StatsTableCellViewModel>(CreateFilterExecute, _emptyCellCanExecute);
             CreateBadgeCommand = new RelayCommand<StatsTableCellViewModel>(CreateBadgeExecute, _emptyCellCanExecute);
@@ -83,22 +83,22 @@ namespace ZenreVex.PopupHudEditor
             InsertBadgeCommand = new RelayCommand<StatsTableCellViewModel>(InsertBadgeExecute, _emptyCellCanExecute);
             InsertExpressionStatCommand = new RelayCommand<StatsTableCellViewModel>(InsertExpressionStatExecute, _emptyCellCanExecute);
 
-            // Edit, Clone and Clone and Replace all run the hovered content's edit command. They
-            // are disabled for empty selections and for merged groups of more than one cell.
-            EditCommand = new RelayCommand<StatsTableCellViewModel>(x => x.HoverContent.EditCommand.TryExecute(), x => !(_isEmptySelection(x) || x.MergedCells.Count > 1));
+            // Edit, Clone and Clone and Replace run on the cell's content. They are disabled for
+            // empty cells and for merged cells.
+            EditCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasEditExecute)?.EditExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
 
-            CloneCommand = new RelayCommand<StatsTableCellViewModel>(x => x.HoverContent.EditCommand.TryExecute(), x => !(_isEmptySelection(x) || x.MergedCells.Count > 1));
-            CloneAndReplaceCommand = new RelayCommand<StatsTableCellViewModel>(x => x.HoverContent.EditCommand.TryExecute(), x => !(_isEmptySelection(x) || x.MergedCells.Count > 1));
+            CloneCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasCloneExecute)?.CloneExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
+            CloneAndReplaceCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasCloneAndReplaceExecute)?.CloneAndReplaceExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
 
             // These icon commands have no can-execute check, so they stay enabled for every cell.
-            AddNotesIconCommand = new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.NotesIcon));
+            AddNotesIconCommand = new RelayCommand<StatsTableCellViewModel>(x => x.Content = new NotesIconCellContentViewModel(new NotesIconCellContent(), x));
 
-            AddNicknameCommand = new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.ClientNameIcon));
-            AddCashWinRateCommand = new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.ClientResultIcon));
-            AddStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.StackSizeIcon));
-            AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.EffStackSizeIcon));
+            AddNicknameCommand = new RelayCommand<StatsTableCellViewModel>(SetNicknameContent);
+            AddCashWinRateCommand = new RelayCommand<StatsTableCellViewModel>(SetCashWinRateContent);
+            AddStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(SetStacksizeContent);
+            AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(SetEffStacksizeContent);
             AddEffStacksizeVsHeroCommand =
-                new RelayCommand<StatsTableCellViewModel>(x => x.GetContent().AddIconIfPossible(StatIconType.EffStackSizeVSHeroIcon));
+                new RelayCommand<StatsTableCellViewModel>(SetEffStacksizeVsHeroContent);
 
             // A hands counter can only be added where the filter-text check allows it.
             AddHandsCounterCommand = new RelayCommand<StatsTableCellViewModel>(AddHandsCounterExecute, _filterTextCell);

@@ -1,6 +1,6 @@
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using System;
 using System.Windows;
@@ -22,6 +22,13 @@ namespace ZenreVex.PopupHudEditor
         private VerticalAlignment verticalAlignment;
         private bool isPopupAssigned;
         private AssignedPopupDialogViewModel assignedPopupDialog;
+
+        protected SystemStatCellContentViewModel(SystemStatCellContent model, UndoRedoManager undoRedoManager, object parent, bool setModel) : base(model, false, parent)
+        {
+            this.undoRedoManager = undoRedoManager;
+            if (setModel)
+                SetModel(model);
+        }
 
         public abstract string Name { get; }
 

@@ -4,7 +4,7 @@ namespace ZenreVex.PopupHudEditor
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 	using System.Windows.Input;
-	using Common;
+	using global::Common;
 
 	/// <summary>
 	/// Holds the test pop-up's tabs and tracks which one is selected. Tabs must be set before

@@ -2,7 +2,7 @@ namespace ZenreVex.PopupHudEditor
 {
 	using System.Runtime.CompilerServices;
 	using System.Windows.Input;
-	using Common;
+	using global::Common;
 
 	/// <summary>
 	/// A single test tab whose name can be edited in place through its header.

@@ -33,6 +33,13 @@ namespace ZenreVex.PopupHudEditor
         private bool isInEditMode = false;
         #endregion
 
+        public TextCellContentViewModel(TextCellContent model, UndoRedoManager undoRedoManager, object parent, bool isInEditMode = false) : base(model, false, parent)
+        {
+            this.undoRedoManager = undoRedoManager;
+            this.isInEditMode = isInEditMode;
+            SetModel(model);
+        }
+
         #region Methods
 
         public override void SetModel(TextCellContent model)

@@ -21,6 +21,11 @@ namespace ZenreVex.RangeResearch
 
         private RangeReportResultData rangeReportResultData;
 
+        public RangeReportBuilder(IRangeReportBuildObserver observer)
+        {
+            this.observer = observer;
+        }
+
         /// <summary>
         /// Runs the blocking build on a worker task so the caller is not held up.
         /// </summary>

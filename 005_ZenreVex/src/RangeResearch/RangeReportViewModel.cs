@@ -49,6 +49,18 @@ namespace ZenreVex.RangeResearch
 		private bool isCustomPopupDialogAvailable;
 		private bool isCustomFilterDialogAvailable;
 
+		public RangeReportViewModel(RangeReport model)
+		{
+			rangeResearchDbService = Workflow.Get<IRangeResearchDbService>();
+			AvailableRooms = Enum.GetValues(typeof(Rooms)).Cast<Rooms>().ToList();
+			AvailableGameTypes = ConfigGameTypes.I.GameTypes;
+			UpdateAvailableProfiles();
+			UpdateAvailableAliases();
+			UpdateAvailableColorMarkers();
+			SetModel(model);
+			PropertyChanged += RangeReportViewModel_PropertyChanged;
+		}
+
 		public override void SetModel(RangeReport model)
 		{
 			var currentModel = model;
@@ -81,9 +93,9 @@ namespace ZenreVex.RangeResearch
 			// used.
 			PopupProfile = currentModel.PopupProfileId.GetEntity<PopupProfile>() ?? Workflow.Get<Repository<PopupProfile>>().ListObjects.FirstOrDefault();
 
-			// A null room is shown as Rooms.Unknown; GetModel turns Unknown back into null, so the
+			// A null room is shown as Rooms.Unrecognized; GetModel turns Unrecognized back into null, so the
 			// two forms round-trip.
-			Room = currentModel.Room ?? Rooms.Unknown;
+			Room = currentModel.Room ?? Rooms.Unrecognized;
 
 			var headerResult = rangeResearchDbService.GetReportHeader(currentModel.Id);
 			if (headerResult != null)
@@ -160,7 +172,7 @@ namespace ZenreVex.RangeResearch
 			model.IsFish = IsFish;
 			// GameType must not be null here; SetModel always tries to set a default.
 			model.GameTypeOptionId = GameType.Id;
-			model.Room = Room != Rooms.Unknown ? Room : (Rooms?)null;
+			model.Room = Room != Rooms.Unrecognized ? Room : (Rooms?)null;
 			model.PopupProfileId = PopupProfile?.Id ?? 0;
 			model.AliasId = SelectedAlias?.Id ?? 0;
 			model.CustomFilter = CustomFilterDialog.Entity;
@@ -539,7 +551,7 @@ namespace ZenreVex.RangeResearch
 				return false;
 			}
 
-			if (!string.IsNullOrWhiteSpace(Expression.Value))
+			if (!string.IsNullOrWhiteSpace(Expression.Expression))
 			{
 				if (!Expression.IsVerified)
 				{

@@ -42,7 +42,7 @@ namespace ZenreVex.RangeResearch
 
             // Only reports with at least MaxHandsToStoreAsBytea hands and at least one filter are
             // split; everything else, including null data, goes to the bytea cell.
-            if (result.Data.Data != null && result.Data.Data.HandsCount >= MaxHandsToStoreAsBytea && result.Data.Data.FiltersData.Count > 0)
+            if (result.Data.Data != null && result.Data.Data.HandsCount >= MaxHandsToStoreAsBytea && result.Data.Data.FilterStatDatas.Count > 0)
             {
                 LogSessions.RangeResearch.LogMessage($"Saving report data as large object, hands={result.Data.Data?.HandsCount}");
 
@@ -52,7 +52,7 @@ namespace ZenreVex.RangeResearch
                 int chunksCount = result.Data.Data.HandsCount > 300000000 ? 2 : 50;
                 // Math.Max keeps the piece size at least 1 when there are fewer filters than
                 // chunksCount, e.g. 10 filters / 50 = 0.
-                result.Header.LargeObjectIds = result.Data.SplitOn(Math.Max(1, result.Data.Data.FiltersData.Count / chunksCount))
+                result.Header.LargeObjectIds = result.Data.SplitOn(Math.Max(1, result.Data.Data.FilterStatDatas.Count / chunksCount))
                     .Select(x => PgDatabaseHelper.SerializeLargeObect(x))
                     .ToList();
 

@@ -1,9 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
+using Common;
+using ZenreVex.Config;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerHandViewModel
+    /// <summary>
+    /// A hand being replayed: its states (start, one per action, results), the seats and the step navigation.
+    /// </summary>
+    public class ReplayerHandViewModel : ObservableObject, IReplayerHandNavigationObserver, IReplayerHandNavigationStateProvider
     {
-        public Size ReplayerSize;
+        private readonly List<ActionInHand> actions;
+
+        public ReplayerHandViewModel(Hand hand, string nicknameOnPrefferedSeat, bool isMini)
+        {
+            Hand = hand;
+            NicknameOnPrefferedSeat = nicknameOnPrefferedSeat;
+            ReplayerProfile = ReplayerProfile.ForRoom(hand.Room);
+            actions = hand.GetAllActions();
+
+            HandStates = new List<ReplayerHandState> { new ReplayerHandState { Street = Streets.Preflop, IsFirstState = true } };
+            HandStates.AddRange(actions.Select((x, i) => new ReplayerHandState { ActionsCount = i + 1, LastActionInHand = x, Street = x.Street }));
+            HandStates.Add(new ReplayerHandState { ActionsCount = actions.Count, LastActionInHand = actions.LastOrDefault(), IsFinalState = true,
+                Street = (Streets)Math.Max((int)(actions.LastOrDefault()?.Street ?? Streets.Preflop), hand.PlayersLeftCount > 1 ? (int)(hand.Board?.LastStreet ?? Streets.Preflop) : 0) });
+
+            // The player on the preferred seat sits at the bottom; the others follow clockwise by seat number.
+            var players = hand.Players.OrderBy(x => x.SeatNmb).ToList();
+            var preferred = players.FindIndex(x => x.Nickname == nicknameOnPrefferedSeat);
+            if (preferred > 0)
+                players = players.Skip(preferred).Concat(players.Take(preferred)).ToList();
+            Seats = players.Select(x => new ReplayerSeatViewModel(x, this)).ToList();
+
+            SetHandState(HandStates[0], false);
+        }
+
+        public Hand Hand { get; }
+        public string NicknameOnPrefferedSeat { get; }
+        public ReplayerProfile ReplayerProfile { get; }
+        public List<ReplayerHandState> HandStates { get; }
+        public List<ReplayerSeatViewModel> Seats { get; }
+
+        public ReplayerHandState CurrentHandState { get; private set; }
+        public int CurrentHandStateIndex => HandStates.IndexOf(CurrentHandState);
+
+        public List<Card> BoardCards => Hand.Board?.Cards.Take((int)CurrentHandState.Street).ToList() ?? new List<Card>();
+        public double Pot { get; private set; }
+
+        public Size ReplayerSize { get; set; }
+        public Point PotChipsStartPoint => new Point(ReplayerSize.Width / 2, ReplayerSize.Height / 2);
+
+        public event Action<ReplayerHandViewModel, ReplayerHandStateChangedEventArgs> HandStateChanged;
+        public event Action StateUpdated;
+
+        public Streets CurrentStreet => CurrentHandState.Street;
+        public Streets LastStreet => HandStates[HandStates.Count - 1].Street;
+        public bool IsNextActionAvailable => CurrentHandStateIndex < HandStates.Count - 1;
+        public bool IsPreviousActionAvailable => CurrentHandStateIndex > 0;
+
+        /// <summary>
+        /// Puts the seats in the given state; a step forward by one state is animated when animate is set.
+        /// </summary>
+        public void SetHandState(ReplayerHandState state, bool animate)
+        {
+            var previous = CurrentHandState;
+            animate &= previous != null && HandStates.IndexOf(state) == HandStates.IndexOf(previous) + 1;
+            CurrentHandState = state;
+
+            var done = actions.Take(state.ActionsCount).ToList();
+            var onStreet = done.Where(x => x.Street == state.Street && !state.IsFinalState).ToList();
+            var showAll = state.IsFinalState && Hand.HasShowDown;
+            Pot = 0;
+
+            foreach (var seat in Seats)
+            {
+                var player = seat.Player;
+                var mine = done.Where(x => x.Nickname == player.Nickname).ToList();
+                var oldBet = seat.BetAmount;
+                var blind = GetBlind(player);
+                var invested = (player.PostedAnte ? Hand.Ante : 0) + player.PostedDead + blind + mine.Sum(x => x.AmountInvested);
+                var bet = state.IsFinalState ? 0 : (state.Street == Streets.Preflop ? blind : 0) + onStreet.Where(x => x.Nickname == player.Nickname).Sum(x => x.AmountInvested);
+                Pot += invested - bet;
+                seat.IsFolded = mine.Any(x => x.Type == ActionTypes.Fold);
+                seat.Stacksize = (state.IsFinalState ? player.InitialStacksize + player.AmountWonInHand : player.InitialStacksize - invested).Rounded(2);
+                seat.BetAmount = seat.ChipsAmount = bet;
+                seat.IsActive = !state.IsFinalState && (state.LastActionInHand?.NextPlayerToAct ?? Hand.FirstPlayerToAct) == player;
+
+                var isHero = player.Nickname == Hand.Heroname || player.IsHero;
+                var shown = !seat.IsFolded && (showAll && player.WentToSd || (isHero ? ConfigReplayer.I.ShowHerosCards : ConfigReplayer.I.ShowOpponentsCards));
+                var cards = seat.IsFolded ? null : player.PocketCards?.ListCards;
+                seat.VisibleCards = shown && cards != null ? cards.Select(x => new ReplayerCardViewModel { Card = x }).ToList() : new List<ReplayerCardViewModel>();
+                seat.HiddenCards = shown && cards != null || seat.IsFolded ? new List<ReplayerCardViewModel>() : new List<ReplayerCardViewModel> { new ReplayerCardViewModel { IsHidden = true }, new ReplayerCardViewModel { IsHidden = true } };
+
+                if (!animate)
+                    continue;
+                if (state.IsFinalState)
+                {
+                    if (player.AmountWonInHand > 0)
+                    {
+                        seat.BetAmount = seat.ChipsAmount = player.AmountWonInHand;
+                        seat.OnChipsToWinnerAnimated(player.AmountWonInHand, player.AmountWonInHand);
+                    }
+                }
+                else if (state.Street != previous.Street && oldBet > 0)
+                    seat.OnChipsToPotAnimated(PotChipsStartPoint);
+            }
+
+            var last = state.LastActionInHand;
+            if (animate && !state.IsFinalState && last != null && Seats.FirstOrDefault(x => x.Nickname == last.Nickname) is ReplayerSeatViewModel acted)
+            {
+                acted.OnActionAnimated(last.Type);
+                if (last.Type == ActionTypes.Fold)
+                    acted.OnFoldAnimated();
+                else if (last.AmountInvested > 0)
+                    acted.OnChipsAnimated();
+            }
+
+            Pot = Pot.Rounded(2);
+            RaisePropertyChanged(nameof(CurrentHandState));
+            RaisePropertyChanged(nameof(BoardCards));
+            RaisePropertyChanged(nameof(Pot));
+            HandStateChanged?.Invoke(this, new ReplayerHandStateChangedEventArgs { NewState = state });
+            StateUpdated?.Invoke();
+        }
+
+        private double GetBlind(PlayerInHand player)
+        {
+            return player.PostedStraddle ? Hand.Straddle : player.PostedBigBlindFirst || player.PostedBigBlindOutOfQueue ? Hand.BBAmount
+                : player.PostedSmallBlindFirst || player.PostedSmallBlindOutOfQueue ? Hand.SBAmount : 0;
+        }
+
+        /// <summary>
+        /// Lays the seats out on an ellipse over ReplayerSize, the first seat at the bottom.
+        /// </summary>
+        public void OnReplayerSizeChanged()
+        {
+            double w = ReplayerSize.Width, h = ReplayerSize.Height;
+            for (int i = 0; i < Seats.Count; i++)
+            {
+                var angle = Math.PI / 2 + 2 * Math.PI * i / Seats.Count;
+                var center = new Point(w / 2 + w * 0.4 * Math.Cos(angle), h / 2 + h * 0.38 * Math.Sin(angle));
+                Seats[i].SeatBounds = new Rect(center.X - w * 0.08, center.Y - h * 0.08, w * 0.16, h * 0.16);
+                Seats[i].ChipsLeftBottomCorner = new Point(center.X + (w / 2 - center.X) * 0.45, center.Y + (h / 2 - center.Y) * 0.45);
+                Seats[i].ChipWidth = w / 40;
+            }
+            RaisePropertyChanged(nameof(PotChipsStartPoint));
+        }
+
+        public void OnNextAction()
+        {
+            if (IsNextActionAvailable)
+                SetHandState(HandStates[CurrentHandStateIndex + 1], true);
+        }
+
+        public void OnPreviousAction()
+        {
+            if (IsPreviousActionAvailable)
+                SetHandState(HandStates[CurrentHandStateIndex - 1], false);
+        }
+
+        /// <summary>
+        /// Goes to the last state before the street's first action.
+        /// </summary>
+        public void OnSwitchStreet(Streets street)
+        {
+            var first = HandStates.FindIndex(x => !x.IsFirstState && x.Street >= street);
+            SetHandState(first < 0 ? HandStates[HandStates.Count - 1] : HandStates[Math.Max(0, first - 1)], false);
+        }
+
+        public void OnReset()
+        {
+            SetHandState(HandStates[0], false);
+        }
+
+        public void OnSkipToEnd()
+        {
+            SetHandState(HandStates[HandStates.Count - 1], false);
+        }
     }
 }

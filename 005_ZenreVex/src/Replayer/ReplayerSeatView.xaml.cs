@@ -60,7 +60,7 @@ namespace ZenreVex.Replayer
 
         public void OnChipsAnimated()
         {
-            var betCenter = ViewModel.SeatBounds.Center;
+            var betCenter = ViewModel.SeatBounds.Center();
             var betFrom = betCenter - ViewModel.ChipsLeftBottomCorner;
             // The chips start at the seat centre, which is given relative to the chips' own
             // corner, and move to their resting offset (0, 0) while fading in.
@@ -69,7 +69,7 @@ namespace ZenreVex.Replayer
 
         public void OnChipsBackAnimated()
         {
-            var betStart = ViewModel.SeatBounds.Center;
+            var betStart = ViewModel.SeatBounds.Center();
             var from = betStart - ViewModel.ChipsLeftBottomCorner;
             // This has the same value as from.Y above.
             var frompotY = betStart.Y - ViewModel.ChipsLeftBottomCorner.Y;
@@ -83,8 +83,8 @@ namespace ZenreVex.Replayer
             // a size.
             ExtraChips.Content = CreateChipsView(deltaChipsAmount.Rounded(2).Abs());
             ExtraChips.Opacity = 1;
-            var from = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
-            var frompotY = ViewModel.SeatBounds.Center.Y - ViewModel.ChipsLeftBottomCorner.Y;
+            var from = ViewModel.SeatBounds.Center().X - ViewModel.ChipsLeftBottomCorner.X;
+            var frompotY = ViewModel.SeatBounds.Center().Y - ViewModel.ChipsLeftBottomCorner.Y;
 
             AnimateTranslate(ExtraChips, 0, 0, from, frompotY, EasingMode.EaseIn, EasingMode.EaseIn, 0, null);
         }
@@ -92,7 +92,7 @@ namespace ZenreVex.Replayer
         public void OnExtraChipsAnimated(double deltaChipsAmount, double deltaBetAmount)
         {
             ExtraChips.Content = CreateChipsView(deltaChipsAmount.Rounded(2));
-            var deltaBetCenter = ViewModel.SeatBounds.Center;
+            var deltaBetCenter = ViewModel.SeatBounds.Center();
             var from = deltaBetCenter.X - ViewModel.ChipsLeftBottomCorner.X;
             var frompotY = deltaBetCenter.Y - ViewModel.ChipsLeftBottomCorner.Y;
             

@@ -4,6 +4,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
+using ZenreVex.DataView.HandList;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PopupHudEditor;
 
@@ -13,6 +14,28 @@ namespace ZenreVex.Replayer
     {
         private readonly ReplayerViewProps _props;
         public List<HandIdViewProps> Hands;
+
+        public ReplayerViewModel(ReplayerViewProps props)
+        {
+            _props = props;
+            showHerosCards = ConfigReplayer.I.ShowHerosCards;
+            showOpponentsCards = ConfigReplayer.I.ShowOpponentsCards;
+            AvailableProfiles = ReplayerProfile.All;
+            SwitchProfileCommand = new RelayCommand<ReplayerProfile>(switchProfile, CanSwitchProfile);
+            Navigation = new ReplayerNavigationViewModel();
+            ShowNavigation = true;
+            Hands = props.Hands;
+            if (Hands != null && Hands.Count > 0)
+            {
+                HandList = new ReplayerHandListViewModel(Hands, OnHandItemChanged);
+                Navigation.OnHandListChanged(HandList, HandList);
+                ShowHandList = !props.Options.IsMini;
+                HandList.SelectedIndex = 0;
+            }
+            else if (props.Hand != null)
+                CurrentHand = GetHandViewModel(props.Hand, props.Player);
+            CurrentReplayerProfile = CurrentHand?.ReplayerProfile;
+        }
         private Action<ReplayerHandViewModel> onCurrentHandChanged;
         public event Action<ReplayerHandViewModel> CurrentHandChanged
         {

@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Interop;
 using Common;
 using ZenreVex.Hud;
@@ -17,6 +19,37 @@ namespace ZenreVex.Replayer
         public static ReplayerWindow Create(ReplayerViewProps props, bool openNearMouse = true)
         {
             return new ReplayerWindow(new ReplayerViewModel(props), props.Options.ShowHud, openNearMouse);
+        }
+
+        public ReplayerWindow(ReplayerViewModel viewModel, bool shouldStartHud, bool openNearMouse)
+        {
+            InitializeComponent();
+            this.viewModel = viewModel;
+            this.shouldStartHud = shouldStartHud;
+            this.openNearMouse = openNearMouse;
+            DataContext = viewModel;
+            SetBinding(TitleProperty, new Binding("Title"));
+            HandView.SetBinding(DataContextProperty, new Binding("CurrentHand"));
+
+            var panel = new DockPanel { Width = 200 };
+            var buttons = new WrapPanel();
+            DockPanel.SetDock(buttons, Dock.Top);
+            foreach (var (text, command) in new[] { ("|<", "ResetCommand"), ("<", "PreviousActionCommand"), ("Play", "PlayCommand"), ("Stop", "StopCommand"), (">", "NextActionCommand"), (">|", "SkipToEndCommand"), ("<<", "PreviousHandCommand"), (">>", "NextHandCommand") })
+            {
+                var button = new Button { Content = text, Margin = new Thickness(2), MinWidth = 30 };
+                button.SetBinding(Button.CommandProperty, new Binding("Navigation." + command));
+                buttons.Children.Add(button);
+            }
+            panel.Children.Add(buttons);
+            var list = new ListBox();
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("HandList.HandIds"));
+            list.SetBinding(Selector.SelectedIndexProperty, new Binding("HandList.SelectedIndex"));
+            panel.Children.Add(list);
+            HandList.Child = panel;
+
+            Loaded += ReplayerWindow_Loaded;
+            Unloaded += ReplayerWindow_Unloaded;
+            Closed += ReplayerWindow_OnClosed;
         }
 
         public ReplayerHudController HudController;
@@ -74,6 +107,9 @@ namespace ZenreVex.Replayer
 
         protected override void OnRenderSizeChanged(System.Windows.SizeChangedInfo sizeInfo)
         {
+            base.OnRenderSizeChanged(sizeInfo);
+            if (windowAspectRatio == 0)
+                return;
             // A width change resets width from the current height. Setting Width or Height raises
             // this again, and the ratio keeps that second pass stable.
             if (sizeInfo.WidthChanged)

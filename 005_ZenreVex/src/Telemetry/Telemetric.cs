@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
@@ -27,10 +26,11 @@ namespace ZenreVex.Telemetry
         static Telemetric()
         {
             TrackedOneTimeEvents = new HashSet<string>();
-            Main = new TelemetryClient
-            {
-                InstrumentationKey = "INSTRUMENTATION_KEY_PLACEHOLDER"
-            };
+            // Nothing is sent unless the APPLICATIONINSIGHTS_CONNECTION_STRING setting names the
+            // endpoint and key.
+            var configuration = TelemetryConfiguration.CreateDefault();
+            configuration.DisableTelemetry = string.IsNullOrEmpty(configuration.ConnectionString);
+            Main = new TelemetryClient(configuration);
 
             // A new session id per process run, so each launch reports as its own session.
             Main.Context.Session.Id = Guid.NewGuid().ToString();
@@ -48,7 +48,7 @@ namespace ZenreVex.Telemetry
             // The fingerprint is also sent as a custom context property, so it reaches every event
             // through the context.
             SetContextProperty(TeleProperties.FingerPrint, new FingerPrintProvider().GetFingerPrint());
-            ((CompositePresentationEvent<object>)EventAggregator.GetEvent<ApplicationClosing>()).Subscribe(x =>
+            ((CompositePresentationEvent<object>)Workflow.EventAggregator.GetEvent<ApplicationClosing>()).Subscribe(x =>
             {
                 // Flushed right after tracking because buffered telemetry could be lost once the
                 // process exits.
@@ -56,16 +56,16 @@ namespace ZenreVex.Telemetry
                 Main.Flush();
             });
 
-            EventAggregator.GetEvent<ManualImportStarted>().Subscribe(x => Main.TrackEvent(TeleEvents.ImportStarted));
+            Workflow.EventAggregator.GetEvent<ManualImportStarted>().Subscribe(x => Main.TrackEvent(TeleEvents.ImportStarted));
         }
 
         /// <summary>
-        /// Stores value.ToString() under the given key; the client is returned so calls can be
-        /// chained.
+        /// Stores value.ToString() (null for null) under the given key; the client is returned so
+        /// calls can be chained.
         /// </summary>
         public static TelemetryClient SetContextProperty(string property, object value)
         {
-            Main.Context.Properties[property] = value.ToString();
+            Main.Context.Properties[property] = value?.ToString();
             return Main;
         }
 

@@ -54,6 +54,19 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
             finally { _isRedoing = false; }
         }
 
+        /// <summary>
+        /// Starts a step that lasts until EndTransaction, e.g. over a whole drag.
+        /// </summary>
+        public void StartTransaction(UndoTransaction transaction)
+        {
+            Begin();
+        }
+
+        public void EndTransaction(UndoTransaction transaction)
+        {
+            End();
+        }
+
         internal void Begin()
         {
             if (_depth++ == 0)
@@ -122,6 +135,13 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
         {
             _manager = manager;
             _manager?.Begin();
+        }
+
+        /// <summary>
+        /// A transaction to pass to StartTransaction and EndTransaction.
+        /// </summary>
+        public UndoTransaction(string name) : this(null, name)
+        {
         }
 
         public void Dispose()

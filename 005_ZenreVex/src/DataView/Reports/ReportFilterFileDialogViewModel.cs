@@ -18,6 +18,14 @@ namespace ZenreVex.DataView.Reports
 		public ICommand SaveFilterAsCommand { get; set; }
 		public ICommand LoadFiltersCommand { get; set; }
 
+		public ReportFilterFileDialogViewModel( IActiveReportFilterProvider activeFilterProvider )
+		{
+			this.activeFilterProvider = activeFilterProvider;
+			SaveFilterCommand = new RelayCommand( SaveReportFilter, CanSaveReportFilter );
+			SaveFilterAsCommand = new RelayCommand( SaveReportFilterAs, CanSaveReportFilterAs );
+			LoadFiltersCommand = new RelayCommand( LoadReportFilters );
+		}
+
 		void SaveReportFilter()
 		{
 			if ( activeFilterProvider.ActiveFilter == null )

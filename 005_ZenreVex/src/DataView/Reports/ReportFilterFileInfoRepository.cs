@@ -10,6 +10,13 @@ namespace ZenreVex.DataView.Reports
 
 		object someLock;
 
+		public ReportFilterFileInfoRepository( IReportFilterSaveLoad saveLoad )
+		{
+			this.saveLoad = saveLoad;
+			FileInfos = new Dictionary<string, ReportFilterFileInfo>();
+			someLock = new object();
+		}
+
 		/// <summary>
 		/// Returns null when the file is missing or unreadable, so callers filter nulls out.
 		/// </summary>

@@ -4,6 +4,11 @@ namespace ZenreVex.DataView.Reports
 {
 	public class ReportFilterFileInfoViewModel : ObservableObject
 	{
+		public ReportFilterFileInfoViewModel( ReportFilterFileInfo model )
+		{
+			OnModelChanged( model );
+		}
+
 		ReportFilterFileInfo model;
 		public ReportFilterFileInfo Model
 		{

@@ -40,6 +40,16 @@ namespace ZenreVex.DataView.Reports
         private ICommand _previousFilterCommand;
         private RelayCommand<ReportFilterFileInfoViewModel> _activateFilterCommand;
 
+        public ReportLastFiltersDialogViewModel(List<ReportFilterFileInfo> lastFilters)
+        {
+            LastFilters = new ObservableCollection<ReportFilterFileInfoViewModel>();
+            NextFilterCommand = new RelayCommand(SwitchToNextFilter);
+            PreviousFilterCommand = new RelayCommand(SwitchToPreviousFilter);
+            ActivateFilterCommand = new RelayCommand<ReportFilterFileInfoViewModel>(SwitchToFilter);
+            if (lastFilters != null)
+                HandleFiltersLoaded(lastFilters);
+        }
+
         /// <summary>
         /// The cap is kept in the shared config, and every set writes the config to storage
         /// straight away.

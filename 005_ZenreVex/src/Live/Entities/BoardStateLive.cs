@@ -1,3 +1,5 @@
+using ZenreVex.Poker;
+
 namespace ZenreVex.Live.Entities
 {
     /// <summary>

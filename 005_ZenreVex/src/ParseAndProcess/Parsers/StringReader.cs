@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using ZenreVex.Poker;
 
@@ -61,6 +62,24 @@ namespace ZenreVex.ParseAndProcess.Parsers
         {
             var index = Stroke.IndexOf(s, Position, System.StringComparison.Ordinal);
             return ReadUntil(index == -1 ? Stroke.Length : index);
+        }
+
+        public string ReadUntil(char c) => ReadUntil(c.ToString());
+
+        public StringReader ReadUntil(char c, Action<string> action)
+        {
+            action(ReadUntil(c));
+            return this;
+        }
+
+        /// <summary>
+        /// Runs the action when s occurs in the rest of the text; the reader stays where it is.
+        /// </summary>
+        public StringReader On(string s, Action<StringReader> action)
+        {
+            if (Rest.Contains(s))
+                action(this);
+            return this;
         }
 
         /// <summary>
@@ -141,5 +160,14 @@ namespace ZenreVex.ParseAndProcess.Parsers
     public static class StringParseExtensions
     {
         public static bool EndsWithInteger(this string s) => s.Length > 0 && char.IsDigit(s[s.Length - 1]);
+
+        /// <summary>
+        /// The text after the last occurrence of from; all of it when from doesn't occur.
+        /// </summary>
+        public static string FromLastToEnd(this string s, string from)
+        {
+            var index = s.LastIndexOf(from, System.StringComparison.Ordinal);
+            return index == -1 ? s : s.Substring(index + from.Length);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Chooses the device a SharpPcap capture reads from.
+    /// </summary>
+    public interface ISharpPCapDeviceSelector
+    {
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Common;
+using ZenreVex.Database;
+using ZenreVex.MarkedHands;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.DataView
+{
+	/// <summary>
+	/// The hands the user marked for review, kept as database hand ids in Config\MarkedHands.bin.
+	/// </summary>
+	public interface IMarkedHandsProvider
+	{
+		IEnumerable<Hand> GetMarkedHands();
+		void Mark(Hand hand);
+	}
+
+	/// <summary>
+	/// Keeps the marked hands' database ids in a file and tells HandMarked subscribers of each new
+	/// mark.
+	/// </summary>
+	public class MarkedHandsProvider : IMarkedHandsProvider
+	{
+		private static string FilePath => Path.Combine(Environment.CurrentDirectory, "Config", "MarkedHands.bin");
+
+		private List<int> handIds = new List<int>();
+
+		public MarkedHandsProvider Load()
+		{
+			handIds = new SaveLoadObjectProto().TryLoadObject<List<int>>(FilePath) ?? new List<int>();
+			return this;
+		}
+
+		/// <summary>
+		/// Most recently marked first.
+		/// </summary>
+		public IEnumerable<Hand> GetMarkedHands()
+		{
+			return handIds.AsEnumerable().Reverse().ToHandsFromDatabase(true, true);
+		}
+
+		public void Mark(Hand hand)
+		{
+			if (handIds.Contains(hand.IdInDatabase))
+				return;
+			handIds.Add(hand.IdInDatabase);
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			new SaveLoadObjectProto().TrySaveObject(FilePath, handIds);
+			Workflow.EventAggregator.GetEvent<HandMarked>().Publish(hand);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// One row of a winnings report: the group's title (a game type, a room, a stack size range)
+    /// and the results of the hands in it.
+    /// </summary>
+    public class WinningsReportRow
+    {
+        public object Title;
+        public int HandsCount;
+        public double AmountWonInBb;
+        public int BigWinsCount;
+        public int BigLossesCount;
+
+        public double BbPer100 => HandsCount == 0 ? 0 : AmountWonInBb * 100 / HandsCount;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Database
+{
+    /// <summary>
+    /// The service that checks imported hands for duplicates, registered for import.
+    /// </summary>
+    public class CheckDuplicates
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Replayer
+{
+    public class ReplayerHandStateChangedEventArgs
+    {
+        public ReplayerHandState NewState;
+    }
+}

@@ -1,7 +1,0 @@
-namespace ZenreVex.Replayer
-{
-    public partial class ReplayerViewModel
-    {
-        public ReplayerHandViewModel CurrentHand;
-    }
-}

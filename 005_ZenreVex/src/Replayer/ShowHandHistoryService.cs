@@ -1,0 +1,25 @@
+using ZenreVex.Common;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Replayer
+{
+    /// <summary>
+    /// Opens a hand history in a new replayer window; a history that does not parse opens nothing.
+    /// </summary>
+    public class ShowHandHistoryService : IShowHandHistoryService
+    {
+        public void ShowHandHistory(string hh, bool topMost = false)
+        {
+            var hand = Hand.FromHandHistory(hh, null, null, null, false);
+            if (hand == null)
+            {
+                LogSessions.Replayer.LogWarning("ShowHandHistory: hand history not parsed");
+                return;
+            }
+
+            var window = ReplayerWindow.Create(new ReplayerViewProps { Hand = hand, Player = hand.HeroPlayerByConfig?.Nickname });
+            window.Topmost = topMost;
+            window.Show();
+        }
+    }
+}
