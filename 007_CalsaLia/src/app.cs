@@ -18,6 +18,7 @@ namespace CalsaLia
     using ZenreVex;
     using ZenreVex.Common;
     using ZenreVex.Config;
+    using ZenreVex.DataView;
     using ZenreVex.Model;
     using ZenreVex.Telemetry;
     
@@ -113,7 +114,7 @@ namespace CalsaLia
                 // Opening the link starts the browser and then closes the application.
                 link.RequestNavigate += (sender, e1) =>
                 {
-                    Process.Start(e1.Uri.ToString());
+                    Process.Start(new ProcessStartInfo(e1.Uri.ToString()) { UseShellExecute = true });
                     ApplicationHelper.ShutDown();
                 };
 
@@ -131,11 +132,11 @@ namespace CalsaLia
             }
 
             // A 32-bit OS is rejected only when the bundled PostgreSQL bin directory is missing.
-            // Startup is not stopped here after ShutDown is called.
             if (!Environment.Is64BitOperatingSystem && !Directory.Exists(PgBundledServerHelper.PgsqlBinDirectory))
             {
                 MessageBox.Show("32bit OS is not supported by this instanse. Please, download 32bit installer of CalsaLia");
                 ApplicationHelper.ShutDown();
+                return;
             }
 
             // The wait for another instance is given as 5000; its unit is set by
