@@ -37,8 +37,8 @@ namespace ZenreVex
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SubscriptionViewModel()
 		{
-			InitializeCommands();
 			UpdateFromLicense();
+			InitializeCommands();
 			Workflow.EventAggregator.GetEvent<SubscriptionChanged>().Subscribe(x => UpdateFromLicense());
 		}
 

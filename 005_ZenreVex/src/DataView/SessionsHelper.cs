@@ -38,7 +38,5 @@ namespace ZenreVex.DataView
 		public DateTime End;
 		public int HandsCount;
 		public double AmountWonInBb;
-
-		public TimeSpan Duration => End - Start;
 	}
 }

@@ -18,20 +18,13 @@ namespace ZenreVex.DataView
 	public class TournamentsWinGraphViewModel : ObservableObject, IRequireLoad
 	{
 		private readonly List<PlayerTournamentSummary> summaries;
-		private readonly List<ReportHandData> hands;
 		private List<Point> points = new List<Point>();
 		private bool isLoaded;
 
 		public TournamentsWinGraphViewModel(List<PlayerTournamentSummary> summaries, List<ReportHandData> hands, Currencies currency)
 		{
 			this.summaries = summaries;
-			this.hands = hands;
-			Currency = currency;
 		}
-
-		public Currencies Currency { get; }
-
-		public int HandsCount => hands.Count;
 
 		public List<Point> Points
 		{

@@ -11,7 +11,5 @@ namespace ZenreVex.DataView
         public double AmountWonInBb;
         public int BigWinsCount;
         public int BigLossesCount;
-
-        public double BbPer100 => HandsCount == 0 ? 0 : AmountWonInBb * 100 / HandsCount;
     }
 }

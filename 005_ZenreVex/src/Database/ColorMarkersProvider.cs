@@ -1,32 +1,21 @@
 using ZenreVex.Database.Repository;
-using ZenreVex.Model;
-using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
 	/// <summary>
-	/// Gives the colour marker of a player.
+	/// The colour markers set on players.
 	/// </summary>
 	public interface IColorMarkersProvider
 	{
-		PlayerColorMarker GetColorMarker(NicknameRoom player);
 	}
 
 	/// <summary>
-	/// Gives the colour marker set on a player.
+	/// The colour markers set on players, kept in their repository.
 	/// </summary>
 	public class ColorMarkersProvider : IColorMarkersProvider
 	{
-		private readonly ColorMarkersRepository _repository;
-
 		public ColorMarkersProvider(ColorMarkersRepository repository, IRegHelper regHelper)
 		{
-			_repository = repository;
-		}
-
-		public PlayerColorMarker GetColorMarker(NicknameRoom player)
-		{
-			return _repository.Get(player);
 		}
 	}
 }

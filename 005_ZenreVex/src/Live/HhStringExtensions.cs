@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 
 namespace ZenreVex.Live
@@ -14,11 +13,6 @@ namespace ZenreVex.Live
         public static string SplitCards(this string cards, string separator)
         {
             return string.Join(separator, Enumerable.Range(0, cards.Length / 2).Select(i => cards.Substring(i * 2, 2)));
-        }
-
-        public static string ToStringInv(this double value)
-        {
-            return value.ToString(CultureInfo.InvariantCulture);
         }
     }
 }

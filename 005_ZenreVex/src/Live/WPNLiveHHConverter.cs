@@ -26,11 +26,11 @@ namespace ZenreVex.Live
             hh.AppendLine(string.Format("Game started at: {0}", startHandLive.Date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)));
             // The table name carries the configured prefix. With six seats the line ends
             // "(Hold'em) 6-max", or "(Omaha) 6-max" when IsOmaha is set.
-            hh.AppendLine(string.Format("Game ID: {0} {1}/{2} {3}{4} ({5}) {6}-max", new object[] { startHandLive.GameNumber, startHandLive.SBAmount.ToStringInv(), startHandLive.BBAmount.ToStringInv(), _tableNamePrefix, startHandLive.TableName, startHandLive.IsOmaha ? "Omaha" : "Hold'em", startHandLive.TableSize }));
+            hh.AppendLine(string.Format("Game ID: {0} {1}/{2} {3}{4} ({5}) {6}-max", new object[] { startHandLive.GameNumber, startHandLive.SBAmount.ToInvariantString(), startHandLive.BBAmount.ToInvariantString(), _tableNamePrefix, startHandLive.TableName, startHandLive.IsOmaha ? "Omaha" : "Hold'em", startHandLive.TableSize }));
             hh.AppendLine(string.Format("Seat {0} is the button", startHandLive.GetDealerSeatNmb()));
             foreach (JalriVo.PlayerSeatInfoLive seat in startHandLive.Seats)
             {
-                hh.AppendLine(string.Format("Seat {0}: {1} ({2}).", seat.SeatNmb, seat.Nickname, seat.Stacksize.ToStringInv()));
+                hh.AppendLine(string.Format("Seat {0}: {1} ({2}).", seat.SeatNmb, seat.Nickname, seat.Stacksize.ToInvariantString()));
             }
             // Antes appear only when positive: one line per seat, all with the same amount.
             if (startHandLive.Ante > 0.0)
@@ -40,11 +40,11 @@ namespace ZenreVex.Live
                     hh.AppendLine(string.Format("Player {0} ante ({1})", seat.Nickname, startHandLive.Ante));
                 }
             }
-            hh.AppendLine(string.Format("Player {0} has small blind ({1})", startHandLive.GetSmallBlind().Nickname, startHandLive.SBAmount.ToStringInv()));
-            hh.AppendLine(string.Format("Player {0} has big blind ({1})", startHandLive.GetBigBlind().Nickname, startHandLive.BBAmount.ToStringInv()));
+            hh.AppendLine(string.Format("Player {0} has small blind ({1})", startHandLive.GetSmallBlind().Nickname, startHandLive.SBAmount.ToInvariantString()));
+            hh.AppendLine(string.Format("Player {0} has big blind ({1})", startHandLive.GetBigBlind().Nickname, startHandLive.BBAmount.ToInvariantString()));
             if (startHandLive.HasStraddle)
             {
-                hh.AppendLine(string.Format("Player {0} straddle ({1})", startHandLive.GetStraddlePoster().Nickname, startHandLive.Straddle.ToStringInv()));
+                hh.AppendLine(string.Format("Player {0} straddle ({1})", startHandLive.GetStraddlePoster().Nickname, startHandLive.Straddle.ToInvariantString()));
             }
             foreach (JalriVo.PlayerSeatInfoLive seat in startHandLive.Seats)
             {
@@ -102,7 +102,7 @@ namespace ZenreVex.Live
                     // instead of Amount.
                     if (actionLive.Amount.HasValue && !actionLive.Amount.Value.IsAlmostZero())
                     {
-                        actionLine += string.Format(" ({0})", actionLive.Type == ActionType.Raise ? actionLive.RaiseAmountDifference.Value.ToStringInv() : actionLive.Amount.Value.ToStringInv());
+                        actionLine += string.Format(" ({0})", actionLive.Type == ActionType.Raise ? actionLive.RaiseAmountDifference.Value.ToInvariantString() : actionLive.Amount.Value.ToInvariantString());
                     }
                     hh.AppendLine(actionLine);
                 }
@@ -120,7 +120,7 @@ namespace ZenreVex.Live
                         }
                     }
                     hh.AppendLine("------ Summary ------");
-                    hh.AppendLine(string.Format("Pot: {0}. Rake 0", summaryLive.FinalPot.ToStringInv()));
+                    hh.AppendLine(string.Format("Pot: {0}. Rake 0", summaryLive.FinalPot.ToInvariantString()));
                     if (board != null)
                     {
                         hh.AppendLine(string.Format("Board: [{0}]", board.SplitCards(" ")));
