@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Common;
@@ -94,6 +95,49 @@ namespace CalsaLia.Tests.Database
 			"INSERT INTO handhistories (handhistory) VALUES ('c'), ('d')".ExecuteNonQuery();
 			Assert.Equal(new[] { "c", "d" }, service.GetNewHands().ToArray());
 			Assert.Empty(service.GetNewHands());
+		}
+
+		[Fact]
+		public void HandsFromFilesAreImportedOnce()
+		{
+			Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+			Workflow.RegisterInstance<IRegHelper>(new RegHelper());
+			Workflow.RegisterInstance(new PsdCache { ClearOnManualImportStopped = true });
+			Workflow.RegisterInstance(new TournamentInfoRepository());
+			const string hh = @"PokerStars Hand #{0}:  Hold'em No Limit ($0.5/$1 USD) - 2020/01/02 10:11:12
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Alice ($100 in chips)
+Seat 2: Bob ($100 in chips)
+Seat 3: Carl ($80 in chips)
+Bob: posts small blind $0.5
+Carl: posts big blind $1
+*** HOLE CARDS ***
+Dealt to Alice [Ah Kd]
+Alice: raises $2 to $3
+Bob: folds
+Carl: folds
+Uncalled bet ($2) returned to Alice
+Alice collected $2.5 from pot
+*** SUMMARY ***
+Total pot $2.5 | Rake $0
+Seat 1: Alice (button) collected ($2.5)
+
+";
+			var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+			File.WriteAllText(file, string.Format(hh, 300000001) + string.Format(hh, 300000002));
+			try
+			{
+				var before = DatabaseService.GetHandsCount();
+				var helper = new AutoImportHelper();
+				Assert.Equal(2, helper.ImportNewHands(helper.GetHandsToImport(new[] { file })));
+				Assert.True(DatabaseService.DatabaseContainsHand(300000002, Rooms.PokerStars));
+				Assert.Equal(0, helper.ImportNewHands(helper.GetHandsToImport(new[] { file })));
+				Assert.Equal(before + 2, DatabaseService.GetHandsCount());
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		static void SpinWaitUntil(Func<bool> condition)
