@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Common.CompositeEvents;
 using ProtoBuf;
 
@@ -7,7 +8,8 @@ namespace Common
 {
     /// <summary>
     /// A settings object kept in one protobuf file, named after its type, in the Config folder of the
-    /// current directory. Save publishes SingletonChanged&lt;T&gt;.
+    /// current directory. Save makes the saved object the one T's static cache (its I) holds, then
+    /// publishes SingletonChanged&lt;T&gt;.
     /// </summary>
     [Serializable]
     public abstract class SingleFileObject<T> where T : SingleFileObject<T>
@@ -30,6 +32,9 @@ namespace Common
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             using (var stream = File.Create(FilePath))
                 Serializer.Serialize(stream, (T)this);
+            foreach (var field in typeof(T).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (field.FieldType == typeof(T) && !field.IsInitOnly)
+                    field.SetValue(null, this);
             Workflow.EventAggregator.GetEvent<SingletonChanged<T>>().Publish((T)this);
         }
     }

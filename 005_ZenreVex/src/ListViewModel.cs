@@ -21,11 +21,17 @@ namespace ZenreVex
             UndoRedoManager = undoRedoManager;
             _createViewModel = createViewModel;
             SetModel(Model);
+            AddNewItemCommand = new RelayCommand(OnAddNewItemExecute);
+            RemoveItemCommand = new RelayCommand<TViewModel>(RemoveItem, x => x != null);
         }
 
         public ObservableCollection<TViewModel> Items { get; } = new ObservableCollection<TViewModel>();
 
         public UndoRedoManager UndoRedoManager { get; }
+
+        public RelayCommand AddNewItemCommand { get; }
+
+        public RelayCommand<TViewModel> RemoveItemCommand { get; }
 
         public override void SetModel(List<TModel> model)
         {

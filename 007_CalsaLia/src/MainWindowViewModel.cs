@@ -14,6 +14,7 @@ namespace CalsaLia
     using ZenreVex.FilterEditor;
     using ZenreVex.Import;
     using ZenreVex.MarkedHands;
+    using ZenreVex.Model;
     using ZenreVex.PopupHudEditor;
     using ZenreVex.RangeResearch;
     using ZenreVex.Replayer;
@@ -39,8 +40,10 @@ namespace CalsaLia
             HudSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigHudGeneralViewModel(), new ConfigHudGeneralView()));
             PreflopDiagramSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigPreflopDiagramViewModel(), new ConfigPreflopDiagramView()));
             NotesSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigNotesViewModel(), new ConfigNotesView()));
-            AutoImportSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigAutoImportViewModel(new ConfigAutoImport().Load())));
-            LanguageSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigLanguagesViewModel(new ConfigLanguage().Load())));
+            AutoImportSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigAutoImportViewModel(new ConfigAutoImport().Load()), new ConfigAutoImportView()));
+            LanguageSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigLanguagesViewModel(new ConfigLanguage().Load()), new ConfigLanguageView()));
+            AllSettingsCommand = new RelayCommand(() => new DialogService().ShowDialog(new ConfigsViewModel(), new OkCancelDialogView(new ConfigsView()))?.Save());
+            GameTypesCommand = new RelayCommand(ShowGameTypes);
             DatabasesCommand = new RelayCommand(ShowDatabases);
             ImportFilesCommand = new RelayCommand(ImportFiles, () => !_isImporting);
         }
@@ -58,6 +61,8 @@ namespace CalsaLia
         public ICommand NotesSettingsCommand { get; }
         public ICommand AutoImportSettingsCommand { get; }
         public ICommand LanguageSettingsCommand { get; }
+        public ICommand AllSettingsCommand { get; }
+        public ICommand GameTypesCommand { get; }
         public ICommand DatabasesCommand { get; }
         public ICommand ImportFilesCommand { get; }
 
@@ -89,6 +94,16 @@ namespace CalsaLia
         private static void ShowSettings<T>(ViewModelBase<T> viewModel, FrameworkElement view = null) where T : SingleFileObject<T>
         {
             new DialogService().ShowOkCancelDialog(viewModel, view)?.Save();
+        }
+
+        private static void ShowGameTypes()
+        {
+            var config = new ConfigGameTypes().Load();
+
+            if (new DialogService().ShowOkCancelDialog(new GameTypesListViewModel(config.GameTypes), new ConfigGameTypeView()) != null)
+            {
+                config.Save();
+            }
         }
 
         private static void ShowPlayers()

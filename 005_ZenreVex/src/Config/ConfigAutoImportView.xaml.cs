@@ -23,6 +23,11 @@ namespace ZenreVex.Config
 		/// </summary>
 		private bool contentLoaded;
 
+		public ConfigAutoImportView()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Loads the auto-import settings markup from the assembly's resources. A second call
 		/// returns early, because loading it again would rebuild the control's content.

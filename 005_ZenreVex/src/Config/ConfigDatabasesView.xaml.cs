@@ -5,5 +5,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigDatabasesView
     {
+        public ConfigDatabasesView()
+        {
+            InitializeComponent();
+        }
     }
 }

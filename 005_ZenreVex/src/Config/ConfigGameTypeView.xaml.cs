@@ -5,6 +5,17 @@ using ZenreVex.Poker;
 namespace ZenreVex.Config
 {
     /// <summary>
+    /// The game types screen: the user's game types (GameTypesListViewModel), each with its filter.
+    /// </summary>
+    public partial class ConfigGameTypeView : System.Windows.Controls.UserControl
+    {
+        public ConfigGameTypeView()
+        {
+            InitializeComponent();
+        }
+    }
+
+    /// <summary>
     /// Edits a GameType filter. The four limit flags (no limit, limit, pot limit,
     /// no-limit-or-pot-limit) act as a radio group. Cash and tourney exclude each other. Straddle,
     /// zoom and cap are independent.

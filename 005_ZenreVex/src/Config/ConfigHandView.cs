@@ -10,7 +10,7 @@ namespace ZenreVex.Config
     /// </summary>
     [Serializable]
     [ProtoContract]
-    [Config, ViewModel(typeof(ConfigHandViewViewModel))]
+    [Config, AutoView, ViewModel(typeof(ConfigHandViewViewModel))]
     public class ConfigHandView : SingleFileObject<ConfigHandView>
     {
         private static ConfigHandView _instance;

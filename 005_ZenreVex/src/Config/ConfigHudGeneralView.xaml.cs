@@ -7,5 +7,9 @@ namespace ZenreVex.Config
 	/// </summary>
 	public partial class ConfigHudGeneralView : UserControl
 	{
+		public ConfigHudGeneralView()
+		{
+			InitializeComponent();
+		}
 	}
 }

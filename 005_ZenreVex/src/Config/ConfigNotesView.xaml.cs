@@ -11,6 +11,10 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigNotesView : UserControl
     {
+        public ConfigNotesView()
+        {
+            InitializeComponent();
+        }
     }
     /// <summary>
     /// Edits note styling: font sizes plus colour pickers for text, date, background, separator and

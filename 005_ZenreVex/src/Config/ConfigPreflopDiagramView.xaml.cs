@@ -7,5 +7,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigPreflopDiagramView : UserControl
     {
+        public ConfigPreflopDiagramView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -25,12 +25,16 @@ namespace ZenreVex.Model
         [ProtoMember(4)]
         public bool RequiresProfilesDialog;
 
+        [NonSerialized]
+        private int _lastNewId;
+
         /// <summary>
-        /// A new game type option whose id follows the highest saved one.
+        /// A new game type option whose id follows the highest saved one and every id handed out before.
         /// </summary>
         public GameTypeOption NewGameTypeOptionUniqueId()
         {
-            return new GameTypeOption { Id = GameTypes.Select(x => x.Id).DefaultIfEmpty().Max() + 1, GameType = new GameType() };
+            _lastNewId = Math.Max(_lastNewId, GameTypes.Select(x => x.Id).DefaultIfEmpty().Max()) + 1;
+            return new GameTypeOption { Id = _lastNewId, GameType = new GameType() };
         }
 
         /// <summary>

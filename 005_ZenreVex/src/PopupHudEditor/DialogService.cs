@@ -25,7 +25,9 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         public T ShowOkCancelDialog<T>(ViewModelBase<T> vm, FrameworkElement view = null, Action<Window> applyWndStyle = null) where T : class
         {
-            return ShowDialog(new OkCancelDialogViewModel<T>(vm), view ?? new ContentControl { Content = vm }, applyWndStyle);
+            var content = view ?? new ContentControl { Content = vm };
+            content.DataContext = vm;
+            return ShowDialog(new OkCancelDialogViewModel<T>(vm), new OkCancelDialogView(content), applyWndStyle);
         }
 
         public T ShowDialog<T>(IDialogViewModel<T> viewModel, FrameworkElement view, Action<Window> applyWndStyle = null) where T : class
