@@ -1,12 +1,13 @@
 namespace ZenreVex
 {
 	/// <summary>
-	/// The first-start step of version 3.1.17.
+	/// The first-start step of version 3.1.17: it has no work, so nothing is recorded for it.
 	/// </summary>
 	public class Update3_1_17 : IFirstRunUpdate
 	{
-		public void Run()
+		public bool Run()
 		{
+			return false;
 		}
 	}
 }

@@ -3,17 +3,21 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
+using ClientServerCommon;
+using Common;
 using ZenreVex.Common.Providers;
 
 namespace ZenreVex
 {
 	/// <summary>
-	/// Downloads the update the licence server named into the temporary folder and starts it.
+	/// Asks the licence server where the update is, downloads it into the temporary folder and starts it.
 	/// </summary>
 	public static class UpdateHelper
 	{
 		public static async Task DownloadAndUpdate(DownloadProgressObserver observer)
 		{
+			ExternalUrlProvider.ReadLinksFromVersionInfo(await Workflow.Get<EncryptedMessageSender>().RequestUntilConnectedAsync(
+				new VersionInfoRequest { CurrentClientVersion = VersionProvider.VersionString }, null));
 			var url = ExternalUrlProvider.UpdateUrl;
 			var file = Path.Combine(Path.GetTempPath(), Path.GetFileName(new Uri(url).LocalPath));
 			using (var http = new HttpClient())

@@ -41,21 +41,21 @@ namespace CalsaLia
         /// </summary>
         private class Sentinel
         {
-            private readonly WeakReference<GCNotifier> _owner;
+            private readonly GCNotifier _owner;
 
             public Sentinel(GCNotifier owner)
             {
-                _owner = new WeakReference<GCNotifier>(owner);
+                _owner = owner;
             }
 
             ~Sentinel()
             {
-                if (Environment.HasShutdownStarted || !_owner.TryGetTarget(out var owner))
+                if (Environment.HasShutdownStarted)
                 {
                     return;
                 }
 
-                owner.OnGen2Collection();
+                _owner.OnGen2Collection();
                 GC.ReRegisterForFinalize(this);
             }
         }

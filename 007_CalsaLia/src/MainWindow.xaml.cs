@@ -1,6 +1,8 @@
 namespace CalsaLia
 {
     using System;
+    using Common;
+    using Common.CompositeEvents;
     using ZenreVex;
     using ZenreVex.Common;
 
@@ -17,6 +19,7 @@ namespace CalsaLia
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
+            Workflow.EventAggregator.GetEvent<ApplicationClosing>().Publish(null);
             ZenreVex.App._DisposeState = DisposeState.PreDispose;
             ApplicationHelper.ShutDown();
         }

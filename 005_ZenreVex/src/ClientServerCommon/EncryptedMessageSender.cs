@@ -21,7 +21,7 @@ namespace ClientServerCommon
 	/// <summary>
 	/// Talks to the licence server: first obtains a session key (sent encrypted with a fresh RSA
 	/// key), then sends requests and reads answers encrypted with it; while the server cannot be
-	/// reached it retries every few seconds and tells the observer.
+	/// reached it retries every few seconds and tells the observer, if one is given.
 	/// </summary>
 	public class EncryptedMessageSender : IEncryptedMessageSender
 	{
@@ -75,7 +75,7 @@ namespace ClientServerCommon
 				{
 					var answer = await _client.SendAsync(packet);
 					if (lost)
-						observer.OnReconnected();
+						observer?.OnReconnected();
 					return answer;
 				}
 				catch (Exception ex) when (ex is IOException || ex is SocketException || ex is OperationCanceledException)
@@ -84,7 +84,7 @@ namespace ClientServerCommon
 					{
 						_log.LogException("Licence server " + request, ex, Gurock.SmartInspect.Level.Warning);
 						_telemetry.TrackException(ex);
-						observer.OnConnectionLost();
+						observer?.OnConnectionLost();
 					}
 					lost = true;
 					await Task.Delay(RetryDelayMs);
