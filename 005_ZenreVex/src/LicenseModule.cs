@@ -30,7 +30,7 @@ namespace ZenreVex
             // header without a key.
             Guid? serialKey = SerialKeyProvider.SerialKey;
             Guid? playerUUID = (Guid?)null;
-            // The header captures these values now, so a key set later does not appear in it.
+            // The header captures these values now; a key activated later is set on the sender's Header.
             ClientPacketHeader header = new ClientPacketHeader(fingerPrint, serialKey, playerUUID, Environment.MachineName, PacksProvider.UsedPacksIds, VersionProvider.Version);
             var telemetric = ZenreVex.Telemetry.Telemetric.Main;
             EncryptedMessageSender encryptedMessageSender = new EncryptedMessageSender(sender, networkSession, header, telemetric);

@@ -12,11 +12,12 @@ using static ClientServerCommon.LicenseProvider;
 namespace ZenreVex
 {
 	/// <summary>
-	/// Holds subscription and trial state for the view. Every setter raises PropertyChanged with a
-	/// literal name, so renaming a property means updating its string too.
+	/// Holds subscription and trial state for the view and activates an entered serial key. Every
+	/// setter raises PropertyChanged with a literal name, so renaming a property means updating its
+	/// string too.
 	/// </summary>
 	[UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
-	public class SubscriptionViewModel : ObservableObject
+	public class SubscriptionViewModel : ObservableObject, ILoadStatusObserver
 	{
 		private int _daysSubscriptionLeft;
 		private int _daysTrialLeft;
@@ -33,6 +34,8 @@ namespace ZenreVex
 		private ICommand _changePlanCommand;
 		private ICommand _addDaysCommand;
 		private ICommand _purchaseCommand;
+		private string _serialKeyText;
+		private string _activationMessage;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SubscriptionViewModel()
@@ -202,9 +205,9 @@ namespace ZenreVex
 			// decides the limits below.
 			IsSubscriptionEmpty = subscription != null && subscription.IsEmpty;
 			IsSubscriptionActive = subscription != null && subscription.DateEnds >= DateTime.Now;
-			// Exactly one of Active and Expired is true when a subscription exists, and both are
-			// false when it is null.
-			IsSubscriptionExpired = !IsSubscriptionActive && subscription != null && subscription.DateEnds < DateTime.Now;
+			// Exactly one of Active and Expired is true when a bought subscription exists, and both
+			// are false when it is null or empty.
+			IsSubscriptionExpired = !IsSubscriptionActive && subscription != null && !subscription.IsEmpty && subscription.DateEnds < DateTime.Now;
 			IsSubscriptionPurchasedOnce = IsSubscriptionActive || IsSubscriptionExpired;
 			// The cast truncates, and +1 counts a started day. For example, 2.5 days left shows 3
 			// and 0.2 days shows 1. Because it only applies while active, it never goes below 1.
@@ -250,6 +253,7 @@ namespace ZenreVex
 			ChangePlanCommand = new RelayCommand(new Action(ChangePlanExecute), new Func<bool>(ChangePlanCanExecute));
 			AddDaysCommand = new RelayCommand(new Action(AddDaysExecute), new Func<bool>(AddDaysCanExecute));
 			PurchaseCommand = new RelayCommand(new Action(PurchaseExecute), new Func<bool>(PurchaseCanExecute));
+			ActivateCommand = new RelayCommand(new Action(ActivateExecute));
 		}
 
 		public ICommand ChangePlanCommand
@@ -274,6 +278,73 @@ namespace ZenreVex
 			get { return _purchaseCommand; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { _purchaseCommand = value; }
+		}
+
+		public ICommand ActivateCommand { get; private set; }
+
+		public string SerialKeyText
+		{
+			get { return _serialKeyText; }
+			set
+			{
+				_serialKeyText = value;
+				RaisePropertyChanged("SerialKeyText");
+			}
+		}
+
+		public string ActivationMessage
+		{
+			get { return _activationMessage; }
+			private set
+			{
+				_activationMessage = value;
+				RaisePropertyChanged("ActivationMessage");
+			}
+		}
+
+		/// <summary>
+		/// Stores the entered serial key, asks the licence server for its licence under that key and
+		/// publishes SubscriptionChanged with the answer.
+		/// </summary>
+		private async void ActivateExecute()
+		{
+			Guid key;
+			if (!Guid.TryParse(SerialKeyText, out key))
+			{
+				ActivationMessage = "This is not a serial key.";
+				return;
+			}
+			try
+			{
+				SerialKeyProvider.SetSerialKey(key);
+				var sender = Workflow.Get<EncryptedMessageSender>();
+				sender.Header.SerialKey = key;
+				ActivationMessage = "Asking the licence server...";
+				LicenseProvider.LicenseInfoAnswer = await sender.RequestUntilConnectedAsync(new LicenseInfoRequest(), this);
+				LicenseProvider.Decryptor = sender.Decryptor;
+				ActivationMessage = null;
+				Workflow.EventAggregator.GetEvent<SubscriptionChanged>().Publish(null);
+			}
+			catch (Exception ex)
+			{
+				LogSessions.Main.LogExceptionUnique("in SubscriptionViewModel", ex, null, Level.Warning);
+				ActivationMessage = "Activation failed: " + ex.Message;
+			}
+		}
+
+		void ILoadStatusObserver.OnStatusChanged(string status)
+		{
+			ActivationMessage = status;
+		}
+
+		void ILoadStatusObserver.OnConnectionLost()
+		{
+			ActivationMessage = "The licence server cannot be reached; retrying...";
+		}
+
+		void ILoadStatusObserver.OnReconnected()
+		{
+			ActivationMessage = "Asking the licence server...";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

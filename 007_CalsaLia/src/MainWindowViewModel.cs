@@ -7,6 +7,7 @@ namespace CalsaLia
     using System.Windows.Input;
     using Common;
     using Microsoft.Win32;
+    using ZenreVex;
     using ZenreVex.Common;
     using ZenreVex.Config;
     using ZenreVex.Database;
@@ -42,6 +43,7 @@ namespace CalsaLia
             AutoImportSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigAutoImportViewModel(new ConfigAutoImport().Load())));
             LanguageSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigLanguagesViewModel(new ConfigLanguage().Load())));
             DatabasesCommand = new RelayCommand(ShowDatabases);
+            SubscriptionCommand = new RelayCommand(() => ShowWindow("Subscription", new SubscriptionViewModel(), new SubscriptionView()));
             ImportFilesCommand = new RelayCommand(ImportFiles, () => !_isImporting);
         }
 
@@ -59,6 +61,7 @@ namespace CalsaLia
         public ICommand AutoImportSettingsCommand { get; }
         public ICommand LanguageSettingsCommand { get; }
         public ICommand DatabasesCommand { get; }
+        public ICommand SubscriptionCommand { get; }
         public ICommand ImportFilesCommand { get; }
 
         public string ImportStatus

@@ -36,6 +36,8 @@ namespace ClientServerCommon
 
 		public Decryptor Decryptor { get; private set; }
 
+		public ClientPacketHeader Header => _header;
+
 		public EncryptedMessageSender(MessageSenderClient client, SessionAdvanced log, ClientPacketHeader header, TelemetryClient telemetry)
 		{
 			_client = client;

@@ -16,6 +16,7 @@ using Xunit;
 
 namespace CalsaLia.Tests.Licence
 {
+	[Collection("CurrentDirectory")]
 	public class LicenceTests
 	{
 		static byte[] Encrypt<T>(T info, byte[] key, byte[] iv)
@@ -33,15 +34,15 @@ namespace CalsaLia.Tests.Licence
 			public void OnReconnected() { }
 		}
 
-		[Fact]
-		public async Task ClientGetsSessionKeyThenSendsAndReadsEncryptedMessages()
+		/// <summary>
+		/// Answers count packets like the licence server: the key exchange with the given session key,
+		/// then each request with the answer's message encrypted with it.
+		/// </summary>
+		static Task Serve(TcpListener listener, int count, byte[] key, byte[] iv, Func<ClientPacket, object> answer)
 		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			byte[] key = RandomNumberGenerator.GetBytes(16), iv = RandomNumberGenerator.GetBytes(16);
-			var server = Task.Run(async () =>
+			return Task.Run(async () =>
 			{
-				for (var i = 0; i < 2; i++)
+				for (var i = 0; i < count; i++)
 					using (var client = await listener.AcceptTcpClientAsync())
 					{
 						var stream = client.GetStream();
@@ -51,24 +52,39 @@ namespace CalsaLia.Tests.Licence
 						await stream.ReadExactlyAsync(data);
 						var packet = Serializer.Deserialize<ClientPacket>(new MemoryStream(data));
 						Assert.Equal("FP", packet.Header.FingerPrint);
-						byte[] answer;
-						if (i == 0)
+						byte[] message;
+						if (packet.Request == "Key")
 						{
 							using var rsa = RSA.Create();
 							rsa.ImportRSAPublicKey(packet.Body, out _);
-							answer = rsa.Encrypt(key.Concat(iv).ToArray(), RSAEncryptionPadding.OaepSHA256);
+							message = rsa.Encrypt(key.Concat(iv).ToArray(), RSAEncryptionPadding.OaepSHA256);
 						}
 						else
-						{
-							var request = Serializer.Deserialize<VersionInfoRequest>(new MemoryStream(SymmetricCryptHelper.Decrypt(packet.Body, key, iv)));
-							answer = Encrypt(new VersionInfoAnswer { CurrentVersion = request.CurrentClientVersion, IsRequired = true }, key, iv);
-						}
-						await stream.WriteAsync(BitConverter.GetBytes(answer.Length));
-						await stream.WriteAsync(answer);
+							message = Encrypt(answer(packet), key, iv);
+						await stream.WriteAsync(BitConverter.GetBytes(message.Length));
+						await stream.WriteAsync(message);
 					}
 			});
-			var sender = new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 10000), new SessionAdvanced(SiAuto.Si, "Test"),
+		}
+
+		static EncryptedMessageSender Sender(TcpListener listener)
+		{
+			return new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 10000), new SessionAdvanced(SiAuto.Si, "Test"),
 				new ClientPacketHeader("FP", null, null, "M", null, new Version(1, 2, 3)), new TelemetryClient(new TelemetryConfiguration { DisableTelemetry = true }));
+		}
+
+		[Fact]
+		public async Task ClientGetsSessionKeyThenSendsAndReadsEncryptedMessages()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			byte[] key = RandomNumberGenerator.GetBytes(16), iv = RandomNumberGenerator.GetBytes(16);
+			var server = Serve(listener, 2, key, iv, packet =>
+			{
+				var request = Serializer.Deserialize<VersionInfoRequest>(new MemoryStream(SymmetricCryptHelper.Decrypt(packet.Body, key, iv)));
+				return new VersionInfoAnswer { CurrentVersion = request.CurrentClientVersion, IsRequired = true };
+			});
+			var sender = Sender(listener);
 			var observer = new Observer();
 
 			await sender.RequestKeyUntilConnectedAsync(observer);
@@ -79,6 +95,59 @@ namespace CalsaLia.Tests.Licence
 			Assert.Equal("1.2.3", answer.CurrentVersion);
 			Assert.True(answer.IsRequired);
 			Assert.Equal(0, observer.Lost);
+		}
+
+		[Fact]
+		public async Task SubscriptionScreenShowsTheServersRefusalOfAnEnteredKey()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			byte[] key = RandomNumberGenerator.GetBytes(16), iv = RandomNumberGenerator.GetBytes(16);
+			var serialKey = Guid.NewGuid();
+			var server = Serve(listener, 2, key, iv, packet =>
+			{
+				Assert.Equal(nameof(LicenseInfoRequest), packet.Request);
+				Assert.Equal(serialKey, packet.Header.SerialKey);
+				return new LicenseInfoAnswer { EncryptedSubscriptionInfo = Encrypt(new SubscriptionInfo { IsEmpty = true }, key, iv) };
+			});
+			var sender = Sender(listener);
+			await sender.RequestKeyUntilConnectedAsync(new Observer());
+			var registered = Workflow.Get<EncryptedMessageSender>();
+			var (answer, trial, decryptor, saved, cwd) = (LicenseProvider.LicenseInfoAnswer, LicenseProvider.TrialInfoAnswer, LicenseProvider.Decryptor, SerialKeyProvider._serialKey, Environment.CurrentDirectory);
+			var dir = Directory.CreateTempSubdirectory().FullName;
+			var changed = new TaskCompletionSource<object>();
+			Action<object> onChanged = x => changed.TrySetResult(x);
+			try
+			{
+				Environment.CurrentDirectory = dir;
+				Workflow.RegisterInstance(sender);
+				LicenseProvider.TrialInfoAnswer = null;
+				var viewModel = new SubscriptionViewModel();
+				Workflow.EventAggregator.GetEvent<SubscriptionChanged>().Subscribe(onChanged);
+
+				viewModel.SerialKeyText = "not a key";
+				viewModel.ActivateCommand.Execute(null);
+				Assert.NotNull(viewModel.ActivationMessage);
+				viewModel.SerialKeyText = serialKey.ToString();
+				viewModel.ActivateCommand.Execute(null);
+				await server.WaitAsync(TimeSpan.FromSeconds(30));
+				await changed.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+				Assert.Equal(serialKey, SerialKeyProvider.ReadKey());
+				Assert.True(viewModel.IsSubscriptionEmpty);
+				Assert.False(viewModel.IsSubscriptionActive || viewModel.IsSubscriptionExpired || viewModel.IsTrialActive || viewModel.IsAllLimitsAvailable);
+				Assert.Equal(("NL25", "Lim 1/2", "9$ tournaments"), (viewModel.NLMaxLimitString, viewModel.LimMaxLimitString, viewModel.TourneyMaxLimitString));
+				Assert.True(viewModel.PurchaseCommand.CanExecute(null));
+			}
+			finally
+			{
+				Workflow.EventAggregator.GetEvent<SubscriptionChanged>().Unsubscribe(onChanged);
+				Workflow.RegisterInstance(registered);
+				(LicenseProvider.LicenseInfoAnswer, LicenseProvider.TrialInfoAnswer, LicenseProvider.Decryptor, SerialKeyProvider._serialKey) = (answer, trial, decryptor, saved);
+				Environment.CurrentDirectory = cwd;
+				Directory.Delete(dir, true);
+				listener.Stop();
+			}
 		}
 
 		[Fact]
