@@ -7,6 +7,7 @@ namespace CalsaLia
     using System.Windows.Input;
     using Common;
     using Microsoft.Win32;
+    using ZenreVex;
     using ZenreVex.Common;
     using ZenreVex.Config;
     using ZenreVex.Database;
@@ -45,6 +46,7 @@ namespace CalsaLia
             AllSettingsCommand = new RelayCommand(() => new DialogService().ShowDialog(new ConfigsViewModel(), new OkCancelDialogView(new ConfigsView()))?.Save());
             GameTypesCommand = new RelayCommand(ShowGameTypes);
             DatabasesCommand = new RelayCommand(ShowDatabases);
+            SubscriptionCommand = new RelayCommand(() => ShowWindow("Subscription", new SubscriptionViewModel(), new SubscriptionView()));
             ImportFilesCommand = new RelayCommand(ImportFiles, () => !_isImporting);
         }
 
@@ -64,6 +66,7 @@ namespace CalsaLia
         public ICommand AllSettingsCommand { get; }
         public ICommand GameTypesCommand { get; }
         public ICommand DatabasesCommand { get; }
+        public ICommand SubscriptionCommand { get; }
         public ICommand ImportFilesCommand { get; }
 
         public string ImportStatus
