@@ -9,9 +9,9 @@ namespace ZenreVex
 	{
 		public static string GetLogFileName()
 		{
-			// Slashes from the "g" date format are replaced so the timestamp can sit in a file
-			// name; other separators are kept.
-			return $"{Environment.CurrentDirectory}\\logs\\pgsqllog_{DateTime.Now.ToString("g").Replace("/", "_")}.txt";
+			// Slashes and colons from the "g" date format are replaced so the timestamp can sit in
+			// a file name.
+			return $"{Environment.CurrentDirectory}\\logs\\pgsqllog_{DateTime.Now.ToString("g").Replace("/", "_").Replace(":", "_")}.txt";
 		}
 
 		public static void RemoverExpiredLogFiles()

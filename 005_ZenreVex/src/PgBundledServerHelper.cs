@@ -22,9 +22,20 @@ namespace ZenreVex
             return File.Exists(Path.Combine(directory, "PG_VERSION"));
         }
 
+        /// <summary>
+        /// False too when the bundled server is not installed (no pg_ctl).
+        /// </summary>
         public static bool IsServerActive(string dataDirectory, SessionAdvanced session)
         {
-            bool isActive = RunPgCtl($"status -D \"{dataDirectory}\"") == 0;
+            bool isActive;
+            try
+            {
+                isActive = RunPgCtl($"status -D \"{dataDirectory}\"") == 0;
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                isActive = false;
+            }
             session.LogMessage($"Bundled server on {dataDirectory} is {(isActive ? "active" : "not active")}");
             return isActive;
         }
@@ -35,11 +46,23 @@ namespace ZenreVex
         }
 
         /// <summary>
+        /// The start that waits for its folder to become a cluster.
+        /// </summary>
+        private static (string DataDirectory, int Port, string LogFileName)? pendingStart;
+
+        /// <summary>
         /// Starts the server on the cluster and port and waits until it accepts connections; the
-        /// server's log goes to logFileName when one is given.
+        /// server's log goes to logFileName when one is given. A folder that is no cluster yet
+        /// can't start: the start is left to InitDatabaseCluster, which makes the cluster.
         /// </summary>
         public static void StartServer(string dataDirectory, int port, string logFileName)
         {
+            if (!IsDatabaseCluster(dataDirectory))
+            {
+                pendingStart = (dataDirectory, port, logFileName);
+                return;
+            }
+
             if (logFileName != null)
                 Directory.CreateDirectory(Path.GetDirectoryName(logFileName));
 
@@ -55,13 +78,20 @@ namespace ZenreVex
 
         /// <summary>
         /// Makes a new cluster in the folder with initdb: superuser postgres, trusted local
-        /// connections, UTF8.
+        /// connections, UTF8; then starts the server that was asked for on it.
         /// </summary>
         public static void InitDatabaseCluster(string directory)
         {
             int exitCode = Run("initdb", $"-D \"{directory}\" -U postgres -A trust -E UTF8");
             if (exitCode != 0)
                 throw new InvalidOperationException($"initdb failed on {directory} (exit code {exitCode})");
+
+            if (pendingStart?.DataDirectory == directory)
+            {
+                var start = pendingStart.Value;
+                pendingStart = null;
+                StartServer(start.DataDirectory, start.Port, start.LogFileName);
+            }
         }
 
         private static int RunPgCtl(string arguments)

@@ -22,7 +22,7 @@ namespace ZenreVex.Config
 		private bool m_IsCustomPgServer = false;
 
 		private DatabaseViewModel m_SelectedDatabase      = null;
-		private bool              m_IsCustomConnectString = false;
+		private bool              m_IsCustomConnectString = ConfigDbServer.I.IsUsingCustomServer;
 		private string            m_CustomDatabaseName    = null;
 		private string            m_DatabaseClusterPath   = null;
 		#endregion
@@ -214,15 +214,40 @@ namespace ZenreVex.Config
 			if (Databases == null)
 				return;
 
-			// This only adds an editable row to the list; no database is created on the server
-			// here.
+			// This adds an editable row to the list; the database is created on the server once
+			// its name is entered and the row leaves edit mode.
 			DatabaseViewModel model = new DatabaseViewModel("new database")
 			{
 				IsInEditMode = true
 			};
+			model.PropertyChanged += OnNewDatabaseEdited;
 
 			Databases.Add(model);
 			SelectedDatabase = model;
+		}
+
+		private void OnNewDatabaseEdited(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			var database = (DatabaseViewModel)sender;
+			if (e.PropertyName != nameof(DatabaseViewModel.IsInEditMode) || database.IsInEditMode)
+				return;
+
+			database.PropertyChanged -= OnNewDatabaseEdited;
+			try
+			{
+				DatabaseService.CreateDatabase(ConfigDbServer.I.BundledServerConnection, database.Name);
+			}
+			catch (Exception ex)
+			{
+				OnCreateDatabaseFailed(database, ex);
+			}
+		}
+
+		private void OnCreateDatabaseFailed(DatabaseViewModel database, Exception ex)
+		{
+			LogSessions.Database.LogException($"in { nameof(CreateDatabaseExecute) } while creating { database.Name }", ex);
+			Databases.Remove(database);
+			Workflow.Get<IMessageDialogService>().ShowOkDialog(ex.Message);
 		}
 
 		public void ActivateDatabaseExecute(DatabaseViewModel database)

@@ -1,13 +1,19 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
+using ZenreVex.Config;
 
 namespace ZenreVex.Database
 {
     /// <summary>
-    /// Asks the user in a window for a PostgreSQL server and a database on it; the server is
-    /// tried before the window closes.
+    /// Asks the user in a window for a PostgreSQL server and a database on it. Before the window
+    /// closes, the database is checked against the kinds asked for: the program's own (H2N3) is
+    /// created and built when missing, a side tracker's must hold that tracker's tables. The
+    /// postgres button offers PostgreSQL's download page, the file button the database server's
+    /// log files.
     /// </summary>
     public class DatabaseDialogServiceService : IDatabaseDialogService
     {
@@ -33,13 +39,17 @@ namespace ZenreVex.Database
             var window = new Window { Title = "PostgreSQL server", Content = panel, SizeToContent = SizeToContent.WidthAndHeight, MinWidth = 300, Owner = owner, WindowStartupLocation = owner == null ? WindowStartupLocation.CenterScreen : WindowStartupLocation.CenterOwner };
             DatabaseDialogResult result = null;
             var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 6, 0, 0) };
-            ok.Click += (s, e) =>
+            ok.Click += async (s, e) =>
             {
                 var chosen = new ServerConnection { Host = host.Text, User = user.Text, Password = password.Password };
                 try
                 {
                     chosen.Port = int.Parse(port.Text);
                     PgDatabaseHelper.GetAllDatabases(chosen);
+                    if (databaseTypes.HasFlag(DatabaseTypes.H2N3))
+                        await DatabaseLoader.CreateDatabaseIfNotExists(database.Text, chosen, null);
+                    else if (new ConfigAutoImport { SideDatabaseName = database.Text, SideServerConnection = chosen }.SideTrackerService.Value == null)
+                        throw new InvalidOperationException($"{database.Text} is not a {databaseTypes} database");
                 }
                 catch (Exception ex)
                 {
@@ -50,9 +60,20 @@ namespace ZenreVex.Database
                 window.DialogResult = true;
             };
             panel.Children.Add(ok);
+            if (showPostgresButton)
+                panel.Children.Add(OpenButton("Download PostgreSQL...", "https://www.postgresql.org/download/windows/"));
+            if (showFileButton)
+                panel.Children.Add(OpenButton("Database server log files...", Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "logs")).FullName));
             panel.Children.Add(new Button { Content = "Cancel", IsCancel = true, Margin = new Thickness(0, 6, 0, 0) });
 
             return window.ShowDialog() == true ? result : null;
+        }
+
+        private static Button OpenButton(string content, string target)
+        {
+            var button = new Button { Content = content, Margin = new Thickness(0, 6, 0, 0) };
+            button.Click += (s, e) => Process.Start(new ProcessStartInfo(target) { UseShellExecute = true });
+            return button;
         }
     }
 }

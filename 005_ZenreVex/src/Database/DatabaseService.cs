@@ -98,11 +98,12 @@ CREATE TABLE IF NOT EXISTS color_markers (room_id integer NOT NULL, nickname tex
         }
 
         /// <summary>
-        /// Adds what the schema lacks to the program's database.
+        /// Adds what the schema lacks to the program's database, which then counts as built.
         /// </summary>
         public static void UpdateDatabase()
         {
             Schema.ExecuteNonQuery();
+            SetValue(BuiltKey, "1");
         }
 
         public static int GetHandsCount()
