@@ -317,7 +317,7 @@ namespace ZenreVex.Config
 
 		public void OpenDatabaseClusterFolderExecute()
 		{
-			Process.Start(ConfigDbServer.I.DataDirectory);
+			Process.Start(new ProcessStartInfo(ConfigDbServer.I.DataDirectory) { UseShellExecute = true });
 		}
 
 		#endregion
