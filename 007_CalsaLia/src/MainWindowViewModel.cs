@@ -1,12 +1,10 @@
 namespace CalsaLia
 {
     using System;
-    using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
     using Common;
-    using Microsoft.Win32;
     using ZenreVex;
     using ZenreVex.Common;
     using ZenreVex.Config;
@@ -25,9 +23,6 @@ namespace CalsaLia
     /// </summary>
     public class MainWindowViewModel : ObservableObject
     {
-        private string _importStatus;
-        private bool _isImporting;
-
         public MainWindowViewModel()
         {
             ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel()));
@@ -47,7 +42,7 @@ namespace CalsaLia
             GameTypesCommand = new RelayCommand(ShowGameTypes);
             DatabasesCommand = new RelayCommand(ShowDatabases);
             SubscriptionCommand = new RelayCommand(() => ShowWindow("Subscription", new SubscriptionViewModel(), new SubscriptionView()));
-            ImportFilesCommand = new RelayCommand(ImportFiles, () => !_isImporting);
+            ImportFilesCommand = new RelayCommand(() => ShowWindow("Import", new ImportViewModel(), new ImportView()));
         }
 
         public ICommand ReportsCommand { get; }
@@ -68,12 +63,6 @@ namespace CalsaLia
         public ICommand DatabasesCommand { get; }
         public ICommand SubscriptionCommand { get; }
         public ICommand ImportFilesCommand { get; }
-
-        public string ImportStatus
-        {
-            get => _importStatus;
-            private set { _importStatus = value; RaisePropertyChanged(); }
-        }
 
         private static void ShowWindow(string title, object viewModel, FrameworkElement view = null)
         {
@@ -145,38 +134,6 @@ namespace CalsaLia
             var viewModel = new ConfigDatabasesViewModel();
             ShowWindow("Databases", viewModel, new ConfigDatabasesView());
             await viewModel.Load();
-        }
-
-        private async void ImportFiles()
-        {
-            var dialog = new OpenFileDialog { Multiselect = true, Title = "Import hands from files" };
-
-            if (dialog.ShowDialog() != true)
-            {
-                return;
-            }
-
-            _isImporting = true;
-            ImportStatus = "Importing...";
-
-            try
-            {
-                var files = dialog.FileNames;
-                var count = await Task.Run(() =>
-                {
-                    var helper = new AutoImportHelper();
-                    return helper.ImportNewHands(helper.GetHandsToImport(files));
-                });
-                ImportStatus = $"{count} hands imported from {files.Length} files";
-            }
-            catch (Exception ex)
-            {
-                LogSessions.Main.LogException("Import of hands from files failed", ex);
-                ImportStatus = "Import failed: " + ex.Message;
-            }
-
-            _isImporting = false;
-            CommandManager.InvalidateRequerySuggested();
         }
     }
 }

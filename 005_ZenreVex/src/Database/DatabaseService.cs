@@ -129,6 +129,16 @@ CREATE TABLE IF NOT EXISTS color_markers (room_id integer NOT NULL, nickname tex
         }
 
         /// <summary>
+        /// Starts a new import: the hands it writes are stored under the number returned.
+        /// </summary>
+        public static int NextImportNumber()
+        {
+            var number = GetIntValue(ImportNumberKey) + 1;
+            SetValue(ImportNumberKey, number.ToString(CultureInfo.InvariantCulture));
+            return number;
+        }
+
+        /// <summary>
         /// 0 for a key with no value.
         /// </summary>
         public static int GetIntValue(string key)

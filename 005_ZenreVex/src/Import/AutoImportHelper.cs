@@ -9,6 +9,7 @@ using ZenreVex.Database;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Poker;
+using ZenreVex.Model;
 using Common;
 using Common.CompositeEvents;
 using Gurock.SmartInspect;
@@ -117,7 +118,7 @@ namespace ZenreVex.Import
 						LogSessions.AutoImport.LogString(Level.Verbose, "Auto imported hh", handLight.HH.ToString());
 						LogSessions.AutoImport.IncCounter("Autoimoprted hhs");
 
-						var hand = Hand.FromHandHistory(handLight.HH, null, null, handLight.Room, false, false);
+						var hand = Hand.FromHandHistory(handLight.HH, _regHelper, ConfigGameTypes.I.GameTypes, handLight.Room, false, false);
 
 						if (hand != null)
 						{

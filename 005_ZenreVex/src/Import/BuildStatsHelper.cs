@@ -118,22 +118,27 @@ namespace ZenreVex.Import
 		}
 
 		/// <summary>
-		/// Counts the hand in the player's stats of the hand's game type option and hero, filter by filter.
+		/// Counts the hand in the player's stats of each of the user's game types the hand is of
+		/// (ConfigGameTypes; 0 when it is of none) and of its hero, filter by filter.
 		/// </summary>
 		public static void UpdateFiltersData(PlayerStatisticsData data, PlayerCheckData playerCheckData, Hand hand, bool insert)
 		{
 			var hero = hand.HeroPlayerByConfig;
-			var key = new GameTypeStatDataKey(hand.GameTypeOption?.Id ?? 0, hero == null ? (NicknameRoom?)null : hero.Nickname.ToNicknameRoom(hand.Room));
-			var gameTypeData = data.GameTypeStatDatas.FirstOrDefault(x => x.Key.Equals(key));
-			if (gameTypeData == null)
-				data.GameTypeStatDatas.Add(gameTypeData = new GameTypeStatData { Key = key });
-			gameTypeData.HandsCount++;
-			foreach (var checkData in playerCheckData.CheckDatas)
+			var gameTypeOptionIds = ConfigGameTypes.I.GameTypes.Where(x => x.GameType.Hits(hand)).Select(x => x.Id).DefaultIfEmpty();
+			foreach (var gameTypeOptionId in gameTypeOptionIds)
 			{
-				var statData = gameTypeData.GetStatData(checkData.Filter.Id);
-				if (statData == null)
-					gameTypeData.FilterStatDatas.Add((statData = new StatData()).ToFsd((ushort)checkData.Filter.Id));
-				statData.Update(checkData, insert);
+				var key = new GameTypeStatDataKey(gameTypeOptionId, hero == null ? (NicknameRoom?)null : hero.Nickname.ToNicknameRoom(hand.Room));
+				var gameTypeData = data.GameTypeStatDatas.FirstOrDefault(x => x.Key.Equals(key));
+				if (gameTypeData == null)
+					data.GameTypeStatDatas.Add(gameTypeData = new GameTypeStatData { Key = key });
+				gameTypeData.HandsCount++;
+				foreach (var checkData in playerCheckData.CheckDatas)
+				{
+					var statData = gameTypeData.GetStatData(checkData.Filter.Id);
+					if (statData == null)
+						gameTypeData.FilterStatDatas.Add((statData = new StatData()).ToFsd((ushort)checkData.Filter.Id));
+					statData.Update(checkData, insert);
+				}
 			}
 		}
 

@@ -39,8 +39,11 @@ namespace ZenreVex.Import
                 // Guards against a fast task finishing and removing itself while the list is being
                 // filled.
                 lock (tasks)
-                    tasks.Add(Task.Factory.StartNew(WorkerThread)
-                        .ContinueWith(OnTaskCompleted));
+                {
+                    var task = Task.Factory.StartNew(WorkerThread);
+                    tasks.Add(task);
+                    task.ContinueWith(OnTaskCompleted);
+                }
             }
 
             OnStarted();

@@ -21,7 +21,7 @@ namespace ZenreVex.Import
             Common.Workflow.RegisterInstance<IHandsOnTableProvider>(new HandsOnTableProvider());
 
             Common.Workflow.RegisterInstance(new HandsCounterDataProvider());
-            Common.Workflow.RegisterInstance(new AutoImportWorker());
+            Common.Workflow.RegisterInstance(new AutoImportWorker().Start());
 
             ConfigHeronames.I.SubscribeToAutoImport();
 

@@ -4,6 +4,11 @@ namespace ZenreVex.Import
 {
     public partial class ImportView
     {
+        public ImportView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Click on NotFirstImportButton toggles ImportMenuItem's submenu open or closed.
         /// </summary>
