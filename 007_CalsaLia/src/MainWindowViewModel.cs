@@ -112,11 +112,7 @@ namespace CalsaLia
         private static void ShowPlayers()
         {
             var viewModel = new PlayersListViewModel();
-            var refresh = new Button { Content = "Refresh", Command = viewModel.RefreshCommand, HorizontalAlignment = HorizontalAlignment.Left };
-            var grid = new DataGrid { IsReadOnly = true };
-            grid.SetBinding(ItemsControl.ItemsSourceProperty, nameof(PlayersListViewModel.FilteredPlayersView));
-            DockPanel.SetDock(refresh, Dock.Top);
-            ShowWindow("Players", viewModel, new DockPanel { Children = { refresh, grid } });
+            ShowWindow("Players", viewModel, new PlayersListView());
             viewModel.RefreshCommand.Execute(null);
         }
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using Common;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
@@ -24,6 +23,10 @@ namespace ZenreVex.DataView
 		public BaseStats BaseStats { get; }
 		public string Nickname => HandsData.Player.Nickname;
 		public Rooms Room => HandsData.Player.Room;
+		public int HandsCash => HandsData.WinningsSummary.CashWinData.HandsCount;
+		public int HandsTournaments => HandsData.WinningsSummary.TournamentsWinData.HandsCount;
+		public double BbPer100 => HandsCash == 0 ? 0 : HandsData.WinningsSummary.CashWinData.AmountWonInBB * 100 / HandsCash;
+		public double Vpip => BaseStats?.Vpip ?? 0;
 
 		public bool IsSelected
 		{
@@ -33,15 +36,12 @@ namespace ZenreVex.DataView
 
 		public bool HitsFilter(PlayersCashFilter filter)
 		{
-			var cash = HandsData.WinningsSummary.CashWinData;
-			var hands = cash.HandsCount;
-			var bbPer100 = hands == 0 ? 0 : cash.AmountWonInBB * 100 / hands;
-			return filter.Hands.Contains(hands) && filter.Vpip.Contains(BaseStats?.Vpip ?? 0, 1e-6) && filter.BbPer100.Contains(bbPer100);
+			return filter.Hands.Contains(HandsCash) && filter.Vpip.Contains(Vpip, 1e-6) && filter.BbPer100.Contains(BbPer100);
 		}
 
 		public bool HitsFilter(PlayersTournametnsFilter filter)
 		{
-			return filter.Hands.Contains(HandsData.ReportHandDatas.Count(x => x.IsTourney)) && filter.Vpip.Contains(BaseStats?.Vpip ?? 0, 1e-6);
+			return filter.Hands.Contains(HandsTournaments) && filter.Vpip.Contains(Vpip, 1e-6);
 		}
 	}
 }

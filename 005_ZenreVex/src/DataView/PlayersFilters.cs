@@ -1,5 +1,6 @@
 using System;
 using Common;
+using ZenreVex.Common;
 
 namespace ZenreVex.DataView
 {
@@ -35,17 +36,19 @@ namespace ZenreVex.DataView
 	public class PlayersCashFilterViewModel : ObservableObject
 	{
 		private readonly Action<PlayersCashFilter> changed;
-		private readonly PlayersCashFilter filter;
 
 		public PlayersCashFilterViewModel(PlayersCashFilter filter, Action<PlayersCashFilter> changed)
 		{
-			this.filter = filter ?? new PlayersCashFilter();
+			filter = filter ?? new PlayersCashFilter();
 			this.changed = changed;
+			Hands = Edit(filter.Hands);
+			Vpip = Edit(filter.Vpip);
+			BbPer100 = Edit(filter.BbPer100);
 		}
 
-		public Range Hands { get => filter.Hands; set => Change(x => x.Hands = value, nameof(Hands)); }
-		public Range Vpip { get => filter.Vpip; set => Change(x => x.Vpip = value, nameof(Vpip)); }
-		public Range BbPer100 { get => filter.BbPer100; set => Change(x => x.BbPer100 = value, nameof(BbPer100)); }
+		public RangeViewModel Hands { get; }
+		public RangeViewModel Vpip { get; }
+		public RangeViewModel BbPer100 { get; }
 
 		/// <summary>
 		/// Puts every range back to its default.
@@ -53,16 +56,16 @@ namespace ZenreVex.DataView
 		public void ResetExecute()
 		{
 			var defaults = new PlayersCashFilter();
-			Hands = defaults.Hands;
-			Vpip = defaults.Vpip;
-			BbPer100 = defaults.BbPer100;
+			Hands.SetModel(defaults.Hands);
+			Vpip.SetModel(defaults.Vpip);
+			BbPer100.SetModel(defaults.BbPer100);
 		}
 
-		private void Change(Action<PlayersCashFilter> set, string propertyName)
+		private RangeViewModel Edit(Range range)
 		{
-			set(filter);
-			RaisePropertyChanged(propertyName);
-			changed?.Invoke(new PlayersCashFilter { Hands = filter.Hands, Vpip = filter.Vpip, BbPer100 = filter.BbPer100 });
+			var result = new RangeViewModel(range);
+			result.PropertyChanged += (s, e) => changed?.Invoke(new PlayersCashFilter { Hands = Hands.GetModel(), Vpip = Vpip.GetModel(), BbPer100 = BbPer100.GetModel() });
+			return result;
 		}
 	}
 
@@ -72,16 +75,17 @@ namespace ZenreVex.DataView
 	public class PlayersTournamentsFilterViewModel : ObservableObject
 	{
 		private readonly Action<PlayersTournametnsFilter> changed;
-		private readonly PlayersTournametnsFilter filter;
 
 		public PlayersTournamentsFilterViewModel(PlayersTournametnsFilter filter, Action<PlayersTournametnsFilter> changed)
 		{
-			this.filter = filter ?? new PlayersTournametnsFilter();
+			filter = filter ?? new PlayersTournametnsFilter();
 			this.changed = changed;
+			Hands = Edit(filter.Hands);
+			Vpip = Edit(filter.Vpip);
 		}
 
-		public Range Hands { get => filter.Hands; set => Change(x => x.Hands = value, nameof(Hands)); }
-		public Range Vpip { get => filter.Vpip; set => Change(x => x.Vpip = value, nameof(Vpip)); }
+		public RangeViewModel Hands { get; }
+		public RangeViewModel Vpip { get; }
 
 		/// <summary>
 		/// Puts every range back to its default.
@@ -89,15 +93,15 @@ namespace ZenreVex.DataView
 		public void ResetExecute()
 		{
 			var defaults = new PlayersTournametnsFilter();
-			Hands = defaults.Hands;
-			Vpip = defaults.Vpip;
+			Hands.SetModel(defaults.Hands);
+			Vpip.SetModel(defaults.Vpip);
 		}
 
-		private void Change(Action<PlayersTournametnsFilter> set, string propertyName)
+		private RangeViewModel Edit(Range range)
 		{
-			set(filter);
-			RaisePropertyChanged(propertyName);
-			changed?.Invoke(new PlayersTournametnsFilter { Hands = filter.Hands, Vpip = filter.Vpip });
+			var result = new RangeViewModel(range);
+			result.PropertyChanged += (s, e) => changed?.Invoke(new PlayersTournametnsFilter { Hands = Hands.GetModel(), Vpip = Vpip.GetModel() });
+			return result;
 		}
 	}
 }

@@ -67,13 +67,20 @@ namespace ZenreVex.Database
 			_playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
 			_colSemaphore = new SemaphoreSlim(1, 1);
 			_isExpanded = ConfigPlayersList.I.IsExpanded;
+			IsInCashMode = ConfigPlayersList.I.IsCashSelected ?? _playersRepository.CashHandsMoreThanTournaments;
 			SearchBox = new SearchBoxViewModel(this);
 			RefreshCommand = new RelayCommand(RefreshExecute);
 			CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter, CashFilterChanged);
 			TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter, TournamentsFilterChanged);
 
-			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(OnNewProcessedHand);
-			Workflow.EventAggregator.GetEvent<Import.TournamentSummaryAutoImported>().Subscribe(OnSessionProcessFinished);
+			// Imports publish on their own threads; the handlers that don't go to the UI thread
+			// themselves are sent there.
+			Workflow.EventAggregator.GetEvent<PlayersUpdated>().Subscribe(PlayersUpdated);
+			Workflow.EventAggregator.GetEvent<NewPlayersAdded>().Subscribe(NewPlayersAdded);
+			Workflow.EventAggregator.GetEvent<NewProcessedHandAdded>().Subscribe(NewProcessedHandAdded);
+			Workflow.EventAggregator.GetEvent<HandsProcessed>().Subscribe(x => DispatcherHelper.Invoke(() => OnHandsProcessed(x)));
+			Workflow.EventAggregator.GetEvent<Import.HandAutoImported>().Subscribe(x => DispatcherHelper.Invoke(() => OnNewProcessedHand(x)));
+			Workflow.EventAggregator.GetEvent<Import.TournamentSummaryAutoImported>().Subscribe(x => DispatcherHelper.Invoke(() => OnSessionProcessFinished(x)));
 		}
 
 		#endregion Constructor

@@ -36,13 +36,23 @@ namespace ZenreVex.Database
 			if (IgnoreReportData || dr.IsDBNull(1))
 				return psd;
 
-			using (var stream = new MemoryStream((byte[]) dr[1]))
-				psd.HandsData.ReportHandDatas = Serializer.Deserialize<List<ReportHandData>>(stream);
-			// The cash winnings are the sum of the cash hands' rows.
-			foreach (var data in psd.HandsData.ReportHandDatas.Where(x => !x.IsTourney))
-				psd.HandsData.WinningsSummary.CashWinData += data;
-			psd.HandsData.WinningsSummary.TournamentsWinData.HandsCount = psd.HandsData.ReportHandDatas.Count(x => x.IsTourney);
+			psd.HandsData = ReadHandsData(psd.Player, (byte[]) dr[1]);
 			return psd;
+		}
+
+		/// <summary>
+		/// The player's report rows as saved, with the winnings summed over them.
+		/// </summary>
+		public static PlayerHandsData ReadHandsData(NicknameRoom player, byte[] reportData)
+		{
+			var result = new PlayerHandsData { Player = player };
+			using (var stream = new MemoryStream(reportData))
+				result.ReportHandDatas = Serializer.Deserialize<List<ReportHandData>>(stream);
+			// The cash winnings are the sum of the cash hands' rows.
+			foreach (var data in result.ReportHandDatas.Where(x => !x.IsTourney))
+				result.WinningsSummary.CashWinData += data;
+			result.WinningsSummary.TournamentsWinData.HandsCount = result.ReportHandDatas.Count(x => x.IsTourney);
+			return result;
 		}
 	}
 }

@@ -36,6 +36,29 @@ namespace CalsaLia.Tests.Database
 	{
 		readonly TestDatabase _db;
 
+		/// <summary>
+		/// A cash hand of three players, Alice winning the blinds; {0} is its number.
+		/// </summary>
+		internal const string PokerStarsHand = @"PokerStars Hand #{0}:  Hold'em No Limit ($0.5/$1 USD) - 2020/01/02 10:11:12
+Table 'Alpha' 6-max Seat #1 is the button
+Seat 1: Alice ($100 in chips)
+Seat 2: Bob ($100 in chips)
+Seat 3: Carl ($80 in chips)
+Bob: posts small blind $0.5
+Carl: posts big blind $1
+*** HOLE CARDS ***
+Dealt to Alice [Ah Kd]
+Alice: raises $2 to $3
+Bob: folds
+Carl: folds
+Uncalled bet ($2) returned to Alice
+Alice collected $2.5 from pot
+*** SUMMARY ***
+Total pot $2.5 | Rake $0
+Seat 1: Alice (button) collected ($2.5)
+
+";
+
 		public DatabaseTests(TestDatabase db)
 		{
 			_db = db;
@@ -104,27 +127,8 @@ namespace CalsaLia.Tests.Database
 			Workflow.RegisterInstance<IRegHelper>(new RegHelper());
 			Workflow.RegisterInstance(new PsdCache { ClearOnManualImportStopped = true });
 			Workflow.RegisterInstance(new TournamentInfoRepository());
-			const string hh = @"PokerStars Hand #{0}:  Hold'em No Limit ($0.5/$1 USD) - 2020/01/02 10:11:12
-Table 'Alpha' 6-max Seat #1 is the button
-Seat 1: Alice ($100 in chips)
-Seat 2: Bob ($100 in chips)
-Seat 3: Carl ($80 in chips)
-Bob: posts small blind $0.5
-Carl: posts big blind $1
-*** HOLE CARDS ***
-Dealt to Alice [Ah Kd]
-Alice: raises $2 to $3
-Bob: folds
-Carl: folds
-Uncalled bet ($2) returned to Alice
-Alice collected $2.5 from pot
-*** SUMMARY ***
-Total pot $2.5 | Rake $0
-Seat 1: Alice (button) collected ($2.5)
-
-";
 			var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-			File.WriteAllText(file, string.Format(hh, 300000001) + string.Format(hh, 300000002));
+			File.WriteAllText(file, string.Format(PokerStarsHand, 300000001) + string.Format(PokerStarsHand, 300000002));
 			try
 			{
 				var before = DatabaseService.GetHandsCount();

@@ -96,10 +96,7 @@ namespace ZenreVex.Common.SearchDialog
 				return;
 
 			this.observer.OnSearchedTextChanged(text);
-			
-			// Invoked without a null check, so a change during a search throws when nobody has
-			// subscribed to SearchTextChanged.
-			this.searchTextChanged(text);
+			this.searchTextChanged?.Invoke(text);
 		}
 	}
 }
