@@ -38,11 +38,4 @@ namespace ZenreVex.Common
         public ICommand SwitchProfileCommand { get; }
         public ICommand SwitchGameTypeCommand { get; }
     }
-
-    /// <summary>
-    /// The popup's dialog that marks the player with a colour.
-    /// </summary>
-    public class ColorMarkerDialogViewModel : ObservableObject
-    {
-    }
 }

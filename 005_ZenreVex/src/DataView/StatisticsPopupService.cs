@@ -70,6 +70,7 @@ namespace ZenreVex.DataView
             {
                 var viewModel = new MainPopupViewModel { Data = data, Context = context, Nickname = nickname, HandsString = data.HandsCount.ToString() };
                 viewModel.SwitchGametypeProfileDialog = new SwitchGametypeProfileDialogViewModel<PopupProfile>(gameType, popupProfile.Id, viewModel);
+                viewModel.ColorMarkerDialog = new ColorMarkerDialogViewModel(player);
                 popup.DataContext = viewModel;
             }
         }

@@ -26,8 +26,7 @@ CREATE TABLE IF NOT EXISTS player_stats (room_id integer NOT NULL, nickname text
 CREATE TABLE IF NOT EXISTS tournaments (tournament_id bigint NOT NULL, room_id integer NOT NULL, info text NOT NULL, PRIMARY KEY (tournament_id, room_id));
 CREATE TABLE IF NOT EXISTS tournament_summaries (tournament_id bigint NOT NULL, room_id integer NOT NULL, import_number integer NOT NULL DEFAULT 0, summary text NOT NULL, PRIMARY KEY (tournament_id, room_id));
 CREATE TABLE IF NOT EXISTS reports (report_id integer PRIMARY KEY, header bytea, data bytea);
-CREATE TABLE IF NOT EXISTS imported_files (file_path text PRIMARY KEY, last_write timestamp NOT NULL);
-CREATE TABLE IF NOT EXISTS color_markers (room_id integer NOT NULL, nickname text NOT NULL, marker_id uuid NOT NULL, PRIMARY KEY (room_id, nickname));";
+CREATE TABLE IF NOT EXISTS imported_files (file_path text PRIMARY KEY, last_write timestamp NOT NULL);";
 
         /// <summary>
         /// Creates the database with its schema; it counts as built only once the whole schema
