@@ -27,7 +27,6 @@ namespace ZenreVex.Database
             LargeObjectsTableHelper.CreateTableIfNotExists();
 
             Workflow.RegisterInstance(new PlayerNotesProvider());
-            Workflow.RegisterInstance(new QuickNotesService());
 
             var colorMarkersRepository = new ColorMarkersRepository();
             // Markers load synchronously because ColorMarkersProvider is built from this
@@ -48,8 +47,6 @@ namespace ZenreVex.Database
             var psdCache = new PsdCache { ClearOnManualImportStopped = true };
             Workflow.RegisterInstance(psdCache);
             Workflow.RegisterInstance<IPlayerStatisticsDataProvider>(psdCache);
-            Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
-            Workflow.RegisterInstance(new CheckDuplicates());
 
             var repo = new PlayersRepository();
 

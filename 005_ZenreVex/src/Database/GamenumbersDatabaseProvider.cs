@@ -1,9 +1,0 @@
-namespace ZenreVex.Database
-{
-    /// <summary>
-    /// The service of the game numbers stored in the database, registered for hand lookups.
-    /// </summary>
-    public class GamenumbersDatabaseProvider
-    {
-    }
-}
