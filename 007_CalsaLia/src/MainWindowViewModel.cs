@@ -30,7 +30,7 @@ namespace CalsaLia
 
         public MainWindowViewModel()
         {
-            ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel()));
+            ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel(), new ReportsWindowView()));
             SessionsCommand = new RelayCommand(() => ShowWindow("Sessions", new SessionsWindowViewModel()));
             PlayersCommand = new RelayCommand(ShowPlayers);
             EditorCommand = new RelayCommand(() => new EditorWindow { DataContext = new EditorViewModel() }.Show());

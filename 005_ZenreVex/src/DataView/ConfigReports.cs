@@ -7,7 +7,7 @@ namespace ZenreVex.DataView
 {
     /// <summary>
     /// The reports window's settings: cash or tournament reports, the last chosen player or alias
-    /// (alias id 0: none) and how many recent filter files are kept.
+    /// (alias id 0: none), how many recent filter files are kept and the report filters' state.
     /// </summary>
     [Serializable]
     [ProtoContract]
@@ -23,6 +23,8 @@ namespace ZenreVex.DataView
         public int LastSelectedAliasId;
         [ProtoMember(4)]
         public int MaxLastFiltersCount = 10;
+        [ProtoMember(5)]
+        public Reports.ReportFiltersStateInfo FiltersState;
 
         public static ConfigReports I => _instance ?? (_instance = new ConfigReports().Load());
     }

@@ -1,5 +1,9 @@
+using System.Linq;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Common.SearchDialog;
+using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
@@ -15,7 +19,8 @@ namespace ZenreVex.DataView
 	}
 
 	/// <summary>
-	/// Picks the player or alias a window shows; the choice is kept as the players provider.
+	/// Picks the player or alias a window shows, in the search dialog over the database's players or
+	/// the saved aliases; the choice is kept as the players provider.
 	/// </summary>
 	public class PlayerDialogViewModel : ObservableObject
 	{
@@ -25,7 +30,13 @@ namespace ZenreVex.DataView
 		public PlayerDialogViewModel(IPlayerDialogObserver observer)
 		{
 			this.observer = observer;
+			ChoosePlayerCommand = new RelayCommand(ChoosePlayer);
+			ChooseAliasCommand = new RelayCommand(ChooseAlias);
 		}
+
+		public ICommand ChoosePlayerCommand { get; }
+
+		public ICommand ChooseAliasCommand { get; }
 
 		public IPlayersProvider SelectedPlayersProvider
 		{
@@ -43,6 +54,33 @@ namespace ZenreVex.DataView
 		{
 			SelectedPlayersProvider = alias;
 			observer.OnPlayerAliasSelected(alias);
+		}
+
+		private void ChoosePlayer()
+		{
+			var players = new PlayersRepository();
+			players.Load();
+			var chosen = SearchDialogService<SearchablePlayer>.ShowSearchDialog("Player", players.GetAllPlayers().Select(x => new SearchablePlayer { Player = x.Player }).ToList());
+			if (chosen != null)
+				SelectPlayer(chosen.Player);
+		}
+
+		private void ChooseAlias()
+		{
+			var alias = SearchMultiEntityDialogService.ShowSearchDialog<PlayerAlias>();
+			if (alias != null)
+				SelectAlias(alias);
+		}
+
+		private class SearchablePlayer : ISearchableItem
+		{
+			public NicknameRoom Player;
+
+			public string SearchableText => Player.ToString();
+
+			public bool HitsSearchCriteria { get; set; }
+
+			public int SearchPriority { get; set; }
 		}
 	}
 }

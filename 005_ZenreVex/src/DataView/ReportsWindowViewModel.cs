@@ -24,15 +24,16 @@ using MessageBox = System.Windows.MessageBox;
 using DataGridCell = System.Windows.Controls.DataGridCell;
 using DataGrid = System.Windows.Controls.DataGrid;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.DataView.Reports;
 using ZenreVex.DataView.Reports.Policies;
 
 namespace ZenreVex.DataView
 {
     /// <summary>
     /// Drives the reports window: holds the cash and tournament report lists, tracks which list is
-    /// active, and reloads all reports when the chosen player or alias changes.
+    /// active, and reloads all reports when the chosen player or alias or the report filter changes.
     /// </summary>
-    public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
+    public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver, IReportFiltersStateChangedObserver
     {
         private TournamentInfoRepository tournamentInfoRepository = new TournamentInfoRepository();
 
@@ -65,14 +66,18 @@ namespace ZenreVex.DataView
             PlayerDialog = new PlayerDialogViewModel(this);
             CashReports = new ObservableCollection<ReportViewModel>
             {
+                new ReportViewModel(Properties.Common.Results, new ResultsReportPolicy(), new BitPotPolicyByPotSize(), false, new ResultsReportSorter()),
                 new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BitPotPolicyByPotSize(), false),
-                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes), new BitPotPolicyByPotSize(), false)
+                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes), new BitPotPolicyByPotSize(), false, new StacksizeReportSorter(), new StacksizeReportRowTitleConverter())
             };
             TournamentReports = new ObservableCollection<ReportViewModel>
             {
                 new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BigPotPolicyTournaments(), true),
-                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.TourneysReportStacksizes), new BigPotPolicyTournaments(), true)
+                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.TourneysReportStacksizes), new BigPotPolicyTournaments(), true, new StacksizeReportSorter(), new StacksizeReportRowTitleConverter())
             };
+            ReportFilterState = new ReportFilterStateViewModel(this, ConfigReports.I.FiltersState);
+            foreach (ReportViewModel report in AllReports)
+                report.FilterProvider = ReportFilterState;
             selectedCashReport = CashReports[0];
             selectedTournamentReport = TournamentReports[0];
             isCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
@@ -202,6 +207,8 @@ namespace ZenreVex.DataView
             }
         }
 
+        public ReportFilterStateViewModel ReportFilterState { get; }
+
         public bool IsLoading
         {
             get { return isLoading; }
@@ -218,6 +225,7 @@ namespace ZenreVex.DataView
             set
             {
                 playerReportData = value;
+                RaisePropertyChanged("PlayerReportData");
             }
         }
 
@@ -242,7 +250,7 @@ namespace ZenreVex.DataView
                 oldReport.CancelUpdating();
 
             // A report that is already up to date is shown as it is, without reloading.
-            if (!newReport.IsUpdated)
+            if (newReport != null && !newReport.IsUpdated)
                 newReport.Update();            
         }
 
@@ -279,12 +287,36 @@ namespace ZenreVex.DataView
                 report.Psd = playerStatisticsData;
             }
 
+            PlayerReportData = playerStatisticsData == null ? null : new PlayerReportData
+            {
+                Psd = playerStatisticsData,
+                Summaries = playerStatisticsData.TournamentSummaries,
+                TourneysDatas = playerStatisticsData.HandsData.ReportHandDatas.Where(x => x.IsTourney).ToList()
+            };
+
             IsLoading = false;
 
             if (SelectedReport != null)
             {
                 SelectedReport.Update();
             }
+        }
+
+        /// <summary>
+        /// The state is kept in the config; a changed filter makes every report stale and rebuilds the
+        /// active one.
+        /// </summary>
+        public void OnReportFiltersStateChanged(ReportFiltersStateInfo state, bool isFilterChanged)
+        {
+            ConfigReports.I.FiltersState = state;
+            ConfigReports.I.Save();
+
+            if (!isFilterChanged || SelectedReport == null)
+                return;
+
+            foreach (ReportViewModel report in AllReports)
+                report.IsUpdated = false;
+            SelectedReport.Update();
         }
 
         public void OnPlayerAliasSelected(PlayerAlias alias)
@@ -311,7 +343,7 @@ namespace ZenreVex.DataView
         {
             // New hands only flag a refresh when one of the selected nicknames took part in the
             // same room; nothing is reloaded until the user refreshes.
-            if (PlayerDialog.SelectedPlayersProvider.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
+            if (PlayerDialog.SelectedPlayersProvider != null && PlayerDialog.SelectedPlayersProvider.GetPlayers().Any(x => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
             {
                 IsRefreshRequired = true;
             }

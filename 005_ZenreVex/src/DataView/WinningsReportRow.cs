@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using ZenreVex.DataModel;
+
 namespace ZenreVex.DataView
 {
     /// <summary>
@@ -6,10 +9,13 @@ namespace ZenreVex.DataView
     /// </summary>
     public class WinningsReportRow
     {
-        public object Title;
-        public int HandsCount;
-        public double AmountWonInBb;
-        public int BigWinsCount;
-        public int BigLossesCount;
+        public object Title { get; set; }
+        public string TitleText { get; set; }
+        public int HandsCount => Hands.Count;
+        public double AmountWonInBb { get; set; }
+        public double BbPer100 => HandsCount == 0 ? 0 : AmountWonInBb * 100 / HandsCount;
+        public int BigWinsCount { get; set; }
+        public int BigLossesCount { get; set; }
+        public List<ReportHandData> Hands { get; } = new List<ReportHandData>();
     }
 }
