@@ -31,7 +31,7 @@ namespace CalsaLia
         public MainWindowViewModel()
         {
             ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel(), new ReportsWindowView()));
-            SessionsCommand = new RelayCommand(() => ShowWindow("Sessions", new SessionsWindowViewModel()));
+            SessionsCommand = new RelayCommand(() => ShowWindow("Sessions", new SessionsWindowViewModel(), new SessionsWindowView()));
             PlayersCommand = new RelayCommand(ShowPlayers);
             EditorCommand = new RelayCommand(() => new EditorWindow { DataContext = new EditorViewModel() }.Show());
             TestFilterCommand = new RelayCommand(TestFilter);

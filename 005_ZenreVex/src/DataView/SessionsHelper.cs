@@ -34,9 +34,9 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public class PlayingSession
 	{
-		public DateTime Start;
-		public DateTime End;
-		public int HandsCount;
-		public double AmountWonInBb;
+		public DateTime Start { get; set; }
+		public DateTime End { get; set; }
+		public int HandsCount { get; set; }
+		public double AmountWonInBb { get; set; }
 	}
 }

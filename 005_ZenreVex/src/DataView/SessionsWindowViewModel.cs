@@ -105,6 +105,7 @@ namespace ZenreVex.DataView
                 {
                     isTourneysMode = value;
                     RaisePropertyChanged(nameof(IsTourneysMode));
+                    RaisePropertyChanged(nameof(SelectedSessions));
 
                     LoadSessionsAsync();
                 }

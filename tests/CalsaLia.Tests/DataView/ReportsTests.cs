@@ -76,5 +76,19 @@ Seat 1: {4} (button) collected (${7})
 			Assert.Equal(new[] { (50, 2), (100, 1), (200, 1) }, results.Rows.Select(x => (((ReportGameType)x.Title).BBAmount, x.HandsCount)));
 			Assert.Equal(new[] { 3.0, 1.5, 1.5 }, results.Rows.Select(x => x.AmountWonInBb));
 		}
+
+		[Fact]
+		public void SessionsAreSplitByPauses()
+		{
+			Assert.Equal(3, Import("Sessioner", (400000011, 1, "10:00:00"), (400000012, 1, "10:20:00"), (400000013, 1, "11:00:00")));
+			var sessions = new SessionsWindowViewModel();
+			sessions.IsTourneysMode = false;
+			sessions.PlayerDialog.SelectPlayer("Sessioner".ToNicknameRoom(Rooms.PokerStars));
+
+			var cash = sessions.CashSessions;
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => cash.Sessions.Count > 0, 10000));
+			Assert.Equal(new[] { (2, 3.0), (1, 1.5) }, cash.Sessions.Select(x => (x.HandsCount, x.AmountWonInBb)));
+			Assert.Equal(new DateTime(2021, 3, 4, 10, 20, 0), cash.Sessions[0].End);
+		}
 	}
 }
