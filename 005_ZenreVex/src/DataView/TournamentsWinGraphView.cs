@@ -36,7 +36,7 @@ namespace ZenreVex.DataView
 			var points = (DataContext as TournamentsWinGraphViewModel)?.Points;
 			if (points == null || points.Count == 0 || ActualWidth <= 0 || ActualHeight <= 0)
 				return;
-			var maxX = points.Max(x => x.X);
+			var maxX = System.Math.Max(1, points.Max(x => x.X));
 			var minY = System.Math.Min(0, points.Min(x => x.Y));
 			var maxY = System.Math.Max(0, points.Max(x => x.Y));
 			var rangeY = maxY - minY == 0 ? 1 : maxY - minY;

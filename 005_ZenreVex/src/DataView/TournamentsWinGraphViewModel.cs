@@ -11,19 +11,24 @@ using ZenreVex.Poker;
 namespace ZenreVex.DataView
 {
 	/// <summary>
-	/// The win graph of a player's tournaments over a period: after each tournament, in start order,
-	/// the total of prizes and bounties less the buy-ins paid; tournaments with an unknown buy-in are
-	/// left out. Load builds the points in the background.
+	/// The win graph of a player's tournaments over a period: after each tournament, the total of
+	/// prizes and bounties less the buy-ins paid, in the graph's currency, against the count of the
+	/// period's hands played by the tournament's end (its last hand, else its start); tournaments with
+	/// an unknown buy-in are left out. Load builds the points in the background.
 	/// </summary>
 	public class TournamentsWinGraphViewModel : ObservableObject, IRequireLoad
 	{
 		private readonly List<PlayerTournamentSummary> summaries;
+		private readonly List<ReportHandData> hands;
+		private readonly Currencies currency;
 		private List<Point> points = new List<Point>();
 		private bool isLoaded;
 
 		public TournamentsWinGraphViewModel(List<PlayerTournamentSummary> summaries, List<ReportHandData> hands, Currencies currency)
 		{
 			this.summaries = summaries;
+			this.hands = hands;
+			this.currency = currency;
 		}
 
 		public List<Point> Points
@@ -43,18 +48,19 @@ namespace ZenreVex.DataView
 			var repository = Workflow.Get<TournamentInfoRepository>();
 			Points = await Task.Run(() =>
 			{
-				var result = new List<Point>();
-				double total = 0;
-				foreach (var summary in summaries.OrderBy(x => x.DateStart))
+				var lastHands = hands.GroupBy(x => x.TournamentId).ToDictionary(x => x.Key, x => x.Max(y => y.Date));
+				var results = new List<(int HandsCount, double Won)>();
+				foreach (var summary in summaries)
 				{
 					var info = repository?.Get(summary.TournamentId);
 					var invested = info == null ? null : summary.TotalMoneyInvested(info);
 					if (invested == null)
 						continue;
-					total += summary.Prize + summary.Bounties - invested.Value;
-					result.Add(new Point(result.Count + 1, total));
+					var end = lastHands.TryGetValue(summary.TournamentId, out var lastHand) ? lastHand : summary.DateStart;
+					results.Add((hands.Count(x => x.Date <= end), (summary.Prize + summary.Bounties - invested.Value).ConvertCurrencies(info.Currency, currency)));
 				}
-				return result;
+				double total = 0;
+				return results.OrderBy(x => x.HandsCount).Select(x => new Point(x.HandsCount, total += x.Won)).ToList();
 			});
 			IsLoaded = true;
 		}
