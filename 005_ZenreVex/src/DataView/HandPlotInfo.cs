@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -26,6 +29,76 @@ namespace ZenreVex.DataView
 		public PlayerHandPlotInfo GetPlayer(string nickname)
 		{
 			return Players.FirstOrDefault(x => x.Nickname == nickname);
+		}
+
+		/// <summary>
+		/// The plot of a parsed hand: players with their base stats (from the registered repository),
+		/// each street's players, pot before its actions, board and actions (two or more folds in a row
+		/// as one entry), and the result of the players who went to showdown, won or are the hero.
+		/// </summary>
+		public static HandPlotInfo FromHand(Hand hand)
+		{
+			var baseStats = global::Common.Workflow.Get<PlayersBaseStatsRepository>();
+			var currency = hand.IsTourney ? "" : hand.Currency.ToAbbreviation();
+			var info = new HandPlotInfo
+			{
+				GameTypeString = $"{(hand.IsLimit ? "Limit" : hand.IsPotLimit ? "Pot Limit" : "No Limit")} {(hand.IsOmaha ? "Omaha" : "Hold'em")} {currency}{hand.SBAmount.ToInvariantString()}/{currency}{hand.BBAmount.ToInvariantString()}",
+				GameType = new HandPlotGameType { TableSize = hand.TableSize, BBAmount = hand.BBAmount, IsZoom = hand.IsZoom },
+				DatePlayed = hand.DatePlayed,
+				Room = hand.Room,
+				Currency = hand.Currency,
+				HandHistory = hand.HHString
+			};
+			foreach (var player in hand.Players.Where(x => !x.IsSittingOut))
+			{
+				var stats = baseStats?.Get(player.Nickname, hand.Room);
+				info.Players.Add(new PlayerHandPlotInfo
+				{
+					Nickname = player.Nickname,
+					Position = player.Position,
+					IsHero = player.IsHero,
+					Stacksize = player.InitialStacksize,
+					StacksizeInBb = player.InitialStacksizeInBB,
+					Vpip = stats?.Vpip ?? 0,
+					Pfr = stats == null || stats.VpipOpps == 0 ? 0 : stats.PfrCases * 100.0 / stats.VpipOpps
+				});
+			}
+			foreach (var street in hand.StreetDatas.Where(x => x.Actions.Count > 0).OrderBy(x => x.Street))
+			{
+				var pot = street.Actions[0].EffPotBeforeAction;
+				var streetInfo = new StreetHandPlotInfo
+				{
+					Street = street.Street,
+					PlayersCount = street.Players?.Count ?? 0,
+					Pot = pot,
+					PotInBb = pot / hand.BBAmount,
+					Board = street.Street == Streets.Preflop || hand.Board == null || hand.Board.IsEmptyOnStreet(street.Street) ? new List<Card>() : hand.Board.GetStreetCards(street.Street)
+				};
+				for (var i = 0; i < street.Actions.Count; i++)
+				{
+					var folds = street.Actions.Skip(i).TakeWhile(x => x.Type == ActionTypes.Fold).Count();
+					if (folds > 1)
+					{
+						streetInfo.Actions.Add(new MultipleFoldsActionHandPlotInfo { FoldsCount = folds });
+						i += folds - 1;
+						continue;
+					}
+					var action = street.Actions[i];
+					streetInfo.Actions.Add(new SingleActionHandPlotInfo { Nickname = action.Nickname, Type = action.Type, Amount = action.Amount, IsAllin = action.IsAllin });
+				}
+				info.StreetInfos.Add(streetInfo);
+			}
+			info.Showdown.HasShowdown = hand.HasShowDown;
+			foreach (var player in hand.Players.Where(x => x.WentToSd || x.Collected > 0 || x.IsHero))
+			{
+				info.Showdown.PlayerResults.Add(new PlayerResultHandPlotInfo
+				{
+					Nickname = player.Nickname,
+					PocketCards = player.PocketCards?.ListCards,
+					AmountWon = player.AmountWonInHand
+				});
+			}
+			return info;
 		}
 
 		/// <summary>

@@ -10,5 +10,9 @@ namespace ZenreVex.DataView
 	/// </summary>
 	public partial class HandPlotWindowNavigationView : UserControl
 	{
+		public HandPlotWindowNavigationView()
+		{
+			InitializeComponent();
+		}
 	}
 }
