@@ -208,10 +208,10 @@ namespace ZenreVex.Common
                 return;
             }
 
-            ListCollectionView dataView = grid.ItemsSource as ListCollectionView;
+            ListCollectionView dataView = grid.ItemsSource as ListCollectionView ?? CollectionViewSource.GetDefaultView(grid.ItemsSource) as ListCollectionView;
 
             // Checked before the sorter lookup, so even columns without a sorter throw when
-            // ItemsSource is not a ListCollectionView.
+            // neither ItemsSource nor its default view is a ListCollectionView.
             if (dataView == null)
             {
                 throw new System.Exception("The DataGrid's ItemsSource property must be of type, ListCollectionView");

@@ -10,8 +10,7 @@ namespace ZenreVex.DataView
             var a = (HandInTabsData)x;
             var b = (HandInTabsData)y;
 
-            // As in the date sorter, Descending yields a smallest-first order here.
-            return SortDirection == ListSortDirection.Descending ? a.EvNetWon.CompareTo(b.EvNetWon) : b.EvNetWon.CompareTo(a.EvNetWon);
+            return SortDirection == ListSortDirection.Ascending ? a.EvNetWon.CompareTo(b.EvNetWon) : b.EvNetWon.CompareTo(a.EvNetWon);
         }
 
 		public ListSortDirection SortDirection { get; set; }

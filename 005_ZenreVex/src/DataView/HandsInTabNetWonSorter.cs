@@ -10,8 +10,7 @@ namespace ZenreVex.DataView
             var a = (HandInTabsData)x;
             var b = (HandInTabsData)y;
 
-            // Descending compares a to b, which orders rows from lowest to highest net won.
-            return SortDirection == ListSortDirection.Descending ? a.NetWon.CompareTo(b.NetWon) : b.NetWon.CompareTo(a.NetWon);
+            return SortDirection == ListSortDirection.Ascending ? a.NetWon.CompareTo(b.NetWon) : b.NetWon.CompareTo(a.NetWon);
         }
 
 		public ListSortDirection SortDirection { get; set; }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
@@ -32,6 +33,11 @@ namespace ZenreVex.DataView
             this.bigPotPolicy = bigPotPolicy;
             Sorter = sorter;
             this.titleConverter = titleConverter;
+            ShowHandsCommand = new RelayCommand<WinningsReportRow>(row =>
+            {
+                if (row != null)
+                    HandsTabsWindow.ShowHands($"{Title}: {row.TitleText}", row.Hands);
+            });
         }
 
         public string Title { get; }
@@ -42,6 +48,11 @@ namespace ZenreVex.DataView
         public ICustomSorter Sorter { get; }
 
         public IActiveReportFilterProvider FilterProvider { get; set; }
+
+        /// <summary>
+        /// Opens a row's hands in the hands tabs window.
+        /// </summary>
+        public ICommand ShowHandsCommand { get; }
 
         public PlayerStatisticsData Psd { get; set; }
 

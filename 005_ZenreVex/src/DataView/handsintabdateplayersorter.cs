@@ -14,9 +14,7 @@ namespace ZenreVex.DataView
             var a = (HandInTabsData)x;
             var b = (HandInTabsData)y;
 
-            // The operands are swapped relative to the usual meaning, so Descending puts earlier
-            // hands first and Ascending puts the newest first.
-            return SortDirection == ListSortDirection.Descending ? 
+            return SortDirection == ListSortDirection.Ascending ? 
 				DateTime.Compare(a.HandViewProps.Hand.DatePlayed, b.HandViewProps.Hand.DatePlayed) : 
 				DateTime.Compare(b.HandViewProps.Hand.DatePlayed, a.HandViewProps.Hand.DatePlayed);
 		}
