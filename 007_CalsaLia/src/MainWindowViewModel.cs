@@ -25,8 +25,8 @@ namespace CalsaLia
     {
         public MainWindowViewModel()
         {
-            ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel()));
-            SessionsCommand = new RelayCommand(() => ShowWindow("Sessions", new SessionsWindowViewModel()));
+            ReportsCommand = new RelayCommand(() => ShowWindow("Reports", new ReportsWindowViewModel(), new ReportsWindowView()));
+            SessionsCommand = new RelayCommand(() => ShowWindow("Sessions", new SessionsWindowViewModel(), new SessionsWindowView()));
             PlayersCommand = new RelayCommand(ShowPlayers);
             EditorCommand = new RelayCommand(() => new EditorWindow { DataContext = new EditorViewModel() }.Show());
             TestFilterCommand = new RelayCommand(TestFilter);
