@@ -10,6 +10,10 @@ namespace JalriVo {
         public long GameNumber;
         public DateTime Date;
         public string TableName;
+        /// <summary>
+        /// The abbreviation of the room the hand is played in, e.g. "PMS".
+        /// </summary>
+        public string RoomAbbreviation;
         public int TableSize;
         public bool IsOmaha;
         public double SBAmount;

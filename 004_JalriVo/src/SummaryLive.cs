@@ -4,9 +4,11 @@ using System.Linq;
 
 namespace JalriVo {
     /// <summary>
-    /// The end of a live hand: the final pot and, per seat, what it won, got back and showed.
+    /// The end of a live hand: when it ended, the final pot and, per seat, what it won, got back and
+    /// showed.
     /// </summary>
     public class SummaryLive : ILiveAction {
+        public DateTime Date;
         public double FinalPot;
         public List<SummaryPlayerInfoLive> SummaryPlayerInfos = new List<SummaryPlayerInfoLive>();
 
@@ -21,6 +23,7 @@ namespace JalriVo {
 
         public ILiveAction Clone() {
             return new SummaryLive {
+                Date = Date,
                 FinalPot = FinalPot,
                 SummaryPlayerInfos = SummaryPlayerInfos.Select(x => new SummaryPlayerInfoLive {SeatNmb = x.SeatNmb, PotWon = x.PotWon, ReturnedBet = x.ReturnedBet, ShownCards = x.ShownCards}).ToList()
             };

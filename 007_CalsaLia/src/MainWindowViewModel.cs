@@ -13,6 +13,7 @@ namespace CalsaLia
     using ZenreVex.Database;
     using ZenreVex.DataView;
     using ZenreVex.FilterEditor;
+    using ZenreVex.Hud.Indicators;
     using ZenreVex.Import;
     using ZenreVex.MarkedHands;
     using ZenreVex.Model;
@@ -68,6 +69,7 @@ namespace CalsaLia
         public ICommand DatabasesCommand { get; }
         public ICommand SubscriptionCommand { get; }
         public ICommand ImportFilesCommand { get; }
+        public PokerMasterReloginRequiredIndicator PokerMasterReloginRequiredIndicator { get; } = new PokerMasterReloginRequiredIndicator();
 
         public string ImportStatus
         {

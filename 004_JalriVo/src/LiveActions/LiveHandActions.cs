@@ -43,5 +43,10 @@ namespace JalriVo.LiveActions {
     /// Turns one hand's T messages into live actions; a factory makes one per hand.
     /// </summary>
     public interface IHandLiveActionConveter<T> {
+        /// <summary>
+        /// The hand's live actions so far once the message is taken in, as copies the caller may
+        /// change; null when the message is not of this converter's hand.
+        /// </summary>
+        LiveHandActions Convert(T message);
     }
 }

@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Text;
 using Common;
+using Common.CompositeEvents;
 using Gurock.SmartInspect;
 using ZenreVex.Config;
-using ZenreVex.PokerMaster;
 using JalriVo;
 
 namespace ZenreVex.Common
@@ -80,13 +80,14 @@ namespace ZenreVex.Common
 
         static TrafficLogger()
         {
-            PokerMaster = new TrafficLogger();
+            PokerMaster = new TrafficLogger { LoggingFile = LogSessions.LogsDirectory + "\\PokerMasterTraffic.log" };
+            PokerMaster.OnConfigChanged(ConfigLogging.I);
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigLogging>>().Subscribe(PokerMaster.OnConfigChanged);
         }
 
-        private void OnConfigChanged(ConfigPokerMaster config)
+        private void OnConfigChanged(ConfigLogging config)
         {
-            // The value comes from ConfigLogging, not from the config argument.
-            IsEnabled = ConfigLogging.I.IsPokerMasterLoggingEnabled;
+            IsEnabled = config.IsPokerMasterLoggingEnabled;
         }
     }
 }

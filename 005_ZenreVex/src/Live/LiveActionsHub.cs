@@ -1,7 +1,9 @@
 using System;
 using System.Text;
 using Common;
+using ZenreVex.Database;
 using ZenreVex.Hud;
+using ZenreVex.Import;
 using ZenreVex.Live.Entities;
 using ZenreVex.ParseAndProcess;
 using JalriVo;
@@ -70,6 +72,13 @@ namespace ZenreVex.Live
                 return;
             }
 #endif
+            // A hand sent again is neither saved nor imported a second time.
+            if (AutoImportHelper.AutoImportedHands.Contains(hand.GameNumber) || DatabaseService.DatabaseContainsHand(hand.GameNumber, hand.Room))
+            {
+                _log?.LogMessage($"Live hand #{hand.GameNumber} is already imported.");
+                return;
+            }
+
             var hh = _hhConverter?.Convert(liveHandActions)?.ToString();
             if (hh == null)
             {

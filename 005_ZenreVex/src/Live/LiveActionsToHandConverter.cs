@@ -38,6 +38,7 @@ namespace ZenreVex.Live {
             StreetBoardCards = dealLive.StreetCards.ReadCards()
           };
           hand.StreetDatas.Add(streetData);
+          hand.Board = new ZenreVex.Poker.Board(dealLive.Board);
         }
         else if (liveAction is JalriVo.ActionLive) {
           var actionLive = (JalriVo.ActionLive)liveAction;
@@ -64,6 +65,7 @@ namespace ZenreVex.Live {
 
           foreach (var pl in summaryLive.SummaryPlayerInfos) {
             ZenreVex.ParseAndProcess.PlayerInHand player = hand.GetPlayer(pl.SeatNmb);
+            player.Collected = pl.PotWon;
             // Summary entries without shown cards leave any cards set earlier in place.
             if (pl.ShownCards != null) {
               player.PocketCards = new ZenreVex.Poker.PocketCards(pl.ShownCards);

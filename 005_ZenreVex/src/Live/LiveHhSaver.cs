@@ -12,7 +12,7 @@ namespace ZenreVex.Live {
     public void SaveLiveHh(String hh, DateTime datePlayer, String tableName, String roomName) {
       // Final path is Directory\room\year\month\day\table.txt, for example
       // C:\hh\Room\2020\3\7\Table 1.txt; month and day are not zero-padded.
-      String path = string.Format("{0}\\{1}", Directory, CreateHhPath(hh, datePlayer, tableName, roomName));
+      String path = Path.Combine(Directory, CreateHhPath(hh, datePlayer, tableName, roomName));
 
       DirectoryHelper.CreateIfNotExists(path.GetDirFromPath());
       // Hands written to an existing file are separated from the previous one by a blank line; a
@@ -26,7 +26,7 @@ namespace ZenreVex.Live {
     }
 
     private static String CreateHhPath(String hh, DateTime datePlayer, String tableName, String roomName) {
-      return string.Format("{0}\\{1}\\{2}\\{3}\\{4}.txt", ToPathPart(roomName), datePlayer.Year, datePlayer.Month, datePlayer.Day, ToPathPart(tableName));
+      return Path.Combine(ToPathPart(roomName), datePlayer.Year.ToString(), datePlayer.Month.ToString(), datePlayer.Day.ToString(), ToPathPart(tableName) + ".txt");
     }
 
     private static String ToPathPart(String name) {

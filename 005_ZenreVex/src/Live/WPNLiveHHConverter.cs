@@ -17,6 +17,14 @@ namespace ZenreVex.Live
     {
         private readonly string _tableNamePrefix;
 
+        /// <summary>
+        /// The prefix names the room the text is read back as, e.g. "PMS_".
+        /// </summary>
+        public WPNLiveHhConverter(string tableNamePrefix)
+        {
+            _tableNamePrefix = tableNamePrefix;
+        }
+
         public StringBuilder Convert(JalriVo.LiveActions.LiveHandActions liveHandActions)
         {
             StringBuilder hh = new StringBuilder();
@@ -65,6 +73,7 @@ namespace ZenreVex.Live
             }
             Street street = Street.Preflop;
             string board = null;
+            System.DateTime endDate = startHandLive.Date;
             foreach (ILiveAction liveAction in liveHandActions.Actions)
             {
                 if (liveAction is DealLive)
@@ -109,6 +118,7 @@ namespace ZenreVex.Live
                 else if (liveAction is SummaryLive)
                 {
                     SummaryLive summaryLive = (SummaryLive)liveAction;
+                    endDate = summaryLive.Date;
                     // Only positive returned bets produce an "Uncalled bet" line.
                     foreach (SummaryPlayerInfoLive item in from x in summaryLive.SummaryPlayerInfos
                                                            where x.ReturnedBet.HasValue && x.ReturnedBet > 0.0
@@ -150,8 +160,8 @@ namespace ZenreVex.Live
                     }
                 }
             }
-            // The end time reuses the start date, so both timestamps are identical.
-            hh.AppendLine(string.Format("Game ended at: {0}", startHandLive.Date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)));
+            // A hand without a summary ends at its start date.
+            hh.AppendLine(string.Format("Game ended at: {0}", endDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)));
             return hh;
         }
     }

@@ -225,6 +225,7 @@ namespace ZenreVex.ParseAndProcess
             var hand = new Hand
             {
                 GameNumber = start.GameNumber,
+                Room = start.RoomAbbreviation != null && RoomsHelper.IsRoomAbbreviation(start.RoomAbbreviation) ? RoomsHelper.RoomFromAbbreviation(start.RoomAbbreviation) : Rooms.Unrecognized,
                 DatePlayed = start.Date,
                 TableName = start.TableName,
                 TableSize = start.TableSize,

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using JalriVo;
+using CalsaLia.PokerMasterCore.Helpers;
 using CalsaLia.PokerMasterCore.Packets;
 
 namespace CalsaLia.PokerMasterCore.Services
@@ -43,7 +44,8 @@ namespace CalsaLia.PokerMasterCore.Services
     }
 
     /// <summary>
-    /// Holds the body keys of the PokerMaster users seen, by uuid.
+    /// Holds the body keys of the PokerMaster users whose login was captured, by uuid, and decrypts
+    /// their bodies.
     /// </summary>
     public class PokerMasterSessionService
     {
@@ -62,6 +64,43 @@ namespace CalsaLia.PokerMasterCore.Services
         public PokerMasterKey FindKey(long uuid)
         {
             return _keys.TryGetValue(uuid, out var key) ? key : null;
+        }
+
+        /// <summary>
+        /// Keeps the key a captured login gives its user, replacing an older one, and returns it;
+        /// null when the login doesn't read. The login counts as the key's verification.
+        /// </summary>
+        public byte[] StoreKey(SCPacket loginPacket)
+        {
+            var key = ProtoHelperPM.TryDeserialize<SCLoginRes>(loginPacket.Body)?.Key;
+            if (key == null)
+            {
+                _logger?.LogWarning($"Login of {loginPacket.Uuid} holds no key.");
+                return null;
+            }
+
+            _keys[loginPacket.Uuid] = new PokerMasterKey { KeyBytes = key, VerifiedTimeStamp = DateTime.Now };
+            _logger?.LogMessage($"Key of {loginPacket.Uuid} stored.");
+            return key;
+        }
+
+        /// <summary>
+        /// The room state change in the packet's body, decrypted with its user's key, which then
+        /// counts as verified again; null when the key is unknown or the body doesn't read with it.
+        /// </summary>
+        public SCGameRoomStateChange DecryptRoomStateChange(SCPacket packet)
+        {
+            var key = FindKey(packet.Uuid);
+            var body = key == null ? null : _bodyDecryptor.Decrypt(packet.Body, key.KeyBytes);
+            var message = body == null ? null : ProtoHelperPM.TryDeserialize<SCGameRoomStateChange>(body);
+            if (message == null)
+            {
+                _logger?.LogWarning($"Room state change for {packet.Uuid} didn't decrypt.");
+                return null;
+            }
+
+            key.VerifiedTimeStamp = DateTime.Now;
+            return message;
         }
     }
 }

@@ -14,11 +14,12 @@ using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Live
 {
+	[Collection("CurrentDirectory")]
 	public class LiveHandConvertersTests
 	{
 		static LiveHandActions Hand() => new LiveHandActions {
 			StartHandLive = new StartHandLive {
-				GameNumber = 7, TableName = "T", TableSize = 3, SBAmount = 1, BBAmount = 2,
+				GameNumber = 7, TableName = "T", RoomAbbreviation = "PMS", TableSize = 3, SBAmount = 1, BBAmount = 2,
 				Seats = new List<PlayerSeatInfoLive> {
 					new PlayerSeatInfoLive { SeatNmb = 1, Nickname = "Btn", Stacksize = 100, IsDealer = true, IsHero = true, PocketCards = "AsKd" },
 					new PlayerSeatInfoLive { SeatNmb = 2, Nickname = "Sb", Stacksize = 100, PostedSmallBlind = true },
@@ -33,7 +34,7 @@ namespace CalsaLia.Tests.Live
 				new ActionLive { SeatNmb = 3, Type = ActionType.Check, IsAllin = false },
 				new ActionLive { SeatNmb = 1, Type = ActionType.Bet, Amount = 8, IsAllin = false },
 				new ActionLive { SeatNmb = 3, Type = ActionType.Fold, IsAllin = false },
-				new SummaryLive { FinalPot = 13, SummaryPlayerInfos = { new SummaryPlayerInfoLive { SeatNmb = 1, PotWon = 13, ReturnedBet = 8 } } }
+				new SummaryLive { Date = new DateTime(2020, 1, 2, 10, 11, 12), FinalPot = 13, SummaryPlayerInfos = { new SummaryPlayerInfoLive { SeatNmb = 1, PotWon = 13, ReturnedBet = 8 } } }
 			}
 		};
 
@@ -48,6 +49,7 @@ namespace CalsaLia.Tests.Live
 			Assert.Equal(ActionTypes.Raise, hand.StreetDatas[0].Actions[0].Type);
 			Assert.Equal(13, hand.FinalPotSize);
 			Assert.True(hand.GetPlayer(3).IsFolded);
+			Assert.Equal((Rooms.PokerMaster, "2c3d4h", true), (hand.Room, hand.Board.BoardStr, hand.GetPlayer(1).IsWinner));
 		}
 
 		[Fact]
@@ -69,14 +71,15 @@ namespace CalsaLia.Tests.Live
 		[Fact]
 		public void LiveActionsBecomeWpnText()
 		{
-			var lines = new WPNLiveHhConverter().Convert(Hand()).ToString().Split('\n').Select(x => x.TrimEnd('\r')).ToList();
+			var lines = new WPNLiveHhConverter("PMS_").Convert(Hand()).ToString().Split('\n').Select(x => x.TrimEnd('\r')).ToList();
 
-			Assert.Contains("Game ID: 7 1/2 T (Hold'em) 3-max", lines);
+			Assert.Contains("Game ID: 7 1/2 PMS_T (Hold'em) 3-max", lines);
 			Assert.Contains("Player Btn received card: [Kd]", lines);
 			Assert.Contains("Player Btn raises (6)", lines);
 			Assert.Contains("*** FLOP ***: [2c 3d 4h]", lines);
 			Assert.Contains("Uncalled bet (8) returned to Btn", lines);
 			Assert.Contains("*Player Btn shows: [As Kd]. Bets: 0. Collects: 13. Wins: 0", lines);
+			Assert.Equal("Game ended at: 2020/01/02 10:11:12", lines.Last(x => x.Length > 0));
 		}
 
 		class Saver : ILiveHandsSaver

@@ -1,21 +1,46 @@
 using System;
+using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.PokerMaster;
 using Timer = System.Threading.Timer;
 
 namespace ZenreVex.Hud.Indicators
 {
     /// <summary>
-    /// Shows whether the poker client needs a new login. Timer callbacks run on pool threads and
-    /// hand IsActive changes to the dispatcher because the property raises change notification for
-    /// binding.
+    /// Shows whether the poker client needs a new login: a packet whose user's key is unknown turns
+    /// it on, a captured login or 20 seconds without such packets turn it off. Timer callbacks run on
+    /// pool threads and hand IsActive changes to the dispatcher because the property raises change
+    /// notification for binding.
     /// </summary>
     public class PokerMasterReloginRequiredIndicator : ObservableObject
     {
         private DateTime? _lastReset;
         private bool _isActive;
+        private readonly Timer _timer;
+        private readonly Timer _timerActive;
+        private readonly Timer _timerCheck;
+
+        public PokerMasterReloginRequiredIndicator()
+        {
+            _timer = new Timer(_timer_Callback);
+            _timerActive = new Timer(_timerActive_Callback);
+            _timerCheck = new Timer(TimerCallback, null, 1000, 1000);
+            Workflow.EventAggregator.GetEvent<PokerMasterKeyNotFound>().Subscribe(OnKeyNotFound);
+            Workflow.EventAggregator.GetEvent<PokerMasterLogin>().Subscribe(OnLogin);
+        }
+
+        private void OnKeyNotFound(object uuid)
+        {
+            _timer.Change(0, Timeout.Infinite);
+        }
+
+        private void OnLogin(object uuid)
+        {
+            _timerActive.Change(0, Timeout.Infinite);
+        }
 
         private void TimerCallback(object state)
         {
