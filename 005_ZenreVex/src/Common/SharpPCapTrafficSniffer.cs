@@ -48,9 +48,19 @@ namespace ZenreVex.Common
                     var device = enumerator.Current;
                     // A null device stops the loop, but devices opened before it keep capturing.
                     if (device == null) throw new InvalidOperationException("Failed to select device to capture.");
-                    device.Open(DeviceModes.None);
-                    // With no filter set, the device passes all traffic.
-                    if(_filterString != null) device.Filter = _filterString;
+                    try
+                    {
+                        device.Open(DeviceModes.None);
+                        // With no filter set, the device passes all traffic.
+                        if(_filterString != null) device.Filter = _filterString;
+                    }
+                    catch (Exception e)
+                    {
+                        // A device that can't be opened, such as an interface that is down, is left
+                        // out and the others are still opened.
+                        LogSessions.TrafficSniffer.LogException($"Failed to open {device}", e);
+                        continue;
+                    }
                     LogSessions.TrafficSniffer.LogMessage($"Started capturing packets from {device} with filter = \"{_filterString}\"");
                     Task.Run(() => DeviceCaptureThread(device));
                 }

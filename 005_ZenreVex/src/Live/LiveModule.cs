@@ -45,9 +45,9 @@ namespace ZenreVex.Live
             Workflow.RegisterInstance(pokerMasterSessionService);
 
             var pokerMasterHub = new PokerMasterHub();
-            // Start runs on a thread-pool task, so Initialize returns without waiting, and any
-            // exception from Start is not observed here.
-            Task.Run(() => pokerMasterHub.Start());
+            // Start runs on a thread-pool task, so Initialize returns without waiting; an exception
+            // that ends it is logged.
+            Task.Run(() => pokerMasterHub.Start()).ContinueWith(x => LogSessions.Live.LogException("PokerMaster capture stopped", x.Exception), TaskContinuationOptions.OnlyOnFaulted);
             Workflow.RegisterInstance(pokerMasterHub);
         }
     }
