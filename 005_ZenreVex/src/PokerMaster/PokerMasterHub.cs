@@ -10,6 +10,7 @@ using JalriVo.LiveActions;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Live;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.PokerMaster
@@ -105,7 +106,8 @@ namespace ZenreVex.PokerMaster
                 return;
             if (actions.IsEnded)
                 _converters.Remove(table);
-            _liveActionsHub.HandleLiveHandActions(actions, IntPtr.Zero);
+            // The table window is looked up by the hand's room and table name (FindTableHelper).
+            _liveActionsHub.HandleLiveHandActions(actions, Hand.FromStartHandLive(actions.StartHandLive).InitTableHwnd().TableHwnd);
         }
     }
 }

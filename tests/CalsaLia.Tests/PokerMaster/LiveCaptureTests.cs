@@ -22,6 +22,7 @@ using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
+using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Live;
 using ZenreVex.ParseAndProcess;
@@ -190,6 +191,19 @@ namespace CalsaLia.Tests.PokerMaster
 
 		static string TempDirectory() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
+		/// <summary>
+		/// Finds no window and notes the room and table of each hand it is asked for.
+		/// </summary>
+		class Tables : IFindTable
+		{
+			public readonly List<string> Asked = new List<string>();
+			public IntPtr FindTable(Hand hand)
+			{
+				Asked.Add(hand.Room + " " + hand.TableName);
+				return IntPtr.Zero;
+			}
+		}
+
 		[Fact]
 		public void TwoCapturedHandsAreSavedAndImportedWithTheirRoomBoardAndWinner()
 		{
@@ -199,9 +213,13 @@ namespace CalsaLia.Tests.PokerMaster
 			packets.AddRange(Showdown(720001).Select(State));
 			packets.Insert(4, Framed(TEXAS_CMD.Cmd_SCGameRoomStateChange, Hero, broken.Take(broken.Length - 1).ToArray()));
 			packets.AddRange(Uncalled(720002).Select(State));
+			var tables = new Tables();
+			Workflow.RegisterInstance<IFindTable>(tables);
 			try
 			{
 				Capture(packets, directory, Trial(true));
+
+				Assert.Equal(new[] { "PokerMaster Club 7" }, tables.Asked.Distinct());
 
 				var saved = SavedHistories(directory);
 				Assert.Equal(2, saved.Split("Game started at").Length - 1);
@@ -214,6 +232,7 @@ namespace CalsaLia.Tests.PokerMaster
 			}
 			finally
 			{
+				Workflow.RegisterInstance<IFindTable>(null);
 				if (Directory.Exists(directory))
 					Directory.Delete(directory, true);
 			}
