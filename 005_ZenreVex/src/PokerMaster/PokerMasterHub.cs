@@ -18,7 +18,8 @@ namespace ZenreVex.PokerMaster
     /// <summary>
     /// Captures the PokerMaster client's TCP traffic and puts its packets together; keeps the keys
     /// of captured logins and turns the room state changes, decrypted with them, into live hands.
-    /// Each user's table has its own converter for the hand being played there.
+    /// Each user's table has its own converter for the hand being played there. Hands are saved in
+    /// the PokerMaster room's live-hands directory, LiveHands beside the program when none is set.
     /// </summary>
     public class PokerMasterHub
     {
@@ -37,7 +38,7 @@ namespace ZenreVex.PokerMaster
             _liveActionsHub = new PokerMasterLiveActionsHub(
                 new LiveActionsToHandConverter(),
                 new WPNLiveHhConverter(Rooms.PokerMaster.ToAbbreviation() + "_"),
-                string.IsNullOrEmpty(savingDirectory) ? null : new LiveHhSaver { Directory = savingDirectory },
+                new LiveHhSaver { Directory = string.IsNullOrEmpty(savingDirectory) ? Directories.Root + "\\LiveHands" : savingDirectory },
                 new PMLiveActionsPostProcessor(),
                 LogSessions.PokerMaster);
         }
