@@ -11,6 +11,7 @@ namespace CalsaLia
     using ZenreVex.Database;
     using ZenreVex.DataView;
     using ZenreVex.FilterEditor;
+    using ZenreVex.Hud.Indicators;
     using ZenreVex.Import;
     using ZenreVex.MarkedHands;
     using ZenreVex.Model;
@@ -63,6 +64,7 @@ namespace CalsaLia
         public ICommand DatabasesCommand { get; }
         public ICommand SubscriptionCommand { get; }
         public ICommand ImportFilesCommand { get; }
+        public PokerMasterReloginRequiredIndicator PokerMasterReloginRequiredIndicator { get; } = new PokerMasterReloginRequiredIndicator();
 
         private static void ShowWindow(string title, object viewModel, FrameworkElement view = null)
         {

@@ -32,7 +32,7 @@ namespace CalsaLia.Tests.Database
 		public void Dispose() => PgDatabaseHelper.DropDatabase(ServerConnection, DatabaseName);
 	}
 
-	[Collection("Database")]
+	[Collection("CurrentDirectory")]
 	public class DatabaseTests : IClassFixture<TestDatabase>
 	{
 		readonly TestDatabase _db;

@@ -71,7 +71,7 @@ Seat 1: {1} (button) collected ($2.5)
 		[Fact]
 		public void ImportedHandsGiveStatisticsUnderTheMatchingGameType()
 		{
-			var file = WriteHands(_dir, "Dora", 400000001, 400000002);
+			var file = WriteHands(_dir, "Dora", 410000001, 410000002);
 			var helper = new AutoImportHelper();
 			Assert.Equal(2, helper.ImportNewHands(helper.GetHandsToImport(new[] { file })));
 
@@ -86,7 +86,7 @@ Seat 1: {1} (button) collected ($2.5)
 		public async Task ImportScreenSavesTheHandsUnderANewImportNumberThenBuildsTheirStatistics()
 		{
 			var importNumber = DatabaseService.GetIntValue(DatabaseService.ImportNumberKey);
-			var file = WriteHands(_dir, "Erik", 400000011, 400000012, 400000013);
+			var file = WriteHands(_dir, "Erik", 410000011, 410000012, 410000013);
 			var screen = new ImportViewModel();
 
 			Assert.Equal(3, await screen.Import(new[] { file }));
@@ -105,8 +105,8 @@ Seat 1: {1} (button) collected ($2.5)
 			var worker = new AutoImportWorker().Start();
 			try
 			{
-				WriteHands(folder, "Fred", 400000021);
-				Assert.True(SpinWait.SpinUntil(() => DatabaseService.DatabaseContainsHand(400000021, Rooms.PokerStars), 20000));
+				WriteHands(folder, "Fred", 410000021);
+				Assert.True(SpinWait.SpinUntil(() => DatabaseService.DatabaseContainsHand(410000021, Rooms.PokerStars), 20000));
 				Assert.True(AutoImportWorker.IsStarted);
 			}
 			finally
