@@ -179,9 +179,10 @@ namespace ConvertFrom2_0Lib
 
         public static HandStrengthFilter ConvertHandStrengthFilter(Old.HandStrengthFilter oldHs)
         {
-            // IsFullPreflopRange is true when every entry is true, which includes an empty range.
+            // IsFullPreflopRange is true when every entry is true, which includes an empty or a
+            // missing range.
             // An empty or whitespace expression yields an empty card.
-            HandStrengthFilter newHsf = new HandStrengthFilter() { PreflopRange = oldHs.PreflopRange, IsFullPreflopRange = oldHs.PreflopRange.All(x => x == true), Card = !string.IsNullOrWhiteSpace(oldHs.SystemStr) ? ConvertExpressionToCard(oldHs.SystemStr, oldHs.DicId_HandStrengthCell) : new HandStrengthCard() };
+            HandStrengthFilter newHsf = new HandStrengthFilter() { PreflopRange = oldHs.PreflopRange, IsFullPreflopRange = oldHs.PreflopRange?.All(x => x == true) != false, Card = !string.IsNullOrWhiteSpace(oldHs.SystemStr) ? ConvertExpressionToCard(oldHs.SystemStr, oldHs.DicId_HandStrengthCell) : new HandStrengthCard() };
             // A top-level card whose only item is another card is unwrapped, so the outer level
             // holds the content directly.
             if (newHsf.Card != null && newHsf.Card.Items.Count == 1 && newHsf.Card.Items.First() is HandStrengthCard)

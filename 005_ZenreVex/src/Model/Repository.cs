@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,8 +9,8 @@ using ZenreVex.Common;
 namespace ZenreVex.Model
 {
     /// <summary>
-    /// The saved entities of one kind, loaded from their folder (locked files decrypted) and saved
-    /// back as protobuf files.
+    /// The saved entities of one kind, loaded from their folder (locked files decrypted; a file that
+    /// can't be read is logged and left out) and saved back as protobuf files.
     /// </summary>
     public class Repository<T> where T : MultiEntity
     {
@@ -24,17 +25,24 @@ namespace ZenreVex.Model
 
             foreach (var path in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
             {
-                byte[] bytes;
-                if (path.EndsWith(PathsProvider.GetExtension<T>()))
-                    bytes = File.ReadAllBytes(path);
-                else if (path.EndsWith(PathsProvider.GetExtensionLocked<T>()))
-                    bytes = SymmetricCryptHelper.Decrypt(File.ReadAllBytes(path), PacksProvider.Key, PacksProvider.IV);
-                else
-                    continue;
+                try
+                {
+                    byte[] bytes;
+                    if (path.EndsWith(PathsProvider.GetExtension<T>()))
+                        bytes = File.ReadAllBytes(path);
+                    else if (path.EndsWith(PathsProvider.GetExtensionLocked<T>()))
+                        bytes = SymmetricCryptHelper.Decrypt(File.ReadAllBytes(path), PacksProvider.Key, PacksProvider.IV);
+                    else
+                        continue;
 
-                var entity = (T)Serializer.Deserialize<MultiEntity>(new MemoryStream(bytes));
-                entity.PathDirectory = Path.GetDirectoryName(path);
-                ListObjects.Add(entity);
+                    var entity = (T)Serializer.Deserialize<MultiEntity>(new MemoryStream(bytes));
+                    entity.PathDirectory = Path.GetDirectoryName(path);
+                    ListObjects.Add(entity);
+                }
+                catch (Exception e)
+                {
+                    LogSessions.Main.LogException("Can't read " + path, e);
+                }
             }
 
             return this;

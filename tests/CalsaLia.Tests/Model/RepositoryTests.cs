@@ -24,6 +24,7 @@ namespace CalsaLia.Tests.Model
 				var filter = new Filter { Name = "3bet pots", HandOptions = { [HandOptionParameters.MaxBb] = 100 } }.SaveEntity();
 				new Filter { Name = "Other" }.SaveEntity();
 				File.WriteAllText(Path.Combine(PathsProvider.GetAbsoluteDir<Filter>(), "notes.txt"), "not a filter");
+				File.WriteAllText(Path.Combine(PathsProvider.GetAbsoluteDir<Filter>(), "9" + PathsProvider.GetExtension<Filter>()), "not a filter either");
 
 				Assert.Equal(1, filter.Id);
 				Assert.Equal("3bet pots", new SaveLoadObjectProto().LoadObject<Filter>(Path.Combine(dir, "Config", "Filters", "1.flt")).Name);
