@@ -10,7 +10,7 @@ using ZenreVex.Poker;
 namespace ZenreVex.Replayer
 {
     /// <summary>
-    /// A hand being replayed: its states (start, one per action, results), the seats and the step navigation.
+    /// A hand being replayed: its states (start, one per street dealt and per action, results), the seats and the step navigation.
     /// </summary>
     public class ReplayerHandViewModel : ObservableObject, IReplayerHandNavigationObserver, IReplayerHandNavigationStateProvider
     {
@@ -23,10 +23,21 @@ namespace ZenreVex.Replayer
             ReplayerProfile = ReplayerProfile.ForRoom(hand.Room);
             actions = hand.GetAllActions();
 
+            var finalStreet = (Streets)Math.Max((int)(actions.LastOrDefault()?.Street ?? Streets.Preflop), hand.PlayersLeftCount > 1 ? (int)(hand.Board?.LastStreet ?? Streets.Preflop) : 0);
             HandStates = new List<ReplayerHandState> { new ReplayerHandState { Street = Streets.Preflop, IsFirstState = true } };
-            HandStates.AddRange(actions.Select((x, i) => new ReplayerHandState { ActionsCount = i + 1, LastActionInHand = x, Street = x.Street }));
-            HandStates.Add(new ReplayerHandState { ActionsCount = actions.Count, LastActionInHand = actions.LastOrDefault(), IsFinalState = true,
-                Street = (Streets)Math.Max((int)(actions.LastOrDefault()?.Street ?? Streets.Preflop), hand.PlayersLeftCount > 1 ? (int)(hand.Board?.LastStreet ?? Streets.Preflop) : 0) });
+            for (int i = 0; i <= actions.Count; i++)
+            {
+                // Each street dealt starts with a state of its own: its board, none of its actions.
+                var street = i < actions.Count ? actions[i].Street : finalStreet;
+                for (var dealt = HandStates[HandStates.Count - 1].Street; dealt < street;)
+                {
+                    dealt = dealt == Streets.Preflop ? Streets.Flop : dealt + 1;
+                    HandStates.Add(new ReplayerHandState { ActionsCount = i, LastActionInHand = i > 0 ? actions[i - 1] : null, Street = dealt });
+                }
+                if (i < actions.Count)
+                    HandStates.Add(new ReplayerHandState { ActionsCount = i + 1, LastActionInHand = actions[i], Street = actions[i].Street });
+            }
+            HandStates.Add(new ReplayerHandState { ActionsCount = actions.Count, LastActionInHand = actions.LastOrDefault(), IsFinalState = true, Street = finalStreet });
 
             // The player on the preferred seat sits at the bottom; the others follow clockwise by seat number.
             var players = hand.Players.OrderBy(x => x.SeatNmb).ToList();
@@ -50,8 +61,14 @@ namespace ZenreVex.Replayer
         public List<Card> BoardCards => Hand.Board?.Cards.Take((int)CurrentHandState.Street).ToList() ?? new List<Card>();
         public double Pot { get; private set; }
 
-        public Size ReplayerSize { get; set; }
-        public Point PotChipsStartPoint => new Point(ReplayerSize.Width / 2, ReplayerSize.Height / 2);
+        // The geometry is kept as numbers, so that a hand steps where WPF's types don't load.
+        private double replayerWidth, replayerHeight;
+        public Size ReplayerSize
+        {
+            get => new Size(replayerWidth, replayerHeight);
+            set => (replayerWidth, replayerHeight) = (value.Width, value.Height);
+        }
+        public Point PotChipsStartPoint => new Point(replayerWidth / 2, replayerHeight / 2);
 
         public event Action<ReplayerHandViewModel, ReplayerHandStateChangedEventArgs> HandStateChanged;
         public event Action StateUpdated;
@@ -73,51 +90,37 @@ namespace ZenreVex.Replayer
             var done = actions.Take(state.ActionsCount).ToList();
             var onStreet = done.Where(x => x.Street == state.Street && !state.IsFinalState).ToList();
             var showAll = state.IsFinalState && Hand.HasShowDown;
+            // Bets going to the pot stay in front of the players until their animation takes them.
+            var betsToPot = animate && !state.IsFinalState && state.Street != previous.Street;
+            var oldBets = Seats.ToDictionary(x => x, x => x.BetAmount);
             Pot = 0;
 
             foreach (var seat in Seats)
             {
                 var player = seat.Player;
                 var mine = done.Where(x => x.Nickname == player.Nickname).ToList();
-                var oldBet = seat.BetAmount;
                 var blind = GetBlind(player);
-                var invested = (player.PostedAnte ? Hand.Ante : 0) + player.PostedDead + blind + mine.Sum(x => x.AmountInvested);
+                // In the end the uncalled bets are back with their owners.
+                var invested = state.IsFinalState ? player.Invested : (player.PostedAnte ? Hand.Ante : 0) + player.PostedDead + blind + mine.Sum(x => x.AmountInvested);
                 var bet = state.IsFinalState ? 0 : (state.Street == Streets.Preflop ? blind : 0) + onStreet.Where(x => x.Nickname == player.Nickname).Sum(x => x.AmountInvested);
                 Pot += invested - bet;
                 seat.IsFolded = mine.Any(x => x.Type == ActionTypes.Fold);
                 seat.Stacksize = (state.IsFinalState ? player.InitialStacksize + player.AmountWonInHand : player.InitialStacksize - invested).Rounded(2);
-                seat.BetAmount = seat.ChipsAmount = bet;
-                seat.IsActive = !state.IsFinalState && (state.LastActionInHand?.NextPlayerToAct ?? Hand.FirstPlayerToAct) == player;
+                // In the end the winners have the chips they collected in front of them.
+                if (!betsToPot || oldBets[seat] <= 0)
+                    seat.BetAmount = seat.ChipsAmount = state.IsFinalState ? player.Collected : bet;
+                seat.IsActive = !state.IsFinalState && (state.LastActionInHand == null ? Hand.FirstPlayerToAct : state.LastActionInHand.NextPlayerToAct) == player;
 
                 var isHero = player.Nickname == Hand.Heroname || player.IsHero;
                 var shown = !seat.IsFolded && (showAll && player.WentToSd || (isHero ? ConfigReplayer.I.ShowHerosCards : ConfigReplayer.I.ShowOpponentsCards));
                 var cards = seat.IsFolded ? null : player.PocketCards?.ListCards;
                 seat.VisibleCards = shown && cards != null ? cards.Select(x => new ReplayerCardViewModel { Card = x }).ToList() : new List<ReplayerCardViewModel>();
-                seat.HiddenCards = shown && cards != null || seat.IsFolded ? new List<ReplayerCardViewModel>() : new List<ReplayerCardViewModel> { new ReplayerCardViewModel { IsHidden = true }, new ReplayerCardViewModel { IsHidden = true } };
-
-                if (!animate)
-                    continue;
-                if (state.IsFinalState)
-                {
-                    if (player.AmountWonInHand > 0)
-                    {
-                        seat.BetAmount = seat.ChipsAmount = player.AmountWonInHand;
-                        seat.OnChipsToWinnerAnimated(player.AmountWonInHand, player.AmountWonInHand);
-                    }
-                }
-                else if (state.Street != previous.Street && oldBet > 0)
-                    seat.OnChipsToPotAnimated(PotChipsStartPoint);
+                seat.HiddenCards = shown && cards != null || seat.IsFolded ? new List<ReplayerCardViewModel>()
+                    : Enumerable.Range(0, cards?.Count ?? (Hand.IsOmaha ? 4 : 2)).Select(x => new ReplayerCardViewModel { IsHidden = true }).ToList();
             }
 
-            var last = state.LastActionInHand;
-            if (animate && !state.IsFinalState && last != null && Seats.FirstOrDefault(x => x.Nickname == last.Nickname) is ReplayerSeatViewModel acted)
-            {
-                acted.OnActionAnimated(last.Type);
-                if (last.Type == ActionTypes.Fold)
-                    acted.OnFoldAnimated();
-                else if (last.AmountInvested > 0)
-                    acted.OnChipsAnimated();
-            }
+            if (animate)
+                Animate(state, betsToPot, oldBets);
 
             Pot = Pot.Rounded(2);
             RaisePropertyChanged(nameof(CurrentHandState));
@@ -125,6 +128,27 @@ namespace ZenreVex.Replayer
             RaisePropertyChanged(nameof(Pot));
             HandStateChanged?.Invoke(this, new ReplayerHandStateChangedEventArgs { NewState = state });
             StateUpdated?.Invoke();
+        }
+
+        private void Animate(ReplayerHandState state, bool betsToPot, Dictionary<ReplayerSeatViewModel, double> oldBets)
+        {
+            foreach (var seat in Seats)
+            {
+                if (state.IsFinalState && seat.Player.Collected > 0)
+                    seat.OnChipsToWinnerAnimated(seat.Player.Collected, seat.Player.Collected);
+                else if (betsToPot && oldBets[seat] > 0)
+                    seat.OnChipsToPotAnimated(PotChipsStartPoint);
+            }
+
+            var last = state.LastActionInHand;
+            if (!state.IsFinalState && last != null && last.Street == state.Street && Seats.FirstOrDefault(x => x.Nickname == last.Nickname) is ReplayerSeatViewModel acted)
+            {
+                acted.OnActionAnimated(last.Type);
+                if (last.Type == ActionTypes.Fold)
+                    acted.OnFoldAnimated();
+                else if (last.AmountInvested > 0)
+                    acted.OnChipsAnimated();
+            }
         }
 
         private double GetBlind(PlayerInHand player)
@@ -138,7 +162,7 @@ namespace ZenreVex.Replayer
         /// </summary>
         public void OnReplayerSizeChanged()
         {
-            double w = ReplayerSize.Width, h = ReplayerSize.Height;
+            double w = replayerWidth, h = replayerHeight;
             for (int i = 0; i < Seats.Count; i++)
             {
                 var angle = Math.PI / 2 + 2 * Math.PI * i / Seats.Count;
@@ -163,12 +187,12 @@ namespace ZenreVex.Replayer
         }
 
         /// <summary>
-        /// Goes to the last state before the street's first action.
+        /// Goes to the street's first state, its board dealt; a street the hand doesn't reach gives the final state.
         /// </summary>
         public void OnSwitchStreet(Streets street)
         {
-            var first = HandStates.FindIndex(x => !x.IsFirstState && x.Street >= street);
-            SetHandState(first < 0 ? HandStates[HandStates.Count - 1] : HandStates[Math.Max(0, first - 1)], false);
+            var first = HandStates.FindIndex(x => x.Street >= street);
+            SetHandState(HandStates[first < 0 ? HandStates.Count - 1 : first], false);
         }
 
         public void OnReset()

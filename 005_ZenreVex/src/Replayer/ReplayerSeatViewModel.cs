@@ -46,24 +46,25 @@ namespace ZenreVex.Replayer
         public void OnChipsToWinnerAnimated(double chips, double amount) => ChipsToWinnerAnimated?.Invoke(chips, amount);
         public void OnExtraChipsAnimated(double chips, double bet) => ExtraChipsAnimated?.Invoke(chips, bet);
 
-        private Rect seatBounds;
+        // The geometry is kept as numbers, so that a hand steps where WPF's types don't load.
+        private double seatLeft, seatTop, seatWidth, seatHeight;
         public Rect SeatBounds
         {
-            get => seatBounds;
+            get => new Rect(seatLeft, seatTop, seatWidth, seatHeight);
             set
             {
-                seatBounds = value;
+                (seatLeft, seatTop, seatWidth, seatHeight) = (value.Left, value.Top, value.Width, value.Height);
                 RaisePropertyChanged(nameof(SeatBounds));
             }
         }
 
-        private Point chipsLeftBottomCorner;
+        private double chipsLeft, chipsBottom;
         public Point ChipsLeftBottomCorner
         {
-            get => chipsLeftBottomCorner;
+            get => new Point(chipsLeft, chipsBottom);
             set
             {
-                chipsLeftBottomCorner = value;
+                (chipsLeft, chipsBottom) = (value.X, value.Y);
                 RaisePropertyChanged(nameof(ChipsLeftBottomCorner));
             }
         }
