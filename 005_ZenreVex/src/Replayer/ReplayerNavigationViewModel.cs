@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Replayer
 {
@@ -33,6 +34,7 @@ namespace ZenreVex.Replayer
             StopCommand = new RelayCommand(OnStop, () => IsPlaying);
             NextHandCommand = new RelayCommand(() => listObserver.OnNextHand(), () => listState?.IsNextHandAvailable == true);
             PreviousHandCommand = new RelayCommand(() => listObserver.OnPreviousHand(), () => listState?.IsPreviousHandAvailable == true);
+            SwitchStreetCommand = new RelayCommand<Streets>(x => handObserver.OnSwitchStreet(x), x => handState != null && x <= handState.LastStreet);
         }
 
         public ICommand NextActionCommand { get; }
@@ -43,6 +45,7 @@ namespace ZenreVex.Replayer
         public ICommand StopCommand { get; }
         public ICommand NextHandCommand { get; }
         public ICommand PreviousHandCommand { get; }
+        public ICommand SwitchStreetCommand { get; }
 
         private bool isPlaying;
         public bool IsPlaying

@@ -1,7 +1,9 @@
 #region using
 
 using System;
+using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
@@ -329,6 +331,27 @@ namespace ZenreVex.Replayer
 
         }
 
+        /// <summary>
+        /// Puts the chips of ChipsAmount in front of the seat, their left bottom corner on ChipsLeftBottomCorner.
+        /// </summary>
+        private void ShowChips()
+        {
+            var bounds = ViewModel.SeatBounds;
+            var corner = ViewModel.ChipsLeftBottomCorner;
+            foreach (var chips in new UIElement[] { ChipsStackPanel, ExtraChips })
+            {
+                Canvas.SetLeft(chips, corner.X - bounds.Left);
+                Canvas.SetBottom(chips, bounds.Bottom - corner.Y);
+            }
+            ChipsContent.Content = ViewModel.ChipsAmount > 0 ? CreateChipsView(ViewModel.ChipsAmount) : null;
+        }
+
+        private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ReplayerSeatViewModel.ChipsAmount) || e.PropertyName == nameof(ReplayerSeatViewModel.SeatBounds) || e.PropertyName == nameof(ReplayerSeatViewModel.ChipsLeftBottomCorner))
+                ShowChips();
+        }
+
       
 
         /// <summary>
@@ -358,6 +381,7 @@ namespace ZenreVex.Replayer
                 oldSeatViewModel.ChipsToWinnerAnimated -= OnChipsToWinnerAnimated;
                 oldSeatViewModel.IsActiveAnimated -= OnIsActiveAnimated;
                 oldSeatViewModel.ExtraChipsAnimated -= OnExtraChipsAnimated;
+                oldSeatViewModel.PropertyChanged -= OnViewModelPropertyChanged;
             }
 
         }
@@ -381,6 +405,8 @@ namespace ZenreVex.Replayer
             seatViewModel.ChipsToWinnerAnimated += OnChipsToWinnerAnimated;
             seatViewModel.IsActiveAnimated += OnIsActiveAnimated;
             seatViewModel.ExtraChipsAnimated += OnExtraChipsAnimated;
+            seatViewModel.PropertyChanged += OnViewModelPropertyChanged;
+            ShowChips();
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Data;
 using System.Windows.Interop;
 using Common;
 using ZenreVex.Hud;
+using ZenreVex.Poker;
 using MaterialDalronexDesign;
 
 namespace ZenreVex.Replayer
@@ -32,16 +33,29 @@ namespace ZenreVex.Replayer
             HandView.SetBinding(DataContextProperty, new Binding("CurrentHand"));
 
             var panel = new DockPanel { Width = 200 };
+            var options = new StackPanel();
+            DockPanel.SetDock(options, Dock.Top);
             var buttons = new WrapPanel();
-            DockPanel.SetDock(buttons, Dock.Top);
+            buttons.SetBinding(VisibilityProperty, new Binding("ShowNavigation") { Converter = new BooleanToVisibilityConverter() });
             foreach (var (text, command) in new[] { ("|<", "ResetCommand"), ("<", "PreviousActionCommand"), ("Play", "PlayCommand"), ("Stop", "StopCommand"), (">", "NextActionCommand"), (">|", "SkipToEndCommand"), ("<<", "PreviousHandCommand"), (">>", "NextHandCommand") })
+                buttons.Children.Add(CreateButton(text, "Navigation." + command, null));
+            foreach (var street in new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River })
+                buttons.Children.Add(CreateButton(street.ToString(), "Navigation.SwitchStreetCommand", street));
+            options.Children.Add(buttons);
+            foreach (var (text, property) in new[] { ("Hero's cards", "ShowHerosCards"), ("Opponents' cards", "ShowOpponentsCards") })
             {
-                var button = new Button { Content = text, Margin = new Thickness(2), MinWidth = 30 };
-                button.SetBinding(Button.CommandProperty, new Binding("Navigation." + command));
-                buttons.Children.Add(button);
+                var check = new CheckBox { Content = text, Margin = new Thickness(2) };
+                check.SetBinding(ToggleButton.IsCheckedProperty, new Binding(property));
+                options.Children.Add(check);
             }
-            panel.Children.Add(buttons);
+            options.Children.Add(CreateButton("Paste a hand history", "SetHandCommand", null));
+            var profiles = new WrapPanel();
+            foreach (var profile in viewModel.AvailableProfiles)
+                profiles.Children.Add(CreateButton(System.IO.Path.GetFileName(profile.RootDir), "SwitchProfileCommand", profile));
+            options.Children.Add(profiles);
+            panel.Children.Add(options);
             var list = new ListBox();
+            list.SetBinding(VisibilityProperty, new Binding("ShowHandList") { Converter = new BooleanToVisibilityConverter() });
             list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("HandList.HandIds"));
             list.SetBinding(Selector.SelectedIndexProperty, new Binding("HandList.SelectedIndex"));
             panel.Children.Add(list);
@@ -50,6 +64,13 @@ namespace ZenreVex.Replayer
             Loaded += ReplayerWindow_Loaded;
             Unloaded += ReplayerWindow_Unloaded;
             Closed += ReplayerWindow_OnClosed;
+        }
+
+        private static Button CreateButton(string text, string command, object parameter)
+        {
+            var button = new Button { Content = text, Margin = new Thickness(2), MinWidth = 30, CommandParameter = parameter };
+            button.SetBinding(Button.CommandProperty, new Binding(command));
+            return button;
         }
 
         public ReplayerHudController HudController;
