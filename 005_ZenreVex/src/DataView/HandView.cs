@@ -2,11 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.DataView.HandList;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
+using ZenreVex.Replayer;
 
 namespace ZenreVex.DataView
 {
@@ -27,6 +30,11 @@ namespace ZenreVex.DataView
             Background = _config.BackgroundColor.ToBrush();
             Padding = new Thickness(4);
             Content = CreateContent();
+            if (props.AssignReplayer)
+            {
+                Cursor = Cursors.Hand;
+                MouseLeftButtonUp += (s, e) => OpenReplayer();
+            }
         }
 
         public HandView(Hand hand, string hero) : this(HandViewProps.Create(hand).Player(hero).Build())
@@ -34,6 +42,16 @@ namespace ZenreVex.DataView
         }
 
         public Hand Hand => _props.Hand;
+
+        /// <summary>
+        /// Replays the hand; the replayer steps through the hands of the list it was shown in, when it has one.
+        /// </summary>
+        private void OpenReplayer()
+        {
+            var hands = _props.ReplayerHandList?.Where(x => x.Hand.IdInDatabase > 0)
+                .Select(x => new HandIdViewPropsBuilder(x.Hand.IdInDatabase).Player(x.PlayerInFocus).Group(x.Group).Build()).ToList();
+            ReplayerWindow.Create(new ReplayerViewProps { Hands = hands, Hand = Hand, Player = _props.PlayerInFocus, Options = { ShowHud = true } }).Show();
+        }
 
         private UIElement CreateContent()
         {

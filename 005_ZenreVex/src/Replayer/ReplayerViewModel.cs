@@ -30,7 +30,7 @@ namespace ZenreVex.Replayer
                 HandList = new ReplayerHandListViewModel(Hands, OnHandItemChanged);
                 Navigation.OnHandListChanged(HandList, HandList);
                 ShowHandList = !props.Options.IsMini;
-                HandList.SelectedIndex = 0;
+                HandList.SelectedIndex = Math.Max(0, Hands.FindIndex(x => x.HandId == props.Hand?.IdInDatabase));
             }
             else if (props.Hand != null)
                 CurrentHand = GetHandViewModel(props.Hand, props.Player);

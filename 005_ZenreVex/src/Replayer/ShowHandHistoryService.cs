@@ -4,7 +4,7 @@ using ZenreVex.ParseAndProcess;
 namespace ZenreVex.Replayer
 {
     /// <summary>
-    /// Opens a hand history in a new replayer window; a history that does not parse opens nothing.
+    /// Opens a hand history in a new replayer window with its HUD; a history that does not parse opens nothing.
     /// </summary>
     public class ShowHandHistoryService : IShowHandHistoryService
     {
@@ -17,7 +17,7 @@ namespace ZenreVex.Replayer
                 return;
             }
 
-            var window = ReplayerWindow.Create(new ReplayerViewProps { Hand = hand, Player = hand.HeroPlayerByConfig?.Nickname });
+            var window = ReplayerWindow.Create(new ReplayerViewProps { Hand = hand, Player = hand.HeroPlayerByConfig?.Nickname, Options = { ShowHud = true } });
             window.Topmost = topMost;
             window.Show();
         }

@@ -36,7 +36,7 @@ namespace ZenreVex.DataView.HandList
 				})?.Nickname ?? player;
 			}
 
-			return HandViewProps.Create(hand).Player(player).Group(key.Group).Build();
+			return HandViewProps.Create(hand).Player(player).Group(key.Group).Build().WithReplayerHandListProvider(this);
 		}
 	}
 }
