@@ -16,6 +16,11 @@ namespace Common
             return new Border { Child = el, Background = background, CornerRadius = new CornerRadius(cornerRadius) };
         }
 
+        public static Border PackIntoBorder(this UIElement el, string color, double thickness)
+        {
+            return new Border { Child = el, BorderBrush = color.ToBrush(), BorderThickness = new Thickness(thickness) };
+        }
+
         public static T WithPadding<T>(this T border, double padding) where T : Border
         {
             border.Padding = new Thickness(padding);

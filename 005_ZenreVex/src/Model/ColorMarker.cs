@@ -17,5 +17,7 @@ namespace ZenreVex.Model
         public string Description;
         [ProtoMember(4)]
         public bool IsReg;
+
+        public override string ToString() => Description ?? Color;
     }
 }

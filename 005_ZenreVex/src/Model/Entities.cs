@@ -127,6 +127,8 @@ namespace ZenreVex.Model
         public int HudProfileId;
         [ProtoMember(4)]
         public int PopupProfileId;
+
+        public override string ToString() => $"Game type {Id}";
     }
 
     /// <summary>

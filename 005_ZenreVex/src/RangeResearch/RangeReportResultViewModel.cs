@@ -1,5 +1,6 @@
 using Common;
 using ZenreVex.Model;
+using ZenreVex.DataModel;
 using ZenreVex.DataView;
 
 namespace ZenreVex.RangeResearch
@@ -19,9 +20,13 @@ namespace ZenreVex.RangeResearch
                 GameTypeStatData = data,
                 HandsCount = data?.HandsCount ?? 0,
                 GameTypeOption = ConfigGameTypes.I.FindGameType(report.GameTypeOptionId),
-                StatData = report.CustomFilter != null ? data?.GetStatData(report.CustomFilter.Id) : null
+                StatData = report.CustomFilter != null && data != null ? data.GetStatData(report.CustomFilter.Id) ?? new StatData() : null
             };
-            StatisticsViewContext = new StatisticsViewContext { IsRangeResearchReport = true, IsRangeResearchSingleStatReport = IsCustomStatMode, RangeReseachReport = report };
+            StatisticsViewContext = new StatisticsViewContext
+            {
+                IsRangeResearchReport = true, IsRangeResearchSingleStatReport = IsCustomStatMode, RangeReseachReport = report,
+                PopupProfile = report.CustomPopup != null ? new PopupProfile { Popup = report.CustomPopup } : report.PopupProfileId.GetEntity<PopupProfile>()
+            };
             isLoaded = data != null;
         }
 

@@ -537,6 +537,7 @@ namespace ZenreVex.RangeResearch
 
 			Result = new RangeReportResultViewModel(reportResult);
 			Result.IsSelected = true;
+			IsReportTabSelected = true;
 		}
 
 		/// <summary>
