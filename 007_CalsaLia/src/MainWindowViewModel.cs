@@ -36,7 +36,7 @@ namespace CalsaLia
             EditorCommand = new RelayCommand(() => new EditorWindow { DataContext = new EditorViewModel() }.Show());
             TestFilterCommand = new RelayCommand(TestFilter);
             ReplayerCommand = new RelayCommand(ShowHandHistory);
-            RangeResearchCommand = new RelayCommand(() => ShowWindow("Range research", new RangeReportViewModel(new RangeReport()), new RangeReportView()));
+            RangeResearchCommand = new RelayCommand(() => ShowWindow("Range research", new RangeReportsViewModel(), new RangeReportsView()));
             MarkedHandsCommand = new RelayCommand(MarkedHandsService.OpenMarkedHandsWindow);
             HudSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigHudGeneralViewModel(), new ConfigHudGeneralView()));
             PreflopDiagramSettingsCommand = new RelayCommand(() => ShowSettings(new ConfigPreflopDiagramViewModel(), new ConfigPreflopDiagramView()));

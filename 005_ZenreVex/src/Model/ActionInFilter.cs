@@ -142,21 +142,22 @@ namespace ZenreVex.Model
                 PlayerId == 0;
         }
 
+        // The descriptions are built as lists, not iterators: an iterator's class, nested here, would
+        // make WPF load with the saved filters.
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Inline> GetDescriptionInlines()
         {
             var popupHudEditorScope = ConfigFilterDescription.I;
             // The title is styled differently for player and villain actions. The details that
             // follow are indented under it.
-            yield return new Run(GetTitle()).WithFontOptions(IsPlayersAction ? popupHudEditorScope.PlayersActionFont : popupHudEditorScope.VillainsActionFont);
+            var inlines = new List<Inline> { new Run(GetTitle()).WithFontOptions(IsPlayersAction ? popupHudEditorScope.PlayersActionFont : popupHudEditorScope.VillainsActionFont) };
 
             foreach (var x in GetDetailsInlines())
             {
-                // Each Run's text is changed in place before it is yielded. The prefix is added on
-                // every enumeration, and only to the Run objects this loop receives.
                 x.Text = popupHudEditorScope.Indent + x.Text;
-                yield return x;
+                inlines.Add(x);
             }
+            return inlines;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -164,17 +165,17 @@ namespace ZenreVex.Model
         {
             var popupHudEditorScope = ConfigFilterDescription.I;
             var actionInFilter = this;
+            var runs = new List<Run>();
             // A position line is emitted only when the seats are narrowed. The "any seat" case
             // adds no text.
             if (actionInFilter.Positions != AllPositions)
-                yield return new Run(Properties.Poker.Position + ": " + actionInFilter.Positions.ToStringRepresentation()).WithFontOptions(popupHudEditorScope.DetailsFont);
+                runs.Add(new Run(Properties.Poker.Position + ": " + actionInFilter.Positions.ToStringRepresentation()).WithFontOptions(popupHudEditorScope.DetailsFont));
 
             // 0 means no specific player is required, so no line is produced.
             if (actionInFilter.PlayerId != 0)
-                yield return new Run("Player Id = " + actionInFilter.PlayerId).WithFontOptions(popupHudEditorScope.DetailsFont);
+                runs.Add(new Run("Player Id = " + actionInFilter.PlayerId).WithFontOptions(popupHudEditorScope.DetailsFont));
 
-            foreach (var s in AutoDescriptionHelper.GetDescription(actionInFilter.Pars, x => AutoDescriptionHelper.GetDescription(x)))
-                yield return s;
+            runs.AddRange(AutoDescriptionHelper.GetDescription(actionInFilter.Pars, x => AutoDescriptionHelper.GetDescription(x)));
 
             if (actionInFilter.StatRanges.Count > 0)
             {
@@ -183,7 +184,7 @@ namespace ZenreVex.Model
                     // Stat ranges whose FilterId is not a valid Filter id produce no line.
                     if (statRange.FilterId.IsValidEntityId<Filter>())
                     {
-                        yield return new Run(statRange.GetDescription()).WithFontOptions(popupHudEditorScope.DetailsFont);
+                        runs.Add(new Run(statRange.GetDescription()).WithFontOptions(popupHudEditorScope.DetailsFont));
                     }
                 }
 
@@ -191,9 +192,10 @@ namespace ZenreVex.Model
                 // when every range above was skipped for an invalid FilterId.
                 if (actionInFilter.IsStatRangesAppliedToLeftVillains)
                 {
-                    yield return new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(popupHudEditorScope.FootnoteFont);
+                    runs.Add(new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(popupHudEditorScope.FootnoteFont));
                 }
             }
+            return runs;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.Database.Repository;
+using ZenreVex.Expressions.Custom;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.Poker;
@@ -18,12 +21,16 @@ namespace ZenreVex.RangeResearch
         private const int HandsInChunk = 1000;
 
         /// <summary>
-        /// The players of the database that meet the report's room, reg/fish and base stats criteria.
+        /// The players of the database that meet the report's room, alias, colour marker, reg/fish, base stats and
+        /// expression criteria; the expression is evaluated with the player's statistics of the report's game type.
         /// </summary>
         public static IEnumerable<NicknameRoom> FindPlayers(RangeReport report, CancellationToken cancellationToken, IRangeReportBuildObserver observer)
         {
             var regHelper = Workflow.Get<IRegHelper>();
             var baseStats = Workflow.Get<PlayersBaseStatsRepository>();
+            var colorMarkers = Workflow.Get<ColorMarkersRepository>();
+            var alias = report.AliasId.GetEntity<PlayerAlias>();
+            var psdProvider = new PsdFromDatabaseProvider { IgnoreReportData = true, PsdProtoModel = PlayerStatisticsData.RangeReseachTypeModel };
             var gameType = ConfigGameTypes.I.FindGameType(report.GameTypeOptionId);
             foreach (var player in Workflow.Get<PlayersRepository>().GetAllPlayers().Select(x => x.Player))
             {
@@ -33,6 +40,10 @@ namespace ZenreVex.RangeResearch
                 observer?.OnFindingPlayerProcessed();
                 if (report.Room != null && player.Room != report.Room)
                     continue;
+                if (alias != null && !alias.Players.Contains(player))
+                    continue;
+                if (report.ColorMarkerId != Guid.Empty && colorMarkers?.Get(player)?.ColorMarker.Id != report.ColorMarkerId)
+                    continue;
                 if ((report.IsReg || report.IsFish) && regHelper != null)
                 {
                     var isReg = regHelper.IsReg(player.Nickname, player.Room, gameType);
@@ -40,6 +51,8 @@ namespace ZenreVex.RangeResearch
                         continue;
                 }
                 if (report.BaseStatsRange != null && !report.BaseStatsRange.HitsAll && !report.BaseStatsRange.Hits(baseStats?.Get(player.Nickname, player.Room)))
+                    continue;
+                if (!string.IsNullOrWhiteSpace(report.Expression) && !(ExpressionHelper.TryEvaluate(report.Expression, psdProvider.GetPsd(player)?.GetGameTypeDataFull(gameType.Id)) is true))
                     continue;
 
                 observer?.OnPlayerFound();

@@ -48,6 +48,7 @@ namespace ZenreVex.RangeResearch
 		private CustomPopupDialogViewModel customPopupDialog;
 		private bool isCustomPopupDialogAvailable;
 		private bool isCustomFilterDialogAvailable;
+		private int openingPiecesCount;
 
 		public RangeReportViewModel(RangeReport model)
 		{
@@ -111,6 +112,8 @@ namespace ZenreVex.RangeResearch
 				// appended.
 				if (headerResult.DateBuilt != default(DateTime))
 					BuildProgressResult += $"\n{Properties.RangeResearch.Built} {headerResult.DateBuilt}";
+
+				OpenReport(headerResult);
 			}
 
 			if (currentModel.AliasId != 0)
@@ -170,8 +173,8 @@ namespace ZenreVex.RangeResearch
 
 			model.IsReg = IsReg;
 			model.IsFish = IsFish;
-			// GameType must not be null here; SetModel always tries to set a default.
-			model.GameTypeOptionId = GameType.Id;
+			// With no game type configured the report has none (0) and can't be built.
+			model.GameTypeOptionId = GameType?.Id ?? 0;
 			model.Room = Room != Rooms.Unrecognized ? Room : (Rooms?)null;
 			model.PopupProfileId = PopupProfile?.Id ?? 0;
 			model.AliasId = SelectedAlias?.Id ?? 0;
@@ -637,8 +640,32 @@ namespace ZenreVex.RangeResearch
 			Workflow.Get<IRangeResearchDbService>().DeleteReport(Model.Id);
 		}
 
+		/// <summary>
+		/// Reads the stored result of the report and shows it on the report tab.
+		/// </summary>
+		private async void OpenReport(RangeReportResultHeader header)
+		{
+			IsOpeningReport = true;
+			LoadReportProgressPercents = 0;
+			openingPiecesCount = header.IsSavedAsLargeObjects ? header.LargeObjectIds.Count : 1;
+
+			var data = await Task.Run(() => rangeResearchDbService.GetReportData(header.Report.Id, header.Report.GameTypeOptionId, this));
+
+			IsOpeningReport = false;
+			if (data == null)
+				return;
+
+			Result = new RangeReportResultViewModel(new RangeReportResult { Header = header, Data = data });
+			HasReportResult = true;
+			IsReportTabSelected = true;
+		}
+
+		/// <summary>
+		/// A piece of the stored result has been read.
+		/// </summary>
 		public void OnPlayerDataLoaded()
 		{
+			LoadReportProgressPercents = Math.Min(100, LoadReportProgressPercents + 100.0 / openingPiecesCount);
 		}
 		#endregion
 

@@ -16,6 +16,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Common;
+using ZenreVex.Mutations;
 
 namespace ZenreVex.RangeResearch
 {
@@ -86,8 +87,8 @@ namespace ZenreVex.RangeResearch
         }
 
         /// <summary>
-        /// Returns null when no header row exists or the large objects fail to load; observer and
-        /// gameTypeOptionId are not used here.
+        /// Returns null when no header row exists or the large objects fail to load; the observer is
+        /// told of each piece of data read; gameTypeOptionId is not used here.
         /// </summary>
         public RangeReportResultData GetReportData(int reportId, int gameTypeOptionId, IReportLoadingObserver observer)
         {
@@ -101,7 +102,7 @@ namespace ZenreVex.RangeResearch
                 {
                     // Pieces are read back in the order of LargeObjectIds, which is the order they
                     // were written.
-                    return RangeReportResultData.FromSplittedData(header.LargeObjectIds.ToList(id => PgDatabaseHelper.DeserializeLargeObject<RangeReportResultData>(id)));
+                    return RangeReportResultData.FromSplittedData(header.LargeObjectIds.ToList(id => PgDatabaseHelper.DeserializeLargeObject<RangeReportResultData>(id).With(x => observer?.OnPlayerDataLoaded())));
                 }
                 catch (Exception ex)
                 {
@@ -113,7 +114,8 @@ namespace ZenreVex.RangeResearch
             {
                 return string.Format(@"SELECT data FROM reports WHERE report_id = {0}", reportId)
                     .ExecuteQuery(dr => ((byte[])dr[0]).Deserialize<RangeReportResultData>())
-                    .FirstOrDefault();
+                    .FirstOrDefault()
+                    .With(x => observer?.OnPlayerDataLoaded());
             }
         }
 
