@@ -59,7 +59,7 @@ namespace CalsaLia.Tests.RangeResearch
 		{
 			ConfigGameTypes.I.GameTypes = new List<GameTypeOption> { new GameTypeOption { Id = 1, GameType = new GameType { IsCash = true, IsNoLimit = true } } };
 			var file = Path.Combine(Environment.CurrentDirectory, "hands.txt");
-			File.WriteAllText(file, string.Join("\n\n", Array.ConvertAll(Hands, x => string.Format(Head, 400000001 + Array.IndexOf(Hands, x)) + x)) + "\n\n");
+			File.WriteAllText(file, string.Join("\n\n", Array.ConvertAll(Hands, x => string.Format(Head, 420000001 + Array.IndexOf(Hands, x)) + x)) + "\n\n");
 			var import = new AutoImportHelper();
 			Assert.Equal(3, import.ImportNewHands(import.GetHandsToImport(new[] { file })));
 			var players = new PlayersRepository();
