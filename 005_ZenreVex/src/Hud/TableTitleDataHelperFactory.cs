@@ -9,7 +9,17 @@ namespace ZenreVex.Hud
 	{
 		public static ITableTitleDataHelper GeTableTitleDataHelper(Rooms room)
 		{
-			return null;
+			switch (room)
+			{
+				case Rooms.Microgaming:
+					return new TableTitleDataHelperMPN();
+				case Rooms.WinningPokerNetwork:
+					return new TableTitleDataHelperWPN();
+				case Rooms.Winamax:
+					return new TableTitleDataParserWinamax();
+				default:
+					return null;
+			}
 		}
 	}
 
@@ -21,7 +31,7 @@ namespace ZenreVex.Hud
 	{
 		public static IVerifyTableTitle GetVerifyTableTitle(Rooms room)
 		{
-			return null;
+			return TableTitleDataHelperFactory.GeTableTitleDataHelper(room) == null ? null : new TableTitleStakesVerifier();
 		}
 	}
 }
