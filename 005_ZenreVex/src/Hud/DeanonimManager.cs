@@ -15,6 +15,11 @@ namespace ZenreVex.Hud
 		private readonly object locker = new object();
 		private readonly TableByGamenumberProvider tableByGamenumberProvider = new TableByGamenumberProvider();
 
+		public DeanonimManager()
+		{
+			Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandAutoImportedGlobalHandler);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetRealNickname(nint tableHwnd, int seatNmb)
 		{

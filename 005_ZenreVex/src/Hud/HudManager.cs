@@ -48,6 +48,7 @@ namespace ZenreVex.Hud
             Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(HandleMenuMovedInHud);
             Workflow.EventAggregator.GetEvent<ShowdownSeatViewMoved>().Subscribe(HandleShowdownSeatViewMovedInHud);
             Workflow.EventAggregator.GetEvent<ShowdownBoardViewMoved>().Subscribe(HandleShowdownBoardViewMovedInHud);
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(HandleHandAutoImported);
         }
 
 
@@ -178,7 +179,7 @@ namespace ZenreVex.Hud
                     if (!_processedHands.Contains(hand.GameNumber))
                     {
                         global::Common.Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>()
-                            .Publish(new DynamicHandData(hand.GameNumber, hand.Room, hand.TableHwnd, SideSoftware.PartyCaption));
+                            .Publish(new DynamicHandData(hand.GameNumber, hand.Room, hand.TableHwnd, SideSoftware.LiveCapture));
                         _processedHands.Add(hand.GameNumber);
                     }
 

@@ -21,7 +21,11 @@ namespace ZenreVex.Hud
         PacificCaption2,
         WPNTools,
         MPNTools,
-        FullTiltCaption
+        FullTiltCaption,
+        /// <summary>
+        /// No program beside the client: the hand was captured live from the client's traffic.
+        /// </summary>
+        LiveCapture
     }
 
     public static class SideSoftwareExtensions

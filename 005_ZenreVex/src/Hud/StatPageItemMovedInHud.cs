@@ -1,5 +1,6 @@
 using Microsoft.Practices.Prism.Events;
 using System;
+using System.Threading.Tasks;
 using System.Windows;
 using Common;
 using ZenreVex.DataView;
@@ -101,7 +102,10 @@ namespace ZenreVex.Hud
 
 			Workflow.RegisterInstance<HudProfileProxyProvider>(new HudProfileProxyProvider());
 
-			Workflow.RegisterInstance<HudManager>(new HudManager(findTable));
+			var hudManager = new HudManager(findTable);
+			Workflow.RegisterInstance<HudManager>(hudManager);
+			// Off the thread that reports the closing, which may be the one the HUD lock waits for.
+			Workflow.Get<HudBase.HudBaseController>().WindowClosed += hwnd => Task.Run(() => hudManager.OnTableClosed(hwnd));
 
 			Workflow.RegisterInstance<RemoteTitleHelperPSOnce>(new RemoteTitleHelperPSOnce());
 		}

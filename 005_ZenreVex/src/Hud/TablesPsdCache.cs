@@ -31,6 +31,11 @@ namespace ZenreVex.Hud
 
 		private readonly object locker = new object();
 
+		public TablesPsdCache()
+		{
+			Workflow.EventAggregator.GetEvent<PsdChanged>().Subscribe(OnPsdChanged);
+		}
+
 		#region Search functions
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
