@@ -11,7 +11,7 @@ namespace ZenreVex.Common
 {
     /// <summary>
     /// On a window with Enabled set, writes the text of the note boxes changed in it into the notes
-    /// of the window's Player when the window closes.
+    /// of the window's Player, and saves them, when the window closes.
     /// </summary>
     public static class SaveNotesInWindowHelper
     {
@@ -41,8 +41,8 @@ namespace ZenreVex.Common
             var window = (Window)sender;
             foreach (NoteBox noteBox in FindNoteBoxes(window).Where(x => x.IsDirty))
             {
-                Workflow.Get<PlayerNotesProvider>().GetNotes((NicknameRoom)window.GetValue(PlayerProperty)).Notes[0] =
-                    new TextRange(noteBox.Document.ContentStart, noteBox.Document.ContentEnd).Text.Trim();
+                Workflow.Get<PlayerNotesProvider>().SaveNote((NicknameRoom)window.GetValue(PlayerProperty),
+                    new TextRange(noteBox.Document.ContentStart, noteBox.Document.ContentEnd).Text.Trim());
                 noteBox.IsDirty = false;
             }
         }
