@@ -27,6 +27,8 @@ namespace ZenreVex.DataView
             Background = _config.BackgroundColor.ToBrush();
             Padding = new Thickness(4);
             Content = CreateContent();
+            if (Hand.IdInDatabase != 0)
+                ContextMenu = CreateMarkMenu();
         }
 
         public HandView(Hand hand, string hero) : this(HandViewProps.Create(hand).Player(hero).Build())
@@ -99,6 +101,26 @@ namespace ZenreVex.DataView
                 root.Children.Add(row);
             }
             return root;
+        }
+
+        /// <summary>
+        /// Marks the hand for review, or unmarks it when it is marked (always in the marked hands'
+        /// list).
+        /// </summary>
+        private ContextMenu CreateMarkMenu()
+        {
+            var item = new MenuItem();
+            var menu = new ContextMenu { Items = { item } };
+            bool IsMarked() => _props.IsMarkedHandsList || Workflow.Get<IMarkedHandsProvider>()?.IsMarked(Hand) == true;
+            menu.Opened += (s, e) => item.Header = IsMarked() ? "Unmark hand" : "Mark hand";
+            item.Click += (s, e) =>
+            {
+                if (IsMarked())
+                    Workflow.Get<IMarkedHandsProvider>()?.Unmark(Hand);
+                else
+                    Workflow.Get<IMarkedHandsProvider>()?.Mark(Hand);
+            };
+            return menu;
         }
 
         private UIElement Board(List<Card> cards, double pot)

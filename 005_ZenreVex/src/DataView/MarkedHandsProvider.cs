@@ -15,12 +15,14 @@ namespace ZenreVex.DataView
 	public interface IMarkedHandsProvider
 	{
 		IEnumerable<Hand> GetMarkedHands();
+		bool IsMarked(Hand hand);
 		void Mark(Hand hand);
+		void Unmark(Hand hand);
 	}
 
 	/// <summary>
-	/// Keeps the marked hands' database ids in a file and tells HandMarked subscribers of each new
-	/// mark.
+	/// Keeps the marked hands' database ids in a file and tells HandMarked and HandUnmarked
+	/// subscribers of each change.
 	/// </summary>
 	public class MarkedHandsProvider : IMarkedHandsProvider
 	{
@@ -39,17 +41,33 @@ namespace ZenreVex.DataView
 		/// </summary>
 		public IEnumerable<Hand> GetMarkedHands()
 		{
-			return handIds.AsEnumerable().Reverse().ToHandsFromDatabase(true, true);
+			var ids = handIds.AsEnumerable().Reverse().ToList();
+			return ids.ToHandsFromDatabase(true, true).OrderBy(x => ids.IndexOf(x.IdInDatabase));
 		}
+
+		public bool IsMarked(Hand hand) => handIds.Contains(hand.IdInDatabase);
 
 		public void Mark(Hand hand)
 		{
 			if (handIds.Contains(hand.IdInDatabase))
 				return;
 			handIds.Add(hand.IdInDatabase);
+			Save();
+			Workflow.EventAggregator.GetEvent<HandMarked>().Publish(hand);
+		}
+
+		public void Unmark(Hand hand)
+		{
+			if (!handIds.Remove(hand.IdInDatabase))
+				return;
+			Save();
+			Workflow.EventAggregator.GetEvent<HandUnmarked>().Publish(hand);
+		}
+
+		private void Save()
+		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			new SaveLoadObjectProto().TrySaveObject(FilePath, handIds);
-			Workflow.EventAggregator.GetEvent<HandMarked>().Publish(hand);
 		}
 	}
 }

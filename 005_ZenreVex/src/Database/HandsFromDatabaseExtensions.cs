@@ -11,7 +11,7 @@ namespace ZenreVex.Database
 	public static class HandsFromDatabaseExtensions
 	{
 		/// <summary>
-		/// Reads the hand histories with these ids from the program's database (ConfigDbServer) and
+		/// Reads the hand histories with these ids from the program's database (ConnectionProvider) and
 		/// parses them, with the registered reg helper when withRegs and the configured game types when
 		/// withGameTypes; histories that don't parse are skipped.
 		/// </summary>
@@ -23,7 +23,7 @@ namespace ZenreVex.Database
 
 			var regHelper = withRegs ? Workflow.Get<IRegHelper>() : null;
 			var gameTypes = withGameTypes ? ConfigGameTypes.I.GameTypes : null;
-			using (var connection = PgDatabaseHelper.GetConnection(ConfigDbServer.I.ServerConnection, ConfigDbServer.I.DatabaseName))
+			using (var connection = ConnectionProvider.GetConnection())
 			using (var command = new NpgsqlCommand(handsSet.GetHandsQuery(), connection))
 			{
 				connection.Open();

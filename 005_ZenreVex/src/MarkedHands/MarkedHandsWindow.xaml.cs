@@ -11,6 +11,11 @@ namespace ZenreVex.MarkedHands
     {
         private bool _contentLoaded;
 
+        public MarkedHandsWindow()
+        {
+            InitializeComponent();
+        }
+
         [DebuggerNonUserCode]
         [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()

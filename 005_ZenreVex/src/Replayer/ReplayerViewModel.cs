@@ -178,6 +178,18 @@ namespace ZenreVex.Replayer
             get => switchProfileCommand;
             set => switchProfileCommand = value;
         }
+        /// <summary>
+        /// Marks the hand shown for review, or unmarks it when it is marked.
+        /// </summary>
+        public System.Windows.Input.ICommand ToggleMarkCommand => new RelayCommand(() =>
+        {
+            var provider = Workflow.Get<IMarkedHandsProvider>();
+            if (provider.IsMarked(CurrentHand.Hand))
+                provider.Unmark(CurrentHand.Hand);
+            else
+                provider.Mark(CurrentHand.Hand);
+        }, () => CurrentHand?.Hand.IdInDatabase > 0 && Workflow.Get<IMarkedHandsProvider>() != null);
+
         public System.Windows.Input.ICommand SetHandCommand => new RelayCommand(() =>
         {
             string hh = null;

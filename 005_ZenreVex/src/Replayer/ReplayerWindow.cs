@@ -40,6 +40,9 @@ namespace ZenreVex.Replayer
                 button.SetBinding(Button.CommandProperty, new Binding("Navigation." + command));
                 buttons.Children.Add(button);
             }
+            var mark = new Button { Content = "Mark / unmark", Margin = new Thickness(2) };
+            mark.SetBinding(Button.CommandProperty, new Binding("ToggleMarkCommand"));
+            buttons.Children.Add(mark);
             panel.Children.Add(buttons);
             var list = new ListBox();
             list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("HandList.HandIds"));
