@@ -56,6 +56,12 @@ namespace ZenreVex.DataView
 
         public NoteBox() : base()
         {
+            AllowDrop = true;
+            Drop += NoteBox_Drop;
+            DragEnter += NoteBox_DragEnter;
+            KeyDown += NoteBox_KeyDown;
+            KeyUp += NoteBox_TextChanged;
+            MouseDown += NoteBox_MouseDown;
         }
 
         private void NoteBox_Drop(object sender, DragEventArgs e)

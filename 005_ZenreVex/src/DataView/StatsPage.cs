@@ -65,6 +65,10 @@ namespace ZenreVex.DataView
 			{
 				AddLogicalChild(new StatsTableViewLogical(statsTable, data, context));
 			}
+			else if (statPageItem.Content is NotesContainer)
+			{
+				AddLogicalChild(new NotesContainerViewLogical(data));
+			}
 			if (context.IsHud && !context.IsInnerPopup)
 			{
 				Workflow.EventAggregator.GetEvent<StatPageItemMovedInHud>().Subscribe(OnStatPageItemMoved);

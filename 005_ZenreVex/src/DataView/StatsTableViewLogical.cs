@@ -2,15 +2,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.Hud;
+using ZenreVex.Import;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
 	/// <summary>
 	/// A stats table: a grid with a logical cell for each of the table's cells it can show (filter
-	/// and expression stats, texts, hands counter, badges, postflop diagrams), placed at the cell's
+	/// and expression stats, texts, hands counter, badges, postflop diagrams, the player's own
+	/// values and the notes icon), placed at the cell's
 	/// row and column. When the player folds, the cells hidden on fold are taken out until the fold
 	/// is rolled back.
 	/// </summary>
@@ -51,8 +54,12 @@ namespace ZenreVex.DataView
 					return filterLogical;
 				case TextCellContent text:
 					return new TextBlockLogical { Text = text.Text, FontOptions = text.FontOptions, HorizontalAlignment = text.HorizontalAlignment, VerticalAlignment = text.VerticalAlignment };
-				case HandsCounterCellContent _:
-					return new TextBlockLogical { Text = data.HandsCount.ToString() };
+				case HandsCounterCellContent handsCounter:
+					return new TextBlockLogical { Text = Workflow.Get<HandsCounterDataProvider>().GetHandsCount(data.GameTypeStatData, handsCounter.FilterId, data.HandsCount).ToString() };
+				case SystemStatCellContent systemStat:
+					return new SystemStatCellContentViewLogical(systemStat, data, context);
+				case NotesIconCellContent _:
+					return new NotesIconCellContentViewLogical(data);
 				case BadgeCellContent badge:
 					return new BadgeCellContentViewLogical(badge, data);
 				case PostflopDiagramCellContent postflopDiagram:

@@ -1,15 +1,29 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.Hud
 {
 	/// <summary>
-	/// The filters a HUD profile's display options test hands with, loaded once per profile.
+	/// The filters a HUD profile's display options test hands with, loaded once per profile and
+	/// again after the profile is saved.
 	/// </summary>
 	public class HudProfileProxyProvider
 	{
 		private readonly Dictionary<int, HudPopupProxy> proxies = new Dictionary<int, HudPopupProxy>();
+
+		public HudProfileProxyProvider()
+		{
+			Workflow.EventAggregator.GetEvent<MultiEntitySaved<HudProfile>>().Subscribe(OnProfileSaved);
+		}
+
+		private void OnProfileSaved(HudProfile profile)
+		{
+			lock (proxies)
+				proxies.Remove(profile.Id);
+		}
 
 		public HudPopupProxy GetProxy(int hudProfileId)
 		{

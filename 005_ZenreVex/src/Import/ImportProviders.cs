@@ -1,3 +1,5 @@
+using ZenreVex.DataModel;
+
 namespace ZenreVex.Import
 {
     /// <summary>
@@ -22,9 +24,17 @@ namespace ZenreVex.Import
     }
 
     /// <summary>
-    /// The counts of hands shown while importing, registered for the import view.
+    /// The counts of hands that hands counter cells show.
     /// </summary>
     public class HandsCounterDataProvider
     {
+        /// <summary>
+        /// The player's hands of the game type that the filter counts (its cases); all his hands of
+        /// the game type (handsCount) when the cell names no filter.
+        /// </summary>
+        public int GetHandsCount(GameTypeStatData gameTypeStatData, int filterId, int handsCount)
+        {
+            return filterId == 0 ? handsCount : gameTypeStatData?.GetStatData(filterId)?.Cases ?? 0;
+        }
     }
 }

@@ -51,7 +51,8 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Writes the entity into its folder, giving a new one the next free id.
+        /// Writes the entity into its folder, giving a new one the next free id, and publishes
+        /// MultiEntitySaved.
         /// </summary>
         public T Save(T entity)
         {
@@ -63,6 +64,7 @@ namespace ZenreVex.Model
                 Serializer.Serialize<MultiEntity>(file, entity);
             if (!ListObjects.Contains(entity))
                 ListObjects.Add(entity);
+            global::Common.Workflow.EventAggregator.GetEvent<MultiEntitySaved<T>>().Publish(entity);
             return entity;
         }
 

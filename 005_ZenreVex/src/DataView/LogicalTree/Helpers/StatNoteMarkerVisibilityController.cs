@@ -13,8 +13,6 @@ namespace ZenreVex.DataView.LogicalTree.Helpers
 		public static readonly DependencyProperty StatNoteMarkerVisibilityControllerProperty = DependencyProperty.RegisterAttached(
 			"StatNoteMarkerVisibilityController", typeof(StatNoteMarkerVisibilityController), typeof(StatNoteMarkerVisibilityController), new PropertyMetadata(null));
 
-		private static readonly System.Windows.Media.Brush MarkerBrush = "#40FFD700".ToBrush();
-
 		private readonly TextBlock _textBlock;
 		private readonly StatisticsViewData _data;
 		private readonly int _filterId;
@@ -43,7 +41,7 @@ namespace ZenreVex.DataView.LogicalTree.Helpers
 
 		private void Update()
 		{
-			_textBlock.Background = _data.FilterIdsWithNotes?.Contains(_filterId) == true ? MarkerBrush : null;
+			_textBlock.Background = _data.FilterIdsWithNotes?.Contains(_filterId) == true ? ZenreVex.Config.ConfigNotes.I.StatNoteMarkerBrush.ToBrush() : null;
 		}
 	}
 }
