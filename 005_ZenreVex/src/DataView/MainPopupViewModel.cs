@@ -99,10 +99,11 @@ namespace ZenreVex.DataView
                        }
                        else
                        {
-                           // Outside that room CurrentHand is dereferenced without a null check,
-                           // so a current hand must exist here.
-                           Context.HeroPlayer = (ConfigRooms.I.GetHeroname(Data.CurrentHand.Room)
-                                                ?? ConfigHeronames.I.GetSingleHeroname(Data.CurrentHand.Room)).ToNicknameRoom(Data.CurrentHand.Room);
+                           // Without a current hand (a popup opened from the players list) the
+                           // player's own room is used.
+                           var room = Data.CurrentHand?.Room ?? Data.Player.Room;
+                           Context.HeroPlayer = (ConfigRooms.I.GetHeroname(room)
+                                                ?? ConfigHeronames.I.GetSingleHeroname(room)).ToNicknameRoom(room);
                        }
 
                        // A default NicknameRoom means no hero could be resolved; the pop-up is

@@ -15,7 +15,8 @@ namespace ZenreVex.DataView.LogicalTree.Helpers
 	{
 		/// <summary>
 		/// The window of the assigned popup profile, built but not shown; null when the profile is
-		/// missing or has no pages.
+		/// missing or has no pages. Outside the main popup, a click on it that doesn't move it opens
+		/// the player's main popup instead.
 		/// </summary>
 		public static Window GetAssignedPopupWindow(int assignedPopupId, StatisticsViewData data, StatisticsViewContext context)
 		{
@@ -30,6 +31,8 @@ namespace ZenreVex.DataView.LogicalTree.Helpers
 			popupLogical.RootView = window;
 			ManualTreeHelper.SetLogicalView(window, popupLogical);
 			ManualPopupHelper.InitializePopup(window, popupLogical, mainPopupLogical);
+			if (!context.IsMainPopup)
+				window.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context.Clone(), data.CurrentHand);
 			return window;
 		}
 
