@@ -53,6 +53,9 @@ namespace ZenreVex.Replayer
             foreach (var profile in viewModel.AvailableProfiles)
                 profiles.Children.Add(CreateButton(System.IO.Path.GetFileName(profile.RootDir), "SwitchProfileCommand", profile));
             options.Children.Add(profiles);
+            var mark = new Button { Content = "Mark / unmark", Margin = new Thickness(2), HorizontalAlignment = HorizontalAlignment.Left };
+            mark.SetBinding(Button.CommandProperty, new Binding("ToggleMarkCommand"));
+            options.Children.Add(mark);
             panel.Children.Add(options);
             var list = new ListBox();
             list.SetBinding(VisibilityProperty, new Binding("ShowHandList") { Converter = new BooleanToVisibilityConverter() });
