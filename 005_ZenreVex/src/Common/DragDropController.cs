@@ -405,40 +405,49 @@ namespace ZenreVex.Common
 
 		[ProtoBuf.ProtoMember(3)] public BorderTypes BorderType;
 
-		public Thickness BorderThickness
-		{
-			get
-			{
-				switch (BorderType)
-				{
-					case BorderTypes.All:
-					// Outer gives the same four-sided thickness as All.
-					case BorderTypes.Outer:
-						return ThicknessHelper.Create(true, true, true, true)
-							.Multiply(EdgeValue);
-					case BorderTypes.BottomOnly:
-						return ThicknessHelper.Create(false, false, false, true).Multiply(EdgeValue);
-					case BorderTypes.LeftOnly:
-						return ThicknessHelper.Create(true, false, false, false).Multiply(EdgeValue);
-					case BorderTypes.RightOnly:
-						return ThicknessHelper.Create(false, false, true, false).Multiply(EdgeValue);
-					case BorderTypes.TopOnly:
-						return ThicknessHelper.Create(false, true, false, false).Multiply(EdgeValue);
-					case BorderTypes.Inner:
-					// Inner and NoBoder have no edge thickness of their own.
-					case BorderTypes.NoBoder:
-						return new Thickness();
-					default:
-						// Any enum value not listed here throws instead of producing a thickness.
-						throw new ArgumentOutOfRangeException(nameof(BorderType));
-				}
-			}
-		}
-
 		public bool IsDefault()
 		{
 			// The default is an Outer border with near-zero width and no brush.
 			return EdgeValue.IsAlmostZero() && string.IsNullOrWhiteSpace(Brush) && BorderType == BorderTypes.Outer;
+		}
+	}
+
+	/// <summary>
+	/// The thickness a border draws, kept out of BorderOptions, whose members protobuf-net reflects.
+	/// </summary>
+	public static class BorderOptionsThickness
+	{
+		extension(BorderOptions options)
+		{
+			public Thickness BorderThickness
+			{
+				get
+				{
+					switch (options.BorderType)
+					{
+						case BorderTypes.All:
+						// Outer gives the same four-sided thickness as All.
+						case BorderTypes.Outer:
+							return ThicknessHelper.Create(true, true, true, true)
+								.Multiply(options.EdgeValue);
+						case BorderTypes.BottomOnly:
+							return ThicknessHelper.Create(false, false, false, true).Multiply(options.EdgeValue);
+						case BorderTypes.LeftOnly:
+							return ThicknessHelper.Create(true, false, false, false).Multiply(options.EdgeValue);
+						case BorderTypes.RightOnly:
+							return ThicknessHelper.Create(false, false, true, false).Multiply(options.EdgeValue);
+						case BorderTypes.TopOnly:
+							return ThicknessHelper.Create(false, true, false, false).Multiply(options.EdgeValue);
+						case BorderTypes.Inner:
+						// Inner and NoBoder have no edge thickness of their own.
+						case BorderTypes.NoBoder:
+							return new Thickness();
+						default:
+							// Any enum value not listed here throws instead of producing a thickness.
+							throw new ArgumentOutOfRangeException(nameof(options.BorderType));
+					}
+				}
+			}
 		}
 	}
 

@@ -18,7 +18,7 @@ namespace ZenreVex.Model
         /// stored exactly this value. The Positions getter maps it to AllPositions.
         /// </summary>
         private const Positions AllPositionsWithoutStraddle = Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
-        private const Positions AllPositions = Positions.Straddle | AllPositionsWithoutStraddle;
+        internal const Positions AllPositions = Positions.Straddle | AllPositionsWithoutStraddle;
 
         [ProtoMember(1)]
         public ActionTypes Type;
@@ -140,60 +140,6 @@ namespace ZenreVex.Model
                 StatRanges.Count == 0 &&
                 PositionsUpdated == null &&
                 PlayerId == 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public IEnumerable<Inline> GetDescriptionInlines()
-        {
-            var popupHudEditorScope = ConfigFilterDescription.I;
-            // The title is styled differently for player and villain actions. The details that
-            // follow are indented under it.
-            yield return new Run(GetTitle()).WithFontOptions(IsPlayersAction ? popupHudEditorScope.PlayersActionFont : popupHudEditorScope.VillainsActionFont);
-
-            foreach (var x in GetDetailsInlines())
-            {
-                // Each Run's text is changed in place before it is yielded. The prefix is added on
-                // every enumeration, and only to the Run objects this loop receives.
-                x.Text = popupHudEditorScope.Indent + x.Text;
-                yield return x;
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public IEnumerable<Run> GetDetailsInlines()
-        {
-            var popupHudEditorScope = ConfigFilterDescription.I;
-            var actionInFilter = this;
-            // A position line is emitted only when the seats are narrowed. The "any seat" case
-            // adds no text.
-            if (actionInFilter.Positions != AllPositions)
-                yield return new Run(Properties.Poker.Position + ": " + actionInFilter.Positions.ToStringRepresentation()).WithFontOptions(popupHudEditorScope.DetailsFont);
-
-            // 0 means no specific player is required, so no line is produced.
-            if (actionInFilter.PlayerId != 0)
-                yield return new Run("Player Id = " + actionInFilter.PlayerId).WithFontOptions(popupHudEditorScope.DetailsFont);
-
-            foreach (var s in AutoDescriptionHelper.GetDescription(actionInFilter.Pars, x => AutoDescriptionHelper.GetDescription(x)))
-                yield return s;
-
-            if (actionInFilter.StatRanges.Count > 0)
-            {
-                foreach (FilterStatRange statRange in actionInFilter.StatRanges)
-                {
-                    // Stat ranges whose FilterId is not a valid Filter id produce no line.
-                    if (statRange.FilterId.IsValidEntityId<Filter>())
-                    {
-                        yield return new Run(statRange.GetDescription()).WithFontOptions(popupHudEditorScope.DetailsFont);
-                    }
-                }
-
-                // The footnote depends only on the flag and a non-empty list. It still appears
-                // when every range above was skipped for an invalid FilterId.
-                if (actionInFilter.IsStatRangesAppliedToLeftVillains)
-                {
-                    yield return new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(popupHudEditorScope.FootnoteFont);
-                }
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -350,6 +296,66 @@ namespace ZenreVex.Model
             // Output looks like "Player Raise (2)". The count part is dropped when there are no
             // parameters, which leaves a trailing space.
             return $"{(IsPlayersAction ? "Player" : "Villain")} {Type} {(Pars.Count > 0 ? ("(" + Pars.Count + ")") : null)}";
+        }
+    }
+
+    /// <summary>
+    /// The description of a filter's action as text runs, kept out of ActionInFilter, whose
+    /// members protobuf-net reflects.
+    /// </summary>
+    public static class ActionInFilterDescription
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Inline> GetDescriptionInlines(this ActionInFilter actionInFilter)
+        {
+            var popupHudEditorScope = ConfigFilterDescription.I;
+            // The title is styled differently for player and villain actions. The details that
+            // follow are indented under it.
+            yield return new Run(actionInFilter.GetTitle()).WithFontOptions(actionInFilter.IsPlayersAction ? popupHudEditorScope.PlayersActionFont : popupHudEditorScope.VillainsActionFont);
+
+            foreach (var x in actionInFilter.GetDetailsInlines())
+            {
+                // Each Run's text is changed in place before it is yielded. The prefix is added on
+                // every enumeration, and only to the Run objects this loop receives.
+                x.Text = popupHudEditorScope.Indent + x.Text;
+                yield return x;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Run> GetDetailsInlines(this ActionInFilter actionInFilter)
+        {
+            var popupHudEditorScope = ConfigFilterDescription.I;
+            // A position line is emitted only when the seats are narrowed. The "any seat" case
+            // adds no text.
+            if (actionInFilter.Positions != ActionInFilter.AllPositions)
+                yield return new Run(Properties.Poker.Position + ": " + actionInFilter.Positions.ToStringRepresentation()).WithFontOptions(popupHudEditorScope.DetailsFont);
+
+            // 0 means no specific player is required, so no line is produced.
+            if (actionInFilter.PlayerId != 0)
+                yield return new Run("Player Id = " + actionInFilter.PlayerId).WithFontOptions(popupHudEditorScope.DetailsFont);
+
+            foreach (var s in AutoDescriptionHelper.GetDescription(actionInFilter.Pars, x => AutoDescriptionHelper.GetDescription(x)))
+                yield return s;
+
+            if (actionInFilter.StatRanges.Count > 0)
+            {
+                foreach (FilterStatRange statRange in actionInFilter.StatRanges)
+                {
+                    // Stat ranges whose FilterId is not a valid Filter id produce no line.
+                    if (statRange.FilterId.IsValidEntityId<Filter>())
+                    {
+                        yield return new Run(statRange.GetDescription()).WithFontOptions(popupHudEditorScope.DetailsFont);
+                    }
+                }
+
+                // The footnote depends only on the flag and a non-empty list. It still appears
+                // when every range above was skipped for an invalid FilterId.
+                if (actionInFilter.IsStatRangesAppliedToLeftVillains)
+                {
+                    yield return new Run("*" + Properties.PopupHudEditor.StatRangesAppliedToLeftVillains).WithFontOptions(popupHudEditorScope.FootnoteFont);
+                }
+            }
         }
     }
 }

@@ -637,7 +637,7 @@ namespace ZenreVex.Model
 		public TextBlock GetDescriptionView()
 		{
 			var tb = new TextBlock();
-			GetDescriptionInlines().ForEach(x =>
+			this.GetDescriptionInlines().ForEach(x =>
 			{
 				tb.Inlines.Add(x);
 
@@ -653,48 +653,6 @@ namespace ZenreVex.Model
 			tb.Inlines.Remove(tb.Inlines.LastInline);
 
 			return tb;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public IEnumerable<Inline> GetDescriptionInlines()
-		{
-			var config = ConfigFilterDescription.I;
-			var isInitialHeaderShown = false;
-			var customDescriptions = GetCustomDescriptions().ToList();
-
-			foreach (var currentValue in GetInitialDescriptionStrokes(customDescriptions))
-			{
-				if (!isInitialHeaderShown)
-				{
-					yield return new Run(Properties.Common.Initial.ToUpper()).WithFontOptions(config.Header1);
-					isInitialHeaderShown = true;
-				}
-
-				yield return new Run(currentValue).WithFontOptions(config.DisplayOptionsFont);
-			}
-
-			if (isInitialHeaderShown)
-			{
-				yield return new LineBreak();
-			}
-
-			// The Dynamic header appears when some street is hidden even if no dynamic field
-			// differs from default.
-			if (!ShowOnAllStreets ||
-				GetDynamicDecriptionStrokes(customDescriptions).Any())
-			{
-				yield return new Run(Properties.Common.Dynamic.ToUpper()).WithFontOptions(config.Header1);
-
-				if (!ShowOnAllStreets)
-				{
-					yield return new Run(GetStreetsOptionsDecstiption()).WithFontOptions(config.DisplayOptionsFont);
-				}
-
-				foreach (var currentValue in GetDynamicDecriptionStrokes(customDescriptions))
-				{
-					yield return new Run(currentValue).WithFontOptions(config.DisplayOptionsFont);
-				}
-			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -832,5 +790,54 @@ namespace ZenreVex.Model
 			}
 		}
 		#endregion
+	}
+
+	/// <summary>
+	/// The description of display options as text runs, kept out of DisplayOptions, whose members
+	/// protobuf-net reflects.
+	/// </summary>
+	public static class DisplayOptionsDescription
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static IEnumerable<Inline> GetDescriptionInlines(this DisplayOptions options)
+		{
+			var config = ConfigFilterDescription.I;
+			var isInitialHeaderShown = false;
+			var customDescriptions = DisplayOptions.GetCustomDescriptions().ToList();
+
+			foreach (var currentValue in options.GetInitialDescriptionStrokes(customDescriptions))
+			{
+				if (!isInitialHeaderShown)
+				{
+					yield return new Run(Properties.Common.Initial.ToUpper()).WithFontOptions(config.Header1);
+					isInitialHeaderShown = true;
+				}
+
+				yield return new Run(currentValue).WithFontOptions(config.DisplayOptionsFont);
+			}
+
+			if (isInitialHeaderShown)
+			{
+				yield return new LineBreak();
+			}
+
+			// The Dynamic header appears when some street is hidden even if no dynamic field
+			// differs from default.
+			if (!options.ShowOnAllStreets ||
+				options.GetDynamicDecriptionStrokes(customDescriptions).Any())
+			{
+				yield return new Run(Properties.Common.Dynamic.ToUpper()).WithFontOptions(config.Header1);
+
+				if (!options.ShowOnAllStreets)
+				{
+					yield return new Run(options.GetStreetsOptionsDecstiption()).WithFontOptions(config.DisplayOptionsFont);
+				}
+
+				foreach (var currentValue in options.GetDynamicDecriptionStrokes(customDescriptions))
+				{
+					yield return new Run(currentValue).WithFontOptions(config.DisplayOptionsFont);
+				}
+			}
+		}
 	}
 }

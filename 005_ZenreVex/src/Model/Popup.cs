@@ -74,6 +74,7 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(5)]
         public Guid IdInPage = Guid.NewGuid();
+        [ProtoMember(6)]
         public DisplayOptions DisplayOptions;
         [ProtoMember(7)]
         public bool IsShownOnHero;
@@ -84,6 +85,7 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(9)]
         public RectValue Bounds;
+        [ProtoMember(10)]
         public BorderOptions Border;
 
         public DisplayOptions GetOrCreateDisplayOptions() => DisplayOptions ?? (DisplayOptions = new DisplayOptions());
@@ -142,6 +144,7 @@ namespace ZenreVex.Model
         public ProtoObject Content;
         [ProtoMember(4)]
         public bool IsDisplayOptionsHidden;
+        [ProtoMember(14)]
         public DisplayOptions DisplayOptions;
         [ProtoMember(5)]
         public int ColumnSpan = 1;
@@ -251,6 +254,11 @@ namespace ZenreVex.Model
         public bool IsPopupAssigned;
         [ProtoMember(8)]
         public int AssignedPopupId;
+        /// <summary>
+        /// The template FontOptions came from; 0 for a custom font.
+        /// </summary>
+        [ProtoMember(9)]
+        public int FontTemplateId;
 
         public TextCellContent()
         {
@@ -266,8 +274,8 @@ namespace ZenreVex.Model
         /// </summary>
         public Templatable<FontOptions> TemplatableFontOptions
         {
-            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
-            set => FontOptions = value?.Value;
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions) { TemplateId = FontTemplateId };
+            set { FontOptions = value?.Value; FontTemplateId = value?.TemplateId ?? 0; }
         }
     }
 
@@ -303,14 +311,19 @@ namespace ZenreVex.Model
         public bool IsPopupAssigned;
         [ProtoMember(10)]
         public int AssignedPopupId;
+        /// <summary>
+        /// The template FontOptions came from; 0 for a custom font.
+        /// </summary>
+        [ProtoMember(11)]
+        public int FontTemplateId;
 
         /// <summary>
         /// The font as the editor edits it (FontOptions holds its value).
         /// </summary>
         public Templatable<FontOptions> TemplatableFontOptions
         {
-            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
-            set => FontOptions = value?.Value;
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions) { TemplateId = FontTemplateId };
+            set { FontOptions = value?.Value; FontTemplateId = value?.TemplateId ?? 0; }
         }
     }
 
@@ -352,14 +365,19 @@ namespace ZenreVex.Model
         public bool IsPopupAssigned;
         [ProtoMember(7)]
         public int AssignedPopupId;
+        /// <summary>
+        /// The template FontOptions came from; 0 for a custom font.
+        /// </summary>
+        [ProtoMember(8)]
+        public int FontTemplateId;
 
         /// <summary>
         /// The font as the editor edits it (FontOptions holds its value).
         /// </summary>
         public Templatable<FontOptions> TemplatableFontOptions
         {
-            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions);
-            set => FontOptions = value?.Value;
+            get => FontOptions == null ? null : new Templatable<FontOptions>(FontOptions) { TemplateId = FontTemplateId };
+            set { FontOptions = value?.Value; FontTemplateId = value?.TemplateId ?? 0; }
         }
     }
 
