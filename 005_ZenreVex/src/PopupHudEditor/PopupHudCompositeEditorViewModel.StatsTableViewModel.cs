@@ -60,7 +60,7 @@ namespace ZenreVex.PopupHudEditor
         public double GetColumnActualWidth(int column)
         {
             // находим ячейки с минимальным colspan, в этих ячейках находим макисмальную ширину.
-            int minColSpan = int.MinValue;
+            int minColSpan = int.MaxValue;
             double actualWidth = 0;
             if (Cells.Any(x => x.Column == column && x.ColumnSpan == 1))
                 return Cells.First(x => x.Column == column && x.ColumnSpan == 1).ActualWidth;
@@ -101,7 +101,7 @@ namespace ZenreVex.PopupHudEditor
         public double GetRowActualHeight(int row)
         {
             // находим ячейки с минимальным rowspan, в этих ячейках находим макисмальную высоту.
-            int minRowSpan = int.MinValue;
+            int minRowSpan = int.MaxValue;
             double actualHeight = 0;
             foreach (StatsTableCellViewModel cell in Cells.Where(cell => cell.Row <= row && cell.Row + cell.RowSpan - 1 >= row))
             {
