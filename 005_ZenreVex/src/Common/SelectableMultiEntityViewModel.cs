@@ -1,3 +1,6 @@
+using System.Windows.Input;
+using Common;
+
 namespace ZenreVex.Common
 {
     /// <summary>
@@ -8,7 +11,13 @@ namespace ZenreVex.Common
     {
         public SelectableMultiEntityViewModel(T model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
+            SelectCommand = new RelayCommand(() => SetModel(SearchMultiEntityDialogService.ShowSearchDialog<T>() ?? Model));
         }
+
+        /// <summary>
+        /// Lets the user pick the entity in the search dialog; cancelling keeps the current one.
+        /// </summary>
+        public ICommand SelectCommand { get; }
 
         public override void SetModel(T model)
         {

@@ -19,6 +19,13 @@ namespace ZenreVex.Config
     {
         #region Setup
 
+        public BadgeViewModel(Badge model) : base(model, false)
+        {
+            BackgroundPicker = new ColorPickerViewModel(model.Background);
+            BackgroundPicker.SelectedColorChanged += ChangedBackground;
+            SetModel(model);
+        }
+
         /// <summary>
         /// Copies the badge into editable view-model state. BackgroundPicker must already be
         /// assigned before this is called.
@@ -38,8 +45,8 @@ namespace ZenreVex.Config
             };
 
             Text = model.Text;
-            Border = new BorderOptionsViewModel(model.Border);
-            FontOptions = new FontOptionsViewModel(model.FontOptions);
+            Border = new BorderOptionsViewModel(model.Border ?? new BorderOptions());
+            FontOptions = new FontOptionsViewModel(model.FontOptions ?? ZenreVex.Common.FontOptions.Default);
 
             // Sets the picker and the property separately, so both show the model's colour right
             // after loading.

@@ -26,6 +26,7 @@ namespace ZenreVex.FilterEditor
 
         public ActionInFilterViewModel(ActionInFilter model, bool setModel = true, object parent = null) : base(model, setModel, parent)
         {
+            PropertyChanged += UpdateIsDefaultIfPropertyChanged;
         }
 
         private FilterActionTypes _filterActionType;

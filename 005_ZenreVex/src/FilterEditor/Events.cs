@@ -22,4 +22,16 @@ namespace ZenreVex.FilterEditor
 	public class ActionInFilterUnselected : CompositePresentationEvent<ActionInFilterViewModel>
 	{
 	}
+
+	public class ActionInFilterAdded : CompositePresentationEvent<ActionInFilterViewModel>
+	{
+	}
+
+	public class ActionInFilterRemoved : CompositePresentationEvent<ActionInFilterViewModel>
+	{
+	}
+
+	public class ActionRowsChanged : CompositePresentationEvent<ActionRowViewModel>
+	{
+	}
 }

@@ -19,6 +19,9 @@ namespace ZenreVex.FilterEditor
             global::Common.Workflow.EventAggregator.GetEvent<ActionRowUnselected>().Subscribe(OnActionRowUnselected);
             global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(OnActionSelected);
             global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterUnselected>().Subscribe(OnActionUnselected);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterAdded>().Subscribe(OnActionAdded);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterRemoved>().Subscribe(OnActionRemoved);
+            global::Common.Workflow.EventAggregator.GetEvent<ActionRowsChanged>().Subscribe(OnCollectionChanged);
         }
 
         public UndoRedoManager UndoRedoManager

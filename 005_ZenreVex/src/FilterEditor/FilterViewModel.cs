@@ -2,11 +2,54 @@ using System;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
 {
+    /// <summary>
+    /// The filter editor: the filter's name and description, its actions per street and its hand
+    /// strength card, with one undo history; GetModel writes them into the filter.
+    /// </summary>
+    public class FilterViewModel : MultiEntityViewModel<Filter>, IHasUndoRedoCommands
+    {
+        public FilterViewModel(Filter model) : base(model, false)
+        {
+            UndoRedoManager = new UndoRedoManager();
+            SetModel(model);
+            UndoCommand = new RelayCommand(UndoRedoManager.Undo, () => UndoRedoManager.HasUndoOperations);
+            RedoCommand = new RelayCommand(UndoRedoManager.Redo, () => UndoRedoManager.HasRedoOperations);
+        }
+
+        public UndoRedoManager UndoRedoManager { get; }
+
+        public FilterActionTabViewModel Actions { get; private set; }
+
+        public HandStrengthExpressionPanelViewModel HandStrength { get; private set; }
+
+        public ICommand UndoCommand { get; }
+
+        public ICommand RedoCommand { get; }
+
+        public override void SetModel(Filter model)
+        {
+            base.SetModel(model);
+            Actions = new FilterActionTabViewModel(model, UndoRedoManager);
+            HandStrength = new HandStrengthExpressionPanelViewModel(model.HandStregth.Card, UndoRedoManager, this);
+        }
+
+        public override Filter GetModel(Filter model)
+        {
+            base.GetModel(model);
+            Actions.GetModel(model);
+            model.HandStregth.Card = HandStrength.GetModel();
+            return model;
+        }
+    }
+
     /// <summary>
     /// Left-indents a card cell so rows line up across tree depths.
     /// </summary>

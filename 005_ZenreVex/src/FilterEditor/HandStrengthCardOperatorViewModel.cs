@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
@@ -24,6 +25,7 @@ namespace ZenreVex.FilterEditor
         public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model, UndoRedoManager undoRedoManager, object parent) : base(model, true, parent)
         {
             _undoRedoManager = undoRedoManager;
+            AvailableOperators = EnumHelper.GetValues<HandStrengthOperators>().ToList();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,6 +55,8 @@ namespace ZenreVex.FilterEditor
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                var old = _selectedOperator;
+                _undoRedoManager?.Push(x => x.SelectedOperator = old, this);
                 _selectedOperator = value;
                 // Raised on every assignment, even when the value is unchanged.
                 RaisePropertyChanged("SelectedOperator");

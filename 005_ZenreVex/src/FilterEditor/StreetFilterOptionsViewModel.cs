@@ -17,7 +17,13 @@ namespace ZenreVex.FilterEditor
             Street = street;
             UndoRedoManager = undoRedoManager;
             SetModel(model);
+            AddActionRowCommand = new RelayCommand(() => InsertActionRow(ActionRows.Count, new ActionRowViewModel(new ActionRow(), this)));
+            RemoveActionRowCommand = new RelayCommand<ActionRowViewModel>(RemoveActionRow, x => x != null);
         }
+
+        public RelayCommand AddActionRowCommand { get; }
+
+        public RelayCommand<ActionRowViewModel> RemoveActionRowCommand { get; }
 
         public Streets Street { get; }
 
@@ -33,13 +39,32 @@ namespace ZenreVex.FilterEditor
             ActionRows = new ObservableCollection<ActionRowViewModel>(model.ActionRows.Select(x => new ActionRowViewModel(x, this)));
         }
 
+        private void InsertActionRow(int index, ActionRowViewModel row)
+        {
+            ActionRows.Insert(index, row);
+            UndoRedoManager?.Push(x => x.RemoveActionRow(row), this);
+            Workflow.EventAggregator.GetEvent<ActionRowsChanged>().Publish(row);
+        }
+
+        private void RemoveActionRow(ActionRowViewModel row)
+        {
+            var index = ActionRows.IndexOf(row);
+            if (index < 0)
+                return;
+            row.IsSelected = false;
+            ActionRows.RemoveAt(index);
+            UndoRedoManager?.Push(x => x.InsertActionRow(index, row), this);
+            Workflow.EventAggregator.GetEvent<ActionRowsChanged>().Publish(row);
+        }
+
         /// <summary>
-        /// Writes the street, its rows and its details (null when default) into the model.
+        /// Writes the street, its rows that hold an action and its details (null when default) into
+        /// the model.
         /// </summary>
         public override StreetFilterOptions GetModel(StreetFilterOptions model)
         {
             model.Street = Street;
-            model.ActionRows = ActionRows.Select(x => x.GetModel()).ToList();
+            model.ActionRows = ActionRows.Where(x => x.Actions.Count > 0).Select(x => x.GetModel()).ToList();
             var details = StreetDetails.GetModel();
             model.StreetDetails = details.IsDefault() ? null : details;
             return model;

@@ -12,5 +12,15 @@ namespace ZenreVex.PopupHudEditor
         public FiltersListViewModel(List<Filter> model) : base(model, null, x => new MultiEntityViewModel<Filter>(x))
         {
         }
+
+        /// <summary>
+        /// Adds the filter the user picks in the search dialog.
+        /// </summary>
+        public override void OnAddNewItemExecute()
+        {
+            var filter = SearchMultiEntityDialogService.ShowFilterSearchDialog();
+            if (filter != null)
+                AddItem(CreateViewModelInstance(filter));
+        }
     }
 }

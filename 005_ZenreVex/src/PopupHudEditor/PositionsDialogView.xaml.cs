@@ -16,6 +16,11 @@ namespace ZenreVex.PopupHudEditor
 	{
 		private bool contentLoaded;
 
+		public PositionsDialogView()
+		{
+			InitializeComponent();
+		}
+
 		[DebuggerNonUserCode]
 		[MethodImpl(
 			MethodImplOptions.NoInlining)]

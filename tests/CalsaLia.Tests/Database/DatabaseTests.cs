@@ -32,6 +32,7 @@ namespace CalsaLia.Tests.Database
 		public void Dispose() => PgDatabaseHelper.DropDatabase(ServerConnection, DatabaseName);
 	}
 
+	[Collection("CurrentDirectory")]
 	public class DatabaseTests : IClassFixture<TestDatabase>
 	{
 		readonly TestDatabase _db;
