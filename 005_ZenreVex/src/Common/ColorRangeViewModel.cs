@@ -37,7 +37,7 @@ namespace ZenreVex.Common
 
         public override void SetModel(ColorRange model)
         {
-            Range = new RangeViewModel(model.Range, null, this);
+            Range = new RangeViewModel(model.Range ?? ZenreVex.Range.ZeroTo100, null, this);
             ColorPicker = new ColorPickerViewModel(model.Color);
         }
 

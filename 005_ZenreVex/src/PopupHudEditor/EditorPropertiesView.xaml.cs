@@ -13,6 +13,11 @@ namespace ZenreVex.PopupHudEditor
 	{
 		private bool contentLoaded;
 
+		public EditorPropertiesView()
+		{
+			InitializeComponent();
+		}
+
 		[DebuggerNonUserCode]
 		[MethodImpl(
 			MethodImplOptions.NoInlining)]

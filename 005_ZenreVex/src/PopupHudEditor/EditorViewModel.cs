@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -23,6 +24,97 @@ namespace ZenreVex.PopupHudEditor
         IAddTable, IHasUndoRedoCommands, IParentWindowClosingObserver, IKeyboardScope
     {
         protected PlayersRepository PlayersRepository;
+
+        public EditorViewModel()
+        {
+            InitCommands();
+            IsFiltersPanelCollapsed = ConfigPopupHudEditor.I.IsFiltersPanelCollapsed;
+            IsPropertiesPanelCollapsed = ConfigPopupHudEditor.I.IsPropertiesPanelCollapsed;
+            AddTableDialog = new AddTableDialogViewModel(this);
+            AddNotesContainerButton = new AddNotesContainerButtonViewModel(this);
+            AddHandsContainerButton = new AddHandsContainerButtonViewModel(this);
+            AddPreflopDiagramButton = new AddPreflopDiagramButtonViewModel(this);
+            AddTabsButton = new AddTabsButtonViewModel(this);
+            AddPostflopDiagramButton = new AddPostflopDiagramButtonViewModel(this);
+            FiltersTree = new MultiEntityRootFolder<Filter>();
+            FontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this, new FontOptionsViewModel(ConfigEditorFontDialog.I.LastAppliedFont ?? FontOptions.Default));
+            BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, new CellBackgroundViewModel(ConfigEditorBackgroundDialog.I.LastAppliedCustomBackground ?? CellBackground.Default));
+            EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, new BorderOptionsViewModel(ConfigEditorBorderDialog.I.LastAppliedCustomBorder ?? new BorderOptions()));
+            Profiles = new ObservableCollection<MultiEntity>(Workflow.GetOrThrow<Repository<HudProfile>>().ListObjects.Cast<MultiEntity>()
+                .Concat(Workflow.GetOrThrow<Repository<PopupProfile>>().ListObjects));
+            OpenProfileCommand = new RelayCommand<MultiEntity>(OpenProfile, x => x != null);
+            NewHudProfileCommand = new RelayCommand(() => AddProfile(new HudProfile { Name = "New HUD profile" }));
+            NewPopupProfileCommand = new RelayCommand(() => AddProfile(new PopupProfile { Name = "New popup profile" }));
+            SaveCommand = new RelayCommand(SaveProfile, () => Profile != null);
+            NewFilterCommand = new RelayCommand(() => EditFilter(new Filter { Name = "New filter" }));
+            EditFilterCommand = new RelayCommand<Filter>(EditFilter, x => x != null);
+        }
+
+        /// <summary>
+        /// The HUD and popup profiles the editor can open.
+        /// </summary>
+        public ObservableCollection<MultiEntity> Profiles { get; }
+
+        private MultiEntity profile;
+        /// <summary>
+        /// The HUD or popup profile being edited; RootPopup edits a copy of its popup until it is
+        /// saved.
+        /// </summary>
+        public MultiEntity Profile
+        {
+            get => profile;
+            private set { profile = value; this.RaisePropertyChanged(); }
+        }
+
+        public ICommand OpenProfileCommand { get; }
+        public ICommand NewHudProfileCommand { get; }
+        public ICommand NewPopupProfileCommand { get; }
+        public ICommand SaveCommand { get; }
+        public ICommand NewFilterCommand { get; }
+        public ICommand EditFilterCommand { get; }
+
+        /// <summary>
+        /// Opens the filter in the filter editor; the filters panel shows it as saved.
+        /// </summary>
+        private void EditFilter(Filter filter)
+        {
+            if (Workflow.GetOrThrow<IMultiEntityEditorService<Filter>>().ShowEditorDialog(filter) != null)
+                FiltersTree = new MultiEntityRootFolder<Filter>();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OpenProfile(MultiEntity profile)
+        {
+            var popup = (profile as HudProfile)?.Popup ?? ((PopupProfile)profile).Popup;
+            Profile = profile;
+            RootPopup = new PopupViewModel(popup.CloneByProto(), this) { IsRootPopup = true };
+        }
+
+        private void AddProfile(MultiEntity profile)
+        {
+            Profiles.Add(profile);
+            OpenProfile(profile);
+        }
+
+        /// <summary>
+        /// Writes the edited popup into the profile and saves the profile (a new one gets its id).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SaveProfile()
+        {
+            var popup = RootPopup.GetModel();
+            if (Profile is HudProfile hudProfile)
+            {
+                hudProfile.Popup = popup;
+                hudProfile.SaveEntity();
+            }
+            else
+            {
+                var popupProfile = (PopupProfile)Profile;
+                popupProfile.Popup = popup;
+                popupProfile.SaveEntity();
+            }
+        }
         
         /// <summary>
         /// Resolves through the currently selected pop-up and its page each time, so undo history

@@ -24,6 +24,9 @@ namespace ZenreVex.PopupHudEditor
 		public EditorWindow()
 		{
 			InitializeComponent();
+			FiltersTreeView.MaxWidth = double.IsNaN(ConfigPopupHudEditor.I.FiltersTreeWidth) ? minViewResizeW : ConfigPopupHudEditor.I.FiltersTreeWidth;
+			PropertiesView.MaxWidth = double.IsNaN(ConfigPopupHudEditor.I.PropertiesPanelWidth) ? minViewResizeW : ConfigPopupHudEditor.I.PropertiesPanelWidth;
+			Closing += (s, e) => (DataContext as IParentWindowClosingObserver)?.OnParentWindowClosing();
 			Closed += (s, e) => GCHelper.CollectAndLog();
 		}
         

@@ -13,6 +13,11 @@ namespace ZenreVex.PopupHudEditor
 	{
 		private bool contentLoaded;
 
+		public FiltersListView()
+		{
+			InitializeComponent();
+		}
+
 		[DebuggerNonUserCode]
 		[MethodImpl(
 			MethodImplOptions.NoInlining)]

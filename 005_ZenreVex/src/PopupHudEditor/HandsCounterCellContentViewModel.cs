@@ -1,11 +1,13 @@
+using System.Windows.Input;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
-    /// View model of a cell counting the hands of a filter.
+    /// View model of a cell counting the hands of a filter; a change of the filter is undoable.
     /// </summary>
     public class HandsCounterCellContentViewModel : ViewModelBase<HandsCounterCellContent>
     {
@@ -14,15 +16,24 @@ namespace ZenreVex.PopupHudEditor
 
         public HandsCounterCellContentViewModel(HandsCounterCellContent model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
         {
-            this.undoRedoManager = undoRedoManager;
             SetModel(model);
+            this.undoRedoManager = undoRedoManager;
+            SelectFilterCommand = new RelayCommand(() => FilterId = SearchMultiEntityDialogService.ShowFilterSearchDialog()?.Id ?? FilterId);
         }
 
         public int FilterId
         {
             get => filterId;
-            set { filterId = value; RaisePropertyChanged(nameof(FilterId)); }
+            set
+            {
+                var old = filterId;
+                undoRedoManager?.Push(x => x.FilterId = old, this);
+                filterId = value;
+                RaisePropertyChanged(nameof(FilterId));
+            }
         }
+
+        public ICommand SelectFilterCommand { get; }
 
         public override void SetModel(HandsCounterCellContent model)
         {

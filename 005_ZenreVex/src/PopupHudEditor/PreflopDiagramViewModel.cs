@@ -1,11 +1,13 @@
+using System.Windows.Input;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
-    /// View model of a preflop diagram: its filter and its size.
+    /// View model of a preflop diagram: its filter and its size, whose changes are undoable.
     /// </summary>
     public class PreflopDiagramViewModel : ViewModelBase<PreflopDiagramOptions>
     {
@@ -15,21 +17,36 @@ namespace ZenreVex.PopupHudEditor
 
         public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
         {
-            this.undoRedoManager = undoRedoManager;
             SetModel(model);
+            this.undoRedoManager = undoRedoManager;
+            SelectFilterCommand = new RelayCommand(() => FilterId = SearchMultiEntityDialogService.ShowFilterSearchDialog()?.Id ?? FilterId);
         }
 
         public int FilterId
         {
             get => filterId;
-            set { filterId = value; RaisePropertyChanged(nameof(FilterId)); }
+            set
+            {
+                var old = filterId;
+                undoRedoManager?.Push(x => x.FilterId = old, this);
+                filterId = value;
+                RaisePropertyChanged(nameof(FilterId));
+            }
         }
 
         public int SizeId
         {
             get => sizeId;
-            set { sizeId = value; RaisePropertyChanged(nameof(SizeId)); }
+            set
+            {
+                var old = sizeId;
+                undoRedoManager?.Push(x => x.SizeId = old, this);
+                sizeId = value;
+                RaisePropertyChanged(nameof(SizeId));
+            }
         }
+
+        public ICommand SelectFilterCommand { get; }
 
         public override void SetModel(PreflopDiagramOptions model)
         {

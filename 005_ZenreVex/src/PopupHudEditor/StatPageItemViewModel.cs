@@ -23,6 +23,7 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager = undoRedoManager;
             Content = content;
             SetModel(model);
+            CopyPageItemCommand = new RelayCommand(Copy);
         }
         
 
@@ -39,7 +40,7 @@ namespace ZenreVex.PopupHudEditor
 
             DisplayOptions.Changed += OnDisplayOptionChanged;
                 
-            Border = new BorderOptionsViewModel(model.Border);
+            Border = new BorderOptionsViewModel(model.Border ?? new BorderOptions());
 
             IsDisplayOptionsHidden = model.IsDisplayOptionsHidden;
         }

@@ -31,8 +31,12 @@ namespace ZenreVex.PopupHudEditor
 		{
 			UndoRedoManager = undoRedoManager;
 			StatPageItems = new ObservableCollection<StatPageItemViewModel>();
+			StatPageItems.CollectionChanged += OnCollectionChanged;
+			selectedElements.CollectionChanged += NotifyElementsCollectionChangedEvent;
 			InitializeCommands();
+			AddTableDialog = new AddTableDialogViewModel(this);
 			SetModel(model);
+			OnCollectionChanged(this, null);
 		}
 
 		public override void SetModel(StatPage model)
@@ -207,13 +211,13 @@ namespace ZenreVex.PopupHudEditor
 
 					if (value)
 					{
-						// Selected and Unselected are raised with no null check, so both events
-						// must have subscribers before IsSelected changes.
-						Selected(this);
+						// A page selected before its popup subscribes (a mass-cloned page) raises
+						// nothing; the popup selects it when the page is inserted.
+						Selected?.Invoke(this);
 					}
 					else
 					{
-						Unselected(this);
+						Unselected?.Invoke(this);
 					}
 				}
 
