@@ -7,6 +7,9 @@ namespace ZenreVex.PopupHudEditor
     /// </summary>
     public partial class MassCloneDialogView : UserControl
     {
-
+        public MassCloneDialogView()
+        {
+            InitializeComponent();
+        }
     }
 }

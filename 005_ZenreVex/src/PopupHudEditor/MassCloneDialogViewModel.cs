@@ -17,6 +17,7 @@ namespace ZenreVex.PopupHudEditor
         private PositionsDialogViewModel _playerPosition;
         private PositionsDialogViewModel _villainPosition;
         private Common.RangeViewModel _effStackRange;
+        private Common.RangeViewModel _playersCount;
         private bool _isStacksizeInBB, _isStacksizeInM;
         private bool _isStacksizeAmongVpiped;
         private bool _applyDisplayConditions;
@@ -69,7 +70,8 @@ namespace ZenreVex.PopupHudEditor
             // Fresh child view models are made each time, so edits are kept only through GetModel.
             PlayerPosition = new PositionsDialogViewModel(model.PlayerPosition);
             VillainPosition = new PositionsDialogViewModel(model.VillainPosition);
-            EffStackRange = new Common.RangeViewModel(model.EffStackOnFirstActionRange);
+            EffStackRange = new Common.RangeViewModel(model.EffStackOnFirstActionRange ?? Range.ZeroToInf);
+            PlayersCount = new Common.RangeViewModel(model.PlayersCount ?? new Range(2, 10)).DisableRightInfinity();
             IsStacksizeInBB = model.IsStacksizeInBB;
             IsStacksizeInM = !model.IsStacksizeInBB;
             IsStacksizeAmongVpiped = model.IsEffStackAmongVpiped;
@@ -92,6 +94,7 @@ namespace ZenreVex.PopupHudEditor
             model.PlayerPosition = PlayerPosition.GetModel();
             model.VillainPosition = VillainPosition.GetModel();
             model.EffStackOnFirstActionRange = EffStackRange.GetModel();
+            model.PlayersCount = PlayersCount.GetModel();
             model.IsStacksizeInBB = IsStacksizeInBB;
             model.IsEffStackAmongVpiped = IsStacksizeAmongVpiped;
             model.ApplyDisplayConditions = ApplyDisplayConditions;
@@ -126,6 +129,12 @@ namespace ZenreVex.PopupHudEditor
         {
             get { return _effStackRange; }
             set { _effStackRange = value; RaisePropertyChanged("EffStackRange"); }
+        }
+
+        public Common.RangeViewModel PlayersCount
+        {
+            get { return _playersCount; }
+            set { _playersCount = value; RaisePropertyChanged("PlayersCount"); }
         }
 
         public bool IsStacksizeInBB
