@@ -1,3 +1,5 @@
+extern alias ConvertFrom20;
+
 namespace CalsaLia
 {
     using System;
@@ -212,6 +214,7 @@ namespace CalsaLia
             var sw1 = Stopwatch.StartNew();
 
             ModelModule.LoadProtoMetadata();
+            new ConvertFrom20::ConvertFrom2_0Lib.MainConverter().Convert();
 
             sw1.Stop();
             Telemetric.Main.TrackMetric(TeleMetrics.ConvertionFromOldTime, sw1.ElapsedMilliseconds, null);

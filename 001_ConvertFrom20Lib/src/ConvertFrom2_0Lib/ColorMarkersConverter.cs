@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
@@ -52,7 +53,7 @@ namespace ConvertFrom2_0Lib
 				    // comma and the room abbreviation. Two players who differ only in those
 				    // characters write to the same file.
 				    new SaveLoadObjectJson().SaveObject(PathsProvider.GetAbsoluteDir<PlayerColorMarker>()
-								+ @"\" + FileHelper.ReplaceRestrictedCharsInFileName(newMarker.Player.Nickname) 
+								+ Path.DirectorySeparatorChar + FileHelper.ReplaceRestrictedCharsInFileName(newMarker.Player.Nickname) 
 			                    + "," + newMarker.Player.Room.ToAbbreviation() + PathsProvider.GetExtension<PlayerColorMarker>(), newMarker);
 				    
 			    }, false, new SaveLoadObjectXML());

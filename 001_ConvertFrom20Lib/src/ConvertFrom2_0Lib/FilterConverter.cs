@@ -51,7 +51,7 @@ namespace ConvertFrom2_0Lib
                     }
                 }
                 DirectoryHelper.CreateIfNotExists(dirToSave);
-                new SaveLoadObjectProto().SaveObject(dirToSave + "\\" + newFilter.GetFileName(), newFilter);
+                new SaveLoadObjectProto().SaveObject(dirToSave + Path.DirectorySeparatorChar + newFilter.GetFileName(), newFilter);
 
             }, false, new SaveLoadObjectProto(Old.ProtobufOldModel.Model));
 
@@ -498,7 +498,7 @@ namespace ConvertFrom2_0Lib
         /// example, HighCardT8 becomes FirstCardT, FirstCard9 and FirstCard8. Any flag not listed
         /// throws.
         /// </summary>
-        static FlopBoard ConvertToNewHandStrength(Old.FlopBoard oldValue)
+        internal static FlopBoard ConvertToNewHandStrength(Old.FlopBoard oldValue)
         {
             FlopBoard newValue = 0L;
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex;
@@ -22,7 +23,7 @@ namespace ConvertFrom2_0Lib
 					var newGroup = ConvertFilterGroup(oldGroup);
 					// Each group goes to its own file named by GetFileName under the new
 					// FilterGroup directory.
-					new SaveLoadObjectProto().SaveObject(Environment.CurrentDirectory + PathsProvider.GetRelativeDir<FilterGroup>() + @"\" + newGroup.GetFileName(), newGroup);
+					new SaveLoadObjectProto().SaveObject(Environment.CurrentDirectory + PathsProvider.GetRelativeDir<FilterGroup>() + Path.DirectorySeparatorChar + newGroup.GetFileName(), newGroup);
 				}, false, new SaveLoadObjectProto(Old.ProtobufOldModel.Model));
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
@@ -30,7 +31,7 @@ namespace ConvertFrom2_0Lib
 		internal static void Convert<T>(string oldRelativeDir, string oldExtension) where T : MultiEntity
 		{
 			RefactoredObjectConverter.ConvertAll<T>(Environment.CurrentDirectory + oldRelativeDir, oldExtension,
-				x => new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<T>() + @"\" + x.GetFileName(), x),
+				x => new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<T>() + Path.DirectorySeparatorChar + x.GetFileName(), x),
 				false, new SaveLoadObjectProto(Old.ProtobufOldModel.Model));
 		}
 	}

@@ -29,10 +29,25 @@ namespace ConvertFrom2_0Lib.Old
 	/// </summary>
 	public class ConfigBoardGroups : IOldConvert<ZenreVex.Config.ConfigBoardGroups>
 	{
+		public List<BoardGroup> BoardGroups = new List<BoardGroup>();
+
 		public ZenreVex.Config.ConfigBoardGroups Convert()
 		{
-			return new ZenreVex.Config.ConfigBoardGroups();
+			return new ZenreVex.Config.ConfigBoardGroups
+			{
+				BoardGroups = BoardGroups.Select(x => new ZenreVex.Config.BoardGroup { Id = x.Id, Name = x.Name, FlopMask = FilterConverter.ConvertToNewHandStrength(x.FlopMask) }).ToList()
+			};
 		}
+	}
+
+	/// <summary>
+	/// A board group of 2.0: a named flop texture.
+	/// </summary>
+	public class BoardGroup
+	{
+		public int Id;
+		public string Name;
+		public FlopBoard FlopMask;
 	}
 
 	/// <summary>
