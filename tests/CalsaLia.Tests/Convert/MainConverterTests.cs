@@ -28,6 +28,7 @@ namespace CalsaLia.Tests.Convert
 		{
 			new ConfigColorMarkers().Save();
 			new ConfigBoardGroups().Save();
+			new ConfigBetSizing().Save();
 			Environment.CurrentDirectory = _cwd;
 			Directory.Delete(_dir, true);
 			foreach (var dir in Directory.GetDirectories(Path.GetDirectoryName(_dir), Path.GetFileName(_dir) + "\\*"))
@@ -56,7 +57,7 @@ namespace CalsaLia.Tests.Convert
 			Save(@"\Config\Filters\", "5.filter", new Old.Filter { Id = 5, Name = "3bet", GroupsIds = { 1 }, HandStregth = new Old.HandStrengthFilter() }, proto);
 			Save(@"\Config\Filters\", "6.filter", new Old.Filter { Id = 6, Name = "Cbet" }, proto);
 			Save(@"\Config\HudProfiles", "1.hudprofile", new HudProfile { Id = 1, Name = "Main HUD" }, proto);
-			xml.SaveObject(Old20(@"\Config\postflopGroups.cg"), new Old.ConfigPostflopDiagramGroups { WeakHandsPercentFontSize = 13 });
+			new SaveLoadObjectProto().SaveObject(Old20(@"\Config\betSizing.cg"), new Old.ConfigBetSizing { DoNotCalculateBetSizingStats = true });
 			xml.SaveObject(Old20(@"\Config\boardGroups.cg"), new Old.ConfigBoardGroups { BoardGroups = { new Old.BoardGroup { Id = 2, Name = "Monotone", FlopMask = Old.FlopBoard.AllThreeCardsOfOneSuit } } });
 			xml.SaveObject(Old20(@"\Config\colorMarkers.cg"), new Old.ConfigColorMarkers { ColorMarkers = { reg } });
 			Save(@"\ColorMarkers", "Ann.cm", new Old.PlayerColorMarker { Player = "Ann".ToNicknameRoom(Rooms.PokerStars), ColorMarker = reg }, xml);
@@ -70,7 +71,7 @@ namespace CalsaLia.Tests.Convert
 			Assert.Equal("3bets", Assert.Single(new Repository<FilterGroup>().Load().ListObjects).Name);
 			Assert.Equal(new[] { "3bet", "Cbet" }, new Repository<Filter>().Load().ListObjects.Select(x => x.Name).OrderBy(x => x));
 			Assert.Equal("Main HUD", Assert.Single(new Repository<HudProfile>().Load().ListObjects).Name);
-			Assert.Equal(13, new ConfigPostflopDiagram().Load().WeakHandsPercentFontSize);
+			Assert.True(new ConfigBetSizing().Load().DoNotCalculateBetSizingStats);
 			var monotone = Assert.Single(new ConfigBoardGroups().Load().BoardGroups);
 			Assert.Equal((2, "Monotone", FlopBoard.AllThreeCardsOfOneSuit), (monotone.Id, monotone.Name, monotone.FlopMask));
 			var markers = new ColorMarkersRepository();
