@@ -12,7 +12,7 @@ namespace ZenreVex.Common
     {
         public MultiEntityRootFolder()
         {
-            Items = new ObservableCollection<MultiEntityViewModel<T>>((Workflow.Get<Repository<T>>()?.ListObjects ?? Enumerable.Empty<T>()).Select(x => new MultiEntityViewModel<T>(x)));
+            Items = new ObservableCollection<MultiEntityViewModel<T>>((Workflow.Get<Repository<T>>()?.ListObjects ?? Enumerable.Empty<T>()).Where(x => !x.IsHiddenInEditor).Select(x => new MultiEntityViewModel<T>(x)));
         }
 
         public ObservableCollection<MultiEntityViewModel<T>> Items { get; }

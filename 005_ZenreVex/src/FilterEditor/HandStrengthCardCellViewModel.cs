@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Common;
 using ZenreVex.Model;
 
@@ -12,6 +14,21 @@ namespace ZenreVex.FilterEditor
         {
         }
 
+        private static readonly string[] MaskNames = { "Flop board", "Flop hand", "Turn board", "Turn hand", "River board", "River hand" };
+
         public HandStrengthCardViewModel ParentCard => Parent as HandStrengthCardViewModel;
+
+        /// <summary>
+        /// The cell's non-zero masks, street by street; "Any" when every mask is zero.
+        /// </summary>
+        public string Condition
+        {
+            get
+            {
+                var masks = new Enum[] { Model.FlopBoardMask, Model.FlopHandValueMask, Model.TurnBoardMask, Model.TurnHandValueMask, Model.RiverBoardMask, Model.RiverHandValueMask };
+                var text = string.Join("; ", masks.Select((x, i) => System.Convert.ToInt64(x) == 0 ? null : MaskNames[i] + ": " + x).Where(x => x != null));
+                return text.Length > 0 ? text : "Any";
+            }
+        }
     }
 }

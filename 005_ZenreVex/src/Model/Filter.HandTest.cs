@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -46,7 +47,7 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// The last row with a player's action is the player's decision: Opp when every row before it is matched, the
-        /// hand options and hand strength hold and the player acts there in the row's spot (positions, stacks,
+        /// hand options, board groups and hand strength hold and the player acts there in the row's spot (positions, stacks,
         /// players, reg or fish); Case when his action matches the row in full and every later row is matched too.
         /// hitedAction is the player's action at the decision. Streets are ANDed in order, or ORed when IsStreetsOR.
         /// </summary>
@@ -54,7 +55,7 @@ namespace ZenreVex.Model
         {
             hitedAction = null;
             var result = new CaseOpp();
-            if (!HitsHandOptions(hand, player))
+            if (!HitsHandOptions(hand, player) || !HitsBoardGroups(hand))
                 return result;
             var streets = Streets.Where(x => x.ActionRows.Any(r => r.Actions.Count > 0) || x.StreetDetails != null).OrderBy(x => x.Street).ToList();
             var decisive = streets.LastOrDefault(x => x.ActionRows.Any(r => r.Actions.Any(a => a.IsPlayersAction)));
@@ -202,6 +203,14 @@ namespace ZenreVex.Model
                 && Is(options.HasStraddle, hand.HasStraddle) && Is(options.HasNoStraddle, !hand.HasStraddle)
                 && Is(options.IsFishOnStraddle, straddler != null && !straddler.IsReg) && Is(options.IsRegOnStraddle, straddler != null && straddler.IsReg)
                 && (options.PlayersPosition == null || player.Position.Intersect(options.PlayersPosition.Value));
+        }
+
+        private bool HitsBoardGroups(Hand hand)
+        {
+            if (BoardGroupsIds.Count == 0)
+                return true;
+            var mask = new HandHsMask { FlopBoardMask = BoardToMaskConverter.GetFlopMask(hand.Board ?? new Board(string.Empty)) };
+            return ConfigBoardGroups.I.BoardGroups.Any(x => BoardGroupsIds.Contains(x.Id) && HandStrengthAnalyzer.CompareBoard(new HandStrengthCardCell { FlopBoardMask = x.FlopMask }, mask));
         }
 
         private CaseOpp CheckHandStrength(Hand hand, PlayerInHand player)

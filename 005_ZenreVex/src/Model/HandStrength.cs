@@ -14,7 +14,7 @@ namespace ZenreVex.Model
     {
         [ProtoMember(1)]
         public bool[] PreflopRange;
-        [ProtoMember(2)]
+        [ProtoMember(2, IsRequired = true)]
         public bool IsFullPreflopRange = true;
         [ProtoMember(3)]
         public HandStrengthCard Card = new HandStrengthCard();

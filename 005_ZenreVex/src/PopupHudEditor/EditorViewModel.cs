@@ -41,7 +41,7 @@ namespace ZenreVex.PopupHudEditor
             BackgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, new CellBackgroundViewModel(ConfigEditorBackgroundDialog.I.LastAppliedCustomBackground ?? CellBackground.Default));
             EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, new BorderOptionsViewModel(ConfigEditorBorderDialog.I.LastAppliedCustomBorder ?? new BorderOptions()));
             Profiles = new ObservableCollection<MultiEntity>(Workflow.GetOrThrow<Repository<HudProfile>>().ListObjects.Cast<MultiEntity>()
-                .Concat(Workflow.GetOrThrow<Repository<PopupProfile>>().ListObjects));
+                .Concat(Workflow.GetOrThrow<Repository<PopupProfile>>().ListObjects).Where(x => !x.IsHiddenInEditor));
             OpenProfileCommand = new RelayCommand<MultiEntity>(OpenProfile, x => x != null);
             NewHudProfileCommand = new RelayCommand(() => AddProfile(new HudProfile { Name = "New HUD profile" }));
             NewPopupProfileCommand = new RelayCommand(() => AddProfile(new PopupProfile { Name = "New popup profile" }));
