@@ -113,7 +113,7 @@ Player Ben doesn't show cards. Bets: 0. Collects: 0. Wins: 0
 Player Cid shows: [Ah Jc]. Bets: 0. Collects: 0. Wins: 0
 Game ended at: 2020/01/02 10:11:12");
 
-			Assert.Equal((300000001L, Rooms.PokerMaster, "PMS_Club 7", 6, 1.0, 2.0), (hand.GameNumber, hand.Room, hand.TableName, hand.TableSize, hand.SBAmount, hand.BBAmount));
+			Assert.Equal((300000001L, Rooms.PokerMaster, "Club 7", 6, 1.0, 2.0), (hand.GameNumber, hand.Room, hand.TableName, hand.TableSize, hand.SBAmount, hand.BBAmount));
 			AssertPlayers(hand, "1: Ann SB, 2: Ben BB, 3: Cid BTN", 80, -2, -78);
 			Assert.Equal("Cid Raise 6, Ann Raise 18, Ben Fold 0, Cid Call 12 | Ann Bet 20, Cid Call 20 | Ann Check 0, Cid Check 0 | Ann Bet 40, Cid Call 40", Actions(hand));
 			Assert.Equal(158, hand.FinalPotSize);

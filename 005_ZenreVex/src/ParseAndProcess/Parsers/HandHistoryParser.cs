@@ -176,7 +176,10 @@ namespace ZenreVex.ParseAndProcess.Parsers
                     res.TableName = reader.Skip(1).ReadUntil(gameStart);
                     res.IsOmaha = line.Substring(gameStart).Contains("Omaha");
                     res.TableSize = reader.SkipAfter(")").ReadInt();
-                    res.Room = PlanetConverterHelper.ReadRoomConvertedFrom(res.TableName) ?? Rooms.WinningPokerNetwork;
+                    var convertedFrom = PlanetConverterHelper.ReadRoomConvertedFrom(res.TableName);
+                    res.Room = convertedFrom ?? Rooms.WinningPokerNetwork;
+                    if (convertedFrom != null)
+                        res.TableName = res.TableName.Substring(res.TableName.IndexOf('_') + 1);
                 }
                 else if (line.StartsWith("Seat ", StringComparison.Ordinal))
                 {
