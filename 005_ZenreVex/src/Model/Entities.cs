@@ -120,7 +120,7 @@ namespace ZenreVex.Model
     public class GameTypeOption
     {
         [ProtoMember(1)]
-        public int Id;
+        public int Id { get; set; }
         [ProtoMember(2)]
         public GameType GameType;
         [ProtoMember(3)]

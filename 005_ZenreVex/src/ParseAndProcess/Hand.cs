@@ -20,7 +20,7 @@ namespace ZenreVex.ParseAndProcess
     {
         public long GameNumber;
         public Rooms Room;
-        public DateTime DatePlayed;
+        public DateTime DatePlayed { get; set; }
         public string TableName;
         public int TableSize;
         public IntPtr TableHwnd;
