@@ -14,14 +14,14 @@ namespace ZenreVex.Import
 	/// <summary>
 	/// The import screen: imports the hands of chosen files or of a folder in two stages, the hands
 	/// written to the database (LightImportWorker), then their statistics built on several threads
-	/// (BuildStatsWorker); shows the progress of both and stops on request. A manual import
-	/// publishes ManualImportStarted and ManualImportStopped.
+	/// (BuildStatsWorker); shows the progress of both. A stop ends the first stage; the hands it
+	/// wrote still get their statistics. A manual import publishes ManualImportStarted and
+	/// ManualImportStopped.
 	/// </summary>
 	public class ImportViewModel : ObservableObject
 	{
 		private readonly Timer _refreshTimer;
 		private Worker _worker;
-		private bool _isStopRequested;
 		private bool _isImporting;
 		private bool _isCompleted;
 		private int _handsToBuild;
@@ -76,7 +76,6 @@ namespace ZenreVex.Import
 		/// </summary>
 		public async Task<int> Import(IEnumerable<string> files)
 		{
-			_isStopRequested = false;
 			_handsToBuild = 0;
 			LightImport = new LightImportFromHandsObserver();
 			BuildStats = new BuildStatsWorkerPararrelObserver { Controller = new BuildStatsWorkerObserversController(null) };
@@ -88,18 +87,19 @@ namespace ZenreVex.Import
 			{
 				var helper = new AutoImportHelper();
 				var firstIdInDatabase = DatabaseService.GetHandsCount() + 1;
+				LightImport.HandsToImportCount = await Task.Run(() => files.Where(x => !AutoImportHelper.IsFileContainsTempData(x) && !ImportedFilesService.IsFileImportedOrCatch(x, false))
+					.Sum(x => HandsFromFilesProvider.GetHandsLightFromFile(x).Count()));
 				var light = new LightImportWorker(helper.GetHandsToImport(files), DatabaseService.NextImportNumber()) { EnumerationWorkerObserver = LightImport };
 				_worker = light;
 				await Task.Run(light.Start);
 
 				_handsToBuild = light.ImportedHands.Count;
-				if (!_isStopRequested && _handsToBuild > 0)
+				if (_handsToBuild > 0)
 				{
 					var ended = new TaskCompletionSource<bool>();
 					var build = new BuildStatsWorker(light.ImportedHands, firstIdInDatabase, Environment.ProcessorCount) { EnumerationWorkerObserver = BuildStats };
 					build.Completed += _ => ended.TrySetResult(true);
 					build.Stopped += _ => ended.TrySetResult(false);
-					_worker = build;
 					await Task.Run(build.Start);
 					await ended.Task;
 				}
@@ -120,7 +120,6 @@ namespace ZenreVex.Import
 
 		public void Stop()
 		{
-			_isStopRequested = true;
 			_worker?.Stop();
 		}
 

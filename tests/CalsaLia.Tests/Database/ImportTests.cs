@@ -98,6 +98,21 @@ Seat 1: {1} (button) collected ($2.5)
 		}
 
 		[Fact]
+		public async Task HandsKeptAfterAStoppedImportHaveTheirStatisticsAndTheRestComeWithTheNextImport()
+		{
+			var file = WriteHands(_dir, "Gina", Enumerable.Range(430000001, 99).Select(x => (long)x).ToArray());
+			var screen = new ImportViewModel();
+			var import = screen.Import(new[] { file });
+			Assert.True(SpinWait.SpinUntil(() => screen.LightImport.HandsProcessedCount > 0, 20000));
+			screen.Stop();
+			var saved = await import;
+
+			Assert.Equal(saved, new PsdFromDatabaseProvider().GetPsd("Gina".ToNicknameRoom(Rooms.PokerStars)).GetHandsCount(_cash.Id));
+			Assert.Equal(99 - saved, await screen.Import(new[] { file }));
+			Assert.Equal(99, new PsdFromDatabaseProvider().GetPsd("Gina".ToNicknameRoom(Rooms.PokerStars)).GetHandsCount(_cash.Id));
+		}
+
+		[Fact]
 		public void WorkerImportsAFileDroppedIntoAnAutoImportFolder()
 		{
 			var folder = Directory.CreateDirectory(Path.Combine(_dir, "hands")).FullName;
