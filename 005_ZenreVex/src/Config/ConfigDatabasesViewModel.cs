@@ -23,8 +23,8 @@ namespace ZenreVex.Config
 
 		private DatabaseViewModel m_SelectedDatabase      = null;
 		private bool              m_IsCustomConnectString = ConfigDbServer.I.IsUsingCustomServer;
-		private string            m_CustomDatabaseName    = null;
-		private string            m_DatabaseClusterPath   = null;
+		private string            m_CustomDatabaseName    = ConfigDbServer.I.CustomServerDatabaseName;
+		private string            m_DatabaseClusterPath   = ConfigDbServer.I.DataDirectory;
 		#endregion
 		
 		#region Property
@@ -202,6 +202,9 @@ namespace ZenreVex.Config
 							   configDbServer.IsUsingCustomServer        = true;
 							   configDbServer.CustomServerConnection	 = result.ServerConnection;
 							   configDbServer.CustomServerDatabaseName   = result.DatabaseName;
+
+				if (!DatabaseService.IsBuilt(result.ServerConnection, result.DatabaseName))
+					DatabaseService.BuildDatabase(result.ServerConnection, result.DatabaseName);
 
 				ExecuteDatabaseSwitch(configDbServer);
 				break;

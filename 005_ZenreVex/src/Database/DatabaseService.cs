@@ -41,6 +41,14 @@ CREATE TABLE IF NOT EXISTS imported_files (file_path text PRIMARY KEY, last_writ
                 command.ExecuteNonQuery();
             }
 
+            BuildDatabase(serverConnection, databaseName);
+        }
+
+        /// <summary>
+        /// Builds the schema in a database that is not built yet; it then counts as built.
+        /// </summary>
+        public static void BuildDatabase(ServerConnection serverConnection, string databaseName)
+        {
             using (var connection = PgDatabaseHelper.GetConnection(serverConnection, databaseName))
             {
                 connection.Open();

@@ -65,6 +65,28 @@ namespace CalsaLia.Tests.Database
 		}
 
 		[Fact]
+		public void EmptyDatabaseChosenOnTheDatabasesScreenIsBuiltBeforeTheSwitchAndKeptAtTheNextStart()
+		{
+			var empty = "calsalia_custom_" + Guid.NewGuid().ToString("N");
+			using (var postgres = NpgsqlDataSource.Create(_connectionString + "Database=postgres;"))
+				postgres.CreateCommand($"CREATE DATABASE {empty}").ExecuteNonQuery();
+			try
+			{
+				ConfigDbServer.I.CustomServerDatabaseName = empty;
+				Assert.Equal(empty, new ConfigDatabasesViewModel().CustomServerDatabaseName);
+
+				// The screen's server dialog is WPF: from the build after its OK, through the switch's save, to the start's check.
+				DatabaseService.BuildDatabase(_server, empty);
+				ConfigDbServer.I.SetCustomServer(_server, empty).Save();
+				Assert.True(DatabaseService.TryConnect() && DatabaseService.VerifyDatabase());
+			}
+			finally
+			{
+				PgDatabaseHelper.DropDatabase(_server, empty);
+			}
+		}
+
+		[Fact]
 		public void DatabasesScreenCreatesADatabaseOnTheServerWhenItsNameIsEntered()
 		{
 			var name = "calsalia_screen_" + Guid.NewGuid().ToString("N");
