@@ -23,6 +23,7 @@ namespace ZenreVex.DataView
 		public List<StreetHandPlotInfo> StreetInfos = new List<StreetHandPlotInfo>();
 		public ShowdownHandPlotInfo Showdown = new ShowdownHandPlotInfo();
 		public string HandHistory;
+		public int HandId;
 
 		public int PlayersCount => Players.Count;
 
@@ -47,7 +48,8 @@ namespace ZenreVex.DataView
 				DatePlayed = hand.DatePlayed,
 				Room = hand.Room,
 				Currency = hand.Currency,
-				HandHistory = hand.HHString
+				HandHistory = hand.HHString,
+				HandId = hand.IdInDatabase
 			};
 			foreach (var player in hand.Players.Where(x => !x.IsSittingOut))
 			{

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Common;
 using Common.Helpers;
+using ZenreVex.DataView.HandList;
 using ZenreVex.Replayer;
 
 namespace ZenreVex.DataView {
@@ -16,7 +18,10 @@ namespace ZenreVex.DataView {
 
 		private void AddHandHistoryToClipboardExecute() {
 			// The history is shown first and then copied to the clipboard.
-			Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(hand.HandHistory, false);
+			if (hand.HandId > 0)
+				ReplayerWindow.Create(new ReplayerViewProps { Hands = new List<HandIdViewProps> { new HandIdViewPropsBuilder(hand.HandId).Build() }, Options = { ShowHud = true } }).Show();
+			else
+				Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(hand.HandHistory, false);
 			ClipboardHelper.Copy(hand.HandHistory);
 		}
 	}

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView.HandList;
 using ZenreVex.Replayer;
 
 namespace ZenreVex.DataView
@@ -71,7 +72,7 @@ namespace ZenreVex.DataView
 		private void Replay(HandInTabsData row)
 		{
 			if (row != null)
-				Workflow.GetOrThrow<IShowHandHistoryService>().ShowHandHistory(row.Hand.HHString);
+				ReplayerWindow.Create(new ReplayerViewProps { Hands = Hands.Select(x => new HandIdViewPropsBuilder(x.Hand.IdInDatabase).Player(x.Heroname).Build()).ToList(), Hand = row.Hand, Player = row.Heroname, Options = { ShowHud = true } }).Show();
 		}
 	}
 }

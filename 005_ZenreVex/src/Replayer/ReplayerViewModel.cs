@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Database;
 using ZenreVex.DataView;
 using ZenreVex.DataView.HandList;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PopupHudEditor;
 
@@ -213,7 +215,7 @@ namespace ZenreVex.Replayer
 
             // Hands is cleared only when parsing yields a Hand. If it fails, the current hand,
             // list and saved history all stay as they were.
-            if (Hand.FromHandHistory(hh, null, null, null, false) is Hand hand)
+            if (Hand.FromHandHistory(hh, Workflow.Get<IRegHelper>(), ConfigGameTypes.I.GameTypes, null, false) is Hand hand)
             {
                 Hands = null;
                 // The custom hand bypasses the cache, so a later recache or option change builds a

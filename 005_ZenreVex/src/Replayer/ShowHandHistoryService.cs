@@ -1,4 +1,7 @@
+using Common;
 using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Replayer
@@ -10,7 +13,7 @@ namespace ZenreVex.Replayer
     {
         public void ShowHandHistory(string hh, bool topMost = false)
         {
-            var hand = Hand.FromHandHistory(hh, null, null, null, false);
+            var hand = Hand.FromHandHistory(hh, Workflow.Get<IRegHelper>(), ConfigGameTypes.I.GameTypes, null, false);
             if (hand == null)
             {
                 LogSessions.Replayer.LogWarning("ShowHandHistory: hand history not parsed");
