@@ -80,7 +80,7 @@ namespace ZenreVex.RangeResearch
                         break;
                     if (observer != null)
                         observer.HandsProcessed++;
-                    if (hand.GameTypeOption?.Id != gameType.Id)
+                    if (!gameType.GameType.Hits(hand))
                         continue;
 
                     foreach (var player in hand.Players.Where(x => !x.IsSittingOut))

@@ -57,7 +57,7 @@ namespace CalsaLia.Tests.RangeResearch
 		[Fact]
 		public void ReportOfACustomFilterIsBuiltOnImportedHandsForItsPlayersAndReopenedFromItsId()
 		{
-			ConfigGameTypes.I.GameTypes = new List<GameTypeOption> { new GameTypeOption { Id = 1, GameType = new GameType { IsCash = true, IsNoLimit = true } } };
+			ConfigGameTypes.I.GameTypes = new List<GameTypeOption> { new GameTypeOption { Id = 1, GameType = new GameType { IsCash = true, IsNoLimit = true } }, new GameTypeOption { Id = 2, GameType = new GameType { IsCash = true } } };
 			var file = Path.Combine(Environment.CurrentDirectory, "hands.txt");
 			File.WriteAllText(file, string.Join("\n\n", Array.ConvertAll(Hands, x => string.Format(Head, 420000001 + Array.IndexOf(Hands, x)) + x)) + "\n\n");
 			var import = new AutoImportHelper();
@@ -92,6 +92,8 @@ namespace CalsaLia.Tests.RangeResearch
 			Assert.Equal((3, 8), (all.Cases, all.Opportunities));
 			var aliasOnly = Build(new RangeReport { Name = "Alias", GameTypeOptionId = 1, PopupProfileId = profile.Id, CustomFilter = callsRaise, AliasId = alias.Id });
 			Assert.Equal((2, 5), (aliasOnly.Cases, aliasOnly.Opportunities));
+			var secondGameType = Build(new RangeReport { Name = "Cash", GameTypeOptionId = 2, PopupProfileId = profile.Id, CustomFilter = callsRaise });
+			Assert.Equal((3, 8), (secondGameType.Cases, secondGameType.Opportunities));
 		}
 
 		[Fact]
