@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -8,28 +5,10 @@ namespace ZenreVex.DataView
     /// <summary>
     /// A postflop action row offered by the report filter, with whether it is selected.
     /// </summary>
-    public class PostflopActionRowViewModel : ObservableObject, IFilterActionRowViewModel
+    public class PostflopActionRowViewModel : ReportActionRowViewModel<PostflopActionRows>
     {
-        public PostflopActionRowViewModel(PostflopActionRows row, bool isSelected)
+        public PostflopActionRowViewModel(PostflopActionRows row, bool isSelected) : base(row, isSelected)
         {
-            Row = row;
-            IsSelected = isSelected;
-            Actions = ActionRowsHelper.ActionStampToActionTypes(row.ToString()).Select(x => x.ToString()).ToList();
-        }
-
-        public PostflopActionRows Row { get; }
-
-        public List<string> Actions { get; }
-
-        private bool isSelected;
-        public bool IsSelected
-        {
-            get { return isSelected; }
-            set
-            {
-                isSelected = value;
-                RaisePropertyChanged("IsSelected");
-            }
         }
     }
 }

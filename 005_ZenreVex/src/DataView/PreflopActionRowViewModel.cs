@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -8,28 +5,10 @@ namespace ZenreVex.DataView
     /// <summary>
     /// A preflop action row offered by the report filter, with whether it is selected.
     /// </summary>
-    public class PreflopActionRowViewModel : ObservableObject, IFilterActionRowViewModel
+    public class PreflopActionRowViewModel : ReportActionRowViewModel<PreflopActionRows>
     {
-        public PreflopActionRowViewModel(PreflopActionRows row, bool isSelected)
+        public PreflopActionRowViewModel(PreflopActionRows row, bool isSelected) : base(row, isSelected)
         {
-            Row = row;
-            IsSelected = isSelected;
-            Actions = ActionRowsHelper.ActionStampToActionTypes(row.ToString()).Select(x => x.ToString()).ToList();
-        }
-
-        public PreflopActionRows Row { get; }
-
-        public List<string> Actions { get; }
-
-        private bool isSelected;
-        public bool IsSelected
-        {
-            get { return isSelected; }
-            set
-            {
-                isSelected = value;
-                RaisePropertyChanged("IsSelected");
-            }
         }
     }
 }
