@@ -373,7 +373,7 @@ namespace Common
     private static void RaiseAction(ICommand command, object obj)
     {
       // Execute runs only when CanExecute agrees for the same parameter.
-      if (command.CanExecute(obj))
+      if (command != null && command.CanExecute(obj))
       {
         command.Execute(obj);
       }
