@@ -9,10 +9,12 @@ namespace Common
 		public static void Extract(string file, string destinationDirectory)
 		{
 			// Existing files in the destination are overwritten without prompting.
-			ZipFile archive = ZipFile.Read(file);
-			// The directory is created first so extraction has a target.
-			DirectoryHelper.CreateIfNotExists(destinationDirectory);
-			archive.ExtractAll(destinationDirectory, ExtractExistingFileAction.OverwriteSilently);    
+			using (ZipFile archive = ZipFile.Read(file))
+			{
+				// The directory is created first so extraction has a target.
+				DirectoryHelper.CreateIfNotExists(destinationDirectory);
+				archive.ExtractAll(destinationDirectory, ExtractExistingFileAction.OverwriteSilently);
+			}
 		}
 	}
 }
