@@ -114,62 +114,84 @@ namespace MaterialDalronexDesign
                 return;
             }
 
-            frameworkElement.PreviewMouseLeftButtonDown += delegate (object s, MouseButtonEventArgs e1)
+            if ((bool)e.NewValue)
             {
-                var initialSize = GetInialInkSize(d);
-                var animationScale = GetAnimationScale(d);
-                // Zero means the start size is derived so that, once scaled up, the circle spans
-                // MaxInkSpaceRatio of the larger side. A 200x50 element with ratio 0.9 and scale
-                // 20 gives 200*0.9/20 = 9, grown to 180. Math.Round rounds halves to even, so 4.5
-                // becomes 4.
-                if (initialSize == 0)
-                {
-                    initialSize = (int)Math.Round((Math.Max(frameworkElement.ActualHeight, frameworkElement.ActualWidth) * GetMaxInkSpaceRatio(d)) / animationScale);
-                }
-
-                Brush brush;
-                // Without EllipsoidOpacity the adorner receives null instead of an elliptical
-                // brush.
-                if (!GetEllipsoidOpacity(d))
-                {
-                    brush = null;
-                }
-                else
-                {
-                    var drawingBrush = new DrawingBrush();
-                    // A DrawingBrush stretches its drawing to fill the target by default, so an
-                    // ellipse centred on the origin still maps onto the whole element.
-                    var geometryDrawing = new GeometryDrawing
-                    {
-                        Brush = Brushes.Black,
-                        Geometry = new EllipseGeometry(default(Point), frameworkElement.ActualWidth / 2.0,
-                            frameworkElement.ActualHeight / 2.0)
-                    };
-                    drawingBrush.Drawing = geometryDrawing;
-                    brush = drawingBrush;
-                }
-
-                // Every press adds a new adorner built from the settings read at that moment, so
-                // later property changes affect only later presses.
-                AdornerLayer.GetAdornerLayer(frameworkElement).Add(new InkAdorner(frameworkElement,
-                    GetInkBrush(d), GetAnimationDurationMs(d), initialSize, animationScale, brush,
-                    GetFollowMouseClick(d)));
-            };
-            frameworkElement.PreviewMouseLeftButtonUp += delegate (object s, MouseButtonEventArgs e1)
+                frameworkElement.PreviewMouseLeftButtonDown += OnInkMouseDown;
+                frameworkElement.PreviewMouseLeftButtonUp += OnInkMouseUp;
+            }
+            else
             {
-                // With no adorner layer there is no adorner to find or fade.
-                if (AdornerLayer.GetAdornerLayer(frameworkElement) == null)
-                {
-                    return;
-                }
+                frameworkElement.PreviewMouseLeftButtonDown -= OnInkMouseDown;
+                frameworkElement.PreviewMouseLeftButtonUp -= OnInkMouseUp;
+            }
+        }
 
-                var adorner = frameworkElement.GetAdorner<InkAdorner>();
-                if (adorner != null)
+        private static void OnInkMouseDown(object s, MouseButtonEventArgs e1)
+        {
+            var frameworkElement = (FrameworkElement)s;
+            var d = frameworkElement;
+            var initialSize = GetInialInkSize(d);
+            var animationScale = GetAnimationScale(d);
+            // Zero means the start size is derived so that, once scaled up, the circle spans
+            // MaxInkSpaceRatio of the larger side. A 200x50 element with ratio 0.9 and scale
+            // 20 gives 200*0.9/20 = 9, grown to 180. Math.Round rounds halves to even, so 4.5
+            // becomes 4.
+            if (initialSize == 0)
+            {
+                initialSize = (int)Math.Round((Math.Max(frameworkElement.ActualHeight, frameworkElement.ActualWidth) * GetMaxInkSpaceRatio(d)) / animationScale);
+            }
+
+            Brush brush;
+            // Without EllipsoidOpacity the adorner receives null instead of an elliptical
+            // brush.
+            if (!GetEllipsoidOpacity(d))
+            {
+                brush = null;
+            }
+            else
+            {
+                var drawingBrush = new DrawingBrush();
+                // A DrawingBrush stretches its drawing to fill the target by default, so an
+                // ellipse centred on the origin still maps onto the whole element.
+                var geometryDrawing = new GeometryDrawing
                 {
-                    // The fade-out uses the same AnimationDurationMs as the grow animation.
-                    adorner.HideWithAnimationAndRemove(GetAnimationDurationMs(d));
-                }
-            };
+                    Brush = Brushes.Black,
+                    Geometry = new EllipseGeometry(default(Point), frameworkElement.ActualWidth / 2.0,
+                        frameworkElement.ActualHeight / 2.0)
+                };
+                drawingBrush.Drawing = geometryDrawing;
+                brush = drawingBrush;
+            }
+
+            // Every press that finds an adorner layer adds a new adorner built from the
+            // settings read at that moment, so later property changes affect only later presses.
+            var adornerLayer = AdornerLayer.GetAdornerLayer(frameworkElement);
+            if (adornerLayer == null)
+            {
+                return;
+            }
+
+            adornerLayer.Add(new InkAdorner(frameworkElement,
+                GetInkBrush(d), GetAnimationDurationMs(d), initialSize, animationScale, brush,
+                GetFollowMouseClick(d)));
+        }
+
+        private static void OnInkMouseUp(object s, MouseButtonEventArgs e1)
+        {
+            var frameworkElement = (FrameworkElement)s;
+            var d = frameworkElement;
+            // With no adorner layer there is no adorner to find or fade.
+            if (AdornerLayer.GetAdornerLayer(frameworkElement) == null)
+            {
+                return;
+            }
+
+            var adorner = frameworkElement.GetAdorner<InkAdorner>();
+            if (adorner != null)
+            {
+                // The fade-out uses the same AnimationDurationMs as the grow animation.
+                adorner.HideWithAnimationAndRemove(GetAnimationDurationMs(d));
+            }
         }
 
         static InkEffect()
