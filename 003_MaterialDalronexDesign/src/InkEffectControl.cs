@@ -133,8 +133,8 @@ namespace MaterialDalronexDesign
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SetEventHandlers()
         {
-            // The overlay never takes hit tests, so presses reach the controls beneath; mouse
-            // events come only from the handlers attached below.
+            // The overlay takes no hit tests unless it is its own event source, so presses reach the
+            // controls beneath; mouse events come only from the handlers attached below.
             IsHitTestVisible = false;
             _ellipse = new Ellipse();
             _ellipse.Opacity = 0;
@@ -183,6 +183,7 @@ namespace MaterialDalronexDesign
             }
             else
             {
+                IsHitTestVisible = true;
                 PreviewMouseLeftButtonDown += OnMouseButtonDown;
                 PreviewMouseLeftButtonUp += OnMouseButtonUp;
             }
