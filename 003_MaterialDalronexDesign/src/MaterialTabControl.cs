@@ -126,7 +126,11 @@ namespace MaterialDalronexDesign
             if (IsLoaded && IsContentSwitchAnimated && oldSelectedIndex != -1)
             {
                 if (SelectedIndex == -1)
+                {
+                    base.OnSelectionChanged(e);
+                    oldSelectedIndex = SelectedIndex;
                     return;
+                }
                 // Moving to a higher index gives shiftX = 50, so old content leaves to the left
                 // and new content enters from the right. A lower index gives -50 and mirrors this.
                 // For example, going from 0 to 2, the old content slides 0 → -50 over 75 ms, then
@@ -253,7 +257,7 @@ namespace MaterialDalronexDesign
                     if (double.IsNaN(selectionMarker.Width))
                         widthAnim.From = 0;
                     selectionMarker.BeginAnimation(MarginProperty, marginAnim);
-                    if (!double.IsNaN(curBounds.Width) && !double.IsNaN(selectionMarker.Width))
+                    if (!double.IsNaN(curBounds.Width))
                         selectionMarker.BeginAnimation(WidthProperty, widthAnim);
                 }
                 else
@@ -280,7 +284,7 @@ namespace MaterialDalronexDesign
                     if (double.IsNaN(selectionMarker.Height))
                         heightAnim.From = 0;
                     selectionMarker.BeginAnimation(MarginProperty, marginAnim);
-                    if (!double.IsNaN(curBounds.Height) && !double.IsNaN(selectionMarker.Height))
+                    if (!double.IsNaN(curBounds.Height))
                         selectionMarker.BeginAnimation(HeightProperty, heightAnim);
                 }
             }
