@@ -79,7 +79,7 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDragInitiated(object dragStartProvider, RoutedEventArgs e)
         {
-            if (!dragBegin)
+            if (!dragBegin && !isDropAnimating)
             {
                 BeginDrag(Mouse.GetPosition(this), dragStartProvider as FrameworkElement);
             }
