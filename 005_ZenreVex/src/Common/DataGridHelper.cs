@@ -56,10 +56,20 @@ namespace ZenreVex.Common
             typeof(DataGridHelper),
             new PropertyMetadata(true));
 
+        private static readonly DependencyProperty BindableColumnsHandlerProperty = DependencyProperty.RegisterAttached(
+            "BindableColumnsHandler",
+            typeof(NotifyCollectionChangedEventHandler),
+            typeof(DataGridHelper));
+
+        private static readonly DependencyProperty ObservedItemsSourceProperty = DependencyProperty.RegisterAttached(
+            "ObservedItemsSource",
+            typeof(object),
+            typeof(DataGridHelper),
+            new PropertyMetadata(null, (d, e) => ItemsSourceChanged(d, System.EventArgs.Empty)));
+
         /// <summary>
         /// Copies the new collection into the grid and then mirrors its later changes. The handler
-        /// on the old collection is never removed, so a replaced collection keeps editing this
-        /// grid.
+        /// on the old collection is removed when the collection is replaced.
         /// </summary>
         private static void BindableColumnsPropertyChanged(
             DependencyObject d,
@@ -67,6 +77,14 @@ namespace ZenreVex.Common
         {
             DataGrid dataGrid = d as DataGrid;
             ObservableCollection<DataGridColumn> newColumns = e.NewValue as ObservableCollection<DataGridColumn>;
+            ObservableCollection<DataGridColumn> oldColumns = e.OldValue as ObservableCollection<DataGridColumn>;
+            NotifyCollectionChangedEventHandler oldHandler = (NotifyCollectionChangedEventHandler)dataGrid.GetValue(BindableColumnsHandlerProperty);
+
+            if (oldColumns != null && oldHandler != null)
+            {
+                oldColumns.CollectionChanged -= oldHandler;
+                dataGrid.ClearValue(BindableColumnsHandlerProperty);
+            }
 
             // Cleared before the null check, so setting null leaves the grid with no columns.
             dataGrid.Columns.Clear();
@@ -81,19 +99,29 @@ namespace ZenreVex.Common
                 dataGrid.Columns.Add(column);
             }
 
-            // The lambda captures this grid and this collection; one collection bound to several
+            // The lambda holds this grid weakly and this collection; one collection bound to several
             // grids updates all of them.
-            newColumns.CollectionChanged += (sender, e2) =>
+            System.WeakReference<DataGrid> gridReference = new System.WeakReference<DataGrid>(dataGrid);
+            NotifyCollectionChangedEventHandler handler = null;
+            handler = (sender, e2) =>
             {
+                DataGrid targetGrid;
+
+                if (!gridReference.TryGetTarget(out targetGrid))
+                {
+                    newColumns.CollectionChanged -= handler;
+                    return;
+                }
+
                 NotifyCollectionChangedEventArgs args = e2 as NotifyCollectionChangedEventArgs;
 
                 if (args.Action == NotifyCollectionChangedAction.Reset)
                 {
-                    dataGrid.Columns.Clear();
+                    targetGrid.Columns.Clear();
 
                     foreach (DataGridColumn column in newColumns)
                     {
-                        dataGrid.Columns.Add(column);
+                        targetGrid.Columns.Add(column);
                     }
 
                     return;
@@ -103,7 +131,7 @@ namespace ZenreVex.Common
                 {
                     foreach (DataGridColumn column in args.NewItems)
                     {
-                        dataGrid.Columns.Add(column);
+                        targetGrid.Columns.Add(column);
                     }
 
                     return;
@@ -113,7 +141,7 @@ namespace ZenreVex.Common
                 {
                     // Moves by index, so this relies on the grid's column order matching the
                     // collection's order.
-                    dataGrid.Columns.Move(args.OldStartingIndex, args.NewStartingIndex);
+                    targetGrid.Columns.Move(args.OldStartingIndex, args.NewStartingIndex);
 
                     return;
                 }
@@ -122,7 +150,7 @@ namespace ZenreVex.Common
                 {
                     foreach (DataGridColumn column in args.OldItems)
                     {
-                        dataGrid.Columns.Remove(column);
+                        targetGrid.Columns.Remove(column);
                     }
 
                     return;
@@ -131,11 +159,13 @@ namespace ZenreVex.Common
                 if (args.Action == NotifyCollectionChangedAction.Replace)
                 {
                     // Handles only a single-item replace; any further replaced items are ignored.
-                    dataGrid.Columns[args.NewStartingIndex] = args.NewItems[0] as DataGridColumn;
+                    targetGrid.Columns[args.NewStartingIndex] = args.NewItems[0] as DataGridColumn;
 
                     return;
                 }
             };
+            newColumns.CollectionChanged += handler;
+            dataGrid.SetValue(BindableColumnsHandlerProperty, handler);
         }
 
         public static void SetBindableColumns(DependencyObject element, ObservableCollection<DataGridColumn> value)
@@ -286,12 +316,10 @@ namespace ZenreVex.Common
 
             if (!GetSubscribedOnItemsChanged(dataGrid))
             {
-                DependencyPropertyDescriptor dependPropDescr =
-                DependencyPropertyDescriptor.FromProperty(DataGrid.ItemsSourceProperty, typeof(DataGrid));
-                if (dependPropDescr != null)
-                {
-                    dependPropDescr.AddValueChanged(dataGrid, ItemsSourceChanged);
-                }
+                BindingOperations.SetBinding(
+                    dataGrid,
+                    ObservedItemsSourceProperty,
+                    new Binding { Path = new PropertyPath(ItemsControl.ItemsSourceProperty), RelativeSource = RelativeSource.Self });
 
                 SetSubscribedOnItemsChanged(dataGrid, true);
             }
