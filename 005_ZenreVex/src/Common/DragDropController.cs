@@ -149,10 +149,10 @@ namespace ZenreVex.Common
 
 		private static void OnDragOver(object sender, DragEventArgs e)
 		{
+			if (info == null) return;
 			SetDragAdornerPosition(e.GetPosition(window));
 
 			var el = sender as FrameworkElement;
-			if (info == null) return;
 
 			// Lets data items that depend on the hovered element update themselves before CanDrop
 			// checks them.
@@ -308,10 +308,10 @@ namespace ZenreVex.Common
 			{
 				// Without a template no preview is shown. The adorner is created lazily on the
 				// first position update.
-				if (GetAdornerTemplate(dragsource) == null) return;
+				if (GetAdornerTemplate(dragsource, info) == null) return;
 
 				var layer = AdornerLayer.GetAdornerLayer(window.Content as FrameworkElement);
-				adorner = new DraggedAdorner(dragsource.DataContext, GetAdornerTemplate(dragsource), dragsource,
+				adorner = new DraggedAdorner(dragsource.DataContext, GetAdornerTemplate(dragsource, info), dragsource,
 					layer);
 			}
 
