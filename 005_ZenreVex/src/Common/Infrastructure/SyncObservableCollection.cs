@@ -32,6 +32,19 @@ namespace ZenreVex.Common.Infrastructure
 
                         break;
                     }
+                case NotifyCollectionChangedAction.Replace:
+                    {
+                        for (int i = 0; i < e.NewItems.Count; i++)
+                            this[e.NewStartingIndex + i] = Converter.Convert((TIn)e.NewItems[i]);
+
+                        break;
+                    }
+                case NotifyCollectionChangedAction.Move:
+                    {
+                        Move(e.OldStartingIndex, e.NewStartingIndex);
+
+                        break;
+                    }
                 case NotifyCollectionChangedAction.Reset:
                     {
                         Clear();
