@@ -132,9 +132,12 @@ namespace ZenreVex.Common
             Main.LogString("ConfigLogging", JsonHelper.Serialize(config));
 
             Hud.Active = ConfigLogging.I.EnableHudLogging;
-            _hudSessions.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-            _hudSessionsByTable.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-            _hudSessionsByPlayerAndTableName.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+            lock (_sessionsLock)
+            {
+                _hudSessions.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+                _hudSessionsByTable.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+                _hudSessionsByPlayerAndTableName.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+            }
 
             AutoImport.Active = ConfigLogging.I.EnableAutoImportLogging;
             Database.Active = ConfigLogging.I.EnableDatabaseLogging;
@@ -143,7 +146,8 @@ namespace ZenreVex.Common
             // Runs only when this static field is non-null, which holds once the type's static
             // fields are initialised.
             if (_pokerMasterSessions != null)
-                _pokerMasterSessions.Values.ForEach(x => x.Active = ConfigLogging.I.IsPokerMasterLoggingEnabled);
+                lock (_pokerMasterSessions)
+                    _pokerMasterSessions.Values.ForEach(x => x.Active = ConfigLogging.I.IsPokerMasterLoggingEnabled);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -158,21 +162,23 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Runs without taking _sessionsLock, unlike the other lookups, so callers on different
-        /// threads may reach this map at the same time as RemoveSession.
+        /// Runs under _sessionsLock, like the other lookups, so it is serialised with RemoveSession.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SessionAdvanced GetSession(NicknameRoom player, string tableName)
         {
-            PlayerTableName playerTableName = new PlayerTableName { Player = player, TableName = tableName };
-            if(_hudSessionsByPlayerAndTableName.TryGetValue(playerTableName, out var session))
-                return session;
+            lock (_sessionsLock)
+            {
+                PlayerTableName playerTableName = new PlayerTableName { Player = player, TableName = tableName };
+                if(_hudSessionsByPlayerAndTableName.TryGetValue(playerTableName, out var session))
+                    return session;
 
-            // A new session inherits the current HUD flag; later changes reach it through
-            // ONConfigLoggingChange.
-            session = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName){Active = ConfigLogging.I.EnableHudLogging};
-            _hudSessionsByPlayerAndTableName.Add(playerTableName, session);
-            return session;
+                // A new session inherits the current HUD flag; later changes reach it through
+                // ONConfigLoggingChange.
+                session = new SessionAdvanced(SiAuto.Si, player.Nickname + "," + tableName){Active = ConfigLogging.I.EnableHudLogging};
+                _hudSessionsByPlayerAndTableName.Add(playerTableName, session);
+                return session;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
