@@ -146,7 +146,7 @@ namespace ZenreVex.Common
 		/// </summary>
 		private static void MouseDown(object sender, MouseButtonEventArgs e)
 		{
-			if (_uiadapter != null && sender.Equals(_uiadapter))
+			if (_uiadapter != null && sender.Equals(_uiadapter.Element))
 			{
 				if (_isHovering)
 				{
