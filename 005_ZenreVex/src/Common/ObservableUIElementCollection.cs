@@ -30,9 +30,11 @@ namespace ZenreVex.Common
         {
             int addResultIndex = base.Add(element);
 
-            // Add and Remove call their events without a null check, so a handler must be attached
-            // before either is used.
-            ItemAdded(element);
+            // Add and Remove raise their events only when a handler is attached.
+            if (ItemAdded != null)
+            {
+                ItemAdded(element);
+            }
 
             return addResultIndex;
         }
@@ -41,7 +43,10 @@ namespace ZenreVex.Common
         {
             base.Remove(element);
 
-            ItemRemoved(element);
+            if (ItemRemoved != null)
+            {
+                ItemRemoved(element);
+            }
         }
 
         public override void RemoveAt(int index)
