@@ -25,6 +25,7 @@ namespace ZenreVex.Common
         private readonly ISharpPCapDeviceSelector _deviceSelector;
         private long _botBytesIn;
         private readonly object _captureSyncRoot = new object();
+        private volatile bool _disposed;
         public Dictionary<SourceDestination, PokerMasterPacketsBuffer> _buffers;
         private readonly BlockingCollection<PacketReceivedEventArgs> _pollingQueue;
 
@@ -75,9 +76,9 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DeviceCaptureThread(ICaptureDevice device)
         {
-            // Runs for the life of the process; an error is logged and capture continues with the
+            // Runs until the sniffer is disposed; an error is logged and capture continues with the
             // next packet.
-            while (true)
+            while (!_disposed)
             {
                 try
                 {
@@ -87,6 +88,14 @@ namespace ZenreVex.Common
                 {
                     LogSessions.PokerMaster.LogExceptionUnique("in DeviceCaptureThread", e);
                 }
+            }
+            try
+            {
+                device.Close();
+            }
+            catch (Exception e)
+            {
+                LogSessions.PokerMaster.LogExceptionUnique("in DeviceCaptureThread", e);
             }
         }
 
@@ -176,6 +185,7 @@ namespace ZenreVex.Common
             try
             {
                 // Failures are logged and not rethrown, so disposal never throws.
+                _disposed = true;
                 _pollingQueue?.Dispose();
             }
             catch (Exception e)
