@@ -17,10 +17,10 @@ namespace ZenreVex.Common
 
         protected override Size MeasureOverride(Size constraint)
         {
-            cells = new List<UIElement>[RowDefinitions.Count][];
-            for (int i = 0; i < RowDefinitions.Count; i++)
+            cells = new List<UIElement>[Math.Max(1, RowDefinitions.Count)][];
+            for (int i = 0; i < cells.Length; i++)
             {
-                cells[i] = new List<UIElement>[ColumnDefinitions.Count];
+                cells[i] = new List<UIElement>[Math.Max(1, ColumnDefinitions.Count)];
             }
 
             // Children are measured unconstrained, so desired sizes reflect content only and never
@@ -33,15 +33,15 @@ namespace ZenreVex.Common
                 int row = GetRow(child);
                 int column = GetColumn(child);
                 // Out-of-range row or column indices are clamped to the last definition. A grid
-                // with zero rows or columns would index out of bounds here.
-                if (row >= RowDefinitions.Count)
+                // with zero rows or columns is treated as having a single row or column.
+                if (row >= cells.Length)
                 {
-                    row = RowDefinitions.Count - 1;
+                    row = cells.Length - 1;
                 }
 
-                if (column >= ColumnDefinitions.Count)
+                if (column >= cells[row].Length)
                 {
-                    column = ColumnDefinitions.Count - 1;
+                    column = cells[row].Length - 1;
                 }
 
                 List<UIElement> list = cells[row][column];
@@ -52,17 +52,17 @@ namespace ZenreVex.Common
             }
 
             Size result = default(Size);
-            for (int j = 0; j < RowDefinitions.Count; j++)
+            for (int j = 0; j < cells.Length; j++)
             {
                 Size rowSize = default(Size);
-                for (int k = 0; k < ColumnDefinitions.Count; k++)
+                for (int k = 0; k < cells[j].Length; k++)
                 {
                     List<UIElement> list = cells[j][k];
                     if (list != null)
                     {
-                        // Width adds up per cell, taking the widest child in each cell. Example:
-                        // cells 40 and 60 wide give a 100-wide row.
-                        rowSize.Width += list.MaxOrDefault(x => x.DesiredSize.Width);
+                        // Width adds up over every child in each cell, as they are placed side by
+                        // side. Example: cells 40 and 60 wide give a 100-wide row.
+                        rowSize.Width += list.Sum(x => x.DesiredSize.Width);
                         rowSize.Height = Math.Max(rowSize.Height, list.MaxOrDefault(x => x.DesiredSize.Height));
                     }
                 }
@@ -79,7 +79,7 @@ namespace ZenreVex.Common
         {
             double height = 0.0;
             double width = 0.0;
-            for (int i = 0; i < RowDefinitions.Count; i++)
+            for (int i = 0; i < cells.Length; i++)
             {
                 // Every child of a row is flattened in column order. Children sharing a cell are
                 // placed one after another, not stacked over each other.
