@@ -38,19 +38,32 @@ namespace ZenreVex.Common
             // A null value is treated as empty, which still yields an empty Span rather than
             // leaving old inlines behind.
             var value = (string)e.NewValue ?? string.Empty;
+            var rawText = value;
             // The text is wrapped in a Span with the presentation namespace so bare Run, Bold or
             // LineBreak tags parse; xml:space preserve keeps spaces that XML would otherwise
             // collapse. A reserved character such as an unescaped ampersand makes the load throw.
             value = string.Format("<Span xml:space=\"preserve\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">{0}</Span>", value);
 
-            // Old inlines are cleared before parsing, so a parse failure leaves the block empty.
-            tb.Inlines.Clear();
-
-            using (var xmlReader = XmlReader.Create(new System.IO.StringReader(value)))
+            Span span;
+            try
             {
-                var span = (Span)XamlReader.Load(xmlReader);
-                tb.Inlines.Add(span);
+                using (var xmlReader = XmlReader.Create(new System.IO.StringReader(value)))
+                {
+                    span = (Span)XamlReader.Load(xmlReader);
+                }
             }
+            catch (XmlException)
+            {
+                span = new Span(new Run(rawText));
+            }
+            catch (XamlParseException)
+            {
+                span = new Span(new Run(rawText));
+            }
+
+            // Old inlines are cleared after parsing; text that fails to parse is shown as plain text.
+            tb.Inlines.Clear();
+            tb.Inlines.Add(span);
         }
     }
 }
