@@ -151,7 +151,7 @@ namespace ZenreVex.DataView
                 return false;
 
             if (displayOptions.HeroPostedStraddle && hand.PlayerOnStraddle != null)
-                return !hand.PlayerOnStraddle.IsHero;
+                return hand.PlayerOnStraddle.IsHero;
 
             return true;
         }
