@@ -49,13 +49,13 @@ namespace ZenreVex.DataView
 				//If stat files is from preflop filter
 				if ( _filter.IsPreflopFilter() )
 				{
-					// Last() throws on an empty list, so the newest-hand lookup needs at least one
-					// cell or hand entry when the collection is present.
-					return _stats.StatData?.PreflopDiagramData?.PreflopCellDatas?.Last().HandId;
+					// An empty list yields no id, so the newest-hand lookup returns null when the
+					// collection is present but holds no cell or hand entry.
+					return _stats.StatData?.PreflopDiagramData?.PreflopCellDatas?.Select( x => ( int? ) x.HandId ).LastOrDefault();
 				}
 
 				//Else if stat file in total or postflop
-				return _stats.StatData?.PostflopDiagramData?.HandsIds?.Last().HandId;
+				return _stats.StatData?.PostflopDiagramData?.HandsIds?.Select( x => ( int? ) x.HandId ).LastOrDefault();
 			}
 
 			// Without a filter there is no way to tell preflop from postflop data, so nothing is
