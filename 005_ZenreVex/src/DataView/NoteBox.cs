@@ -135,7 +135,14 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => this.Focus(), System.Windows.Threading.DispatcherPriority.Input);
-            CaretPosition = ((Paragraph)Document.Blocks.FirstBlock).Inlines.FirstInline.ContentEnd;
+            Paragraph par = Document.Blocks.FirstBlock as Paragraph;
+            if (par != null)
+            {
+                if (par.Inlines.FirstInline != null)
+                    CaretPosition = par.Inlines.FirstInline.ContentEnd;
+                else
+                    CaretPosition = par.ContentStart;
+            }
         }
 
         public void SetCaretBeforeFirstBlock()
