@@ -299,6 +299,11 @@ namespace ZenreVex.DataView
                 return;
             }
 
+            if (ReportFilter == null)
+            {
+                FillReportFilterFromState(filter);
+            }
+
             // While a cell is being removed, the cell list has already been updated by hand, so
             // rebuilding it here would be redundant.
             if (!isStateRestoring)
