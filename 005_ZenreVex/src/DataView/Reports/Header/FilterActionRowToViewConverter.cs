@@ -31,7 +31,7 @@ namespace ZenreVex.DataView.Reports.Header
                 // separators appear only between actions.
                 if (i != actions.Count - 1)
                 {
-                    result.AddChild(new StackPanel().WithChildren(new TextBlock { Text = action }.AlignToCenter(),
+                    result.AddChild(new StackPanel { Orientation = Orientation.Horizontal }.WithChildren(new TextBlock { Text = action }.AlignToCenter(),
                                           new Separator { Background = SeparatorBrush, Width = 1, Height = 20 }.WithMargin(4, 0, 4, 0).AlignToCenter()),
                                           column: i);
                 }
