@@ -259,13 +259,13 @@ namespace ZenreVex.Database
 				{
 					LogSessions.UserActions.LogMessage("User opens main popup from players' list \"{0}\", {1}", player.Nickname, player.Room);
 					var psd = await Task.Factory.StartNew(() => Workflow.Get<PsdCache>().GetPsd(player.Nickname.ToNicknameRoom(player.Room)));
-					// A player with no cached statistics raises here instead of opening an empty
+					// A player with no cached statistics opens no popup instead of an empty
 					// popup.
-					if (psd == null) throw new InvalidOperationException("no data on the player");
+					if (psd == null) return;
 
-					// Tries the major game type of the opposite mode first and falls back to the
-					// current mode when that gives null.
-					var majorGameType = psd.GetMajorGameType(!IsInCashMode) ?? psd.GetMajorGameType(IsInCashMode);
+					// Tries the major game type of the current mode first and falls back to the
+					// opposite mode when that gives null.
+					var majorGameType = psd.GetMajorGameType(IsInCashMode) ?? psd.GetMajorGameType(!IsInCashMode);
 					// Preflop charts stay restricted whenever the license answer or its
 					// subscription info is missing.
 					StatisticsViewContext viewContext = new StatisticsViewContext { IsOpenedFromPlayersList = true, IsPreflopChartsRestricted = !LicenseProvider.LicenseInfoAnswer?.SubscriptionInfo(LicenseProvider.Decryptor)?.IsSymmetric ?? true };
