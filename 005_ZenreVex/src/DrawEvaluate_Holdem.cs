@@ -227,9 +227,9 @@ namespace ZenreVex
                     return 2; //Open
                 }
 
-                // Blocked at ace high or low, so the reported out is the blocked end itself, not
-                // the one missing rank.
-                gutShoutOut = max == 14 ? 14 : 1;
+                // Blocked at ace high or low, so the reported out is the one missing rank at the
+                // open end.
+                gutShoutOut = max == 14 ? min - 1 : max + 1;
                 return 1; //Gutshowt
             }
 
