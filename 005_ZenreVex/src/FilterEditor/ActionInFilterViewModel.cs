@@ -239,9 +239,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeInBB = value;
-                // The name passed here differs from the property name, so a binding to
-                // IsEffStacksizeInBB is not notified by this setter.
-                RaisePropertyChanged("IsEffStackOnFirstActionInBB");
+                RaisePropertyChanged("IsEffStacksizeInBB");
             }
         }
 
@@ -252,9 +250,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeInM = value;
-                // The name passed here differs from the property name, so a binding to
-                // IsEffStacksizeInM is not notified by this setter.
-                RaisePropertyChanged("IsInitialEffStacksizeInM");
+                RaisePropertyChanged("IsEffStacksizeInM");
             }
         }
 
@@ -265,9 +261,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _effStacksizeRange = value;
-                // The name passed here differs from the property name, so a binding to
-                // EffStacksizeRange is not notified by this setter.
-                RaisePropertyChanged("EffStackOnFirstActionRange");
+                RaisePropertyChanged("EffStacksizeRange");
             }
         }
 
@@ -278,9 +272,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeAmongVpipedInBB = value;
-                // The name passed here differs from the property name, so a binding to
-                // IsEffStacksizeAmongVpipedInBB is not notified by this setter.
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInBB");
+                RaisePropertyChanged("IsEffStacksizeAmongVpipedInBB");
             }
         }
 
@@ -291,9 +283,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 _isEffStacksizeAmongVpipedInM = value;
-                // The name passed here differs from the property name, so a binding to
-                // IsEffStacksizeAmongVpipedInM is not notified by this setter.
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInM");
+                RaisePropertyChanged("IsEffStacksizeAmongVpipedInM");
             }
         }
 
