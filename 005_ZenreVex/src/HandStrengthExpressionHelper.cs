@@ -24,13 +24,9 @@ namespace ZenreVex
       if (expression.Length <= 25)
       {
         bool flag;
-        // This read happens outside the lock, concurrent with Add calls made under it.
-        if (ShortCache.TryGetValue(expression, out flag))
-          return flag;
-
         lock (ShortCache)
         {
-          // Checked again under the lock so two threads evaluating the same text add it only once,
+          // Checked under the lock so two threads evaluating the same text add it only once,
           // since Add throws on a duplicate key.
           if (!ShortCache.TryGetValue(expression, out flag))
           {
@@ -45,9 +41,6 @@ namespace ZenreVex
       else
       {
         bool flag;
-        if (LongCache.TryGetValue(expression, out flag))
-          return flag;
-
         lock (LongCache)
         {
           if (!LongCache.TryGetValue(expression, out flag))
