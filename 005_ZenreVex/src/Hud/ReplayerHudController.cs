@@ -100,11 +100,11 @@ namespace ZenreVex.Hud
 		                hudData.IsEditorsPreview = IsEditorsPreview;
 		                hudData.TableHudManager = _tableHudManager;
 
-		                // Creating or updating runs on a worker task, so this returns before the
-		                // overlay changes, and a failure there is not caught by the catch below.
+		                // Updating runs synchronously; creating runs on a worker task, so this returns
+		                // before the overlay is created, and a failure there is not caught by the catch below.
 		                if (_tableHudManager.IsHudCreated)
 		                {
-		                    Task.Factory.StartNew(() => _tableHudManager.UpdateHudForNewHand(hudData));
+		                    _tableHudManager.UpdateHudForNewHand(hudData);
 		                }
 		                else
 		                {
@@ -237,7 +237,7 @@ namespace ZenreVex.Hud
 				// The final state is ignored, so the overlay stays on the last non-final state.
 				if (!e.NewState.IsFinalState)
 				{
-					OnHandStateChanged(sender.Hand, e.NewState.LastActionInHand, e.NewState.Street);
+					OnHandStateChanged(sender.Hand, e.NewState.LastActionInHand, e.NewState.Street, sender.NicknameOnPrefferedSeat);
 				}
 			}
 		}
