@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -331,24 +332,27 @@ namespace ZenreVex.Hud
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HandleTableStatsModeSwitch(string nickname, bool isTableStatsModeActivated)
         {
-            lock (_sync)
+            Task.Run(() =>
             {
-                if (isTableStatsModeActivated)
-                    _statsmodePlayerList.AddIfNotContains(nickname);
-                else
-                    _statsmodePlayerList.RemoveIfExists(nickname);
+                lock (_sync)
+                {
+                    if (isTableStatsModeActivated)
+                        _statsmodePlayerList.AddIfNotContains(nickname);
+                    else
+                        _statsmodePlayerList.RemoveIfExists(nickname);
 
-                // The data receives a copy of the list, so later switches do not change a snapshot
-                // already handed out.
-                CurrentHudData.PlayersInTableStatsMode = _statsmodePlayerList.ToList();
+                    // The data receives a copy of the list, so later switches do not change a snapshot
+                    // already handed out.
+                    CurrentHudData.PlayersInTableStatsMode = _statsmodePlayerList.ToList();
 
-                _hudViewLogical?.HandleTableStatsModeSwitch(nickname, isTableStatsModeActivated);
+                    _hudViewLogical?.HandleTableStatsModeSwitch(nickname, isTableStatsModeActivated);
 
 
-                // Uses the parameterless overload, so the indicator check runs against
-                // CurrentHudData as it is at call time.
-                _tableHudViewManager.OnHandUpdate(_HandleAutoShowdownIndicatIfNedeed);
-            }
+                    // Uses the parameterless overload, so the indicator check runs against
+                    // CurrentHudData as it is at call time.
+                    DispatcherHelper.Invoke(() => { _tableHudViewManager.OnHandUpdate(_HandleAutoShowdownIndicatIfNedeed); }, DispatcherPriority.Normal).Wait();
+                }
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -447,6 +451,7 @@ namespace ZenreVex.Hud
                     try
                     {
                         _tableHudViewManager.Create(_hudViewLogical, hudData, Log);
+                        IsHudCreated = true;
                     }
                     catch (Exception e)
                     {
@@ -454,7 +459,6 @@ namespace ZenreVex.Hud
                         IsHudCreated = false;
                     }
                 }, DispatcherPriority.Normal).Wait();
-                IsHudCreated = true;
             }
             finally
             {
