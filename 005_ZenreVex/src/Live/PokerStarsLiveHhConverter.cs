@@ -108,7 +108,7 @@ namespace ZenreVex.Live {
 
       if (isShowDown == false) {
         // Without a showdown the whole pot goes to the seat that got the uncalled bet back.
-        text.Append(String.Format("\n{0} collected ${1} from pot", initialState.GetNickname(summary.UncalledBetSetNmb), pot));
+        text.Append(String.Format("\n{0} collected ${1} from pot", initialState.GetNickname(summary.UncalledBetSetNmb), pot.ToString(CultureInfo.InvariantCulture)));
       }
       else {
         text.Append("\n*** SHOW DOWN ***");
