@@ -45,7 +45,7 @@ namespace ZenreVex.Live
             {
                 foreach (JalriVo.PlayerSeatInfoLive seat in startHandLive.Seats)
                 {
-                    hh.AppendLine(string.Format("Player {0} ante ({1})", seat.Nickname, startHandLive.Ante));
+                    hh.AppendLine(string.Format("Player {0} ante ({1})", seat.Nickname, startHandLive.Ante.ToInvariantString()));
                 }
             }
             hh.AppendLine(string.Format("Player {0} has small blind ({1})", startHandLive.GetSmallBlind().Nickname, startHandLive.SBAmount.ToInvariantString()));
@@ -155,7 +155,7 @@ namespace ZenreVex.Live
                         // A seat with no summary info is written as collecting 0. Bets and Wins
                         // are always written as 0.
                         double? potWon = summaryPlayerInfoLive?.PotWon;
-                        summaryLine += $" Bets: 0. Collects: {potWon ?? 0.0}. Wins: 0";
+                        summaryLine += $" Bets: 0. Collects: {(potWon ?? 0.0).ToInvariantString()}. Wins: 0";
                         hh.AppendLine(summaryLine);
                     }
                 }
