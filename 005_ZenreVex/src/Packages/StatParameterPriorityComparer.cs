@@ -22,8 +22,7 @@ public class StatParameterPriorityComparer : IComparer<string>
 
     /// <summary>
     /// Positions sort after everything, then sizings, then list order. When both are positions or
-    /// both are sizings, the result depends on argument order, so the order among them is not
-    /// consistent.
+    /// both are sizings, they are ordered by ordinal string comparison.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int Compare(string x, string y)
@@ -35,7 +34,7 @@ public class StatParameterPriorityComparer : IComparer<string>
 
         if (PackageNameHelper.IsPositionParameter(x))
         {
-            return 1;
+            return PackageNameHelper.IsPositionParameter(y) ? string.CompareOrdinal(x, y) : 1;
         }
 
         if (PackageNameHelper.IsPositionParameter(y))
@@ -45,7 +44,7 @@ public class StatParameterPriorityComparer : IComparer<string>
 
         if (PackageNameHelper.IsBetSizingParameter(x))
         {
-            return 1;
+            return PackageNameHelper.IsBetSizingParameter(y) ? string.CompareOrdinal(x, y) : 1;
         }
 
         if (PackageNameHelper.IsBetSizingParameter(y))
