@@ -80,6 +80,8 @@ namespace ZenreVex.Poker.Entities
                 return false;
 
             // The list and the array are updated together to keep them in step.
+            if (PreflopHandNumbers == null)
+                PreflopHandNumbers = new List<byte>();
             PreflopHandNumbers.Add((byte)handNumber);
             Range[handNumber] = true;
             return true;
