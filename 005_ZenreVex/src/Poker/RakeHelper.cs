@@ -36,7 +36,7 @@ namespace ZenreVex.Poker
         public static double GetRakeApprox(double pot)
         {
             // With no delta, the whole pot is treated as new and the rake is capped at 3.
-            return GetRakeApprox(pot, 0);
+            return GetRakeApprox(pot, pot);
         }
 
         #region Private members
