@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace ZenreVex.Poker
 {
@@ -16,9 +17,9 @@ namespace ZenreVex.Poker
             var res = dateStr;
             // Dictionary enumeration order is not guaranteed, and keys overlap ("PT" inside "CET"?
             // no, but "CT" inside "ACST" and "CCT", "ET" inside "WET" and "EET", "AT" inside
-            // "ACST"?), so the result can depend on which key is applied first.
+            // "ACST"?), so a key is only replaced where it is not part of a longer run of letters.
             foreach (var kv in _replacements)
-                res = res.Replace(kv.Key, kv.Value);
+                res = Regex.Replace(res, "(?<![A-Za-z])" + Regex.Escape(kv.Key) + "(?![A-Za-z])", kv.Value);
             return res;
         }
 
