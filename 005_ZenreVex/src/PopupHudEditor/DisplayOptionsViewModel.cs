@@ -819,50 +819,58 @@ namespace ZenreVex.PopupHudEditor
             // The stored model keeps two ranges for each stack condition, one in M and one in big
             // blinds, and at most one of them is narrowed. If the M range is still 0 to infinity,
             // the big-blind range is loaded and the BB unit is ticked. Otherwise the M range is
-            // loaded and the M unit is ticked. Only one unit flag is set here, because the other
-            // starts out false on a new instance.
+            // loaded and the M unit is ticked. The other unit flag is cleared, because the
+            // instance may still hold flags from an earlier load.
             if (model.InitialStacksizeInMRange.Equals(Range.ZeroToInf))
             {
                 StacksizeRange = new RangeViewModel(model.InitialStacksizeInBBRange, Range.ZeroToInfInstance);
                 IsStacksizeInBB = true;
+                IsStacksizeInM = false;
             }
             else
             {
                 StacksizeRange = new RangeViewModel(model.InitialStacksizeInMRange, Range.ZeroToInfInstance);
                 IsStacksizeInM = true;
+                IsStacksizeInBB = false;
             }
 
             if (model.EffInitialStacksizeInMRange.Equals(Range.ZeroToInf))
             {
                 EffStacksizeRange = new RangeViewModel(model.EffInitialStacksizeInBBRange, Range.ZeroToInfInstance);
                 IsInitialEffStacksizeInBB = true;
+                IsInitialEffStacksizeInM = false;
             }
             else
             {
                 EffStacksizeRange = new RangeViewModel(model.EffInitialStacksizeInMRange, Range.ZeroToInfInstance);
                 IsInitialEffStacksizeInM = true;
+                IsInitialEffStacksizeInBB = false;
             }
 
             if (model.EffInitialStackVsHeroInM.Equals(Range.ZeroToInf))
             {
                 EffStackVsHeroRange = new RangeViewModel(model.EffInitialStackVsHeroInBB, Range.ZeroToInfInstance);
                 IsEffStackVsHeroInBB = true;
+                IsEffStackVsHeroInM = false;
             }
             else
             {
                 EffStackVsHeroRange = new RangeViewModel(model.EffInitialStackVsHeroInM, Range.ZeroToInfInstance);
                 IsEffStackVsHeroInM = true;
+                IsEffStackVsHeroInBB = false;
             }
 
             if (model.HerosInitialStacksizeInMRange.Equals(Range.ZeroToInf))
             {
                 HerosStacksizeRange = new RangeViewModel(model.HerosInitialStacksizeInBBRange, Range.ZeroToInfInstance);
                 IsHerosStacksizeInBB = true;
+                IsHerosStacksizeInM = false;
             }
             else
             {
                 HerosStacksizeRange = new RangeViewModel(model.HerosInitialStacksizeInMRange, Range.ZeroToInfInstance);
                 IsHerosStacksizeInM = true;
+                IsHerosStacksizeInBB = false;
             }
 
             if (model.EffInitialStackAmongNextPlayersInM.Equals(Range.ZeroToInf))
@@ -871,12 +879,14 @@ namespace ZenreVex.PopupHudEditor
                     new RangeViewModel(
                         model.EffInitialStackAmongNextPlayersInBB, Range.ZeroToInfInstance);
                 IsEffStackAmongNextPlayersInBB = true;
+                IsEffStackAmongNextPlayersInM = false;
             }
             else
             {
                 EffStackAmongNextPlayersRange =
                     new RangeViewModel(model.EffInitialStackAmongNextPlayersInM, Range.ZeroToInfInstance);
                 IsEffStackAmongNextPlayersInM = true;
+                IsEffStackAmongNextPlayersInBB = false;
             }
 
             // Unlike the other stack conditions, the first-action effective stacks keep one range
