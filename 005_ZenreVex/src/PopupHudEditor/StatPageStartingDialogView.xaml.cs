@@ -216,6 +216,7 @@ namespace ZenreVex.PopupHudEditor
                 {
                     isAnimating = false;
                 };
+                ButtonAddNotes.BeginAnimation(Button.OpacityProperty, ac);
 
             }
             else
