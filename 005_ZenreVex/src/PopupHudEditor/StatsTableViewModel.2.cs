@@ -23,7 +23,7 @@ namespace ZenreVex.PopupHudEditor
             cell.IsSelected = false;
             Cells.Remove(cell);
             // Detach every handler attached in InsertCell, so a removed cell no longer raises
-            // events into this table; undo re-inserts it without re-attaching them.
+            // events into this table; undo re-inserts it through InsertCell, which re-attaches them.
             cell.GotFocus -= this.OnCellGotFocus;
             cell.LostFocus -= this.OnCellLostFocus;
             cell.Selected -= this.OnCellSelected;
@@ -35,7 +35,7 @@ namespace ZenreVex.PopupHudEditor
 
             // The undo action re-inserts the cell at its old position, so the index must be read
             // before the cell leaves the collection.
-            UndoRedoManager.Push(x => this.Cells.Insert(index, cell), this, "");
+            UndoRedoManager.Push(x => this.InsertCell(index, cell), this, "");
             gxk(cell);
         }
         public List<StatsTableCellViewModel> RemoveCellConsiderSpan(StatsTableCellViewModel cellToRemove, int maxRemovingColumn, int maxRemovingRow)
