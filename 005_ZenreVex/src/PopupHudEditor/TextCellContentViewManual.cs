@@ -33,6 +33,7 @@ namespace ZenreVex.PopupHudEditor
       base.OnInitialized(e);
 
       Unloaded += OnUnloaded;
+      Loaded += OnLoaded;
       
       Background = Brushes.Transparent;
 
@@ -58,6 +59,10 @@ namespace ZenreVex.PopupHudEditor
       OnDataContextIsInEditModeChanged(DataContext.IsInEditMode);
 
       DataContext.PropertyChanged += OnDataContextPropertyChanged;
+
+      VerticalAlignment = DataContext.VerticalAlignment;
+
+      HorizontalAlignment = DataContext.HorizontalAlignment;
     }
 
     protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
@@ -78,6 +83,12 @@ namespace ZenreVex.PopupHudEditor
         return;
 
       (e.OldValue as TextCellContentViewModel).PropertyChanged -= OnDataContextPropertyChanged;
+      if (Child is TextBox oldBox)
+      {
+        oldBox.LostFocus -= OnTextBoxLostFocus;
+        (e.OldValue as TextCellContentViewModel).Text = oldBox.Text;
+        Child = null;
+      }
       // The new value is stored directly, because the lazy getter would keep the stale cached view
       // model.
       _dataContext = e.NewValue as TextCellContentViewModel;
@@ -104,6 +115,12 @@ namespace ZenreVex.PopupHudEditor
     private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
     {
       DataContext.PropertyChanged -= OnDataContextPropertyChanged;
+    }
+
+    private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+    {
+      DataContext.PropertyChanged -= OnDataContextPropertyChanged;
+      DataContext.PropertyChanged += OnDataContextPropertyChanged;
     }
 
     private void OnDataContextIsInEditModeChanged(bool isInEditMode)
