@@ -48,9 +48,9 @@ namespace ZenreVex.RangeResearch
                 LogSessions.RangeResearch.LogMessage($"Saving report data as large object, hands={result.Data.Data?.HandsCount}");
 
                 result.Header.IsSavedAsLargeObjects = true;
-                // Over 300000000 hands the data is cut into fewer, bigger pieces: 100 filters give
-                // 50 per piece (2 pieces) there, but 2 per piece (50 pieces) otherwise.
-                int chunksCount = result.Data.Data.HandsCount > 300000000 ? 2 : 50;
+                // The data is cut into 50 pieces however many hands it holds: 100 filters give
+                // 2 per piece.
+                int chunksCount = 50;
                 // Math.Max keeps the piece size at least 1 when there are fewer filters than
                 // chunksCount, e.g. 10 filters / 50 = 0.
                 result.Header.LargeObjectIds = result.Data.SplitOn(Math.Max(1, result.Data.Data.FilterStatDatas.Count / chunksCount))
