@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using ClientServerCommon;
@@ -80,6 +81,29 @@ namespace CalsaLia.Tests.Live
 			Assert.Contains("Uncalled bet (8) returned to Btn", lines);
 			Assert.Contains("*Player Btn shows: [As Kd]. Bets: 0. Collects: 13. Wins: 0", lines);
 			Assert.Equal("Game ended at: 2020/01/02 10:11:12", lines.Last(x => x.Length > 0));
+		}
+
+		[Fact]
+		public void WpnAmountsUseADotWhateverTheCulture()
+		{
+			var hand = Hand();
+			hand.StartHandLive.Ante = 0.5;
+			((SummaryLive)hand.Actions.Last()).SummaryPlayerInfos[0].PotWon = 13.5;
+
+			var lines = WithCommaCulture(() => new WPNLiveHhConverter("PMS_").Convert(hand).ToString()).Split('\n').Select(x => x.TrimEnd('\r')).ToList();
+
+			Assert.Contains("Player Sb ante (0.5)", lines);
+			Assert.Contains("*Player Btn shows: [As Kd]. Bets: 0. Collects: 13.5. Wins: 0", lines);
+		}
+
+		static T WithCommaCulture<T>(Func<T> convert)
+		{
+			var culture = CultureInfo.CurrentCulture;
+			var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			CultureInfo.CurrentCulture = comma;
+			try { return convert(); }
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		class Saver : ILiveHandsSaver

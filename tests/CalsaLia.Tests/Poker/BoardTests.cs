@@ -38,5 +38,24 @@ namespace CalsaLia.Tests.Poker
 			Assert.False(HandStrengthAnalyzer.HitCase(new HandStrengthProxy(new HandStrengthCard { Items = { card.Items[0] } }), Mask("QsJs")));
 			Assert.True(HandStrengthAnalyzer.HitCase(new HandStrengthProxy(null), Mask("QsJs")));
 		}
+
+		[Fact]
+		public void AGutshotBlockedByTheAceHasTheSameOutAsTheOtherGutshot()
+		{
+			var mask = HandValueEvaluator.GetHandValueMask(new PocketCards("QcJd").ListCards, new Board("AhKs9c"), Streets.Flop);
+
+			Assert.True(mask.HasFlag(HandValues.Gutshot));
+			Assert.False(mask.HasFlag(HandValues.StraightDraw));
+		}
+
+		[Fact]
+		public void HandIsAddedToANewPreflopRangeOnce()
+		{
+			var range = new ZenreVex.Poker.Entities.PreflopRangeHoldem();
+
+			Assert.True(range.AddHandNumber(5));
+			Assert.False(range.AddHandNumber(5));
+			Assert.Equal(new byte[] { 5 }, range.PreflopHandNumbers);
+		}
 	}
 }
