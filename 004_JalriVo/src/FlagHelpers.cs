@@ -1,5 +1,4 @@
 using JalriVo.Common;
-using JalriVo.MSSqlProvider;
 
 namespace JalriVo {
     /// <summary>

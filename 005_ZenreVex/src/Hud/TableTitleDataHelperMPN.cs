@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using ClientServerCommon;
 using Common;
-using JalriVo.net.Network;
 using ZenreVex.ParseAndProcess.Parsers;
 
 namespace ZenreVex.Hud

@@ -1,5 +1,4 @@
 using ClientServerCommon;
-using JalriVo.net.Network;
 using ZenreVex.ParseAndProcess.Parsers;
 using System.Runtime.CompilerServices;
 

@@ -9,7 +9,6 @@ using ZenreVex.ParseAndProcess;
 using JalriVo;
 using JalriVo.HandHistoryConverter;
 using JalriVo.LiveActions;
-using JalriVo.Poker;
 
 namespace ZenreVex.Live
 {

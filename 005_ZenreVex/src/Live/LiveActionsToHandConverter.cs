@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.DataView;
-using ZenreVex.Db.Entitiy;
 using ZenreVex.Poker;
 using ZenreVex.Stats;
 using JalriVo.LiveActions;

@@ -4,19 +4,13 @@ using CalsaLia.PokerMasterCore;
 using CalsaLia.PokerMasterCore.Services;
 using ZenreVex.Common;
 using ZenreVex.Import;
-using ZenreVex.ImportOwn;
 using ZenreVex.Live.Entities;
-using ZenreVex.Live.PostProcessing;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PokerMaster;
 using ZenreVex.PokerMaster.Helpers;
-using ZenreVex.PokerMaster.Messages;
-using ZenreVex.RoomSettings.Rooms;
 using JalriVo;
 using JalriVo.HandHistoryConverter;
 using JalriVo.LiveActions;
-using JalriVo.Manager;
-using JalriVo.Manager.Responses;
 
 namespace ZenreVex.Live
 {

@@ -2,7 +2,6 @@ using ClientServerCommon;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.RoomSettings.Rooms;
 using JalriVo.HandHistoryConverter;
 using JalriVo.LiveActions;
 

@@ -1,7 +1,0 @@
-namespace JalriVo.Manager {
-    /// <summary>
-    /// Documents the namespace the live module imports; it holds nothing else.
-    /// </summary>
-    internal static class NamespaceDoc {
-    }
-}

@@ -1,9 +1,0 @@
-namespace ZenreVex.PokerMaster.Messages
-{
-    /// <summary>
-    /// Documents the namespace the live module imports; it holds nothing else.
-    /// </summary>
-    internal static class NamespaceDoc
-    {
-    }
-}
