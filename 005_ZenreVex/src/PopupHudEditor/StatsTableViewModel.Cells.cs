@@ -236,13 +236,13 @@ namespace ZenreVex.PopupHudEditor
         public void SetColumnsCount(int count)
         {
             // The stored value is captured before the change so undo restores the old count.
-            var oldColumnsCount = gxp;
+            var oldColumnsCount = columnsCount;
             this.UndoRedoManager.Push(x => this.ColumnsCount = oldColumnsCount, this, "");
             ColumnsCount = count;
         }
         public void SetRowsCount(int count)
         {
-            var oldRowsCount = gxo;
+            var oldRowsCount = rowsCount;
             this.UndoRedoManager.Push(x => this.RowsCount = oldRowsCount, this, "");
             RowsCount = count;
         }

@@ -13,8 +13,8 @@ namespace ZenreVex.PopupHudEditor
 {
     public partial class StatsTableViewModel
     {
-        private int gxo;
-        private int gxp;
+        private int rowsCount;
+        private int columnsCount;
         private bool gxm;
         private double actualWidth;
         private double actualHeight;
@@ -45,14 +45,14 @@ namespace ZenreVex.PopupHudEditor
 
         public int ColumnsCount
         {
-            get => gxp;
-            set { gxp = value; RaisePropertyChanged(nameof(ColumnsCount)); }
+            get => columnsCount;
+            set { columnsCount = value; RaisePropertyChanged(nameof(ColumnsCount)); }
         }
 
         public int RowsCount
         {
-            get => gxo;
-            set { gxo = value; RaisePropertyChanged(nameof(RowsCount)); }
+            get => rowsCount;
+            set { rowsCount = value; RaisePropertyChanged(nameof(RowsCount)); }
         }
 
         public double ActualWidth
