@@ -435,8 +435,8 @@ namespace ZenreVex.PopupHudEditor
         {
             // Reentrancy guard: setting Alignment on each cell can raise this handler again, and
             // without the flag every nested change would open another transaction.
-            if (gxm) return;
-            gxm = true;
+            if (isApplyingAlignment) return;
+            isApplyingAlignment = true;
 
             // All selected cells change inside one transaction, so a single undo restores the
             // alignment of the whole selection.
@@ -445,7 +445,7 @@ namespace ZenreVex.PopupHudEditor
                 SelectedCells.ForEach(c => c.Alignment = e);
             }
 
-            gxm = false;
+            isApplyingAlignment = false;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace ZenreVex.PopupHudEditor
     {
         private int rowsCount;
         private int columnsCount;
-        private bool gxm;
+        private bool isApplyingAlignment;
         private double actualWidth;
         private double actualHeight;
         private StatsTableCellViewModel focusedCell;
