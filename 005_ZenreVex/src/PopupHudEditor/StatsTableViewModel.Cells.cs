@@ -31,7 +31,7 @@ namespace ZenreVex.PopupHudEditor
             cell.DisplayOptionsChanged -= this.OnCellDisplayOptionsChanged;
             cell.IsHighLightedChanged -= OnCellHighlightChanged;
             HighlightedCells.RemoveIfExists(cell);
-            gxl.RemoveIfExists(cell);
+            dropTargetCells.RemoveIfExists(cell);
 
             // The undo action re-inserts the cell at its old position, so the index must be read
             // before the cell leaves the collection.

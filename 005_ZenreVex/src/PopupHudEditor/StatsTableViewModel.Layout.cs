@@ -396,10 +396,10 @@ namespace ZenreVex.PopupHudEditor
             IntRect rectToPositionPastedCells = GetCellsToInsertPostlopDiagram(dragInfo);
             var cellsToHighlight = GetCells(rectToPositionPastedCells).ToList();
             cellsToHighlight.ForEach(x => { x.IsFocusedForDropTarget = true; });
-            // Only cells that left the highlighted area are reset. gxl keeps the current set for
-            // the next drag-over and for Receive.
-            gxl.Where(x => !cellsToHighlight.Contains(x)).ForEach(x => x.IsFocusedForDropTarget = false);
-            gxl = cellsToHighlight;
+            // Only cells that left the highlighted area are reset. dropTargetCells keeps the current
+            // set for the next drag-over and for Receive.
+            dropTargetCells.Where(x => !cellsToHighlight.Contains(x)).ForEach(x => x.IsFocusedForDropTarget = false);
+            dropTargetCells = cellsToHighlight;
             return true;
         }
 
@@ -431,7 +431,7 @@ namespace ZenreVex.PopupHudEditor
                 cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));
                 // Drop-target highlighting from the last drag-over is cleared once the diagram is
                 // placed.
-                gxl.ForEach(x => x.IsFocusedForDropTarget = false);
+                dropTargetCells.ForEach(x => x.IsFocusedForDropTarget = false);
                 cell.SetAlignment(HorizontalAlignment.Stretch, VerticalAlignment.Stretch);
                 cell.SetPadding(new Thickness());
             }

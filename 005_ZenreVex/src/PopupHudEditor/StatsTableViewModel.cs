@@ -124,7 +124,7 @@ namespace ZenreVex.PopupHudEditor
         /// <summary>
         /// Cells highlighted as the drop place of a dragged diagram.
         /// </summary>
-        private List<StatsTableCellViewModel> gxl = new List<StatsTableCellViewModel>();
+        private List<StatsTableCellViewModel> dropTargetCells = new List<StatsTableCellViewModel>();
 
         private readonly Func<StatsTableCellViewModel, bool> _emptyCellCanExecute = x => x != null && x.IsEmpty();
         private readonly Func<StatsTableCellViewModel, bool> _isEmptySelection = x => x == null || x.IsEmpty();
