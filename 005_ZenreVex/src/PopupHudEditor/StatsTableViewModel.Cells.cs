@@ -17,7 +17,7 @@ namespace ZenreVex.PopupHudEditor
         {
             if (cell == null) return;
             var index = Cells.IndexOf(cell);
-            gxg(cell);
+            UnsubscribeFromCellChanges(cell);
             // Deselect before removal so selection handlers still see the cell as part of this
             // table.
             cell.IsSelected = false;
@@ -36,7 +36,7 @@ namespace ZenreVex.PopupHudEditor
             // The undo action re-inserts the cell at its old position, so the index must be read
             // before the cell leaves the collection.
             UndoRedoManager.Push(x => this.InsertCell(index, cell), this, "");
-            gxk(cell);
+            ResubscribeToCellChanges(cell);
         }
         public List<StatsTableCellViewModel> RemoveCellConsiderSpan(StatsTableCellViewModel cellToRemove, int maxRemovingColumn, int maxRemovingRow)
         {
@@ -93,7 +93,7 @@ namespace ZenreVex.PopupHudEditor
 
             cell.Parent = this;
 
-            gxk(cell);
+            ResubscribeToCellChanges(cell);
 
             return cell;
         }

@@ -311,7 +311,7 @@ namespace ZenreVex.PopupHudEditor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CellsCollection_AddRange(IEnumerable<StatsTableCellViewModel> cells)
+        private void SubscribeToCellsChanges(IEnumerable<StatsTableCellViewModel> cells)
         {
             // Every added cell is subscribed, so property changes reach CellProperty_Changed.
             cells.ForEach(cell => cell.PropertyChanged += CellProperty_Changed);

@@ -130,16 +130,16 @@ namespace ZenreVex.PopupHudEditor
         private readonly Func<StatsTableCellViewModel, bool> _isEmptySelection = x => x == null || x.IsEmpty();
         private readonly Func<StatsTableCellViewModel, bool> _filterTextCell = x => x?.Content is FilterCellContentViewModel || x?.Content is TextCellContentViewModel;
 
-        private void gxg(StatsTableCellViewModel cell)
+        private void UnsubscribeFromCellChanges(StatsTableCellViewModel cell)
         {
             cell.PropertyChanged -= CellProperty_Changed;
         }
 
-        private void gxk(StatsTableCellViewModel cell)
+        private void ResubscribeToCellChanges(StatsTableCellViewModel cell)
         {
             cell.PropertyChanged -= CellProperty_Changed;
             if (Cells.Contains(cell))
-                CellsCollection_AddRange(new[] { cell });
+                SubscribeToCellsChanges(new[] { cell });
         }
 
         private void CellProperty_Changed(object sender, PropertyChangedEventArgs e)
