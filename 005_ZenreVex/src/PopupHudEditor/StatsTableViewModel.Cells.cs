@@ -274,7 +274,7 @@ namespace ZenreVex.PopupHudEditor
             DisplayOptions firstOptions;
             if (SelectedCells.Count >= 1)
             {
-                UpdateCell_IsDisplayOptionsMarkerShownXYZally(SelectedCells);
+                UpdateDisplayOptionsMarkers(SelectedCells);
 
                 firstOptions = SelectedCells[0].DisplayOptions.GetModel();
                 // The marker is shown only when the first cell's options are not default and every

@@ -170,7 +170,7 @@ namespace ZenreVex.PopupHudEditor
             UpdateDisplayOptionsMarkerOnSelection();
         }
 
-        private void UpdateCell_IsDisplayOptionsMarkerShownXYZally(IEnumerable<StatsTableCellViewModel> cells)
+        private void UpdateDisplayOptionsMarkers(IEnumerable<StatsTableCellViewModel> cells)
         {
             cells.ForEach(x => x.IsDisplayOptionsMarkerShown = x.IsFocused && !x.DisplayOptions.GetModel().IsDefault());
         }
