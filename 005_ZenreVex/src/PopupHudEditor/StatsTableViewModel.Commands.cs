@@ -46,7 +46,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         public ICommand MassCloneCommand => new RelayCommand(MassCloneExecute, () => FocusedCell != null);
 
-        private void _createCommands()
+        private void CreateCommands()
         {
             AddRowAboveCommand = new RelayCommand(AddRowAbove, CanAddRowAbove);
             AddRowBelowCommand = new RelayCommand(AddRowBelow, CanAddRowBelow);

@@ -27,7 +27,7 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager = undoRedoManager;
             HighlightedCells = new List<StatsTableCellViewModel>();
             SelectedCells.CollectionChanged += SelectedCellsListChanged;
-            _createCommands();
+            CreateCommands();
             SetModel(model);
         }
 
