@@ -26,8 +26,8 @@ namespace ZenreVex.PopupHudEditor
             // events into this table; undo re-inserts it through InsertCell, which re-attaches them.
             cell.GotFocus -= this.OnCellGotFocus;
             cell.LostFocus -= this.OnCellLostFocus;
-            cell.Selected -= this.OnCellSelected;
-            cell.Unselected -= this.OnCellSelected;
+            cell.Selected -= this.OnCellSelectionChanged;
+            cell.Unselected -= this.OnCellSelectionChanged;
             cell.DisplayOptionsChanged -= this.OnCellDisplayOptionsChanged;
             cell.IsHighLightedChanged -= OnCellHighlightChanged;
             HighlightedCells.RemoveIfExists(cell);
@@ -84,8 +84,8 @@ namespace ZenreVex.PopupHudEditor
                 UndoRedoManager.Push(x => this.RemoveCell(cell), this, "");
             cell.GotFocus += this.OnCellGotFocus;
             cell.LostFocus += this.OnCellLostFocus;
-            cell.Selected += this.OnCellSelected;
-            cell.Unselected += this.OnCellSelected;
+            cell.Selected += this.OnCellSelectionChanged;
+            cell.Unselected += this.OnCellSelectionChanged;
             cell.DisplayOptionsChanged += this.OnCellDisplayOptionsChanged;
             cell.IsHighLightedChanged += OnCellHighlightChanged;
 

@@ -253,10 +253,10 @@ namespace ZenreVex.PopupHudEditor
 
         #region Selection
         /// <summary>
-        /// Добавляет ячейку в список текущих выделений.
+        /// Добавляет ячейку в список текущих выделений или убирает из него, смотря по IsSelected.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void AddCellToSelection(StatsTableCellViewModel cell)
+        private void SyncCellSelection(StatsTableCellViewModel cell)
         {
             if (cell.IsSelected)
                 SelectedCells.AddIfNotContains(cell);

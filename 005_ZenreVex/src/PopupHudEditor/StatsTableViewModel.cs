@@ -160,9 +160,9 @@ namespace ZenreVex.PopupHudEditor
             LostFocusedCell?.Invoke(cell);
         }
 
-        private void OnCellSelected(StatsTableCellViewModel cell)
+        private void OnCellSelectionChanged(StatsTableCellViewModel cell)
         {
-            AddCellToSelection(cell);
+            SyncCellSelection(cell);
         }
 
         private void OnCellDisplayOptionsChanged(StatsTableCellViewModel cell)
