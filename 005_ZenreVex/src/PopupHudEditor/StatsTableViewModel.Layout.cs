@@ -455,8 +455,8 @@ namespace ZenreVex.PopupHudEditor
             // plus vertical default padding. With zero padding, 3 columns by 2 rows gives 75 by
             // 38.
             return new Size(
-                columns * (25d + StatsTableCell.Default.Padding.Left + StatsTableCell.Default.Padding.Right),
-                rows * (19d + StatsTableCell.Default.Padding.Top + StatsTableCell.Default.Padding.Bottom)
+                columns * (StatsTableCellViewModel.MinContentWidth + StatsTableCell.Default.Padding.Left + StatsTableCell.Default.Padding.Right),
+                rows * (StatsTableCellViewModel.MinContentHeight + StatsTableCell.Default.Padding.Top + StatsTableCell.Default.Padding.Bottom)
                 );
         }
 
