@@ -99,9 +99,9 @@ namespace ZenreVex.PopupHudEditor
                         },
                     };
 
-                    // PopupClosed is the follow-up step after the slide. Despite its name, it
-                    // starts the button animations.
-                    dublAn.Completed += PopupClosed;
+                    // OnSlideUpCompleted is the follow-up step after the slide. It starts the
+                    // button animations.
+                    dublAn.Completed += OnSlideUpCompleted;
 
                     tMove.BeginAnimation(TranslateTransform.YProperty, dublAn);
                 }
@@ -180,7 +180,7 @@ namespace ZenreVex.PopupHudEditor
         /// Runs when the slide-up ends. It fades in the header and close button, then staggers the
         /// buttons.
         /// </summary>
-        private void PopupClosed(object sender, EventArgs e)
+        private void OnSlideUpCompleted(object sender, EventArgs e)
         {
             // Button appearance animations.
             if (Popup.IsOpen)
