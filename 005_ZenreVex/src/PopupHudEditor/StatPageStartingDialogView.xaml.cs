@@ -91,7 +91,7 @@ namespace ZenreVex.PopupHudEditor
                 // never reopen.
                 if (Popup.IsOpen)
                 {
-                    DoubleAnimation dublAn = new DoubleAnimation(0, TimeSpan.FromMilliseconds(150))
+                    DoubleAnimation slideUpAnimation = new DoubleAnimation(0, TimeSpan.FromMilliseconds(150))
                     {
                         EasingFunction = new ExponentialEase
                         {
@@ -101,9 +101,9 @@ namespace ZenreVex.PopupHudEditor
 
                     // OnSlideUpCompleted is the follow-up step after the slide. It starts the
                     // button animations.
-                    dublAn.Completed += OnSlideUpCompleted;
+                    slideUpAnimation.Completed += OnSlideUpCompleted;
 
-                    tMove.BeginAnimation(TranslateTransform.YProperty, dublAn);
+                    tMove.BeginAnimation(TranslateTransform.YProperty, slideUpAnimation);
                 }
 
                 else
@@ -209,14 +209,14 @@ namespace ZenreVex.PopupHudEditor
                 AnimateButton(ButtonAddTabs, 150, 175);
                 AnimateButton(ButtonAddPreflopDiagram, 150, 275);
                 AnimateButton(ButtonAddHands, 150, 375);
-                var ac = AnimateButton(ButtonAddNotes, 150, 475);
+                var notesOpacityAnimation = AnimateButton(ButtonAddNotes, 150, 475);
 
                 // Notes is the last button to finish, so its completion ends the whole sequence.
-                ac.Completed += (s2, e2) =>
+                notesOpacityAnimation.Completed += (s2, e2) =>
                 {
                     isAnimating = false;
                 };
-                ButtonAddNotes.BeginAnimation(Button.OpacityProperty, ac);
+                ButtonAddNotes.BeginAnimation(Button.OpacityProperty, notesOpacityAnimation);
 
             }
             else
