@@ -12,6 +12,6 @@ namespace ZenreVex.PopupHudEditor
 
         RectViewModel HighlightingRectBounds { get; set; }
 
-        void SetParentCell(StatsTableCellViewModel vell);
+        void SetParentCell(StatsTableCellViewModel cell);
     }
 }
