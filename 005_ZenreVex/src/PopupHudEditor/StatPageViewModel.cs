@@ -532,37 +532,37 @@ namespace ZenreVex.PopupHudEditor
 		/// </summary>
 		void AddTabsInCenter() => AddTabsCommand.Execute(VisibleAreaCenter.Shift(-400, -300));
 
-		void AddTabs(Point a)
+		void AddTabs(Point topLeft)
 		{
 			UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
 			{
-				Bounds = new Rect(a.X, a.Y, 800, 600),
+				Bounds = new Rect(topLeft.X, topLeft.Y, 800, 600),
 			}, CreateTabs(), UndoRedoManager, this)).IsSelected = true;
 		}
 
 		void AddNotesContainerInCenter() => AddNotesContainerCommands.Execute(VisibleAreaCenter.Shift(-200, -150));
 
-		void AddNotesContainer(Point a)
+		void AddNotesContainer(Point topLeft)
 		{
 			UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
 			{
-				Bounds = new Rect(a.X, a.Y, 400, 300),
+				Bounds = new Rect(topLeft.X, topLeft.Y, 400, 300),
 			}, new NotesContainerViewModel(new NotesContainer(), null), UndoRedoManager, this)).IsSelected = true;
 		}
 
-		void CreateTable(CreateTableCommandParameter a)
+		void CreateTable(CreateTableCommandParameter parameter)
 		{
 			UnselectAllAndAddItem(new StatsTablePageItemViewModel(new StatPageItem
 			{
-				Bounds = new Rect(a.Point.X, a.Point.Y, double.NaN, double.NaN),
-			}, new StatsTableViewModel(new StatsTable(a.TableSize.Columns, a.TableSize.Rows, new StatsTableCell[]{}), UndoRedoManager, null), UndoRedoManager, this)).IsSelected = true;
+				Bounds = new Rect(parameter.Point.X, parameter.Point.Y, double.NaN, double.NaN),
+			}, new StatsTableViewModel(new StatsTable(parameter.TableSize.Columns, parameter.TableSize.Rows, new StatsTableCell[]{}), UndoRedoManager, null), UndoRedoManager, this)).IsSelected = true;
 		}
 
-		void AddPreflopDiagram(Point a)
+		void AddPreflopDiagram(Point topLeft)
 		{
 			UnselectAllAndAddItem(new PreflopDiagramPageItemViewModel(new StatPageItem
 			{
-				Bounds = new Rect(a.X, a.Y, double.NaN, double.NaN),
+				Bounds = new Rect(topLeft.X, topLeft.Y, double.NaN, double.NaN),
 			}, new PreflopDiagramViewModel(new PreflopDiagramOptions
 			{
 				SizeId = Config.ConfigPreflopDiagram.I.LastCreatedDiagramSizeId,
@@ -578,21 +578,21 @@ namespace ZenreVex.PopupHudEditor
 				-PreflopDiagramAllowedSizes.GetPreflopDiagramSize(Config.ConfigPreflopDiagram.I.LastCreatedDiagramSizeId).Edge / 2,
 				-PreflopDiagramAllowedSizes.GetPreflopDiagramSize(Config.ConfigPreflopDiagram.I.LastCreatedDiagramSizeId).Edge / 2));
 
-		void CreateTableInCenter(CreateTableCommandParameter a)
+		void CreateTableInCenter(CreateTableCommandParameter parameter)
 		{
 			// Tables are created with NaN width and height, so the estimated size is used only to
 			// centre the table.
-			var editorSize = StatsTableViewModel.GetEstimatedTableSize(a.TableSize.Columns, a.TableSize.Rows);
+			var editorSize = StatsTableViewModel.GetEstimatedTableSize(parameter.TableSize.Columns, parameter.TableSize.Rows);
 			var point = VisibleAreaCenter.Shift(-editorSize.Width / 2, -editorSize.Height / 2);
 
-			CreateTableCommand.Execute(new CreateTableCommandParameter(point.X, point.Y, a.TableSize.Columns, a.TableSize.Rows));
+			CreateTableCommand.Execute(new CreateTableCommandParameter(point.X, point.Y, parameter.TableSize.Columns, parameter.TableSize.Rows));
 		}
 
-		void AddHandsContainer(Point a)
+		void AddHandsContainer(Point topLeft)
 		{
 			UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
 			{
-				Bounds = new Rect(a.X, a.Y, 600, 600),
+				Bounds = new Rect(topLeft.X, topLeft.Y, 600, 600),
 			}, new HandsContainerViewModel(new HandsContainer(), UndoRedoManager, null), UndoRedoManager, this)).IsSelected = true;
 		}
 
