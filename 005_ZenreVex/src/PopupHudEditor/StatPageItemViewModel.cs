@@ -56,16 +56,16 @@ namespace ZenreVex.PopupHudEditor
         /// Default display options are stored as null, which matches how SetModel reads them back.
         /// Bounds are rounded on both save and load.
         /// </summary>
-        private StatPageItem GetPageItem(StatPageItem a)
+        private StatPageItem GetPageItem(StatPageItem model)
         {
-            a.DisplayOptions = DisplayOptions.GetModel();
-            if (a.DisplayOptions.IsDefault())
+            model.DisplayOptions = DisplayOptions.GetModel();
+            if (model.DisplayOptions.IsDefault())
             {
-                a.DisplayOptions = null;
+                model.DisplayOptions = null;
             }
-            a.Bounds = Bounds.GetModel().Rounded();
-            a.Border = Border.GetModel();
-            return a;
+            model.Bounds = Bounds.GetModel().Rounded();
+            model.Border = Border.GetModel();
+            return model;
         }
 
         public Guid IdInPage { get; set; } = Guid.NewGuid();
@@ -500,15 +500,15 @@ namespace ZenreVex.PopupHudEditor
         public Rect GetVisibleBoundsRelativeToRoot()
         {
             var relativeBounds = GetBoundsRelativeToRoot();
-            var b = GetVisibleBounds();
+            var visibleBounds = GetVisibleBounds();
             // Returns default(Rect) when nothing is visible, instead of a root-relative position
             // with zero size.
-            if (b == default(Rect))
+            if (visibleBounds == default(Rect))
             {
                 return default(Rect);
             }
             
-            return new Rect(relativeBounds.X, relativeBounds.Y, b.Width, b.Height);
+            return new Rect(relativeBounds.X, relativeBounds.Y, visibleBounds.Width, visibleBounds.Height);
         }
 
         /// <summary>
