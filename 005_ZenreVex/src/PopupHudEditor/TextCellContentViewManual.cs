@@ -145,7 +145,7 @@ namespace ZenreVex.PopupHudEditor
       tb.LostFocus += OnTextBoxLostFocus;
       Child = tb;
 
-      tb.Loaded += (s, a) =>
+      tb.Loaded += (s, e) =>
       {
         tb.Focus();
 
