@@ -40,9 +40,9 @@ namespace ZenreVex.PopupHudEditor
 		[MethodImpl(
 			MethodImplOptions.NoInlining)]
 		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		internal Delegate UnsafeCreateDelegate(Type A_0, string A_1)
+		internal Delegate UnsafeCreateDelegate(Type delegateType, string handler)
 		{
-			return Delegate.CreateDelegate(A_0, this, A_1);
+			return Delegate.CreateDelegate(delegateType, this, handler);
 		}
 
 		[MethodImpl(
