@@ -90,8 +90,7 @@ namespace ZenreVex.PopupHudEditor
                 // The cell with the smallest Column + Row becomes the anchor. For cells
                 // (2,1),(3,1),(2,2) that is (2,1), the top-left one, which receives the content.
                 StatsTableCellViewModel anchorCell = cellsBeyond.WithMinValue((StatsTableCellViewModel x) => x.Column + x.Row);
-                bool flag = this.CellContent.ParentCell != anchorCell;
-                if (flag)
+                if (this.CellContent.ParentCell != anchorCell)
                 {
                     // The content is moving, so the old cell is given an empty text content in its
                     // place.
@@ -137,8 +136,7 @@ namespace ZenreVex.PopupHudEditor
             Rect rectBounds = this.CellContent.ResizingContainerBounds.GetModel().Shift(this.startBounds.X, this.startBounds.Y);
             foreach (StatsTableCellViewModel current in this.ParentTable.GetCellsIntersectingWith(rectBounds))
             {
-                bool flag = current != this.ParentCell || includeParentCell;
-                if (flag)
+                if (current != this.ParentCell || includeParentCell)
                 {
                     Rect cellBounds = this.ParentTable.GetCellBounds(current);
                     // A cell counts as covered only when the rectangle holds its center. Merely
