@@ -1,252 +1,351 @@
-using Common;
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
+using Common;
 using ZenreVex.Common;
-using ZenreVex.Config;
-using ZenreVex.Common.UndoRedo;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public partial class StatsTableViewModel : ViewModelBase<StatsTable>, IDropReceiver<PostflopDiagramDragInfo>, IActualSizeObserver, IMultipleFiltersContainer, IMassCloneable, IKeyboardScope
+    public partial class StatsTableViewModel
     {
-        public RelayCommand<StatsTableCellViewModel> CreateExpressionStatCommand { get; set; }
+        private int rowsCount;
+        private int columnsCount;
+        private bool isApplyingAlignment;
+        private double actualWidth;
+        private double actualHeight;
+        private StatsTableCellViewModel focusedCell;
+        private AlignmentDialogViewModel alignmentDialog;
+        private bool isSelectionEmpty = true;
 
-        public RelayCommand<StatsTableCellViewModel> InsertFilterCommand { get; set; }
-        public RelayCommand<StatsTableCellViewModel> InsertBadgeCommand { get; set; }
-        public RelayCommand<StatsTableCellViewModel> InsertExpressionStatCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> CloneCommand { get; set; }
-        public RelayCommand<StatsTableCellViewModel> CloneAndReplaceCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> EditCommand { get; set; }
-
-        public ICommand AddPostflopDiagramCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddNotesIconCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddNicknameCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddCashWinRateCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddStacksizeCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddEffStacksizeCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddEffStacksizeVsHeroCommand { get; set; }
-
-        public RelayCommand<StatsTableCellViewModel> AddHandsCounterCommand { get; set; }
-
-        /// <summary>
-        /// A new command instance is built on every read of this property. It is enabled only while
-        /// a cell has focus.
-        /// </summary>
-        public ICommand MassCloneCommand => new RelayCommand(MassCloneExecute, () => FocusedCell != null);
-
-        private void _createCommands()
+        public StatsTableViewModel(StatsTable model, UndoRedoManager undoRedoManager, object parent) : base(model, false, parent)
         {
-            AddRowAboveCommand = new RelayCommand(AddRowAbove, CanAddRowAbove);
-            AddRowBelowCommand = new RelayCommand(AddRowBelow, CanAddRowBelow);
-
-            DeleteRowCommand = new RelayCommand(DeleteSelectedRows, CanDeleteRows);
-            DeleteRowsCommand = new RelayCommand(DeleteSelectedRows, () => CanDeleteRows() && IsMultipleSelectionForRows());
-
-            MergeCellsCommand = new RelayCommand(MergeSelectedCells, CanMergeSelectedCells);
-            UnmergeCellsCommand = new RelayCommand(UnmergeSelectedCells, CanUnmergeSelectedCells);
-
-            CopyCommand = new RelayCommand(CopySelectedCells, CanCopySelectedCells);
-
-            CutCommand = new RelayCommand(CutSelectedCells, CanCutSelectedCells);
-            PasteCommand = new RelayCommand(PasteExecute, CanPasteCells);
-
-            AddColumnLeftCommand = new RelayCommand(AddColumnBefore, CanAddColumnBefore);
-            AddColumnRightCommand = new RelayCommand(AddColumnAfter, CanAddColumnAfter);
-
-            DeleteColumnCommand = new RelayCommand(DeleteSelectedColumns, CanDeleteColumns);
-            DeleteColumnsCommand = new RelayCommand(DeleteSelectedColumns, () => CanDeleteColumns() && IsMultipleSelectionForColumns());
-
-            CopyStyleCommand = new RelayCommand(CopyStyleExecute, CanCopyStyle);
-            PasteStyleCommand = new RelayCommand(PasteStyleExecute, CanPasteStyle);
-
-            ClearCommand = new RelayCommand(ClearSelectedCells, CanClearSelectedCells);
-
-            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, HasFocusedCell);
-
-            CreateFilterCommand = new RelayCommand<StatsTableCellViewModel>(CreateFilterExecute, _emptyCellCanExecute);
-            CreateBadgeCommand = new RelayCommand<StatsTableCellViewModel>(CreateBadgeExecute, _emptyCellCanExecute);
-            CreateExpressionStatCommand = new RelayCommand<StatsTableCellViewModel>(CreateExpressionStatExecute, _emptyCellCanExecute);
-
-            InsertFilterCommand = new RelayCommand<StatsTableCellViewModel>(InsertFilterExecute, _emptyCellCanExecute);
-            InsertBadgeCommand = new RelayCommand<StatsTableCellViewModel>(InsertBadgeExecute, _emptyCellCanExecute);
-            InsertExpressionStatCommand = new RelayCommand<StatsTableCellViewModel>(InsertExpressionStatExecute, _emptyCellCanExecute);
-
-            // Edit, Clone and Clone and Replace run on the cell's content. They are disabled for
-            // empty cells and for merged cells.
-            EditCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasEditExecute)?.EditExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
-
-            CloneCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasCloneExecute)?.CloneExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
-            CloneAndReplaceCommand = new RelayCommand<StatsTableCellViewModel>(x => (x.Content as IHasCloneAndReplaceExecute)?.CloneAndReplaceExecute(), x => !(_isEmptySelection(x) || x.IsMerged));
-
-            // These icon commands have no can-execute check, so they stay enabled for every cell.
-            AddNotesIconCommand = new RelayCommand<StatsTableCellViewModel>(x => x.Content = new NotesIconCellContentViewModel(new NotesIconCellContent(), x));
-
-            AddNicknameCommand = new RelayCommand<StatsTableCellViewModel>(SetNicknameContent);
-            AddCashWinRateCommand = new RelayCommand<StatsTableCellViewModel>(SetCashWinRateContent);
-            AddStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(SetStacksizeContent);
-            AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(SetEffStacksizeContent);
-            AddEffStacksizeVsHeroCommand =
-                new RelayCommand<StatsTableCellViewModel>(SetEffStacksizeVsHeroContent);
-
-            // A hands counter can only be added where the filter-text check allows it.
-            AddHandsCounterCommand = new RelayCommand<StatsTableCellViewModel>(AddHandsCounterExecute, _filterTextCell);
-
+            UndoRedoManager = undoRedoManager;
+            HighlightedCells = new List<StatsTableCellViewModel>();
+            SelectedCells.CollectionChanged += SelectedCellsListChanged;
+            CreateCommands();
+            SetModel(model);
         }
 
-        public void PasteExecute()
+        public UndoRedoManager UndoRedoManager { get; }
+
+        public ObservableCollection<StatsTableCellViewModel> Cells { get; } = new ObservableCollection<StatsTableCellViewModel>();
+
+        public ObservableCollection<StatsTableCellViewModel> SelectedCells { get; } = new ObservableCollection<StatsTableCellViewModel>();
+
+        public StatsTableCellViewModel FocusedCell
         {
-            var cells = Buffer.GetData<CopyStatsTableCellsData>();
-            if (cells == null)
-                return;
+            get => focusedCell;
+            set { focusedCell = value; RaisePropertyChanged(nameof(FocusedCell)); }
+        }
 
-            // Runs the paste and, for a cut, the clearing of the source cells in one undo
-            // transaction, so a single undo restores both the pasted target and the emptied
-            // source.
-            using (var t = new UndoTransaction(UndoRedoManager, "PasteExecute"))
+        public int ColumnsCount
+        {
+            get => columnsCount;
+            set { columnsCount = value; RaisePropertyChanged(nameof(ColumnsCount)); }
+        }
+
+        public int RowsCount
+        {
+            get => rowsCount;
+            set { rowsCount = value; RaisePropertyChanged(nameof(RowsCount)); }
+        }
+
+        public double ActualWidth
+        {
+            get => actualWidth;
+            set { actualWidth = value; RaisePropertyChanged(nameof(ActualWidth)); }
+        }
+
+        public double ActualHeight
+        {
+            get => actualHeight;
+            set { actualHeight = value; RaisePropertyChanged(nameof(ActualHeight)); }
+        }
+
+        public AlignmentDialogViewModel AlignmentDialog
+        {
+            get => alignmentDialog;
+            set { alignmentDialog = value; RaisePropertyChanged(nameof(AlignmentDialog)); }
+        }
+
+        public bool IsSelectionEmpty
+        {
+            get => isSelectionEmpty;
+            set { isSelectionEmpty = value; RaisePropertyChanged(nameof(IsSelectionEmpty)); }
+        }
+
+        /// <summary>
+        /// Fills missing slots (not covered by a cell or a span) with empty cells.
+        /// </summary>
+        public override void SetModel(StatsTable model)
+        {
+            Cells.ToList().ForEach(RemoveCellSilently);
+            ColumnsCount = model.ColumnCount;
+            RowsCount = model.RowCount;
+            model.Cells.ForEach(AddCellFromModel);
+            for (int column = 0; column < ColumnsCount; column++)
+                for (int row = 0; row < RowsCount; row++)
+                    if (!Cells.Any(x => x.Column <= column && column < x.Column + x.ColumnSpan && x.Row <= row && row < x.Row + x.RowSpan))
+                        AddCell(CreateNewCell(column, row), false);
+        }
+
+        public override StatsTable GetModel(StatsTable model)
+        {
+            return new StatsTable(ColumnsCount, RowsCount, Cells.Select(x => x.GetModel()));
+        }
+
+        public event Action<StatsTableCellViewModel> GotFocusedCell;
+        public event Action<StatsTableCellViewModel> LostFocusedCell;
+
+        public ICommand AddRowAboveCommand { get; set; }
+        public ICommand AddRowBelowCommand { get; set; }
+        public ICommand DeleteRowCommand { get; set; }
+        public ICommand DeleteRowsCommand { get; set; }
+        public ICommand MergeCellsCommand { get; set; }
+        public ICommand UnmergeCellsCommand { get; set; }
+        public ICommand CopyCommand { get; set; }
+        public ICommand CutCommand { get; set; }
+        public ICommand PasteCommand { get; set; }
+        public ICommand AddColumnLeftCommand { get; set; }
+        public ICommand AddColumnRightCommand { get; set; }
+        public ICommand DeleteColumnCommand { get; set; }
+        public ICommand DeleteColumnsCommand { get; set; }
+        public ICommand CopyStyleCommand { get; set; }
+        public ICommand PasteStyleCommand { get; set; }
+        public ICommand ClearCommand { get; set; }
+        public RelayCommand<StatsTableCellViewModel> CreateFilterCommand { get; set; }
+        public RelayCommand<StatsTableCellViewModel> CreateBadgeCommand { get; set; }
+
+        /// <summary>
+        /// Cells highlighted as the drop place of a dragged diagram.
+        /// </summary>
+        private List<StatsTableCellViewModel> dropTargetCells = new List<StatsTableCellViewModel>();
+
+        private readonly Func<StatsTableCellViewModel, bool> _emptyCellCanExecute = x => x != null && x.IsEmpty();
+        private readonly Func<StatsTableCellViewModel, bool> _isEmptySelection = x => x == null || x.IsEmpty();
+        private readonly Func<StatsTableCellViewModel, bool> _filterTextCell = x => x?.Content is FilterCellContentViewModel || x?.Content is TextCellContentViewModel;
+
+        private void UnsubscribeFromCellChanges(StatsTableCellViewModel cell)
+        {
+            cell.PropertyChanged -= CellProperty_Changed;
+        }
+
+        private void ResubscribeToCellChanges(StatsTableCellViewModel cell)
+        {
+            cell.PropertyChanged -= CellProperty_Changed;
+            if (Cells.Contains(cell))
+                SubscribeToCellsChanges(new[] { cell });
+        }
+
+        private void CellProperty_Changed(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(StatsTableCellViewModel.Content))
+                OnCellContentChanged((StatsTableCellViewModel)sender);
+        }
+
+        private void OnCellGotFocus(StatsTableCellViewModel cell)
+        {
+            SetFocusedCell(cell);
+            GotFocusedCell?.Invoke(cell);
+        }
+
+        private void OnCellLostFocus(StatsTableCellViewModel cell)
+        {
+            UnsetFocusedCell(cell);
+            LostFocusedCell?.Invoke(cell);
+        }
+
+        private void OnCellSelectionChanged(StatsTableCellViewModel cell)
+        {
+            SyncCellSelection(cell);
+        }
+
+        private void OnCellDisplayOptionsChanged(StatsTableCellViewModel cell)
+        {
+            UpdateDisplayOptionsMarkerOnSelection();
+        }
+
+        private void UpdateDisplayOptionsMarkers(IEnumerable<StatsTableCellViewModel> cells)
+        {
+            cells.ForEach(x => x.IsDisplayOptionsMarkerShown = x.IsFocused && !x.DisplayOptions.GetModel().IsDefault());
+        }
+
+        private bool CanMarkSelection(StatsTableCellViewModel cell) => IsCellInsideTable(cell);
+
+        private bool CanShowSelectionBorder(StatsTableCellViewModel cell) => IsCellInsideTable(cell);
+
+        /// <summary>
+        /// Clones the selected cells with their filters by the criteria the mass clone dialog asks
+        /// for, inserting the clones into this table.
+        /// </summary>
+        private void MassCloneExecute()
+        {
+            var dialogResult = Workflow.Get<IMassCloneDialogService>().ShowDialog(GetSelectedFilterIds().Distinct().ToList());
+            if (dialogResult != null)
+                new MassCloneHelper().CloneSelectedCellsInserted(this, dialogResult);
+        }
+
+        private void CopyStyleExecute()
+        {
+            Common.Buffer.SetData(FocusedCell.GetStyle());
+        }
+
+        private void PasteStyleExecute()
+        {
+            var style = Common.Buffer.GetData<CellStyle>();
+            using (new UndoTransaction(UndoRedoManager, "PasteStyle"))
+                SelectedCells.ToList().ForEach(x => x.ApplyStyle(style));
+        }
+
+        /// <summary>
+        /// Moves the cells at or right of fromColumn and at or below fromRow by the given numbers
+        /// of columns and rows.
+        /// </summary>
+        public void ShiftCells(int fromColumn, int fromRow, int columns, int rows)
+        {
+            UndoRedoManager.Push(x => x.ShiftCells(fromColumn + columns, fromRow + rows, -columns, -rows), this, nameof(ShiftCells));
+            foreach (var cell in Cells.Where(x => x.Column >= fromColumn && x.Row >= fromRow).ToList())
             {
-                PasteCells(cells.Cells);
-
-                // A cut only takes effect when it is pasted: the source cells keep their content
-                // until this point and are cleared only after the paste succeeded.
-                if (cells.ToCut)
-                {
-                    var cellsToClear = new List<StatsTableCellViewModel>();
-                    foreach (var cell in cells.Cells)
-                    {
-                        // The buffered cells hold positions relative to the copied block, so the
-                        // block's initial column and row are added to find each source cell. For
-                        // example, a cell at (1, 0) copied from a block starting at column 2, row
-                        // 3 maps back to (3, 3) in the parent table.
-                        var cellToClear = cells.ParentTable.GetCell(cell.Column + cells.InitialColumnInParentTable, cell.Row + cells.InitialRowInParentTable);
-                        // The source table may have shrunk since the cut, for instance after a row
-                        // or column was deleted, so positions that no longer exist are skipped.
-                        if (cellToClear == null)
-                            continue;
-
-                        cellsToClear.Add(cellToClear);
-                    }
-
-                    // Content is cleared before the cells are unmerged, and font and cell options
-                    // are reset afterwards, so the emptied source cells carry no leftover merge,
-                    // font or style state from the cut content.
-                    cells.ParentTable.ClearCells(cellsToClear);
-                    cells.ParentTable.UnmergeCells(cellsToClear);
-                    cellsToClear.Select<StatsTableCellViewModel, ViewModelBase>(GetCellContent).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(ResetFontOptions);
-                    cellsToClear.ForEach(ResetCellOptions);
-                    // Resetting the flag makes a second paste of the same buffer act as a copy, so
-                    // it does not try to clear the source cells again.
-                    cells.ToCut = false;
-                }
+                cell.Column += columns;
+                cell.Row += rows;
             }
         }
 
         /// <summary>
-        /// Closing the search dialog without a choice returns null, and the cell is then left
-        /// unchanged. The same holds for the other Insert methods and for the hands counter.
+        /// Inserts an empty row at index row; cells spanning over it grow by one row.
         /// </summary>
-        public void InsertFilterExecute(StatsTableCellViewModel cell)
+        public void AddRow(int row)
         {
-            var filter = SearchMultiEntityDialogService.ShowFilterSearchDialog();
-
-            if (filter == null)
-                return;
-
-            cell.SetContent(new FilterCellContentViewModel(new StatCellContent<Filter>(filter), UndoRedoManager, cell));
+            using (new UndoTransaction(UndoRedoManager, nameof(AddRow)))
+            {
+                ShiftCells(0, row, 0, 1);
+                SetRowsCount(RowsCount + 1);
+                var spanning = Cells.Where(x => x.Row < row && row < x.Row + x.RowSpan).ToList();
+                spanning.ForEach(x => x.SetRownSpan(x.RowSpan + 1));
+                for (int column = 0; column < ColumnsCount; column++)
+                    if (!spanning.Any(x => x.Column <= column && column < x.Column + x.ColumnSpan))
+                        AddCell(CreateNewCell(column, row));
+            }
         }
 
-        public void InsertBadgeExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Inserts an empty column at index column; cells spanning over it grow by one column.
+        /// </summary>
+        public void AddColumn(int column)
         {
-            var badge = SearchMultiEntityDialogService.ShowSearchDialog<Badge>();
-
-            if (badge == null)
-                return;
-
-            cell.SetContent(new BadgeCellContentViewModel(new BadgeCellContent(badge), true, cell));
+            using (new UndoTransaction(UndoRedoManager, nameof(AddColumn)))
+            {
+                ShiftCells(column, 0, 1, 0);
+                SetColumnsCount(ColumnsCount + 1);
+                var spanning = Cells.Where(x => x.Column < column && column < x.Column + x.ColumnSpan).ToList();
+                spanning.ForEach(x => x.SetColumnSpan(x.ColumnSpan + 1));
+                for (int row = 0; row < RowsCount; row++)
+                    if (!spanning.Any(x => x.Row <= row && row < x.Row + x.RowSpan))
+                        AddCell(CreateNewCell(column, row));
+            }
         }
 
-        public void InsertExpressionStatExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Deletes the rows of the given cells; cells spanning over a deleted row shrink.
+        /// </summary>
+        public void DeleteRows(List<StatsTableCellViewModel> cells)
         {
-            var expressionStat = SearchMultiEntityDialogService.ShowSearchDialog<ExpressionStat>();
-
-            if (expressionStat == null)
-                return;
-
-            cell.SetContent(new ExpressionStatCellContentViewModel(new StatCellContent<ExpressionStat>(expressionStat), UndoRedoManager, cell));
+            using (new UndoTransaction(UndoRedoManager, nameof(DeleteRows)))
+                foreach (var row in cells.Select(x => x.Row).Distinct().OrderByDescending(x => x))
+                {
+                    foreach (var cell in Cells.Where(x => x.Row <= row && row < x.Row + x.RowSpan).ToList())
+                    {
+                        if (cell.RowSpan > 1)
+                            cell.SetRownSpan(cell.RowSpan - 1);
+                        else
+                            RemoveCell(cell);
+                    }
+                    ShiftRowsUp(row);
+                    SetRowsCount(RowsCount - 1);
+                }
         }
 
-        public void AddHandsCounterExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Deletes the columns of the given cells; cells spanning over a deleted column shrink.
+        /// </summary>
+        public void DeleteColumns(List<StatsTableCellViewModel> cells)
         {
-            var filter = SearchMultiEntityDialogService.ShowFilterSearchDialog();
-
-            if (filter == null)
-                return;
-
-            // The hands counter stores only the filter's id, not the filter object itself.
-            cell.SetContent(new HandsCounterCellContentViewModel(new HandsCounterCellContent { FilterId = filter.Id }, UndoRedoManager, cell));
+            using (new UndoTransaction(UndoRedoManager, nameof(DeleteColumns)))
+                foreach (var column in cells.Select(x => x.Column).Distinct().OrderByDescending(x => x))
+                {
+                    foreach (var cell in Cells.Where(x => x.Column <= column && column < x.Column + x.ColumnSpan).ToList())
+                    {
+                        if (cell.ColumnSpan > 1)
+                            cell.SetColumnSpan(cell.ColumnSpan - 1);
+                        else
+                            RemoveCell(cell);
+                    }
+                    ShiftColumnsLeft(column);
+                    SetColumnsCount(ColumnsCount - 1);
+                }
         }
 
-        public void CreateFilterExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Puts copies of the cells in the buffer, positioned relative to the block's top-left
+        /// cell; a cut clears the source cells when pasted.
+        /// </summary>
+        public void CopyCells(IList<StatsTableCellViewModel> cells, bool toCut)
         {
-            // The new filter is created first so that the cell can refer to it by id before the
-            // editor opens.
-            var filter = Workflow.Get<Factory<Filter>>().CreateObject();
-
-            cell.SetContent(new FilterCellContentViewModel(new StatCellContent<Filter> { EntityId = filter.Id }, UndoRedoManager, cell));
-
-            // The editor opens after the cell's content is set, so the cell already points to the
-            // new filter while it is being edited.
-            this.EditAndCreateFilterContent(filter);
+            int column = cells.Min(x => x.Column), row = cells.Min(x => x.Row);
+            var models = cells.Select(x => x.GetModel(new StatsTableCell()).CloneByProto()).ToList();
+            models.ForEach(x => { x.Column -= column; x.Row -= row; });
+            Common.Buffer.SetData(new CopyStatsTableCellsData(models, toCut, this, column, row));
         }
 
-        public void CreateBadgeExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Places copies of the cells with the focused cell as the block's top-left corner; the
+        /// table grows where the block goes past its edges.
+        /// </summary>
+        public void PasteCells(List<StatsTableCell> cells)
         {
-            var badge = Workflow.Get<Factory<Badge>>().CreateObject();
-
-            // The view model comes from the editor factory, which picks the content type's view
-            // model, whereas the Insert methods construct theirs directly.
-            cell.SetContent(EditorFactory.GetViewModel(new BadgeCellContent(badge), UndoRedoManager, cell));
-            Workflow.Get<IMultiEntityEditorService<Badge>>().ShowEditor(badge);
+            int column = FocusedCell.Column, row = FocusedCell.Row;
+            foreach (var model in cells.Select(x => x.CloneByProto()))
+            {
+                model.Column += column;
+                model.Row += row;
+                while (model.Column + model.ColumnSpan > ColumnsCount)
+                    AddColumn(ColumnsCount);
+                while (model.Row + model.RowSpan > RowsCount)
+                    AddRow(RowsCount);
+                ReplaceCell(new StatsTableCellViewModel(this, model, UndoRedoManager, false));
+            }
         }
 
-        public void CreateExpressionStatExecute(StatsTableCellViewModel cell)
+        /// <summary>
+        /// Empties the cells' content (undoable).
+        /// </summary>
+        public void ClearCells(IEnumerable<StatsTableCellViewModel> cells)
         {
-            var expressionStat = Workflow.Get<Factory<ExpressionStat>>().CreateObject();
-
-            cell.SetContent(EditorFactory.GetViewModel(new StatCellContent<ExpressionStat>(expressionStat), UndoRedoManager, cell));
-            Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().ShowEditor(expressionStat);
+            cells.ToList().ForEach(x => x.SetContent(new TextCellContentViewModel(new TextCellContent(), UndoRedoManager, x)));
         }
 
-        private void EditAndCreateFilterContent<T>(T entity) where T : MultiEntity
+        private ViewModelBase GetCellContent(StatsTableCellViewModel cell) => cell.Content;
+
+        private void ResetFontOptions(IHasTemplatableFontOptionsViewModel content)
         {
-            Workflow.Get<IMultiEntityEditorService<T>>().ShowEditor(entity);
+            content.FontOptions.SetValuesUndoable(FontOptions.Default, null);
         }
 
-        public void AddPostflopDiagramExecute()
+        private void ResetCellOptions(StatsTableCellViewModel cell)
         {
-            // The last dragged diagram info is cloned through protobuf so that setting the drop
-            // position does not change the stored configuration.
-            var diagramInfo = ConfigPopupHudEditor.I.LastPostflopDiagramInfo.CloneByProto();
+            cell.Background.SetValuesUndoable(CellBackground.Default, null);
+            cell.Border.SetValuesUndoable(new BorderOptions(), null);
+        }
 
-            // The diagram is placed at the focused cell, so this method depends on a cell having
-            // focus.
-            diagramInfo.DropColumn = FocusedCell.Column;
-            diagramInfo.DropRow = FocusedCell.Row;
-
-            // Adding through Receive places the diagram the same way a drag-and-drop onto the
-            // table would.
-            Receive(diagramInfo);
+        private void RemoveCellSilently(StatsTableCellViewModel cell)
+        {
+            cell.IsSelected = false;
+            Cells.Remove(cell);
         }
     }
 }

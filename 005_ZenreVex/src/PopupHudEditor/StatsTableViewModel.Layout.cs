@@ -253,10 +253,10 @@ namespace ZenreVex.PopupHudEditor
 
         #region Selection
         /// <summary>
-        /// Добавляет ячейку в список текущих выделений.
+        /// Добавляет ячейку в список текущих выделений или убирает из него, смотря по IsSelected.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void AddCellToSelection(StatsTableCellViewModel cell)
+        private void SyncCellSelection(StatsTableCellViewModel cell)
         {
             if (cell.IsSelected)
                 SelectedCells.AddIfNotContains(cell);
@@ -311,7 +311,7 @@ namespace ZenreVex.PopupHudEditor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CellsCollection_AddRange(IEnumerable<StatsTableCellViewModel> cells)
+        private void SubscribeToCellsChanges(IEnumerable<StatsTableCellViewModel> cells)
         {
             // Every added cell is subscribed, so property changes reach CellProperty_Changed.
             cells.ForEach(cell => cell.PropertyChanged += CellProperty_Changed);
@@ -396,10 +396,10 @@ namespace ZenreVex.PopupHudEditor
             IntRect rectToPositionPastedCells = GetCellsToInsertPostlopDiagram(dragInfo);
             var cellsToHighlight = GetCells(rectToPositionPastedCells).ToList();
             cellsToHighlight.ForEach(x => { x.IsFocusedForDropTarget = true; });
-            // Only cells that left the highlighted area are reset. gxl keeps the current set for
-            // the next drag-over and for Receive.
-            gxl.Where(x => !cellsToHighlight.Contains(x)).ForEach(x => x.IsFocusedForDropTarget = false);
-            gxl = cellsToHighlight;
+            // Only cells that left the highlighted area are reset. dropTargetCells keeps the current
+            // set for the next drag-over and for Receive.
+            dropTargetCells.Where(x => !cellsToHighlight.Contains(x)).ForEach(x => x.IsFocusedForDropTarget = false);
+            dropTargetCells = cellsToHighlight;
             return true;
         }
 
@@ -431,7 +431,7 @@ namespace ZenreVex.PopupHudEditor
                 cell.SetContent(new PostflopDiagramCellContentViewModel(dragInfo.Diagram, cell, UndoRedoManager, true));
                 // Drop-target highlighting from the last drag-over is cleared once the diagram is
                 // placed.
-                gxl.ForEach(x => x.IsFocusedForDropTarget = false);
+                dropTargetCells.ForEach(x => x.IsFocusedForDropTarget = false);
                 cell.SetAlignment(HorizontalAlignment.Stretch, VerticalAlignment.Stretch);
                 cell.SetPadding(new Thickness());
             }
@@ -455,8 +455,8 @@ namespace ZenreVex.PopupHudEditor
             // plus vertical default padding. With zero padding, 3 columns by 2 rows gives 75 by
             // 38.
             return new Size(
-                columns * (25d + StatsTableCell.Default.Padding.Left + StatsTableCell.Default.Padding.Right),
-                rows * (19d + StatsTableCell.Default.Padding.Top + StatsTableCell.Default.Padding.Bottom)
+                columns * (StatsTableCellViewModel.MinContentWidth + StatsTableCell.Default.Padding.Left + StatsTableCell.Default.Padding.Right),
+                rows * (StatsTableCellViewModel.MinContentHeight + StatsTableCell.Default.Padding.Top + StatsTableCell.Default.Padding.Bottom)
                 );
         }
 

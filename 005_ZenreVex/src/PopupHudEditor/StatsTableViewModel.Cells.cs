@@ -17,7 +17,7 @@ namespace ZenreVex.PopupHudEditor
         {
             if (cell == null) return;
             var index = Cells.IndexOf(cell);
-            gxg(cell);
+            UnsubscribeFromCellChanges(cell);
             // Deselect before removal so selection handlers still see the cell as part of this
             // table.
             cell.IsSelected = false;
@@ -26,17 +26,17 @@ namespace ZenreVex.PopupHudEditor
             // events into this table; undo re-inserts it through InsertCell, which re-attaches them.
             cell.GotFocus -= this.OnCellGotFocus;
             cell.LostFocus -= this.OnCellLostFocus;
-            cell.Selected -= this.OnCellSelected;
-            cell.Unselected -= this.OnCellSelected;
+            cell.Selected -= this.OnCellSelectionChanged;
+            cell.Unselected -= this.OnCellSelectionChanged;
             cell.DisplayOptionsChanged -= this.OnCellDisplayOptionsChanged;
             cell.IsHighLightedChanged -= OnCellHighlightChanged;
             HighlightedCells.RemoveIfExists(cell);
-            gxl.RemoveIfExists(cell);
+            dropTargetCells.RemoveIfExists(cell);
 
             // The undo action re-inserts the cell at its old position, so the index must be read
             // before the cell leaves the collection.
             UndoRedoManager.Push(x => this.InsertCell(index, cell), this, "");
-            gxk(cell);
+            ResubscribeToCellChanges(cell);
         }
         public List<StatsTableCellViewModel> RemoveCellConsiderSpan(StatsTableCellViewModel cellToRemove, int maxRemovingColumn, int maxRemovingRow)
         {
@@ -84,8 +84,8 @@ namespace ZenreVex.PopupHudEditor
                 UndoRedoManager.Push(x => this.RemoveCell(cell), this, "");
             cell.GotFocus += this.OnCellGotFocus;
             cell.LostFocus += this.OnCellLostFocus;
-            cell.Selected += this.OnCellSelected;
-            cell.Unselected += this.OnCellSelected;
+            cell.Selected += this.OnCellSelectionChanged;
+            cell.Unselected += this.OnCellSelectionChanged;
             cell.DisplayOptionsChanged += this.OnCellDisplayOptionsChanged;
             cell.IsHighLightedChanged += OnCellHighlightChanged;
 
@@ -93,7 +93,7 @@ namespace ZenreVex.PopupHudEditor
 
             cell.Parent = this;
 
-            gxk(cell);
+            ResubscribeToCellChanges(cell);
 
             return cell;
         }
@@ -236,13 +236,13 @@ namespace ZenreVex.PopupHudEditor
         public void SetColumnsCount(int count)
         {
             // The stored value is captured before the change so undo restores the old count.
-            var oldColumnsCount = gxp;
+            var oldColumnsCount = columnsCount;
             this.UndoRedoManager.Push(x => this.ColumnsCount = oldColumnsCount, this, "");
             ColumnsCount = count;
         }
         public void SetRowsCount(int count)
         {
-            var oldRowsCount = gxo;
+            var oldRowsCount = rowsCount;
             this.UndoRedoManager.Push(x => this.RowsCount = oldRowsCount, this, "");
             RowsCount = count;
         }
@@ -274,7 +274,7 @@ namespace ZenreVex.PopupHudEditor
             DisplayOptions firstOptions;
             if (SelectedCells.Count >= 1)
             {
-                UpdateCell_IsDisplayOptionsMarkerShownXYZally(SelectedCells);
+                UpdateDisplayOptionsMarkers(SelectedCells);
 
                 firstOptions = SelectedCells[0].DisplayOptions.GetModel();
                 // The marker is shown only when the first cell's options are not default and every
