@@ -15,7 +15,7 @@ namespace MaterialDalronexDesign
         public InkAdorner(UIElement adornedElement, Brush brush, int animDurationMs, double initialSize, double animScaling,
             Brush ellipsoidOpacityBrush, bool followMouseClick) : base(adornedElement)
         {
-            _logic = adornedElement;
+            _adornedElement = adornedElement;
             _brush = brush;
             _animDurationMs = animDurationMs;
             _initialSize = initialSize;

@@ -11,7 +11,7 @@ namespace MaterialDalronexDesign
 {
     public partial class InkAdorner : Adorner
     {
-        private readonly UIElement _logic;
+        private readonly UIElement _adornedElement;
         private readonly Brush _brush;
         private readonly int _animDurationMs;
         private readonly double _initialSize;
@@ -63,7 +63,7 @@ namespace MaterialDalronexDesign
         {
             // The layer is null once the element is no longer under an adorner layer; then nothing
             // is removed.
-            var adornerLayer = AdornerLayer.GetAdornerLayer(_logic);
+            var adornerLayer = AdornerLayer.GetAdornerLayer(_adornedElement);
             if (adornerLayer != null)
             {
                 adornerLayer.Remove(this);
