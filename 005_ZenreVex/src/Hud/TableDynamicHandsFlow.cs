@@ -10,15 +10,15 @@ namespace ZenreVex.Hud
 	{
 		private Hand _lastHand;
 
-		public long СurrentGamenumber { get; private set; }
+		public long CurrentGameNumber { get; private set; }
 
 		public bool IsHerosFoldHappened { get; private set; }
 
 		public void OnDynamicHandReceived(Hand hand)
 		{
-			if (hand.GameNumber != СurrentGamenumber)
+			if (hand.GameNumber != CurrentGameNumber)
 			{
-				СurrentGamenumber = hand.GameNumber;
+				CurrentGameNumber = hand.GameNumber;
 				IsHerosFoldHappened = false;
 			}
 

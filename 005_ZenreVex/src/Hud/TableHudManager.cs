@@ -178,7 +178,7 @@ namespace ZenreVex.Hud
                     // Once the hero has folded in the current game, later messages for that game
                     // no longer change the overlay. This check runs before OnDynamicHandReceived,
                     // so those messages also never reach the hands flow.
-                    if (_dynamicHandsFlow.СurrentGamenumber == hand.GameNumber && _dynamicHandsFlow.IsHerosFoldHappened)
+                    if (_dynamicHandsFlow.CurrentGameNumber == hand.GameNumber && _dynamicHandsFlow.IsHerosFoldHappened)
                         return;
 
 
