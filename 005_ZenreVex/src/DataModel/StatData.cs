@@ -646,10 +646,9 @@ namespace ZenreVex.DataModel
 				// Days adds up each bucket's span, so buckets that overlap are counted more than
 				// once.
 				statDatePreiodicalResult.Days+= (int)(statDataPeriodical.EndDate.ToDateTime() - statDataPeriodical.StartDate.ToDateTime()).TotalDays;
-				// Despite the name, this keeps the smallest StartDate. A value of 0 means no value
-				// has been set yet.
-				if (statDatePreiodicalResult.LatestDateMask > statDataPeriodical.StartDate || statDatePreiodicalResult.LatestDateMask == 0)
-					statDatePreiodicalResult.LatestDateMask = statDataPeriodical.StartDate;
+				// This keeps the smallest StartDate. A value of 0 means no value has been set yet.
+				if (statDatePreiodicalResult.EarliestDateMask > statDataPeriodical.StartDate || statDatePreiodicalResult.EarliestDateMask == 0)
+					statDatePreiodicalResult.EarliestDateMask = statDataPeriodical.StartDate;
 			}
 
 			return statDatePreiodicalResult;
@@ -660,7 +659,7 @@ namespace ZenreVex.DataModel
 			public int Days;
 			public int Cases;
 			public int Opps;
-			public ushort LatestDateMask;
+			public ushort EarliestDateMask;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
