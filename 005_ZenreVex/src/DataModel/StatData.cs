@@ -226,8 +226,8 @@ namespace ZenreVex.DataModel
 							ActionProfitDispersion = CalculateDispersion(ActionProfitDispersion,
 							    Cases,
 							    checkData.ActionProfit,
-							    ActionProfitAverage, out var newaa);
-						    ActionProfitAverage = newaa;
+							    ActionProfitAverage, out var newAverage);
+						    ActionProfitAverage = newAverage;
 						}
 					}
 				}
