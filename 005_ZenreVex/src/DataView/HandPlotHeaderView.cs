@@ -62,15 +62,14 @@ namespace ZenreVex.DataView
             foreach (var player in players)
             {
                 _ = this.AddRowAutoHeight();
-                // Despite its name, this is the index of the row just added and is passed as the
-                // row argument.
-                var columnIndex = RowDefinitions.Count - 1;
+                // The index of the row just added.
+                var rowIndex = RowDefinitions.Count - 1;
 
                 var nickname = _options.HideNicknames ? "Player on".HandPlotViewLoc() + " " + player.Position.ToPosAbbr(_hand.GameType.TableSize) : player.Nickname;
                 // With no explicitly highlighted player, hero is highlighted by default.
                 var isPlayerHighlighted = _options.HighlightedPlayer is not null ? player.Nickname == _options.HighlightedPlayer : player.IsHero;
 
-                _ = this.AddTextBlock(player.Position.ToPosAbbr(_hand.GameType.TableSize), isPlayerHighlighted ? HandPlotView.HighlightedTextFont : HandPlotView.SecondaryTextFont, 0, columnIndex);
+                _ = this.AddTextBlock(player.Position.ToPosAbbr(_hand.GameType.TableSize), isPlayerHighlighted ? HandPlotView.HighlightedTextFont : HandPlotView.SecondaryTextFont, 0, rowIndex);
 
                 TextBlock nicknameTextBlock;
                 // The highlighted branch needs two runs so that only the name, not the "(Hero)"
@@ -82,12 +81,12 @@ namespace ZenreVex.DataView
                         nickname += $" ({"Hero".HandPlotViewLoc()})";
                     }
 
-                    nicknameTextBlock = this.AddTextBlock(nickname, isPlayerHighlighted ? HandPlotView.HighlitedNicknameFont : HandPlotView.SecondaryTextFont, 1, columnIndex)
+                    nicknameTextBlock = this.AddTextBlock(nickname, isPlayerHighlighted ? HandPlotView.HighlitedNicknameFont : HandPlotView.SecondaryTextFont, 1, rowIndex)
                         .WithMargin(left: 16);
                 }
                 else
                 {
-                    nicknameTextBlock = (this.AddChild(new TextBlock(), 1, columnIndex))
+                    nicknameTextBlock = (this.AddChild(new TextBlock(), 1, rowIndex))
                         .WithMargin(left: 16);
 
                     if (player.IsHero)
@@ -112,10 +111,10 @@ namespace ZenreVex.DataView
                     nicknameTextBlock.Cursor = Cursors.Hand;
                 }
 
-                _ = this.AddTextBlock($"{_hand.Currency.ToAbbreviation()}{player.Stacksize.Rounded(2).ToInvariantString()}", HandPlotView.TextFont, 2, columnIndex)
+                _ = this.AddTextBlock($"{_hand.Currency.ToAbbreviation()}{player.Stacksize.Rounded(2).ToInvariantString()}", HandPlotView.TextFont, 2, rowIndex)
                     .WithMargin(left: 20);
 
-                _ = this.AddTextBlock($"{player.StacksizeInBb.RoundAmountInBb().ToInvariantString()} bb", HandPlotView.SecondaryTextFont, 3, columnIndex)
+                _ = this.AddTextBlock($"{player.StacksizeInBb.RoundAmountInBb().ToInvariantString()} bb", HandPlotView.SecondaryTextFont, 3, rowIndex)
                     .WithMargin(left: 16);
 
                 if (_options.ShowStats)
@@ -124,10 +123,10 @@ namespace ZenreVex.DataView
                     // pair are skipped.
                     if (!player.Vpip.IsAlmostZero())
                     {
-                        _ = this.AddTextBlock("·", HandPlotView.SecondaryTextFont, 4, columnIndex)
+                        _ = this.AddTextBlock("·", HandPlotView.SecondaryTextFont, 4, rowIndex)
                             .WithMargin(left: 8);
 
-                        _ = this.AddTextBlock($"{player.Vpip.Rounded(0)}/{player.Pfr.Rounded(0)}", HandPlotView.SecondaryTextFont, 5, columnIndex)
+                        _ = this.AddTextBlock($"{player.Vpip.Rounded(0)}/{player.Pfr.Rounded(0)}", HandPlotView.SecondaryTextFont, 5, rowIndex)
                             .WithMargin(left: 8);
                     }
                 }
