@@ -308,7 +308,7 @@ namespace ZenreVex.Poker
 					continue;
 				}
 
-				retStr += (retStr != null ? "," : "") + fnc(startPos, endPos);
+				retStr += (retStr != null ? "," : "") + FormatRun(startPos, endPos);
 				startPos = pos;
 				endPos = pos;
 			}
@@ -317,11 +317,11 @@ namespace ZenreVex.Poker
 
 			if ((int)endPos / (int)last == 2)
 			{
-				retStr += fnc(startPos, last);
+				retStr += FormatRun(startPos, last);
 				return retStr;
 			}
 
-			retStr += fnc(startPos, endPos);
+			retStr += FormatRun(startPos, endPos);
 
 			retStr = retStr + "," + last;
 			return retStr;
@@ -330,12 +330,12 @@ namespace ZenreVex.Poker
 		/// <summary>
 		/// Two neighbouring flags are joined with a comma, and a longer run with a dash.
 		/// </summary>
-		private static string fnc(Positions a, Positions b)
+		private static string FormatRun(Positions first, Positions last)
 		{
-			if (a == b)
-				return a.ToString();
+			if (first == last)
+				return first.ToString();
 
-			return $"{a}" + ((int)a / (int)b == 2 ? "," : "-") + $"{b}";
+			return $"{first}" + ((int)first / (int)last == 2 ? "," : "-") + $"{last}";
 		}
 
 
