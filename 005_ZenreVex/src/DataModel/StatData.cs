@@ -417,8 +417,7 @@ namespace ZenreVex.DataModel
 			// average of 1 and a dispersion of sqrt(1/2·(1·(0+1)+1)) = 1.
 			newAverage = (float)(1.0/(cases+ 1.0)*(average*(cases) + value));
 			double averageShift = newAverage - average;
-			float newDispersion = (float)Math.Sqrt(1.0 / (cases+ 1.0) * ((cases) * (Math.Pow(dispersion, 2.0) + Math.Pow(averageShift, 2.0)) + Math.Pow(value -newAverage, 2.0)));
-			return newDispersion;
+			return (float)Math.Sqrt(1.0 / (cases+ 1.0) * ((cases) * (Math.Pow(dispersion, 2.0) + Math.Pow(averageShift, 2.0)) + Math.Pow(value -newAverage, 2.0)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -428,8 +427,7 @@ namespace ZenreVex.DataModel
 			// sum of squares, and subtracting 2·m·(n1·a1+n2·a2) and adding (n1+n2)·m² centres it
 			// on the pooled mean m. Example: a single 0 and a single 2 (each with spread 0) give
 			// m=1 and a result of 1.
-			float newDispersion = (float)Math.Sqrt(1.0 / (cases + otherCases) * (Math.Pow(dispersion, 2)*cases + Math.Pow(average, 2.0)*cases + Math.Pow(otherDispersion, 2.0)*otherCases + Math.Pow(otherAverage, 2.0)*otherCases - 2* newAverage*(cases*average + otherCases*otherAverage) + (cases + otherCases) *Math.Pow(newAverage, 2)));
-			return newDispersion;
+			return (float)Math.Sqrt(1.0 / (cases + otherCases) * (Math.Pow(dispersion, 2)*cases + Math.Pow(average, 2.0)*cases + Math.Pow(otherDispersion, 2.0)*otherCases + Math.Pow(otherAverage, 2.0)*otherCases - 2* newAverage*(cases*average + otherCases*otherAverage) + (cases + otherCases) *Math.Pow(newAverage, 2)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

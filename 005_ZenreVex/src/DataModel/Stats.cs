@@ -259,8 +259,7 @@ namespace ZenreVex.DataModel
 			}
 			// As a last resort the hash codes decide, so unequal types with equal hashes compare
 			// as 0.
-			int num = GetHashCode();
-			return num.CompareTo(other.GetHashCode());
+			return GetHashCode().CompareTo(other.GetHashCode());
 		}
 	}
 }

@@ -40,8 +40,7 @@ namespace ZenreVex.Hud
 
         public static async System.Threading.Tasks.Task<HudViewLogical> InitAsync(HudData hudData, HudTableArea hudArea, ISwitchProfileDialogObserver iSwitchProfileDialogObserver)
         {
-            var view = await System.Threading.Tasks.Task<HudViewLogical>.Factory.StartNew(() => new HudViewLogical(hudData, hudArea, iSwitchProfileDialogObserver));
-            return view;
+            return await System.Threading.Tasks.Task<HudViewLogical>.Factory.StartNew(() => new HudViewLogical(hudData, hudArea, iSwitchProfileDialogObserver));
         }
 
         public void Update(HudData hudData)

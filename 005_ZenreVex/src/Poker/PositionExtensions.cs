@@ -323,8 +323,7 @@ namespace ZenreVex.Poker
 
 			retStr += FormatRun(startPos, endPos);
 
-			retStr = retStr + "," + last;
-			return retStr;
+			return retStr + "," + last;
 		}
 
 		/// <summary>
