@@ -131,10 +131,10 @@ namespace ZenreVex.Common
         /// loads. Any change of Enabled, including to false, adds another Loaded handler, and each
         /// later Loaded event subscribes the button handlers again.
         /// </summary>
-        private static void OnEnabledChanged(DependencyObject a, DependencyPropertyChangedEventArgs b)
+        private static void OnEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // A non-FrameworkElement target gives null here and throws on the next line.
-            var el = a as FrameworkElement;
+            var el = d as FrameworkElement;
             el.Loaded += delegate
             {
                 if (GetDragByRightMouse(el))
@@ -156,30 +156,30 @@ namespace ZenreVex.Common
         /// Positions are taken relative to the root (GetPosition(null)), so the press point and the
         /// move point share one coordinate space.
         /// </summary>
-        private static bool DistanceExeeded(object a, MouseEventArgs b)
+        private static bool IsDragDistanceExceeded(object sender, MouseEventArgs e)
         {
-            var seder = a as UIElement;
-            var point = b.GetPosition(null);
+            var element = sender as UIElement;
+            var point = e.GetPosition(null);
             var diff = _pointDown - point;
 
             // The left button counts whether or not DragByRightMouse is set; the right button
             // counts only when it is set and a right press was seen.
-            if ((GetDragByRightMouse(seder) && b.RightButton == MouseButtonState.Pressed && _mouserightstate) ||
-                (b.LeftButton == MouseButtonState.Pressed && _mouseleftstate))
+            if ((GetDragByRightMouse(element) && e.RightButton == MouseButtonState.Pressed && _mouserightstate) ||
+                (e.LeftButton == MouseButtonState.Pressed && _mouseleftstate))
             {
                 //Cheching is blocked by another UI Element
-                if (GetIsBlocked(b.OriginalSource as DependencyObject))
+                if (GetIsBlocked(e.OriginalSource as DependencyObject))
                     return false;
 
                 // Walks up from the element under the pointer and stops at the first blocked
                 // ancestor or at the sender itself; only a blocked element found below the sender
                 // cancels the drag.
-                if (b.OriginalSource != a && b.OriginalSource is UIElement)
+                if (e.OriginalSource != sender && e.OriginalSource is UIElement)
                 {
                     var parent =
-                        b.OriginalSource.Cast<UIElement>()
-                            .FindParent(x => GetIsBlocked(x) || Equals(x, seder));
-                    if (parent != null && !Equals(parent, seder) && GetIsBlocked(parent))
+                        e.OriginalSource.Cast<UIElement>()
+                            .FindParent(x => GetIsBlocked(x) || Equals(x, element));
+                    if (parent != null && !Equals(parent, element) && GetIsBlocked(parent))
                         return false;
                 }
 
@@ -192,12 +192,12 @@ namespace ZenreVex.Common
             return false;
         }
 
-        private static void ElOnPreviewMouseLeftButtonDown(object a, MouseButtonEventArgs b)
+        private static void ElOnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Subscribing before the bubbling MouseLeftButtonDown ensures moves are tracked even
             // if a child marks that event handled.
-            SubscribeToMouseMove(a);
-            _pointDown = b.GetPosition(null);
+            SubscribeToMouseMove(sender);
+            _pointDown = e.GetPosition(null);
             _mouseleftstate = true;
         }
 
@@ -205,79 +205,79 @@ namespace ZenreVex.Common
         /// Does not set the left-button flag, so a drag still needs the preview handler to have run
         /// first.
         /// </summary>
-        private static void ElOnMouseLeftButtonDown(object a, MouseButtonEventArgs b)
+        private static void ElOnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            SubscribeToMouseMove(a);
-            _pointDown = b.GetPosition(null);
+            SubscribeToMouseMove(sender);
+            _pointDown = e.GetPosition(null);
         }
 
         /// <summary>
         /// Raised on every qualifying move until the drag starts, since this handler stays
         /// subscribed until DragInitiated fires.
         /// </summary>
-        private static void ElOnMouseMove(object a, MouseEventArgs b)
+        private static void ElOnMouseMove(object sender, MouseEventArgs e)
         {
-            if (DistanceExeeded(a, b))
+            if (IsDragDistanceExceeded(sender, e))
             {
-                (a as UIElement).RaiseEvent(new RoutedEventArgs(PreviewDragInitiatedEvent, a));
+                (sender as UIElement).RaiseEvent(new RoutedEventArgs(PreviewDragInitiatedEvent, sender));
             }
         }
 
-        private static void ElOnMouseMoveRaiseDrag(object a, MouseEventArgs b)
+        private static void ElOnMouseMoveRaiseDrag(object sender, MouseEventArgs e)
         {
-            if (DistanceExeeded(a, b))
+            if (IsDragDistanceExceeded(sender, e))
             {
-                (a as UIElement).RaiseEvent(new RoutedEventArgs(DragInitiatedEvent, a));
+                (sender as UIElement).RaiseEvent(new RoutedEventArgs(DragInitiatedEvent, sender));
                 // Unsubscribing after the first DragInitiated keeps one press from starting
                 // several drags.
-                UnsubscribeFromMouseMove(a);
+                UnsubscribeFromMouseMove(sender);
             }
         }
 
-        private static void ElOnMouseRightButtonDown(object a, MouseButtonEventArgs b)
+        private static void ElOnMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (GetDragByRightMouse(a as DependencyObject))
+            if (GetDragByRightMouse(sender as DependencyObject))
             {
-                SubscribeToMouseMove(a);
+                SubscribeToMouseMove(sender);
             }
 
-            _pointDown = b.GetPosition(null);
+            _pointDown = e.GetPosition(null);
         }
 
-        private static void ElOnPreviewMouseLeftButtonUp(object a, MouseButtonEventArgs b)
+        private static void ElOnPreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            UnsubscribeFromMouseMove(a);
+            UnsubscribeFromMouseMove(sender);
             _mouseleftstate = false;
             // Resets to (0,0); the pressed flag is cleared too, so a stray move cannot measure
             // distance from this origin.
             _pointDown = new Point();
         }
 
-        private static void ElOnPreviewMouseRightButtonUp(object a, MouseButtonEventArgs b)
+        private static void ElOnPreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (GetDragByRightMouse(a as DependencyObject))
+            if (GetDragByRightMouse(sender as DependencyObject))
             {
-                UnsubscribeFromMouseMove(a);
+                UnsubscribeFromMouseMove(sender);
             }
 
             _mouserightstate = false;
             _pointDown = new Point();
         }
 
-        private static void ElOnPreviewMouseRightButtonDown(object a, MouseButtonEventArgs b)
+        private static void ElOnPreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (GetDragByRightMouse(a as DependencyObject))
+            if (GetDragByRightMouse(sender as DependencyObject))
             {
-                SubscribeToMouseMove(a);
+                SubscribeToMouseMove(sender);
             }
 
-            _pointDown = b.GetPosition(null);
+            _pointDown = e.GetPosition(null);
             _mouserightstate = true;
         }
 
-        private static void SubscribeToMouseMove(object a)
+        private static void SubscribeToMouseMove(object target)
         {
-            var el = (UIElement) a;
+            var el = (UIElement) target;
             // The flag keeps repeated presses from stacking duplicate MouseMove handlers.
             if (!GetSubscribedToMouseMove(el))
             {
@@ -287,9 +287,9 @@ namespace ZenreVex.Common
             }
         }
 
-        private static void UnsubscribeFromMouseMove(object a)
+        private static void UnsubscribeFromMouseMove(object target)
         {
-            var el = (UIElement) a;
+            var el = (UIElement) target;
             if (GetSubscribedToMouseMove(el))
             {
                 el.MouseMove -= ElOnMouseMoveRaiseDrag;
