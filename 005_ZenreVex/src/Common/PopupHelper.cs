@@ -16,12 +16,12 @@ namespace ZenreVex.Common
     public static class PopupHelper
     {
         public static readonly DependencyProperty CloseOnClickProperty = DependencyProperty.RegisterAttached(
-            "CloseOnClick", typeof(bool), typeof(PopupHelper), new PropertyMetadata(false, (a, b) =>
+            "CloseOnClick", typeof(bool), typeof(PopupHelper), new PropertyMetadata(false, (d, e) =>
             {
                 // Only a true value subscribes; setting it back to false does not remove the
                 // handler, and setting true twice adds a second one.
-                if ((bool)b.NewValue)
-                    ((Popup)a).MouseLeftButtonDown += (s, e1) => ((Popup)s).IsOpen = false;
+                if ((bool)e.NewValue)
+                    ((Popup)d).MouseLeftButtonDown += (s, e1) => ((Popup)s).IsOpen = false;
             }));
 
         public static readonly DependencyProperty IsMainPopupProperty = DependencyProperty.RegisterAttached(
@@ -33,12 +33,12 @@ namespace ZenreVex.Common
         // sets observer, which will be notified when the parent popup closes
         public static readonly DependencyProperty ParentPopupClosedObserverProperty = DependencyProperty.RegisterAttached(
             "ParentPopupClosedObserver", typeof(IParentPopupClosedObserver), typeof(PopupHelper), new PropertyMetadata(null,
-                (a, b) =>
+                (d, e) =>
                 {
                     // Hooking waits for Loaded because the enclosing Popup is not reachable up the
                     // tree before the element is loaded.
-                    if (b.NewValue != null)
-                        a.Cast<FrameworkElement>().Loaded += OnObservedElementLoaded;
+                    if (e.NewValue != null)
+                        d.Cast<FrameworkElement>().Loaded += OnObservedElementLoaded;
                 }));
 
         public static bool GetCloseOnClick(DependencyObject obj)
@@ -79,9 +79,9 @@ namespace ZenreVex.Common
             obj.SetValue(ParentPopupClosedObserverProperty, value);
         }
 
-        private static void OnObservedElementLoaded(object a, RoutedEventArgs b)
+        private static void OnObservedElementLoaded(object sender, RoutedEventArgs e)
         {
-            var el = (FrameworkElement)a;
+            var el = (FrameworkElement)sender;
             // Unsubscribed at once so a reload of the element does not add another Closed handler.
             el.Loaded -= OnObservedElementLoaded;
 

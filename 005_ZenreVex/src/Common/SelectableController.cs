@@ -8,12 +8,12 @@ namespace ZenreVex.Common
     public class SelectableController
     {
         public static readonly DependencyProperty EnabledProperty = DependencyProperty.RegisterAttached(
-            "Enabled", typeof(bool), typeof(SelectableController), new PropertyMetadata(false, (a, b) =>
+            "Enabled", typeof(bool), typeof(SelectableController), new PropertyMetadata(false, (d, _) =>
             {
                 // Handlers are added on every value change, including setting false, so toggling
                 // the property adds duplicate handlers.
-                a.Cast<UIElement>().PreviewMouseLeftButtonDown += (s, e) => MouseLeft(s, e);
-                a.Cast<UIElement>().PreviewMouseRightButtonDown += (s, e) => MouseRight(s, e);
+                d.Cast<UIElement>().PreviewMouseLeftButtonDown += (s, e) => MouseLeft(s, e);
+                d.Cast<UIElement>().PreviewMouseRightButtonDown += (s, e) => MouseRight(s, e);
             }));
 
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.RegisterAttached(
@@ -23,12 +23,12 @@ namespace ZenreVex.Common
             "ToSelectOnRightClick", typeof(bool), typeof(SelectableController), new PropertyMetadata(false));
 
         public static readonly DependencyProperty EnableByBubbleProperty = DependencyProperty.RegisterAttached(
-            "EnableByBubble", typeof(bool), typeof(SelectableController), new PropertyMetadata(false, (a, b) =>
+            "EnableByBubble", typeof(bool), typeof(SelectableController), new PropertyMetadata(false, (d, _) =>
             {
                 // Same as Enabled but on bubbling events, so nested elements handle the click
                 // before their ancestors.
-                a.Cast<UIElement>().MouseLeftButtonDown += (s, e) => MouseLeft(s, e);
-                a.Cast<UIElement>().MouseRightButtonDown += (s, e) => MouseRight(s, e);
+                d.Cast<UIElement>().MouseLeftButtonDown += (s, e) => MouseLeft(s, e);
+                d.Cast<UIElement>().MouseRightButtonDown += (s, e) => MouseRight(s, e);
             }));
 
         /// <summary>
@@ -77,25 +77,25 @@ namespace ZenreVex.Common
             obj.SetValue(EnableByBubbleProperty, value);
         }
 
-        private static void MouseRight(object a, MouseButtonEventArgs b)
+        private static void MouseRight(object sender, MouseButtonEventArgs e)
         {
             // A right click selects only when opted in and then follows the left-click path.
-            if (GetToSelectOnRightClick(a as DependencyObject))
-                MouseLeft(a, b);
+            if (GetToSelectOnRightClick(sender as DependencyObject))
+                MouseLeft(sender, e);
         }
 
-        private static void MouseLeft(object a, MouseButtonEventArgs b)
+        private static void MouseLeft(object sender, MouseButtonEventArgs e)
         {
             // the event was already handled by a nested selectable
-            if (latestEvent_ == b)
+            if (latestEvent_ == e)
                 return;
 
             // get all the selection scopes - the first in the list is the most nested one
-            var scopes = (b.OriginalSource as FrameworkElement ?? a as FrameworkElement).FindAllParentsDataContexts<ISelectionScope>();
+            var scopes = (e.OriginalSource as FrameworkElement ?? sender as FrameworkElement).FindAllParentsDataContexts<ISelectionScope>();
 
             // check whether clicked to the view itself
-            if ((b.OriginalSource as FrameworkElement)?.DataContext is ISelectionScope)
-                scopes.Insert(0, b.OriginalSource.Cast<FrameworkElement>().DataContext as ISelectionScope);
+            if ((e.OriginalSource as FrameworkElement)?.DataContext is ISelectionScope)
+                scopes.Insert(0, e.OriginalSource.Cast<FrameworkElement>().DataContext as ISelectionScope);
 
             foreach (var scope in scopes)
             {
@@ -103,7 +103,7 @@ namespace ZenreVex.Common
 
                 // Falls back to the sender when the click originated from a non-UIElement such as
                 // a text run.
-                control = b.OriginalSource is UIElement ? b.OriginalSource : a;
+                control = e.OriginalSource is UIElement ? e.OriginalSource : sender;
 
                 ISelectable selectable;
 
@@ -119,7 +119,7 @@ namespace ZenreVex.Common
 
                 // Only the selectable bound to this element's DataContext is reported; a click
                 // meant for another element is left to that element's own handler.
-                if (!ReferenceEquals(selectable, a.Cast<FrameworkElement>().DataContext))
+                if (!ReferenceEquals(selectable, sender.Cast<FrameworkElement>().DataContext))
                     continue;
 
                 // create selection initiated args event
@@ -135,7 +135,7 @@ namespace ZenreVex.Common
                 {
                     // Marking the event stops both the remaining scopes and any outer selectable
                     // that receives the same event.
-                    latestEvent_ = b;
+                    latestEvent_ = e;
                     return;
                 }
             }
