@@ -15,19 +15,19 @@ namespace ZenreVex.Hud
 	public class DynamicMessageParser
 	{
 		/// <summary>
-		/// Separator between top-level fields of a message; rows (players) use Row and columns
-		/// within a player row use Col.
+		/// Separator between top-level fields of a message; rows (players) use RowSeparator and
+		/// columns within a player row use ColumnSeparator.
 		/// </summary>
-		private const char One = '\x1F';
-		private const char Row = '\x1E';
-		private const char Col = '\x1D';
+		private const char FieldSeparator = '\x1F';
+		private const char RowSeparator = '\x1E';
+		private const char ColumnSeparator = '\x1D';
 		private char _previous;
 
 		public static IDynamicMessageData Parse(string msg, SideSoftware sideSoftware)
 		{
 			// Field layout depends on the message type in stroke[0]; indexes below assume the tool
 			// sends every field, so a short message throws on indexing.
-			var stroke = msg.Split(One).ToList();
+			var stroke = msg.Split(FieldSeparator).ToList();
 			var type = GetMessageType(stroke[0]);
 
 			if (type == DynamicMessageTypes.StartHand)
@@ -52,7 +52,7 @@ namespace ZenreVex.Hud
 
 				// Caption messages carry the hero name at index 7, which shifts the player rows to
 				// index 8.
-				foreach (var row in stroke[sideSoftware.IsCaption() ? 8 : 7].Split(Row).Where(x => !string.IsNullOrEmpty(x)))
+				foreach (var row in stroke[sideSoftware.IsCaption() ? 8 : 7].Split(RowSeparator).Where(x => !string.IsNullOrEmpty(x)))
 				{
 					var playerMessage = ParsePlayerMessage(row, sideSoftware);
 
@@ -151,7 +151,7 @@ namespace ZenreVex.Hud
 		/// <exception cref="InvalidDataException">In some cases if nickname is not parsed</exception>
 		private static PlayerMessageData ParsePlayerMessage(string stroke, SideSoftware sideSoftware)
 		{
-			var playerStroke = stroke.Split(Col).ToList();
+			var playerStroke = stroke.Split(ColumnSeparator).ToList();
 			var playerMessage = new PlayerMessageData();
 			// Seats arrive zero-based; stored one-based.
 			playerMessage.SeatNmb = playerStroke[0].ToInt() + 1;
