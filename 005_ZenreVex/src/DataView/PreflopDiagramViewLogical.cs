@@ -740,7 +740,7 @@ namespace ZenreVex.DataView
                     {
                         Header = MainWindow.CopyOneColorOneWeightCrev,
                         Command = new RelayCommand(
-                            CopyOneColorOneWeightExecuteCreversed,
+                            CopyOneColorOneWeightExecuteCardrunnersEV,
                             () => diagramRendered.Cells.Any(x => x.HasDataToExport))
                     },
                     new MenuItem
@@ -815,7 +815,7 @@ namespace ZenreVex.DataView
             CopyOneColorOneWeightExecute(ExportPreflopRangeFormats.SimplePostflop);
         }
 
-        private void CopyOneColorOneWeightExecuteCreversed()
+        private void CopyOneColorOneWeightExecuteCardrunnersEV()
         {
             CopyOneColorOneWeightExecute(ExportPreflopRangeFormats.CardrunnersEV);
         }
