@@ -27,7 +27,7 @@ namespace ZenreVex.DataView
     {
         readonly PreflopDiagramOptions preflopDiagramOptions;
         readonly StatisticsViewData stateInfoData;
-        readonly StatisticsViewContext vieewContext;
+        readonly StatisticsViewContext viewContext;
         readonly bool forceVpipPfrCalculation;
         readonly int vpip;
         bool? isLastActionRaise;
@@ -45,11 +45,11 @@ namespace ZenreVex.DataView
             PreflopDiagramBrushCache = new BrushCache();
         }
 
-        public PreflopDiagramViewLogical(PreflopDiagramOptions preflopDiagramOptions, StatisticsViewData stateInfoData, StatisticsViewContext vieewContext)
+        public PreflopDiagramViewLogical(PreflopDiagramOptions preflopDiagramOptions, StatisticsViewData stateInfoData, StatisticsViewContext viewContext)
         {
             this.preflopDiagramOptions = preflopDiagramOptions;
             this.stateInfoData = stateInfoData;
-            this.vieewContext = vieewContext;
+            this.viewContext = viewContext;
             diagramSize = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(preflopDiagramOptions.SizeId);
             Cells = new List<PreflopDiagramCellRenderData>();
             RecalcCells();
@@ -87,13 +87,13 @@ namespace ZenreVex.DataView
             var preflopDiagramData = this.stateInfoData.GameTypeStatData?.GetStatData(this.preflopDiagramOptions.FilterId)?.GetPreflopDiagramData()?.GetDataProxy(
                 this.forceVpipPfrCalculation,
                 this.vpip,
-                !this.vieewContext.IsRangeResearchReport,
+                !this.viewContext.IsRangeResearchReport,
                 this.preflopRange?.Range,
-                (this.vieewContext.IsRangeResearchReport ?
+                (this.viewContext.IsRangeResearchReport ?
                     ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInRangeResearch
                     : ConfigPreflopDiagram.I.ExcludeIfFacedRaiseOrBetInHudPopups) &&
-                    !this.vieewContext.IsHerosStatisticsMode,
-                !this.vieewContext.IsRangeResearchReport);
+                    !this.viewContext.IsHerosStatisticsMode,
+                !this.viewContext.IsRangeResearchReport);
 
             if (preflopDiagramData == null)
                 return;
@@ -101,14 +101,14 @@ namespace ZenreVex.DataView
             // A stored filter with this id takes precedence. The report's custom filter is used
             // only in a custom-filter range research report. Without either, no cells are built.
             var filter = MultyEntityExtensions.GetEntity<Filter>(this.preflopDiagramOptions.FilterId)
-                         ?? (this.vieewContext.IsRangeResearchReport && this.vieewContext.RangeReseachReport.IsCustomFilterReport
-                              ? this.vieewContext.RangeReseachReport.CustomFilter
+                         ?? (this.viewContext.IsRangeResearchReport && this.viewContext.RangeReseachReport.IsCustomFilterReport
+                              ? this.viewContext.RangeReseachReport.CustomFilter
                               : null);
 
             if (filter == null)
                 return;
 
-            var attachedFilterHasPreflopData = CanFilterProduceCustomDiagramData(this.vieewContext, this.preflopDiagramOptions, filter);
+            var attachedFilterHasPreflopData = CanFilterProduceCustomDiagramData(this.viewContext, this.preflopDiagramOptions, filter);
 
             // Computed once and kept: true means raise-only cells, false means call-only cells,
             // and null means raises and calls are merged into a single colour.
@@ -138,7 +138,7 @@ namespace ZenreVex.DataView
                                                                 this.diagramSize,
                                                                 null));
 
-                    if (this.vieewContext.IsRestrictionsApplied)
+                    if (this.viewContext.IsRestrictionsApplied)
                     {
                         // The range group gets only the hands for the last action when that action
                         // is known. Otherwise it gets the union of raise and call hands.
@@ -178,7 +178,7 @@ namespace ZenreVex.DataView
                                                                     false,
                                                                     this.diagramSize,
                                                                     null));
-                        if (this.vieewContext.IsRestrictionsApplied)
+                        if (this.viewContext.IsRestrictionsApplied)
                         {
                             if (hand.Value.Count > 0)
                             {
@@ -203,7 +203,7 @@ namespace ZenreVex.DataView
                             this.diagramSize,
                             null));
 
-                        if (this.vieewContext.IsRestrictionsApplied)
+                        if (this.viewContext.IsRestrictionsApplied)
                         {
                             if (hand.Value.Count > 0)
                             {
@@ -243,7 +243,7 @@ namespace ZenreVex.DataView
                                                             this.diagramSize,
                                                             null));
 
-                if (this.vieewContext.IsRestrictionsApplied)
+                if (this.viewContext.IsRestrictionsApplied)
                 {
                     if (allHands.Count > 0)
                     {
@@ -262,25 +262,25 @@ namespace ZenreVex.DataView
             return hands.Sum(x => (double)x.Value.Count / (double)PreflopDiagramHelper.GetCellWeight(x.Key)) / hands.Count;
         }
 
-        bool CanFilterProduceCustomDiagramData(StatisticsViewContext vieewContext, PreflopDiagramOptions preflopDiagramOptions, Filter filter)
+        bool CanFilterProduceCustomDiagramData(StatisticsViewContext viewContext, PreflopDiagramOptions preflopDiagramOptions, Filter filter)
         {
             // Each check below can turn the alternative range off for one kind of view. Any single
             // match is enough to fall back to the merged or single-action diagram.
-            if (vieewContext.IsHud && ConfigPreflopDiagram.I.DisplayAlternativeRangeInHUD == false)
+            if (viewContext.IsHud && ConfigPreflopDiagram.I.DisplayAlternativeRangeInHUD == false)
                 return false;
 
             if (ConfigPreflopDiagram.I.DisplayAlternativeRangeInPopups == false
-                && (vieewContext.IsMainPopup || vieewContext.IsAssignedPopup))
+                && (viewContext.IsMainPopup || viewContext.IsAssignedPopup))
                 return false;
 
             if (ConfigPreflopDiagram.I.DisplayAlternativeRangeInStatInfo == false
-                && (vieewContext.IsStatsPopup || vieewContext.IsRangeResearchSingleStatReport))
+                && (viewContext.IsStatsPopup || viewContext.IsRangeResearchSingleStatReport))
                 return false;
 
             // The stat popup and the single-stat report are also excluded when the
             // separate-alternative-range option is on.
             if (ConfigPreflopDiagram.I.SeparateAlternativeRangeInStatInfo
-                && (vieewContext.IsStatsPopup || vieewContext.IsRangeResearchSingleStatReport))
+                && (viewContext.IsStatsPopup || viewContext.IsRangeResearchSingleStatReport))
                 return false;
 
             // A filter that does not request a second diagram always disables the alternative
@@ -302,7 +302,7 @@ namespace ZenreVex.DataView
 
             // With restrictions applied, the text view of range groups replaces the chart
             // entirely.
-            if (this.vieewContext.IsRestrictionsApplied)
+            if (this.viewContext.IsRestrictionsApplied)
             {
                 return GetRestrictedView();
             }
@@ -391,7 +391,7 @@ namespace ZenreVex.DataView
 
             MouseHovering.SetEnable(allSum, true);
             MouseHovering.AddMouseHoverHandler(allSum, OnMouseHoverCellRestricted);
-            MouseHovering.SetDelayMs(allSum, ConfigStatsPopupGeneral.HoverDelay(vieewContext.IsHud));
+            MouseHovering.SetDelayMs(allSum, ConfigStatsPopupGeneral.HoverDelay(viewContext.IsHud));
             allSum.MouseLeave += (s, e) =>
             {
                 allSum.FontWeight = FontWeights.Normal;
@@ -409,7 +409,7 @@ namespace ZenreVex.DataView
 
                 MouseHovering.SetEnable(clickableRun, true);
                 MouseHovering.AddMouseHoverHandler(clickableRun, OnMouseHoverCellRestricted);
-                MouseHovering.SetDelayMs(clickableRun, ConfigStatsPopupGeneral.HoverDelay(vieewContext.IsHud));
+                MouseHovering.SetDelayMs(clickableRun, ConfigStatsPopupGeneral.HoverDelay(viewContext.IsHud));
                 clickableRun.MouseLeave += (s, e) =>
                 {
                     clickableRun.FontWeight = FontWeights.Normal;
@@ -487,7 +487,7 @@ namespace ZenreVex.DataView
         {
             var cell = (UIElement)sender;
 
-            if (this.vieewContext.IsHud && ConfigHudGeneral.I.DisablePopups)
+            if (this.viewContext.IsHud && ConfigHudGeneral.I.DisablePopups)
                 return;
 
             var diagramDrawnElement = (PreflopDiagramCellDrawnElement)e.DrawnElement;
@@ -497,14 +497,14 @@ namespace ZenreVex.DataView
             PopupTreeHelper.CloseAllChildPopupsOfParentWindow(cell);
 
             var popup = ConfigurePopup(PopupWindow.CreateHandsListPopup(HandListView.Create(HandIdViewProps.FromHandIds(diagramDrawnElement.HandsIds,
-                x => x.Player(vieewContext.IsHerosStatisticsMode ? vieewContext.HeroPlayer.Nickname : stateInfoData.Nickname)
-                .NoteGroups(vieewContext.NoteGroups)
-                .DetectPlayerBasedOnFilter(vieewContext.IsRangeResearchReport)
-                .DetectPlayerIfHeHitedFilterOpps(vieewContext.IsRangeResearchReport)
+                x => x.Player(viewContext.IsHerosStatisticsMode ? viewContext.HeroPlayer.Nickname : stateInfoData.Nickname)
+                .NoteGroups(viewContext.NoteGroups)
+                .DetectPlayerBasedOnFilter(viewContext.IsRangeResearchReport)
+                .DetectPlayerIfHeHitedFilterOpps(viewContext.IsRangeResearchReport)
                 .DetectedByFilterPlayerHitedAction(diagramDrawnElement.IsRaiseCell.HasValue ? diagramDrawnElement.IsRaiseCell.Value ? ActionTypes.Raise : ActionTypes.Call : ((ActionTypes?)null))
                 .DetectedByFilterPlayerPocketHandCellNmb(diagramDrawnElement.CellNmb)
                 .Filter(preflopDiagramOptions.FilterId)
-                .CustomFilter(vieewContext.RangeResearchReportCustomFilter))
+                .CustomFilter(viewContext.RangeResearchReportCustomFilter))
                 ).RestrictHeight()));
 
             // Links the popup and the hovered cell in both directions, and stores the drawn
@@ -804,10 +804,10 @@ namespace ZenreVex.DataView
         {
             return viewPropsBuilder
                .Player(this.stateInfoData.Player.Nickname)
-               .DetectPlayerBasedOnFilter(this.vieewContext.IsRangeResearchReport)
-               .DetectPlayerIfHeHitedFilterOpps(this.vieewContext.IsRangeResearchReport)
+               .DetectPlayerBasedOnFilter(this.viewContext.IsRangeResearchReport)
+               .DetectPlayerIfHeHitedFilterOpps(this.viewContext.IsRangeResearchReport)
                .Filter(this.preflopDiagramOptions.FilterId)
-               .CustomFilter(this.vieewContext.RangeResearchReportCustomFilter);
+               .CustomFilter(this.viewContext.RangeResearchReportCustomFilter);
         }
 
         private void CopyOneColorOneWeightExecuteFormatted()
