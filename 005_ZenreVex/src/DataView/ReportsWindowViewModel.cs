@@ -66,9 +66,9 @@ namespace ZenreVex.DataView
             PlayerDialog = new PlayerDialogViewModel(this);
             CashReports = new ObservableCollection<ReportViewModel>
             {
-                new ReportViewModel(Properties.Common.Results, new ResultsReportPolicy(), new BitPotPolicyByPotSize(), false, new ResultsReportSorter()),
-                new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BitPotPolicyByPotSize(), false),
-                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes), new BitPotPolicyByPotSize(), false, new StacksizeReportSorter(), new StacksizeReportRowTitleConverter())
+                new ReportViewModel(Properties.Common.Results, new ResultsReportPolicy(), new BigPotPolicyByPotSize(), false, new ResultsReportSorter()),
+                new ReportViewModel(Properties.Poker.Rooms, new RoomsReportPolicy(), new BigPotPolicyByPotSize(), false),
+                new ReportViewModel(Properties.PopupHudEditor.InitialStacksize, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes), new BigPotPolicyByPotSize(), false, new StacksizeReportSorter(), new StacksizeReportRowTitleConverter())
             };
             TournamentReports = new ObservableCollection<ReportViewModel>
             {

@@ -5,7 +5,7 @@ namespace ZenreVex.DataView
     /// <summary>
     /// Big-pot rule for cash play, measured in big blinds regardless of sign.
     /// </summary>
-    public class BitPotPolicyByPotSize : IBigPotPolicy
+    public class BigPotPolicyByPotSize : IBigPotPolicy
     {
         public bool IsBigWin(ReportHandData reportHandData)
         {
