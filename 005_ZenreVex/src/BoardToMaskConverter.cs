@@ -150,40 +150,40 @@ namespace ZenreVex
                                    res |= FlopBoard.AllThreeCardsOfDifferrentSuit;
                                }
 
-                               var card1 = board.GapFlop1;
-                               var card2 = board.GapFlop2;
+                               var highToSecondGap = board.GapFlop1;
+                               var secondToThirdGap = board.GapFlop2;
                                // Both gaps at zero mean no connectedness flag can apply, so the
                                // whole block is skipped. Several flags below can be set together:
                                // gaps 1 and 1 set both AllThreeCardsInARow and
                                // AnyTwoCardsAreConnected.
-                               if (card1 != 0 || card2 != 0)
+                               if (highToSecondGap != 0 || secondToThirdGap != 0)
                                {
 
-                                   if (card1 == 1 && card2 == 1)
+                                   if (highToSecondGap == 1 && secondToThirdGap == 1)
                                    {
                                        res |= FlopBoard.AllThreeCardsInARow;
                                    }
 
                                    // Gaps of 1 and 2 in either order span four ranks with one
                                    // missing, as with 9-8-6.
-                                   if (card1 == 1 && card2 == 2 || card1 == 2 && card2 == 1)
+                                   if (highToSecondGap == 1 && secondToThirdGap == 2 || highToSecondGap == 2 && secondToThirdGap == 1)
                                    {
                                        res |= FlopBoard.CardsAreInARow1Gap;
                                    }
 
                                    // Gaps of 2 and 2 also span five ranks, as with 9-7-5, so this
                                    // case counts the same as 1 and 3.
-                                   if (card1 == 1 && card2 == 3 || card1 == 3 && card2 == 1 || card1 == 2 && card2 == 2)
+                                   if (highToSecondGap == 1 && secondToThirdGap == 3 || highToSecondGap == 3 && secondToThirdGap == 1 || highToSecondGap == 2 && secondToThirdGap == 2)
                                    {
                                        res |= FlopBoard.CardsAreInARow2Gap;
                                    }
 
-                                   if (card1 == 1 || card2 ==1)
+                                   if (highToSecondGap == 1 || secondToThirdGap ==1)
                                    {
                                        res |= FlopBoard.AnyTwoCardsAreConnected;
                                    }
 
-                                   if (card1 == 2 || card2 == 2)
+                                   if (highToSecondGap == 2 || secondToThirdGap == 2)
                                    {
                                        res |= FlopBoard.TwoCardsAreGapped;
                                    }
