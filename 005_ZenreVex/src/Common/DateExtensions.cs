@@ -40,17 +40,17 @@ namespace ZenreVex.Common
     {
       // Reads the day from the low bits and the year offset from the high bits. This is a
       // different layout from the one ToDateHash produces.
-      int num = BitHelper.GetBits((int) date, 3, 0);
-      int bits = (int) date >> 3;
-      int num1 = num + (int) daysToincrement;
+      int day = BitHelper.GetBits((int) date, 3, 0);
+      int yearOffset = (int) date >> 3;
+      int newDay = day + (int) daysToincrement;
       // A year is taken as 365 days, so leap days are not accounted for; only one rollover is
       // handled per call.
-      if (num1 > 365)
+      if (newDay > 365)
       {
-        num1 -= 365;
-        ++bits;
+        newDay -= 365;
+        ++yearOffset;
       }
-      return (ushort) BitHelper.PushBits(bits, num1, 3);
+      return (ushort) BitHelper.PushBits(yearOffset, newDay, 3);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
