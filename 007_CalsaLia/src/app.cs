@@ -205,24 +205,24 @@ namespace CalsaLia
         {
             Telemetric.TrackEvent(TeleEvents.ApplicationStarted);
 
-            var loader2 = new SplashScreenViewModel();
+            var splashViewModel = new SplashScreenViewModel();
 
-            var window2 = new SplashScreen();
-            window2.DataContext = loader2;
-            window2.Show();
+            var splashScreen = new SplashScreen();
+            splashScreen.DataContext = splashViewModel;
+            splashScreen.Show();
 
-            var sw1 = Stopwatch.StartNew();
+            var conversionStopwatch = Stopwatch.StartNew();
 
             ModelModule.LoadProtoMetadata();
             new ConvertFrom20::ConvertFrom2_0Lib.MainConverter().Convert();
 
-            sw1.Stop();
-            Telemetric.Main.TrackMetric(TeleMetrics.ConvertionFromOldTime, sw1.ElapsedMilliseconds, null);
+            conversionStopwatch.Stop();
+            Telemetric.Main.TrackMetric(TeleMetrics.ConvertionFromOldTime, conversionStopwatch.ElapsedMilliseconds, null);
 
             // A false result from loading ends the application without showing the main window.
-            if (await Loader.LoadAsync(loader2))
+            if (await Loader.LoadAsync(splashViewModel))
             {
-                window2.Close();
+                splashScreen.Close();
 
                 new MainWindow
                 {
