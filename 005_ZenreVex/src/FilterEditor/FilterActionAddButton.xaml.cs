@@ -121,8 +121,8 @@ namespace ZenreVex.FilterEditor
 		/// </summary>
 		private DoubleAnimation LongAnimation(UIElement el, int durationInMs, int beginInMs)
 		{
-			var tColSexoffArea = new TranslateTransform();
-			el.RenderTransform = tColSexoffArea;
+			var slideTransform = new TranslateTransform();
+			el.RenderTransform = slideTransform;
 
 			var animationIn = new DoubleAnimation(
 				0,
@@ -133,7 +133,7 @@ namespace ZenreVex.FilterEditor
 			animationIn.BeginTime = TimeSpan.FromMilliseconds(beginInMs);
 			animationIn.EasingFunction = new ExponentialEase {EasingMode = EasingMode.EaseOut};
 
-			tColSexoffArea.BeginAnimation(TranslateTransform.YProperty, animationIn);
+			slideTransform.BeginAnimation(TranslateTransform.YProperty, animationIn);
 
 			var fadeIn = new DoubleAnimation(
 				0,
