@@ -170,17 +170,17 @@ namespace ZenreVex.FilterEditor
 
 			// Buttons start 50 ms apart and each runs 100 ms, so the tenth ends 600 ms after
 			// content starts.
-			this.LongAnimation(this.AddButton1, 100, 50);
-			this.LongAnimation(this.AddButton2, 100, 100);
-			this.LongAnimation(this.AddButton3, 100, 150);
-			this.LongAnimation(this.AddButton4, 100, 200);
-			this.LongAnimation(this.AddButton5, 100, 250);
-			this.LongAnimation(this.AddButton6, 100, 300);
-			this.LongAnimation(this.AddButton7, 100, 350);
-			this.LongAnimation(this.AddButton8, 100, 400);
-			this.LongAnimation(this.AddButton9, 100, 450);
+			this.LongAnimation(this.PlayerBetsButton, 100, 50);
+			this.LongAnimation(this.PlayerCallsButton, 100, 100);
+			this.LongAnimation(this.PlayerRaisesButton, 100, 150);
+			this.LongAnimation(this.PlayerFoldsButton, 100, 200);
+			this.LongAnimation(this.PlayerChecksButton, 100, 250);
+			this.LongAnimation(this.VillainBetsButton, 100, 300);
+			this.LongAnimation(this.VillainCallsButton, 100, 350);
+			this.LongAnimation(this.VillainRaisesButton, 100, 400);
+			this.LongAnimation(this.VillainFoldsButton, 100, 450);
 			// Only the last, latest-ending fade releases the click lock.
-			this.LongAnimation(this.AddButton10, 100, 500).Completed += (sender1, args) => openedByClick = false;
+			this.LongAnimation(this.VillainChecksButton, 100, 500).Completed += (sender1, args) => openedByClick = false;
 		}
 
 		private void PopupAllOpacityToZero(int duration = 0)
