@@ -16,12 +16,12 @@ namespace ZenreVex.DataView
     public class PostflopDiagramViewRendered : Border, IDrawnElementsHitTester
     {
         private readonly PostflopDiagramViewLogical _logical;
-        private readonly BrushCache _bCache;
+        private readonly BrushCache _brushCache;
 
-        public PostflopDiagramViewRendered(PostflopDiagramViewLogical logical, BrushCache bCache)
+        public PostflopDiagramViewRendered(PostflopDiagramViewLogical logical, BrushCache brushCache)
         {
             _logical = logical;
-            _bCache = bCache;
+            _brushCache = brushCache;
         }
 
         protected override void OnRender(DrawingContext dc)
@@ -39,7 +39,7 @@ namespace ZenreVex.DataView
                 // Bars grow up from the bottom edge, so the top is the remaining height above the
                 // bar.
                 var startPointY = RenderSize.Height*(1.0 - cell.RelativeHeight);
-                dc.DrawRectangle(_bCache.GetBrush(cell.Background), null, new Rect(startPointX, startPointY, width, height));
+                dc.DrawRectangle(_brushCache.GetBrush(cell.Background), null, new Rect(startPointX, startPointY, width, height));
 
                 // Hands count wins when both flags are set; with neither, only the bar is drawn.
                 if (!cell.ShowHandsCount && !cell.ShowPercents) continue;
@@ -65,13 +65,13 @@ namespace ZenreVex.DataView
             }
         }
 
-        private FormattedText CreateFormattedText(String text, double fontSize, String colotStr,
+        private FormattedText CreateFormattedText(String text, double fontSize, String colorStr,
             Typeface typeface = null)
         {
             return new FormattedText(text, CultureInfo.InvariantCulture, FlowDirection.LeftToRight,
                 typeface ?? FontProvider.ArialTypeface,
                 fontSize,
-                _bCache.GetBrush(colotStr));
+                _brushCache.GetBrush(colorStr));
         }
 
         /// <summary>
