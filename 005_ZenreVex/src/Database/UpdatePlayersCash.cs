@@ -46,9 +46,9 @@ namespace ZenreVex.Database {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string GetQuery() {
-			StringBuilder finstr = new StringBuilder();
+			StringBuilder sql = new StringBuilder();
 
-			finstr.Append(@"
+			sql.Append(@"
 UPDATE players SET
 vpip_cases =insvalues.vpip_cases,
 pfr_cases = insvalues.pfr_cases,
@@ -66,38 +66,38 @@ FROM( VALUES
 			{
 				if (first)
 				{
-					finstr.Append(",\n(");
+					sql.Append(",\n(");
 				}
 				else
 				{
-					finstr.Append("\n(");
+					sql.Append("\n(");
 					first = true;
 				}
-				finstr.Append((Int32) (elem.Room));
-				finstr.Append(",'");
-				finstr.Append(elem.Nickname.ReplacePgChars());
-				finstr.Append("',");
-				finstr.Append(elem.BaseStats.VpipCases);
-				finstr.Append(",");
-				finstr.Append(elem.BaseStats.PfrCases);
-				finstr.Append(",");
-				finstr.Append(elem.BaseStats.VpipOpps);
-				finstr.Append(",");
-				finstr.Append(elem.BaseStats.LimpCases);
-				finstr.Append(",");
-				finstr.Append(elem.BaseStats.LimpOpps);
-				finstr.Append(",");
-				finstr.Append(elem.BaseStats.Hands);
-				finstr.Append(")");
+				sql.Append((Int32) (elem.Room));
+				sql.Append(",'");
+				sql.Append(elem.Nickname.ReplacePgChars());
+				sql.Append("',");
+				sql.Append(elem.BaseStats.VpipCases);
+				sql.Append(",");
+				sql.Append(elem.BaseStats.PfrCases);
+				sql.Append(",");
+				sql.Append(elem.BaseStats.VpipOpps);
+				sql.Append(",");
+				sql.Append(elem.BaseStats.LimpCases);
+				sql.Append(",");
+				sql.Append(elem.BaseStats.LimpOpps);
+				sql.Append(",");
+				sql.Append(elem.BaseStats.Hands);
+				sql.Append(")");
 			}
 
 			// Rows are matched on room and nickname; players with no stored row are left
 			// unchanged.
-			finstr.Append(@") as insvalues (room_id, nickname, vpip_cases, pfr_cases, vpip_opps,limp_cases, limp_opps, hands)
+			sql.Append(@") as insvalues (room_id, nickname, vpip_cases, pfr_cases, vpip_opps,limp_cases, limp_opps, hands)
 WHERE 
 players.room_id = insvalues.room_id AND players.nickname = insvalues.nickname");
 
-			return finstr.ToString();
+			return sql.ToString();
 		}
 
 	}
