@@ -62,7 +62,7 @@ namespace ZenreVex
 
 				// Any failure in the bundled path falls back to asking for an external server;
 				// "CalsaLia3" is the default name when none is saved.
-				var res = new DatabaseDialogServiceService().ShowDialog( ConfigDbServer.I.CustomServerConnection, DatabaseTypes.H2N3, ConfigDbServer.I.CustomServerDatabaseName ?? "CalsaLia3",true,true);
+				var res = new DatabaseDialogService().ShowDialog( ConfigDbServer.I.CustomServerConnection, DatabaseTypes.H2N3, ConfigDbServer.I.CustomServerDatabaseName ?? "CalsaLia3",true,true);
 
 				// A null result means the dialog was cancelled, and the application shuts down.
 				if( res is null )

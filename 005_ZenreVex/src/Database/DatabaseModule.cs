@@ -79,7 +79,7 @@ namespace ZenreVex.Database
             }
 
             Workflow.RegisterInstance(new ProcessedSummariesProvider());
-            Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
+            Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogService());
 
             Telemetric.Main.TrackMetric(TeleMetrics.HandsInDatabaseTotal, DatabaseService.GetHandsCount());
         }

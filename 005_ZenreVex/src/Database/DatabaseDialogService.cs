@@ -15,7 +15,7 @@ namespace ZenreVex.Database
     /// postgres button offers PostgreSQL's download page, the file button the database server's
     /// log files.
     /// </summary>
-    public class DatabaseDialogServiceService : IDatabaseDialogService
+    public class DatabaseDialogService : IDatabaseDialogService
     {
         public DatabaseDialogResult ShowDialog(ServerConnection serverConnection, DatabaseTypes databaseTypes, string databaseName, bool showPostgresButton, bool showFileButton, Window owner = null)
         {
