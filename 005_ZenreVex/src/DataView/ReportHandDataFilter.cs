@@ -69,7 +69,7 @@ namespace ZenreVex.DataView
                 {
                     // A zero position mask means any position; set masks need an intersection with
                     // the hand's position.
-                    if (ActionFilter.Hits(data) && ((int)PlayerPositions == 0 || PositionExtensions.Intersect(PlayerPositions, data.Position)) && ((int)PositionsOfFirstRaiser == 0 || (data.PositionOfFirstRaiser.HasValue && PositionExtensions.Intersect(PositionsOfFirstRaiser, data.PositionOfFirstRaiser.Value))) && (!IsInPositionFlop || data.IsInPositionFlop) && (!IsOutOfPositionFlop || data.IsOutOfPositionFlop))
+                    if (ActionFilter.Hits(data) && (PlayerPositions == Positions.Empty || PositionExtensions.Intersect(PlayerPositions, data.Position)) && (PositionsOfFirstRaiser == Positions.Empty || (data.PositionOfFirstRaiser.HasValue && PositionExtensions.Intersect(PositionsOfFirstRaiser, data.PositionOfFirstRaiser.Value))) && (!IsInPositionFlop || data.IsInPositionFlop) && (!IsOutOfPositionFlop || data.IsOutOfPositionFlop))
                     {
                         Rooms? room = Room;
                         if (!room.HasValue || data.Room == Room.Value)
@@ -138,7 +138,7 @@ namespace ZenreVex.DataView
         {
             var defaultFilter = new ReportHandDataFilter();
             return ActionFilter.HitsAllHands() && !IsInPositionFlop && !IsOutOfPositionFlop
-                && !Room.HasValue && (int)PositionsOfFirstRaiser == 0 && (int)PlayerPositions == 0
+                && !Room.HasValue && PositionsOfFirstRaiser == Positions.Empty && PlayerPositions == Positions.Empty
                 && FishCount.Overlaps(defaultFilter.FishCount) && BbAmount.Overlaps(defaultFilter.BbAmount)
                 && PlayersInHand.Overlaps(defaultFilter.PlayersInHand) && TableSize.Overlaps(defaultFilter.TableSize)
                 && InitialStacksize.Overlaps(defaultFilter.InitialStacksize) && !DistanceToFish.HasValue
@@ -156,7 +156,7 @@ namespace ZenreVex.DataView
         /// </summary>
         private bool IsPositionMatchingWithSettings(Positions playerPosition, Positions fishPositions, int playersCount, int fishCount, bool hasStraddle)
         {
-            if (fishPositions == 0)
+            if (fishPositions == Positions.Empty)
                 return false;
 
             // Distance is only meaningful with a single fish, so hands with zero or several fish

@@ -299,8 +299,8 @@ namespace ZenreVex.Model
 			ExcludingFilters = new List<int>();
 		}
 
-		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == 0 ? "NONE" : Position.ToStringRepresentation());
-		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == 0 ? "NONE" : HerosPosition.ToStringRepresentation());
+		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == Positions.None ? "NONE" : Position.ToStringRepresentation());
+		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation());
 		public string IsIgnoredDescription => Properties.PopupHudEditor.DoNotShow;
 		/// <summary>
 		/// The filter name is added only when the id is valid and was set manually; otherwise just
