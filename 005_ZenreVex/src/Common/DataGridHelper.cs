@@ -113,7 +113,7 @@ namespace ZenreVex.Common
                     return;
                 }
 
-                NotifyCollectionChangedEventArgs args = e2 as NotifyCollectionChangedEventArgs;
+                NotifyCollectionChangedEventArgs args = e2;
 
                 if (args.Action == NotifyCollectionChangedAction.Reset)
                 {

@@ -12,8 +12,8 @@ namespace ZenreVex.Common
       DateTime result;
       // Tries the form with a time part first, then falls back to a date-only form. If both fail,
       // result stays DateTime.MinValue, with no error reported.
-      if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", (IFormatProvider) null, DateTimeStyles.None, out result))
-        DateTime.TryParseExact(dateStr, "dd/MM/yyyy", (IFormatProvider) null, DateTimeStyles.None, out result);
+      if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", null, DateTimeStyles.None, out result))
+        DateTime.TryParseExact(dateStr, "dd/MM/yyyy", null, DateTimeStyles.None, out result);
       return result;
     }
 
@@ -24,7 +24,7 @@ namespace ZenreVex.Common
       // day/month, so 5 March becomes "5/3".
       if ((DateTime.Now - date).TotalDays >= 365.0)
         return date.ToShortDateString();
-      return string.Format("{0}/{1}", (object) date.Day, (object) date.Month);
+      return string.Format("{0}/{1}", date.Day, date.Month);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -66,7 +66,7 @@ namespace ZenreVex.Common
       // MinValue, which is also what a failed ToDate parse returns, produces null rather than a
       // label.
       if (date == DateTime.MinValue)
-        return (string) null;
+        return null;
       TimeSpan timeSpan = DateTime.Now - date;
       double totalDays = timeSpan.TotalDays;
       if (totalDays < 1.0)

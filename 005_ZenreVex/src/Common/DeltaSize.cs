@@ -24,7 +24,7 @@ namespace ZenreVex.Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
-      return string.Format("{0},{1}; {2},{3}", (object) this.X, (object) this.Y, (object) this.Width, (object) this.Height);
+      return string.Format("{0},{1}; {2},{3}", this.X, this.Y, this.Width, this.Height);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

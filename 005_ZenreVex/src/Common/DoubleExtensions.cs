@@ -34,8 +34,8 @@ namespace ZenreVex.Common
       // A null round prints the value unrounded. Infinities get symbols instead of the
       // culture-invariant "Infinity" text.
       if (!round.HasValue)
-        return value.ToString((IFormatProvider) CultureInfo.InvariantCulture);
-      return Math.Round(value, round.Value).ToString((IFormatProvider) CultureInfo.InvariantCulture);
+        return value.ToString(CultureInfo.InvariantCulture);
+      return Math.Round(value, round.Value).ToString(CultureInfo.InvariantCulture);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -46,14 +46,14 @@ namespace ZenreVex.Common
       if (value >= 1000000.0 && (int) value % 1000000 == 0)
       {
         int num = (int) value / 1000000;
-        string millions = num.ToString("N2", (IFormatProvider) CultureInfo.InvariantCulture);
+        string millions = num.ToString("N2", CultureInfo.InvariantCulture);
         if (millions.EndsWith(".00") || millions.EndsWith(",00"))
           millions = millions.Substring(0, millions.Length - 3);
         return millions + "M";
       }
       // N2 under InvariantCulture groups with commas, so 1234.5 becomes "1,234.50" and 1234
       // becomes "1,234".
-      string text = global::Common.StringExtensions.RemoveSpaces(value.ToString("N2", (IFormatProvider) CultureInfo.InvariantCulture));
+      string text = global::Common.StringExtensions.RemoveSpaces(value.ToString("N2", CultureInfo.InvariantCulture));
       if (text.EndsWith(".00") || text.EndsWith(",00"))
         return text.Substring(0, text.Length - 3);
       return text;
@@ -62,7 +62,7 @@ namespace ZenreVex.Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string ToInvariantString(this double value)
     {
-      return value.ToString((IFormatProvider) CultureInfo.InvariantCulture);
+      return value.ToString(CultureInfo.InvariantCulture);
     }
   }
 }

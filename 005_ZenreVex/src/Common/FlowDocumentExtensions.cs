@@ -19,7 +19,7 @@ namespace ZenreVex.Common
           return false;
         // Runs that are only whitespace or null count as empty. An empty document, or one with no
         // paragraphs, returns true.
-        if (paragraph.Inlines.OfType<Run>().Any<Run>((Func<Run, bool>) (x => !string.IsNullOrWhiteSpace(x.Text))))
+        if (paragraph.Inlines.OfType<Run>().Any(x => !string.IsNullOrWhiteSpace(x.Text)))
           return false;
       }
       return true;

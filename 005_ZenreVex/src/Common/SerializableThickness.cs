@@ -61,7 +61,7 @@ namespace ZenreVex.Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
-      return string.Format("{0},{1},{2},{3}", (object) this.Left, (object) this.Top, (object) this.Right, (object) this.Bottom);
+      return string.Format("{0},{1},{2},{3}", this.Left, this.Top, this.Right, this.Bottom);
     }
   }
 }

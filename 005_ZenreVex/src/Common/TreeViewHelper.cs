@@ -17,7 +17,7 @@ namespace ZenreVex.Common
 
         public static object GetSelectedItem(DependencyObject obj)
         {
-            return (object)obj.GetValue(SelectedItemProperty);
+            return obj.GetValue(SelectedItemProperty);
         }
 
         public static void SetSelectedItem(DependencyObject obj, object value)

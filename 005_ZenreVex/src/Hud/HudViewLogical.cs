@@ -613,7 +613,7 @@ namespace ZenreVex.Hud
 
                 foreach (var statPageItemView in player.Value)
                 {
-                    ((ValueListViewerContext)ivc).AppendKeyValue(statPageItemView.StatPageItem.IdInPage.ToString(), $"Position = {statPageItemView.Margin}, Content = {statPageItemView.StatPageItem.Content}");
+                    ivc.AppendKeyValue(statPageItemView.StatPageItem.IdInPage.ToString(), $"Position = {statPageItemView.Margin}, Content = {statPageItemView.StatPageItem.Content}");
                 }
             }
 

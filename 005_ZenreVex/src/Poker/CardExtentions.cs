@@ -59,7 +59,7 @@ namespace ZenreVex.Poker
         public static int ToCardRank(this char abbreviationChar)
         {
             if ('2' <= abbreviationChar && abbreviationChar <= '9')
-                return (int)(abbreviationChar - '0');
+                return abbreviationChar - '0';
             if (abbreviationChar == 'T')
                 return 10;
             if (abbreviationChar == 'J')

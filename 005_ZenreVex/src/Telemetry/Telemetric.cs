@@ -48,7 +48,7 @@ namespace ZenreVex.Telemetry
             // The fingerprint is also sent as a custom context property, so it reaches every event
             // through the context.
             SetContextProperty(TeleProperties.FingerPrint, new FingerPrintProvider().GetFingerPrint());
-            ((CompositePresentationEvent<object>)Workflow.EventAggregator.GetEvent<ApplicationClosing>()).Subscribe(x =>
+            Workflow.EventAggregator.GetEvent<ApplicationClosing>().Subscribe(x =>
             {
                 // Flushed right after tracking because buffered telemetry could be lost once the
                 // process exits.

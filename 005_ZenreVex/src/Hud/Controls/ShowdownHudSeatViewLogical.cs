@@ -60,7 +60,7 @@ namespace ZenreVex.Hud.Controls
 			{
 				return null;
 			}
-			StackPanel stackPanel = new StackPanel().WithChildren(((UIElement)CardsStringToViewConverter.Convert(this.seatHudInfo.Cards.AbbreviationAhJs)).PackIntoBorder("#323232".ToBrush(), 3.0).WithPadding(4.0));
+			StackPanel stackPanel = new StackPanel().WithChildren(CardsStringToViewConverter.Convert(this.seatHudInfo.Cards.AbbreviationAhJs).PackIntoBorder("#323232".ToBrush(), 3.0).WithPadding(4.0));
 			double? equity = this.seatHudInfo.AllinEquity;
 			// The equity line is added only for all-in hands; an equity of 49.6 shows as "50%".
 			if (equity.HasValue)
