@@ -60,18 +60,18 @@ FROM( VALUES
 ");
 			// Marks whether a row was written, so every row after the first gets a comma before
 			// it.
-			bool first = false;
+			bool rowWritten = false;
 
 			foreach (Player elem in addedPlayers)
 			{
-				if (first)
+				if (rowWritten)
 				{
 					sql.Append(",\n(");
 				}
 				else
 				{
 					sql.Append("\n(");
-					first = true;
+					rowWritten = true;
 				}
 				sql.Append((Int32) (elem.Room));
 				sql.Append(",'");
