@@ -12,8 +12,8 @@ namespace ZenreVex.Common
       DateTime result;
       // Tries the form with a time part first, then falls back to a date-only form. If both fail,
       // result stays DateTime.MinValue, with no error reported.
-      if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", (IFormatProvider) null, DateTimeStyles.None, out result))
-        DateTime.TryParseExact(dateStr, "dd/MM/yyyy", (IFormatProvider) null, DateTimeStyles.None, out result);
+      if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", null, DateTimeStyles.None, out result))
+        DateTime.TryParseExact(dateStr, "dd/MM/yyyy", null, DateTimeStyles.None, out result);
       return result;
     }
 
@@ -24,7 +24,7 @@ namespace ZenreVex.Common
       // day/month, so 5 March becomes "5/3".
       if ((DateTime.Now - date).TotalDays >= 365.0)
         return date.ToShortDateString();
-      return string.Format("{0}/{1}", (object) date.Day, (object) date.Month);
+      return string.Format("{0}/{1}", date.Day, date.Month);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,17 +40,17 @@ namespace ZenreVex.Common
     {
       // Reads the day from the low bits and the year offset from the high bits. This is a
       // different layout from the one ToDateHash produces.
-      int num = BitHelper.GetBits((int) date, 3, 0);
-      int bits = (int) date >> 3;
-      int num1 = num + (int) daysToincrement;
+      int day = BitHelper.GetBits((int) date, 3, 0);
+      int yearOffset = (int) date >> 3;
+      int newDay = day + (int) daysToincrement;
       // A year is taken as 365 days, so leap days are not accounted for; only one rollover is
       // handled per call.
-      if (num1 > 365)
+      if (newDay > 365)
       {
-        num1 -= 365;
-        ++bits;
+        newDay -= 365;
+        ++yearOffset;
       }
-      return (ushort) BitHelper.PushBits(bits, num1, 3);
+      return (ushort) BitHelper.PushBits(yearOffset, newDay, 3);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -66,7 +66,7 @@ namespace ZenreVex.Common
       // MinValue, which is also what a failed ToDate parse returns, produces null rather than a
       // label.
       if (date == DateTime.MinValue)
-        return (string) null;
+        return null;
       TimeSpan timeSpan = DateTime.Now - date;
       double totalDays = timeSpan.TotalDays;
       if (totalDays < 1.0)
