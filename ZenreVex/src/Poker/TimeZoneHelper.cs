@@ -15,9 +15,8 @@ namespace ZenreVex.Poker
         public static string ReplaceTimeZoneAbbr(string dateStr)
         {
             var res = dateStr;
-            // Dictionary enumeration order is not guaranteed, and keys overlap ("PT" inside "CET"?
-            // no, but "CT" inside "ACST" and "CCT", "ET" inside "WET" and "EET", "AT" inside
-            // "ACST"?), so a key is only replaced where it is not part of a longer run of letters.
+            // Keys overlap ("CT" inside "CCT", "ET" inside "CET", "WET" and "EET"), so a key is only
+            // replaced where it is not part of a longer run of letters.
             foreach (var kv in _replacements)
                 res = Regex.Replace(res, "(?<![A-Za-z])" + Regex.Escape(kv.Key) + "(?![A-Za-z])", kv.Value);
             return res;
