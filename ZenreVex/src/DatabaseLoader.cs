@@ -45,11 +45,11 @@ namespace ZenreVex
 
 				Common.LogSessions.Database.LogMessage( $"Starting bundled server  on {ConfigDbServer.I.DataDirectory}: {ConfigDbServer.I.ServerConnection.Port}..." );
 
-				await PgBundledServerHelper.StartServerAsync( ConfigDbServer.I.DataDirectory, ConfigDbServer.I.ServerConnection.Port, DatabaseLogFilesHelper.GetLogFileName() );
-
-				// Runs after the server start call; an empty or missing folder is turned into a
+				// Runs before the server start call; an empty or missing folder is turned into a
 				// fresh cluster here.
 				await Task.Factory.StartNew(() => InitDatabaseIfDirectoryIsEmptyOrNotExists(ConfigDbServer.I.DataDirectory, observer));
+
+				await PgBundledServerHelper.StartServerAsync( ConfigDbServer.I.DataDirectory, ConfigDbServer.I.ServerConnection.Port, DatabaseLogFilesHelper.GetLogFileName() );
 
 				DatabaseLogFilesHelper.RemoverExpiredLogFiles();
 

@@ -25,9 +25,9 @@ namespace ZenreVex
 
             if (!_calculatedHands.TryGetValue(nickname, out handsHs))
             {
-                // With no calculated mask the player counts as hitting any non-empty expression,
-                // and as missing an empty one.
-                return hsProxy.Exression != string.Empty;
+                // With no calculated mask the player hits only an empty expression, which matches
+                // every hand.
+                return string.IsNullOrEmpty(hsProxy.Exression);
             }
 
             return HitCase(hsProxy, _calculatedHands[nickname]);

@@ -348,8 +348,7 @@ namespace ZenreVex.Common
 
         /// <summary>
         /// Always sorts descending. Any column whose ColumnId matches gets the arrow and a
-        /// description; all other columns have their arrow cleared. A null id matches columns
-        /// without a ColumnId.
+        /// description; all other columns have their arrow cleared. A null id clears the sort.
         /// </summary>
         private static void SortDataGridByColumn(DataGrid dataGrid, string sortOrderColumn)
         {
@@ -357,7 +356,7 @@ namespace ZenreVex.Common
 
             foreach (var item in dataGrid.Columns)
             {
-                if (GetColumnId(item) == sortOrderColumn)
+                if (sortOrderColumn != null && GetColumnId(item) == sortOrderColumn)
                 {
                     if (GetToSortInUIThread(dataGrid))
                     {

@@ -38,10 +38,9 @@ namespace ZenreVex.Common
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static ushort IncrementDays(this ushort date, ushort daysToincrement)
     {
-      // Reads the day from the low bits and the year offset from the high bits. This is a
-      // different layout from the one ToDateHash produces.
-      int day = BitHelper.GetBits((int) date, 3, 0);
-      int yearOffset = (int) date >> 3;
+      // Reads the day and the year offset in the layout that ToDateHash produces.
+      int day = date % 1000;
+      int yearOffset = date / 1000;
       int newDay = day + (int) daysToincrement;
       // A year is taken as 365 days, so leap days are not accounted for; only one rollover is
       // handled per call.
@@ -50,14 +49,14 @@ namespace ZenreVex.Common
         newDay -= 365;
         ++yearOffset;
       }
-      return (ushort) BitHelper.PushBits(yearOffset, newDay, 3);
+      return (ushort) (yearOffset * 1000 + newDay);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static DateTime ToDateTime(this ushort date)
     {
-      // The DateTime(long) constructor takes the value as ticks, not as a year.
-      return new DateTime((long) (2010 + ((int) date >> 3))) + new TimeSpan(BitHelper.GetBits((int) date, 3, 0), 0, 0, 0);
+      // Reads the ToDateHash layout back: the year offset from 2010 and the day of that year.
+      return new DateTime(2010 + date / 1000, 1, 1) + new TimeSpan(date % 1000 - 1, 0, 0, 0);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,6 +51,11 @@ namespace ZenreVex.DataModel
 		public float ActionProfitDispersion;
 		[ProtoMember(17)]
 		public float AmountWon { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+		/// <summary>
+		/// Cases that count in ActionProfitAverage and ActionProfitDispersion, which leave folds out.
+		/// </summary>
+		[ProtoMember(18)]
+		public int ActionProfitCases;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StatData AddData(StatData statData)
@@ -61,23 +66,25 @@ namespace ZenreVex.DataModel
 			AmountWon += statData.AmountWon;
 
 			//Action profit statistic
-			if (statData.Cases + Cases > 0)
+			if (statData.ActionProfitCases + ActionProfitCases > 0)
 			{
 				// Weighted mean of both sides by their case counts. The sum is checked to be
 				// greater than zero first, so an empty merge never divides by zero.
-				var newAverage = ((statData.ActionProfitAverage * statData.Cases) + (ActionProfitAverage * Cases))/(statData.Cases + Cases);
+				var newAverage = ((statData.ActionProfitAverage * statData.ActionProfitCases) + (ActionProfitAverage * ActionProfitCases))/(statData.ActionProfitCases + ActionProfitCases);
 				// This has to run before ActionProfitAverage is overwritten, because it needs both
 				// old averages plus the new one.
 				ActionProfitDispersion = CombineDispersions(ActionProfitDispersion,
 					ActionProfitAverage,
-					Cases,
+					ActionProfitCases,
 					statData.ActionProfitDispersion,
-					statData.ActionProfitAverage, statData.Cases,
+					statData.ActionProfitAverage, statData.ActionProfitCases,
 					newAverage);
-				// Cases is only added to below, so the pooling above still sees each side's own
-				// case count.
+				// ActionProfitCases is only added to below, so the pooling above still sees each
+				// side's own case count.
 				ActionProfitAverage = newAverage;
 			}
+
+			ActionProfitCases += statData.ActionProfitCases;
 
 			Cases += statData.Cases;
 			Opportunities += statData.Opportunities;
@@ -210,25 +217,24 @@ namespace ZenreVex.DataModel
 				{
 					ActionProfit += (float)checkData.ActionProfit;
 					// Folds add to ActionProfit but are kept out of the running average and
-					// dispersion. Cases still counts them, so the two counts can differ.
+					// dispersion. Cases still counts them, so ActionProfitCases counts the rest.
 					if (checkData.HitedAction.Type != ActionTypes.Fold)
 					{
-						// Cases is at zero here because IncrementCaseOpp only runs at the end of
-						// Update. In that case the first sample seeds the average from the
-						// accumulated ActionProfit.
-						if (Cases == 0)
+						// The first sample seeds the average.
+						if (ActionProfitCases == 0)
 						{
-							ActionProfitAverage = ActionProfit;
+							ActionProfitAverage = (float)checkData.ActionProfit;
 							ActionProfitDispersion = 0;
 						}
 						else
 						{
 							ActionProfitDispersion = CalculateDispersion(ActionProfitDispersion,
-							    Cases,
+							    ActionProfitCases,
 							    checkData.ActionProfit,
 							    ActionProfitAverage, out var newAverage);
 						    ActionProfitAverage = newAverage;
 						}
+						ActionProfitCases++;
 					}
 				}
 
@@ -403,7 +409,7 @@ namespace ZenreVex.DataModel
 				WonHandAtSdCases += (ushort)(checkData.PlayerInHand.IsWinner && checkData.PlayerInHand.WentToSd ? 1 : 0);
 			}
 
-			// This must stay last, since the dispersion step above depends on the previous Cases.
+			// Cases and opportunities are counted last, after every step above.
 			IncrementCaseOpp(checkData.HitCaseOpp.Case, checkData.HitCaseOpp.Opp);
 
 			return this;

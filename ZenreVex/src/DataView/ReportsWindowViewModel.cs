@@ -59,6 +59,8 @@ namespace ZenreVex.DataView
 
         private bool isLoading;
 
+        private int playersSelectionNumber;
+
         private PlayerReportData playerReportData;
 
         public ReportsWindowViewModel()
@@ -256,10 +258,11 @@ namespace ZenreVex.DataView
 
         /// <summary>
         /// async void: the caller does not wait, and IsLoading stays true until the player data has
-        /// loaded.
+        /// loaded. A load that a later selection has overtaken is dropped when it completes.
         /// </summary>
         public async void OnSelectedPlayersChanged(IEnumerable<NicknameRoom> players)
         {
+            int selectionNumber = ++playersSelectionNumber;
             IsLoading = true;
             // Waits for tournament info so tournament reports are not built from a partial
             // repository.
@@ -267,6 +270,9 @@ namespace ZenreVex.DataView
                 await tournamentInfoRepository.WaitUntilLoadedAsync();
 
             PlayerStatisticsData playerStatisticsData = await AliasHelper.GetPlayersPsdAsync(players.ToList());
+
+            if (selectionNumber != playersSelectionNumber)
+                return;
 
             if (playerStatisticsData != null)
             {

@@ -441,11 +441,8 @@ namespace ZenreVex.Hud
                 else
                 {
                     Children.Remove(x);
+                    x.IsRemovedFromVisualTree = true;
                 }
-
-                // Set on kept tables as well, which marks them removed from the visual tree even
-                // though they stay in Children.
-                x.IsRemovedFromVisualTree = true;
             });
 
             if (childrenToRemove.Count > 0)

@@ -284,6 +284,7 @@ namespace ZenreVex.PopupHudEditor
             {
                 Bounds.Width = double.NaN;
                 Bounds.Height = double.NaN;
+                IsBoundsNan = false;
             }
 
             UndoRedoManager.EndTransaction(undoTransaction);

@@ -40,6 +40,8 @@ namespace ZenreVex.PopupHudEditor
 
         protected override void OnRender(DrawingContext dc)
         {
+            // The panel's background is drawn first, so the borders below stay on top of it.
+            base.OnRender(dc);
             // Half thickness, since adjacent cell rectangles overlap on shared edges. With the
             // default 0.4, each stroke is 0.2.
             var gridPen = new Pen(GridBrush, GridThickness / 2);
@@ -83,7 +85,6 @@ namespace ZenreVex.PopupHudEditor
                 // the child's extent.
                 dc.DrawRectangle(null, gridPen, new Rect(new Point(columnPositions[Grid.GetColumn(cell)], rowPositions[Grid.GetRow(cell)]), cell.RenderSize));
             }
-            base.OnRender(dc);
         }
     }
 }

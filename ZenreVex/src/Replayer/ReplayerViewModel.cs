@@ -196,14 +196,16 @@ namespace ZenreVex.Replayer
         {
             string hh = null;
 
-            // A non-string dialog result, such as a cancel, leaves hh null.
+            // A non-string dialog result, such as a cancel, leaves the saved preview history as it
+            // is.
             if (new DialogService().ShowDialog<string>(
                 new HandHistoryDialogViewModel { HandHistory = ConfigPopupHudEditor.I.PreviewedHandHistory },
                 new OkCancelDialogView(new HandHistoryDialogView())) is string value)
                 hh = value;
+            else
+                return;
             
-            // An empty or cancelled entry still overwrites the saved preview history, so the next
-            // dialog opens blank.
+            // An empty entry overwrites the saved preview history, so the next dialog opens blank.
             if (string.IsNullOrWhiteSpace(hh))
             {
                 ConfigPopupHudEditor.I.PreviewedHandHistory = hh;

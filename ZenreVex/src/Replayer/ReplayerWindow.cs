@@ -134,12 +134,13 @@ namespace ZenreVex.Replayer
             base.OnRenderSizeChanged(sizeInfo);
             if (windowAspectRatio == 0)
                 return;
-            // A width change resets width from the current height. Setting Width or Height raises
-            // this again, and the ratio keeps that second pass stable.
+            // A width change sets height from the new width, and a height change sets width from
+            // the new height. Setting Width or Height raises this again, and the ratio keeps that
+            // second pass stable.
             if (sizeInfo.WidthChanged)
-                Width = ((sizeInfo.NewSize.Height - windowHeightWithouthandArea) * windowAspectRatio) + (2 * handHorisontalMargins) + HandList.ActualWidth;
-            else
                 Height = windowHeightWithouthandArea + ((sizeInfo.NewSize.Width - (2 * handHorisontalMargins) - HandList.ActualWidth) / windowAspectRatio);
+            else
+                Width = ((sizeInfo.NewSize.Height - windowHeightWithouthandArea) * windowAspectRatio) + (2 * handHorisontalMargins) + HandList.ActualWidth;
         }
 
         private void ReplayerWindow_OnClosed(object sender, System.EventArgs e)

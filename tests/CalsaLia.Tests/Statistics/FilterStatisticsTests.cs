@@ -100,6 +100,23 @@ namespace CalsaLia.Tests.Statistics
 		}
 
 		[Fact]
+		public void FoldCasesStayOutOfTheActionProfitAverageAndRecentHandsAreKeptByPeriod()
+		{
+			var steal = Parse(5, "Dave: folds\nAlice: raises $2 to $3\nBob: folds\nCarl: folds\nAlice collected $2.50 from pot\n");
+			steal.DatePlayed = DateTime.Now;
+			var fold = BuildStatsHelper.GetCheckFilterData(steal, Player(steal, "Carl"), RequiredStatsBuilder.Build(RequiredStats.FoldToStealBBvsBTN).Filter);
+			fold.DaysToKeepExtraStat = 7;
+			var call = BuildStatsHelper.GetCheckFilterData(CoOpen, Player(CoOpen, "Carl"), StatBuilder.Create(null).VillainRaises.FirstNonFoldAction.PlayerCalls.Filter);
+			Assert.NotEqual(0, call.ActionProfit);
+
+			var stat = new StatData().Update(fold).Update(call);
+
+			Assert.Equal((float)call.ActionProfit, stat.ActionProfitAverage);
+			var period = stat.GetPeriodicalStatData();
+			Assert.Equal((1, 1, 2), (period.Cases, period.Opps, period.Days));
+		}
+
+		[Fact]
 		public void PartialPreflopRangeIsKeptBySaveAndLoad()
 		{
 			var range = new bool[169];

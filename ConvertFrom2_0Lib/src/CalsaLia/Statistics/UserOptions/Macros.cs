@@ -21,9 +21,9 @@ namespace CalsaLia.Statistics.UserOptions
         public string Text;
         public string DefaultNoteGroup;
         /// <summary>
-        /// Refers to a macro group, whose own Id is a Guid, not an int.
+        /// Refers to a macro group by its Id.
         /// </summary>
-        public int MacroGroupId;
+        public Guid MacroGroupId;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NoteMacro()
