@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using ZenreVex.Common;
 
 namespace ZenreVex.Import
 {
@@ -12,6 +13,7 @@ namespace ZenreVex.Import
     {
         private readonly int threadsCount;
         private List<Task> tasks;
+        private bool isFaulted;
 
         protected EnumerationWorkerThreaded(IEnumerator<T> enumerator, int threadsCount) : base(enumerator)
         {
@@ -67,21 +69,27 @@ namespace ZenreVex.Import
 
         /// <summary>
         /// Runs after each task, including faulted ones; only the last task to finish reports stop
-        /// or completion.
+        /// or completion. A faulted task's exception is logged, and the run then ends as stopped.
         /// </summary>
         public void OnTaskCompleted(Task task)
         {
             lock (tasks)
             {
                 tasks.Remove(task);
+                if (task.IsFaulted)
+                {
+                    LogSessions.Main.LogException("Worker thread failed", task.Exception);
+                    isFaulted = true;
+                }
 
                 // If the first task ends before the second is added, the count drops to zero and
                 // completion fires early.
                 if (tasks.Count == 0)
                 {
-                    if (StopRequested)
+                    if (StopRequested || isFaulted)
                     {
                         StopRequested = false;
+                        isFaulted = false;
                         OnStopped();
                         IsStopping = false;
                         return;

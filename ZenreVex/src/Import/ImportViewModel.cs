@@ -101,7 +101,8 @@ namespace ZenreVex.Import
 					build.Completed += _ => ended.TrySetResult(true);
 					build.Stopped += _ => ended.TrySetResult(false);
 					await Task.Run(build.Start);
-					await ended.Task;
+					if (!await ended.Task)
+						throw new InvalidOperationException("Statistics of some hands could not be built; see the log");
 				}
 
 				Result = $"{light.ImportedHands.Count} {MainWindow.Hands}, {LightImport.DuplicatesCount} {MainWindow.Duplicates}";

@@ -130,5 +130,23 @@ Seat 1: {1} (button) collected ($2.5)
 			}
 			Assert.False(AutoImportWorker.IsStarted);
 		}
+
+		class FailingWorker : EnumerationWorkerThreaded<int>
+		{
+			public FailingWorker() : base(new[] { 1, 2 }.AsEnumerable().GetEnumerator(), 1) { }
+			public override void Handle(int item) => throw new FormatException();
+		}
+
+		[Fact]
+		public void ABuildThreadThatFailsEndsTheRunAsStoppedNotCompleted()
+		{
+			var worker = new FailingWorker();
+			var ended = new TaskCompletionSource<string>();
+			worker.Completed += _ => ended.TrySetResult("completed");
+			worker.Stopped += _ => ended.TrySetResult("stopped");
+			worker.Start();
+			Assert.True(ended.Task.Wait(20000));
+			Assert.Equal("stopped", ended.Task.Result);
+		}
 	}
 }
